@@ -1,0 +1,15 @@
+namespace Jalvoria.Core
+{
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    using UXDivers.Grial;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HazeTheme : ResourceDictionary
+    {
+        public HazeTheme()
+        {            
+            InitializeComponent();
+        }
+    }
+}

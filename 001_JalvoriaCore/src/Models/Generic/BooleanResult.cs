@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.Generic
+{
+	public class BooleanResult
+	{
+		public BooleanResult()
+		{
+			Result = false;
+		}
+
+		public bool Result { get; set; }
+	}
+}

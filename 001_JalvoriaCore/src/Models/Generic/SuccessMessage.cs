@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.Generic
+{
+	public class SuccessMessage
+	{
+		public SuccessMessage()
+		{
+			Message = string.Empty;
+		}
+
+		public string Message { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.Generic
+{
+	public class SuccessStatus
+	{
+		public SuccessStatus()
+		{
+
+		}
+
+		public SuccessMessage Success { get; set; }
+	}
+}

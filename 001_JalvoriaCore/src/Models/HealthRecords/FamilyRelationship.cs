@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.HealthRecords
+{
+    public class FamilyRelationship
+    {
+        public FamilyRelationship()
+        {
+        }
+
+        public string Id { get; set; }
+        public string Name { get; set; }
+    }
+}

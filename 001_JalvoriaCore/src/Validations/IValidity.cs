@@ -1,0 +1,7 @@
+namespace Jalvoria.Core.Validations
+{
+    public interface IValidity
+    {
+        bool IsValid { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Jalvoria.Core.Views.Templates
+{
+    public partial class DashboardTileItemTemplate : ContentView
+    {
+        public DashboardTileItemTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

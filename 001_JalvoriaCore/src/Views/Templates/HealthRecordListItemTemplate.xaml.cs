@@ -1,0 +1,60 @@
+using System;
+using Jalvoria.Core.Models.Generic;
+using Jalvoria.Core.Services;
+using Jalvoria.Core.ViewModels.Base;
+using Jalvoria.Core.ViewModels.Trackers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Jalvoria.Core.Views.Templates
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HealthRecordListItemTemplate : ContentView
+    {
+        private CustomDataType1 _viewModel;
+        private bool _isClicked;
+
+        public static BindableProperty IsModalProperty =
+            BindableProperty.Create(nameof(IsModal), typeof(bool), typeof(HealthRecordListItemTemplate), false,
+                BindingMode.TwoWay);
+
+        public bool IsModal
+        {
+            get => (bool)GetValue(IsModalProperty);
+            set => SetValue(IsModalProperty, value);
+        }
+
+        public HealthRecordListItemTemplate()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+
+            if (BindingContext != null)
+            {
+                _viewModel = BindingContext as CustomDataType1;
+
+                if (!string.IsNullOrWhiteSpace(_viewModel.TrackerId))
+                {
+                    var trackerIdTap = new TapGestureRecognizer();
+                    trackerIdTap.Tapped += OnSeverityBlockClicked;
+                    severityBlock.GestureRecognizers.Add(trackerIdTap);
+                }
+            }
+        }
+
+        async void OnSeverityBlockClicked(object sender, EventArgs args)
+        {
+            if (_isClicked || IsModal) return;
+            _isClicked = true;
+            var navigationService = ViewModelLocator.Resolve<INavigationService>();
+            CustomDataType1 cdt = new CustomDataType1();
+            cdt.TrackerId = _viewModel.TrackerId;
+            await navigationService.NavigateToModalAsync<TrackerEntryViewModel>(cdt);
+            _isClicked = false;
+        }
+    }
+}

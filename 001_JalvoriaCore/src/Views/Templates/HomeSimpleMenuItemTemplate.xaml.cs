@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Jalvoria.Core.Views.Templates
+{
+    public partial class HomeSimpleMenuItemTemplate : ContentView
+    {
+        public HomeSimpleMenuItemTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

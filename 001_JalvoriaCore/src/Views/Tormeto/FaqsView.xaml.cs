@@ -1,0 +1,32 @@
+using Jalvoria.Core.Resources.Locales;
+using Jalvoria.Core.ViewModels.Tormeto;
+using Jalvoria.Core.Views.Subviews.Tormeto;
+using UXDivers.Grial;
+using Xamarin.Forms;
+
+namespace Jalvoria.Core.Views.Tormeto
+{
+    public partial class FaqsView : BaseContentPage
+    {
+        FaqsViewModel _viewModel;
+
+        public FaqsView() : base()
+        {
+            InitializeComponent();
+            _viewModel = BindingContext as FaqsViewModel;
+            NavigationPage.SetBackButtonTitle(this, "");
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (!_viewModel.IsLoaded)
+            {
+                _viewModel.IsBusy = true;
+                _viewModel.WebViewUrl = _viewModel._webViewUrl;
+                CustomWebView.SetBinding(WebView.SourceProperty, "WebViewUrl");
+            }
+        }
+    }
+}

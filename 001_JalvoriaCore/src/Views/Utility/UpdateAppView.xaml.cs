@@ -1,0 +1,18 @@
+using Jalvoria.Core.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Jalvoria.Core.Views.Utility
+{
+    [XamlFilePath("Views\\Utility\\UpdateAppView.xaml")]
+    public partial class UpdateAppView : BaseContentPage
+    {
+        protected readonly INavigationService NavigationService;
+
+        public UpdateAppView()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+    }
+}
