@@ -1,16 +1,8 @@
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Models.App;
-using Jalvoria.Core.Models.Location;
-using Jalvoria.Core.Models.Pickers;
-using Jalvoria.Core.Repositories;
-using Jalvoria.Core.Repositories.Location;
-using Jalvoria.Core.Repositories.Pickers;
 using Jalvoria.Core.Services;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace Jalvoria.Core
 {
@@ -18,16 +10,6 @@ namespace Jalvoria.Core
     {
 
         #region Startup
-
-
-        //Page loaded separately so that overall app start up time can be improved
-        private AppStartLoadingPage _appStartLoadingPage;
-
-        public AppStartLoadingPage AppStartLoadingPage
-        {
-            get { return _appStartLoadingPage; }
-            set { _appStartLoadingPage = value; }
-        }
 
 
         public INavigationService NavigationService { get { return DependencyService.Get<INavigationService>(); } }
@@ -38,25 +20,6 @@ namespace Jalvoria.Core
         public static bool PrimaryColourIsDark { get; set; } = false;
 
 
-        /// <summary>
-        /// Marshmallow takes a bit to switch to light color scheme after value is changed from Black to White
-        /// as a work addYou need to set light status bar "changing" false value then up change value to white, kind of dirty hack
-        /// </summary>
-        public void ToggleMarshmallowBar()
-        {
-            //First check OS version
-            if (Device.RuntimePlatform != Device.Android) return;
-
-            if (int.Parse(DependencyService.Get<IDevice>().GetOperatingSystemVersion()) < 23) return;
-
-            DependencyService.Get<IDevice>().ToggleMarshmallowBar();
-        }
-
-        protected override void OnResume()
-        {
-            base.OnResume();
-            ThemeHelper.CheckStatusBarColour(Current.Resources["PrimaryBackgroundColor"].To<Color>());
-        }
         #endregion
 
         #region Radio button template

@@ -25,6 +25,7 @@ using Xamarin.Forms;
 
 namespace Jalvoria.Core
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class App
     {
         #region Properties
@@ -64,6 +65,7 @@ namespace Jalvoria.Core
         void InitApp()
         {
             UseMockServices = Settings.UseMocks;
+            GlobalSetting.Instance.BaseEndpoint = Settings.UrlBase;
 
             ViewModelLocator.RegisterDependencies(UseMockServices);
         }
@@ -77,7 +79,7 @@ namespace Jalvoria.Core
 
         public static Page GetMainPage()
         {
-            return new RootView(fromStart: true);
+            return new RootView(sayWelcome: true);
         }
 
         #endregion
@@ -131,6 +133,7 @@ namespace Jalvoria.Core
 
             // Handle when your app resumes
             base.OnResume();
+            ThemeHelper.CheckStatusBarColour((Color)Current.Resources["PrimaryBackgroundColor"]);
         }
 
         #endregion

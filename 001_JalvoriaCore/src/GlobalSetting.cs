@@ -186,11 +186,11 @@ namespace Jalvoria.Core
                 switch (Xamarin.Forms.Device.RuntimePlatform)
                 {
                     case Xamarin.Forms.Device.iOS:
-                        return (int)RuntimePlatforms.Ios;
+                        return (int)Models.Platform.Ios;
                     case Xamarin.Forms.Device.Android:
-                        return (int)RuntimePlatforms.Android;
+                        return (int)Models.Platform.Android;
                     default:
-                        return (int)RuntimePlatforms.Android;
+                        return (int)Models.Platform.Android;
                 }
             }
         }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace Jalvoria.Core
 {
     ///--------------------------------------------------------------------------------
-    [XamlFilePath( "Themes\\JalvoriaTheme.xaml" )]
     public partial class JalvoriaTheme : ResourceDictionary
     {
         ///--------------------------------------------------------------------------------

@@ -1,8 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+
+using UXDivers.Grial;
+
 namespace Jalvoria.Core
 {
-    [XamlFilePath("Themes\\StudyTheme.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudyTheme : ResourceDictionary
     {
         public StudyTheme()

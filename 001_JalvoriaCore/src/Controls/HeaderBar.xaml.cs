@@ -6,7 +6,6 @@
  */
 using FFImageLoading.Forms;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Views.Modals;
 using System;
 using System.Threading.Tasks;
 using Jalvoria.Core.Services;

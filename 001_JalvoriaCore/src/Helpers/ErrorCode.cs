@@ -19,6 +19,8 @@ namespace Jalvoria.Core.Helpers
         UserNotApproved = 115,
         InvalidStudyID = 122,
         StudyUsersLimitReached = 123,
-        ParticipationEnded = 124
+        ParticipationEnded = 124,
+        InvalidAppSettingsExist = 106,
+        ServerFallToConnectAppinDB = 107
     }
 }

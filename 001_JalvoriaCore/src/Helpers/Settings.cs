@@ -11,7 +11,6 @@
 using System;
 using System.Threading.Tasks;
 using Jalvoria.Core.Helpers.Utility;
-using Jalvoria.Core.Models.Base;
 using Jalvoria.Core.ViewModels.Base;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
@@ -590,6 +589,7 @@ namespace Jalvoria.Core.Helpers
         /// </summary>
         private static readonly int AppTypeDefault = 1;
         private static readonly bool UseMocksDefault = false;
+        private static readonly string UrlBaseDefault = GlobalSetting.DefaultEndpoint;
         private static readonly bool UseFakeLocationDefault = false;
         private static readonly bool AllowGpsLocationDefault = false;
 
@@ -615,7 +615,7 @@ namespace Jalvoria.Core.Helpers
         /// The settings store holds the int value of the enum member, and the UserType property
         /// casts it back when read.
         /// </summary>
-        private static readonly int UserTypeDefault = (int)LoggedInUserType.Self;
+        private static readonly int UserTypeDefault = (int)LoggedInUserType.Primary;
         private static readonly string StudyIdDefault = string.Empty;
         private static readonly string SubUsernameDefault = string.Empty;
         private static readonly string PartnerReminderSettingRecordIdsDefault = string.Empty;
@@ -1672,6 +1672,12 @@ namespace Jalvoria.Core.Helpers
         {
             get => AppSettings.GetValueOrDefault(IdUseMocks, UseMocksDefault);
             set => AppSettings.AddOrUpdateValue(IdUseMocks, value);
+        }
+
+        public static string UrlBase
+        {
+            get => AppSettings.GetValueOrDefault(IdUrlBase, UrlBaseDefault);
+            set => AppSettings.AddOrUpdateValue(IdUrlBase, value);
         }
 
         public static bool UseFakeLocation

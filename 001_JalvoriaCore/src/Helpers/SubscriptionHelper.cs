@@ -16,7 +16,7 @@ namespace Jalvoria.Core.Helpers
 {
     public static class SubscriptionHelper
     {
-        public static async Task<bool> CheckFeatureAvailability(SubscriptionFeature feature, int recordsCount, string ignoreRecordId, bool isShowAlert)
+        public static async Task<bool> CheckFeatureAvailability(SubscriptionFeature feature, int recordsCount, string ignoreRecordId, bool showAlert)
         {
             // Limits are currently applied only to the HB app
             if (GlobalSetting.Instance.AppIdentifier != AppIdentifiers.JalvoriaPartnerApp)
@@ -30,7 +30,7 @@ namespace Jalvoria.Core.Helpers
 
             // The upgrade screen opens only when the caller asks for it and the answer is
             // negative; the result is returned either way.
-            if (isShowAlert && !availability.Result)
+            if (showAlert && !availability.Result)
             {
                 var navigationService = ViewModelLocator.Resolve<INavigationService>();
 

@@ -398,47 +398,47 @@ namespace Jalvoria.Core.Helpers.Menu
 
                 if (Settings.MoreMenuItemMyProfile)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyProfile), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyProfile), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyProfile), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyProfile), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyProfile), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyProfile), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemEditProfile)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.EditProfile), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.EditProfile), AppSettingHelper.GetNavigationPage(PrimaryNavigation.EditProfile), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.EditProfile), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.EditProfile), AppSettingHelper.GetNavigationPage(PrimaryNavigation.EditProfile), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemInbox)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Inbox), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Inbox), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Inbox), false, false, false, null, isactive: AppSettingHelper.GetNavigationPageEnabled(PrimaryNavigation.Inbox)));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Inbox), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Inbox), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Inbox), false, false, false, null, isEnabled: AppSettingHelper.GetNavigationPageEnabled(PrimaryNavigation.Inbox)));
                 }
 
                 if (Settings.MoreMenuItemFriends)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Friends), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Friends), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Friends), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Friends), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Friends), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Friends), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemChangePassword)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ChangePassword), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ChangePassword), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ChangePassword), false, true, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ChangePassword), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ChangePassword), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ChangePassword), false, true, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemEmailSettings)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.EmailSettings), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.EmailSettings), AppSettingHelper.GetNavigationPage(PrimaryNavigation.EmailSettings), false, true, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.EmailSettings), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.EmailSettings), AppSettingHelper.GetNavigationPage(PrimaryNavigation.EmailSettings), false, true, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemResetReminders)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ResetReminders), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ResetReminders), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ResetReminders), true, false, true, "ResetReminders", isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ResetReminders), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ResetReminders), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ResetReminders), true, false, true, "ResetReminders", isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemMyReminders)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyReminders), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyReminders), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyReminders), true, true, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyReminders), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyReminders), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyReminders), true, true, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemLogout)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Logout), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Logout), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Logout), true, false, false, Consts.Logout, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Logout), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Logout), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Logout), true, false, false, Consts.Logout, isEnabled: true));
                 }
 
                 if (menuitems.Count > 0)
@@ -454,7 +454,7 @@ namespace Jalvoria.Core.Helpers.Menu
 
                 if (Settings.MoreMenuItemSubscriptionPlan)
                 {
-                    var item = new Helpers.Ui.CustomMenuItem(string.Empty, AppSettingHelper.GetNavigationIcon(PrimaryNavigation.SubscriptionPlan), AppSettingHelper.GetNavigationPage(PrimaryNavigation.SubscriptionPlan), false, true, false, null, isactive: true)
+                    var item = new Helpers.Ui.CustomMenuItem(string.Empty, AppSettingHelper.GetNavigationIcon(PrimaryNavigation.SubscriptionPlan), AppSettingHelper.GetNavigationPage(PrimaryNavigation.SubscriptionPlan), false, true, false, null, isEnabled: true)
                     {
                         Description = string.Empty,
                     };
@@ -474,7 +474,7 @@ namespace Jalvoria.Core.Helpers.Menu
 
                 if (Settings.MoreMenuItemManagePrivacy)
                 {
-                    var item = new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ManagePrivacy), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ManagePrivacy), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ManagePrivacy), false, false, false, null, isactive: true)
+                    var item = new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.ManagePrivacy), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.ManagePrivacy), AppSettingHelper.GetNavigationPage(PrimaryNavigation.ManagePrivacy), false, false, false, null, isEnabled: true)
                     {
                         Description = AppResources.StringPrivacyDescription
                     };
@@ -483,7 +483,7 @@ namespace Jalvoria.Core.Helpers.Menu
 
                 if (Settings.MoreMenuItemMyData)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyData), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyData), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyData), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.MyData), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.MyData), AppSettingHelper.GetNavigationPage(PrimaryNavigation.MyData), false, false, false, null, isEnabled: true));
                 }
 
                 if (menuitems.Count > 0)
@@ -499,27 +499,27 @@ namespace Jalvoria.Core.Helpers.Menu
 
                 if (Settings.MoreMenuItemLatestNews)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.LatestNews), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.LatestNews), AppSettingHelper.GetNavigationPage(PrimaryNavigation.LatestNews), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.LatestNews), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.LatestNews), AppSettingHelper.GetNavigationPage(PrimaryNavigation.LatestNews), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemTermsOfUse)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.TermsOfUse), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.TermsOfUse), AppSettingHelper.GetNavigationPage(PrimaryNavigation.TermsOfUse), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.TermsOfUse), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.TermsOfUse), AppSettingHelper.GetNavigationPage(PrimaryNavigation.TermsOfUse), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemPrivacyPolicy)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.PrivacyPolicy), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.PrivacyPolicy), AppSettingHelper.GetNavigationPage(PrimaryNavigation.PrivacyPolicy), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.PrivacyPolicy), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.PrivacyPolicy), AppSettingHelper.GetNavigationPage(PrimaryNavigation.PrivacyPolicy), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemDisclaimer)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Disclaimer), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Disclaimer), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Disclaimer), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Disclaimer), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Disclaimer), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Disclaimer), false, false, false, null, isEnabled: true));
                 }
 
                 if (Settings.MoreMenuItemHelp)
                 {
-                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Help), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Help), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Help), false, false, false, null, isactive: true));
+                    menuitems.Add(new Helpers.Ui.CustomMenuItem(AppSettingHelper.GetNavigationTitle(PrimaryNavigation.Help), AppSettingHelper.GetNavigationIcon(PrimaryNavigation.Help), AppSettingHelper.GetNavigationPage(PrimaryNavigation.Help), false, false, false, null, isEnabled: true));
                 }
 
                 if (!string.IsNullOrEmpty(Settings.MoreMenuCustomLinks) && Settings.MoreMenuCustomLinks.Length > 0)
@@ -532,7 +532,7 @@ namespace Jalvoria.Core.Helpers.Menu
                         var url = itemdetails[1];
                         var icon = itemdetails[2];
 
-                        menuitems.Add(new Helpers.Ui.CustomMenuItem(title, JalvoriaIconsFontStatic.GetIcon(icon), AppSettingHelper.GetNavigationPage(PrimaryNavigation.CustomLink), true, false, false, url, isactive: true));
+                        menuitems.Add(new Helpers.Ui.CustomMenuItem(title, JalvoriaIconsFontStatic.GetIcon(icon), AppSettingHelper.GetNavigationPage(PrimaryNavigation.CustomLink), true, false, false, url, isEnabled: true));
                     }
                 }
 

@@ -47,7 +47,7 @@ namespace Jalvoria.Core.Helpers.Utility
             return date != MinDate ? date.ToString("dd MMM yyyy") : string.Empty;
         }
 
-        public static string GetFormattedUTCDateTime(DateTime date)
+        public static string GetFormattedUTCDateTime(this DateTime date)
         {
             // There is no MinDate check and no conversion: the value is printed as it is with a
             // literal Z, so the caller must pass a UTC time.

@@ -1,4 +1,3 @@
-using Jalvoria.Core.Models.HealthRecords.Plugins;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -1,4 +1,3 @@
-using Jalvoria.Core.Models.HealthRecords.Plugins;
 using Jalvoria.Core.Models.Users;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Jalvoria.Core.Helpers.Utility;
-using Jalvoria.Core.Models.HealthRecords.Plugins;
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel;

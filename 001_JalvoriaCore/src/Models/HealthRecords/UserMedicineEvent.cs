@@ -1,4 +1,3 @@
-using Jalvoria.Core.Models.HealthRecords.Plugins;
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel;

@@ -6,5 +6,6 @@ namespace Jalvoria.Core.Models.Utility
     public class CustomLinksParam
     {
         public string Url { get; set; } = "";
+        public string ViewTitle { get; set; } = "";
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Jalvoria.Core.Helpers.Services.Error;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Settings;
 using Jalvoria.Core.Services.RequestProvider;

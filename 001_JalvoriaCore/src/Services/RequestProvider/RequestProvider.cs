@@ -19,7 +19,6 @@ using Xamarin.Forms;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.Helpers.Utility;
 using System.Web;
-using Jalvoria.Core.Views.Enrollments;
 using Jalvoria.Core.ViewModels.Users;
 using Jalvoria.Core.ViewModels.Utility;
 
@@ -480,31 +479,31 @@ namespace Jalvoria.Core.Services.RequestProvider
                     switch (tokenError.Error)
                     {
                         case "invalid_username":
-                            _error.ErrorCode = (int)ExceptionsEnum.InvalidUserName;
+                            _error.ErrorCode = (int)ErrorCode.UsernameNotFound;
                             break;
 
                         case "user_not_approved":
-                            _error.ErrorCode = (int)ExceptionsEnum.UserNotApproved;
+                            _error.ErrorCode = (int)ErrorCode.UserNotApproved;
                             break;
 
                         case "user_locked_out":
-                            _error.ErrorCode = (int)ExceptionsEnum.UserLockedOut;
+                            _error.ErrorCode = (int)ErrorCode.UserLockedOut;
                             break;
 
                         case "invalid_grant":
-                            _error.ErrorCode = (int)ExceptionsEnum.InvalidGrant;
+                            _error.ErrorCode = (int)ErrorCode.InvalidUsernameOrPassword;
                             break;
 
                         case "invalid_study_id":
-                            _error.ErrorCode = (int)ExceptionsEnum.InvalidStudyId;
+                            _error.ErrorCode = (int)ErrorCode.InvalidStudyID;
                             break;
 
                         case "study_users_limit_reached":
-                            _error.ErrorCode = (int)ExceptionsEnum.StudyUsersLimitReached;
+                            _error.ErrorCode = (int)ErrorCode.StudyUsersLimitReached;
                             break;
 
                         case "participation_ended":
-                            _error.ErrorCode = (int)ExceptionsEnum.ParticipationEnded;
+                            _error.ErrorCode = (int)ErrorCode.ParticipationEnded;
                             break;
 
                     }

@@ -8,7 +8,6 @@ using Jalvoria.Core.ViewModels.Dashboard;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Jalvoria.Core.Extensions;
 using Xamarin.Forms;
 using Jalvoria.Core.Helpers.Ui;
 

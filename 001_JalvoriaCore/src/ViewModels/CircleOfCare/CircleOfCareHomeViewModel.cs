@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Jalvoria.Core.Extensions;
 using Xamarin.Forms;
 using Jalvoria.Core.ViewModels.Trackers;
 

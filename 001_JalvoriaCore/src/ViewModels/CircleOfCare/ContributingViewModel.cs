@@ -11,7 +11,6 @@ using Jalvoria.Core.Services.Users;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Dashboard;
 using Jalvoria.Core.ViewModels.Profile;
-using Jalvoria.Core.ViewModels.Speak;
 using Jalvoria.Core.Views.Navigation;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -395,12 +395,12 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                     }
                     else
                     {
-                        if (healthRecordView.ExpiryOption == Helpers.ExpiryOption.NeverExpires && !healthRecordView.NeverShared)
+                        if (healthRecordView.ExpiryOption == Models.HealthRecordExpiryOption.NoExpiry && !healthRecordView.NeverShared)
                         {
                             uIDataCategory.ExpireString = AppResources.StringNoExpiry;
                             uIDataCategory.ExpiryDate = string.Empty;
                         }
-                        else if (healthRecordView.ExpiryOption != Helpers.ExpiryOption.NeverExpires && !healthRecordView.NeverShared)
+                        else if (healthRecordView.ExpiryOption != Models.HealthRecordExpiryOption.NoExpiry && !healthRecordView.NeverShared)
                         {
                             DateTime expiryDate;
 
@@ -467,7 +467,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                     uIDataCategory.ExpireString = string.Empty;
                     uIDataCategory.IsShared = true;
 
-                    if (healthRecordView.ExpiryOption == Helpers.ExpiryOption.NeverExpires)
+                    if (healthRecordView.ExpiryOption == Models.HealthRecordExpiryOption.NoExpiry)
                     {
                         uIDataCategory.ExpireString = AppResources.StringNoExpiry;
                         uIDataCategory.ExpiryDate = string.Empty;

@@ -6,7 +6,6 @@ using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services.Users;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.ViewModels.Health;
 using Jalvoria.Core.ViewModels.Navigation;
 using Jalvoria.Core.ViewModels.Profile;
 using Jalvoria.Core.Views.Navigation;

@@ -98,13 +98,13 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                             || healthPanelId == "4994FC58-8F2C-4FA4-9898-D1D40E62321B")
                         {
                             IsClicked = true;
-                            await NavigationService.NavigateToModalByType(typeof(Core.ViewModels.HealthRecord.MyHealthTabbedViewModel), healthPanelId);
+                            await NavigationService.NavigateToModalByType(typeof(Core.ViewModels.Dashboard.MyHealthTabbedViewModel), healthPanelId);
                             IsClicked = false;
                         }
                         else
                         {
                             IsClicked = true;
-                            await NavigationService.NavigateToModalByType(typeof(Core.ViewModels.HealthRecord.MyHealthViewModel), healthPanelId);
+                            await NavigationService.NavigateToModalByType(typeof(Core.ViewModels.Dashboard.MyHealthViewModel), healthPanelId);
                             IsClicked = false;
                         }
                     }

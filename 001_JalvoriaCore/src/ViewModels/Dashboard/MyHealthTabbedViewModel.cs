@@ -1,7 +1,6 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Helpers.Navigation;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.Views.MainViews;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using Xamarin.Forms;
 namespace Jalvoria.Core.ViewModels.Dashboard
 {
     using Jalvoria.Core.Models.Generic;
-    using Jalvoria.Core.Services.Offline.HealthRecord;
     using Jalvoria.Core.Services.Users;
     using Jalvoria.Core.Services.HealthRecord;
     using Jalvoria.Core.ViewModels.Trackers;
@@ -183,7 +181,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                     TabsLimit = 1;
                 }
 
-                HealthPanelModel panelModel = await _myHealthService.GetHealthPanel(panelId);
+                Models.HealthPanels.HealthPanel panelModel = await _myHealthService.GetHealthPanel(panelId);
                 PanelName = panelModel.Name;
             }
 

@@ -1,14 +1,11 @@
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Helpers.Network;
 using Jalvoria.Core.ViewModels.Base;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Jalvoria.Core.Helpers.Navigation;
 using System;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.Views.MainViews;
-using Jalvoria.Core.Views.RecordDetailViews;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;

@@ -4,7 +4,6 @@ using System;
 using System.Threading.Tasks;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.Services.Health;
 using Jalvoria.Core.Services.Trackers;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.HealthRecord;
@@ -12,7 +11,6 @@ using Jalvoria.Core.ViewModels.LabTests;
 using Jalvoria.Core.ViewModels.Trackers;
 using Jalvoria.Core.Services.Users;
 using System.Windows.Input;
-using Jalvoria.Core.Services.Subscriptions;
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.ViewModels.Users;
 using Jalvoria.Core.Models.Trackers;
@@ -22,8 +20,6 @@ using Jalvoria.Core.Views.Navigation;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Jalvoria.Core.ViewModels.Devices;
-using Jalvoria.Core.Services.Notifications;
-using Jalvoria.Core.Models.Health;
 
 namespace Jalvoria.Core.ViewModels.Dashboard
 {
@@ -362,7 +358,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 			if (GlobalSetting.Instance.AppIdentifier != AppIdentifiers.JalvoriaPartnerApp)
 				return;
 
-			var subscriptionStatus = await _userService.GetSubscriptionStatus(Device.RuntimePlatform == Device.Android ? Models.Platform.Android : Models.Platform.iOS);
+			var subscriptionStatus = await _userService.GetSubscriptionStatus(Device.RuntimePlatform == Device.Android ? Models.Platform.Android : Models.Platform.Ios);
 
 			if (subscriptionStatus.RunSubscribeDowngradeWizard)
 			{

@@ -13,9 +13,7 @@ using Xamarin.Forms;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services;
-using Jalvoria.Core.Services.Vaccinations;
 using Jalvoria.Core.Services.Immunisation;
-using Jalvoria.Core.Models.Immunisations;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.HealthRecord;
 using Jalvoria.Core.ViewModels.Utility;
@@ -298,7 +296,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 // that message is sent, every local reminder is rebuilt.
                 MessagingCenter.Subscribe<App>((App)Application.Current, "OnImmunisationUpdated", async (App sender) =>
                 {
-                    await Notifications.LocalReminder.UpdateAll();
+                    await LocalReminder.UpdateAll();
                 });
             }
 

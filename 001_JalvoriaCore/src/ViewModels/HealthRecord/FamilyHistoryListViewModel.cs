@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Helpers.Utility;
 using Jalvoria.Core.Models.Generic;
-using Jalvoria.Core.Models.Lookups;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services.FamilyHistory;
 using Jalvoria.Core.Services.RequestProvider;

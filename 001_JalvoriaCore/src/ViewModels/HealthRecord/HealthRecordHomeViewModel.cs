@@ -14,7 +14,6 @@ using Jalvoria.Core.Helpers.Utility;
 using Plugin.Settings.Abstractions;
 using Plugin.Settings;
 using Jalvoria.Core.ViewModels.Dashboard;
-using Jalvoria.Core.Helpers.Our_Triggers;
 using Jalvoria.Core.Views.Dashboard;
 using Jalvoria.Core.Views.HealthRecord;
 using Xamanimation;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Helpers.Utility;
-using Jalvoria.Core.Interfaces.Navigation;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Resx;

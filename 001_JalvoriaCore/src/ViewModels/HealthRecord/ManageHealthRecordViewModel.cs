@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Helpers.CustomMessages;
 using Jalvoria.Core.Helpers.Utility;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Generic;

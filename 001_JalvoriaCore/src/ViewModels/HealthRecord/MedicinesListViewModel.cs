@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Helpers.CustomMessages;
 using Jalvoria.Core.Helpers.Utility;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Generic;
@@ -9,7 +8,6 @@ using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services.Medicine;
 using Jalvoria.Core.Services.RequestProvider;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.ViewModels.Medicines;
 using Xamarin.Forms;
 
 namespace Jalvoria.Core.ViewModels.HealthRecord
@@ -153,7 +151,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                         PageTitle = AppResources.MedicinesListViewPageTitle,
                         Heading = AppResources.StringNothingYetHere,
                         Icon = ((char)0xEA2F).ToString(),
-                        PageType = typeof(Medicines.AddMedicineViewModel),
+                        PageType = typeof(AddMedicineViewModel),
                         Description1 = AppSettingHelper.IsPageAvailable(PrimaryNavigation.HealthRecord) ? AppResources.NoDataViewStringMedicineDescription1 : string.Empty,
                         Description2 = string.Empty
                     };

@@ -10,8 +10,6 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
     using Helpers.Utility;
     using Models.Generic;
     using Resx;
-    using Services.Account;
-    using Services.Dependency;
     using Services.Procedure;
     using Services.RequestProvider;
     using Utility;

@@ -5,7 +5,6 @@ using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services.RequestProvider;
 using Jalvoria.Core.Services.Symptom;
-using Jalvoria.Core.Services.Tracker;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Utility;
 using Jalvoria.Core.Views.Utility;

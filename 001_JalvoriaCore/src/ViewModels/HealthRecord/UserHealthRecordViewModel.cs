@@ -15,19 +15,13 @@ using Jalvoria.Core.Services.Symptom;
 using Jalvoria.Core.Services.Users;
 using Xamarin.Forms;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.ViewModels.Confirm;
 using Jalvoria.Core.ViewModels.Utility;
-using Jalvoria.Core.Controls.FlowList;
 
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using Jalvoria.Core.Models.LabTests;
 using Jalvoria.Core.Models.Generic;
-using Jalvoria.Core.Services.Observations;
-using Jalvoria.Core.Services.Procedures;
 using Jalvoria.Core.Services.SideEffect;
-using Jalvoria.Core.Services.Shared;
-using Jalvoria.Core.Helpers.Shared;
 using Plugin.Media.Abstractions;
 
 namespace Jalvoria.Core.ViewModels.HealthRecord

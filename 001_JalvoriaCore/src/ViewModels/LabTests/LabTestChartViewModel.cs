@@ -14,7 +14,6 @@ using Jalvoria.Core.Resx;
 
 using Jalvoria.Core.Services.Goals;
 using Xamarin.Forms;
-using Jalvoria.Core.Bindings;
 using Jalvoria.Core.Helpers.Navigation;
 using Jalvoria.Core.Services.LabTests;
 using Jalvoria.Core.Models.LabTests;

@@ -17,7 +17,6 @@ using Jalvoria.Core.Helpers.Utility;
 using Jalvoria.Core.Resx;
 
 using Xamarin.Forms;
-using Jalvoria.Core.Bindings;
 using Jalvoria.Core.Helpers.Navigation;
 using Jalvoria.Core.Services.LabTests;
 using Jalvoria.Core.Models.LabTests;

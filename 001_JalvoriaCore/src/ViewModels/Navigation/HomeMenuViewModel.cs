@@ -10,7 +10,6 @@ namespace Jalvoria.Core.ViewModels.Navigation
     using Xamarin.Forms;
     using Resx;
     using Jalvoria.Core.ViewModels.Base;
-    using Views.Dialog;
     using Jalvoria.Core.Views.Navigation;
 
     public class HomeMenuViewModel : ViewModelBase

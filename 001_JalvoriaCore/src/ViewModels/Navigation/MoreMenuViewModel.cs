@@ -108,9 +108,9 @@ namespace Jalvoria.Core.ViewModels.Navigation
                     List<CustomMenuItem> itemsSubscription = new List<CustomMenuItem>();
                     if (subscriptionStatus == null)
                     {
-                        subscriptionStatus = await _userService.GetSubscriptionStatus(Device.RuntimePlatform == "Android" ? Models.Platform.Android : Models.Platform.iOS);
+                        subscriptionStatus = await _userService.GetSubscriptionStatus(Device.RuntimePlatform == "Android" ? Models.Platform.Android : Models.Platform.Ios);
                     }
-                    CustomMenuItem itemSubscription = new CustomMenuItem(subscriptionStatus.PlanName, AppSettingHelper.GetNavigationIcon(PrimaryNavigation.SubscriptionPlan), AppSettingHelper.GetNavigationPage(PrimaryNavigation.SubscriptionPlan), includeRightArrow: false, showAsDisabled: true, showGroup: false, customData: null, isHighlighted: true);
+                    CustomMenuItem itemSubscription = new CustomMenuItem(subscriptionStatus.PlanName, AppSettingHelper.GetNavigationIcon(PrimaryNavigation.SubscriptionPlan), AppSettingHelper.GetNavigationPage(PrimaryNavigation.SubscriptionPlan), false, true, false, null, isEnabled: true);
                     if (subscriptionStatus.IsTrial)
                     {
                         if (subscriptionStatus.TrialDaysRemaining <= 1)

@@ -5,7 +5,6 @@
  * Navigating has an empty body, so every link in the page loads in place.
  */
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Models.Base;
 using Jalvoria.Core.Models.Users;
 using Jalvoria.Core.Services;
 using Jalvoria.Core.Services.Users;

@@ -11,7 +11,6 @@
 using Acr.UserDialogs;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.Services.Profiles;
 using Jalvoria.Core.Services.Users;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Users;

@@ -4,7 +4,6 @@
  */
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.ViewModels.Authentication;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.HealthRecord;
 using Jalvoria.Core.ViewModels.Profile;

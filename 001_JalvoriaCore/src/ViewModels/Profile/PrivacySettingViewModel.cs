@@ -8,7 +8,6 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Services.Users;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.ViewModels.Main;
 using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;

@@ -6,13 +6,10 @@
  */
 using DLToolkit.Forms.Controls;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Models.Snomed;
 using Jalvoria.Core.Models.Users;
 using Jalvoria.Core.Resx;
-using Jalvoria.Core.Services.Generic;
 using Jalvoria.Core.Services.HealthRecord;
 using Jalvoria.Core.Services.Users;
-using Jalvoria.Core.Services.Video;
 using Jalvoria.Core.ViewModels.Base;
 using System;
 using System.Threading.Tasks;

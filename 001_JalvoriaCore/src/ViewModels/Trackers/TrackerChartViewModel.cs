@@ -7,7 +7,6 @@
  */
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Helpers.Navigation;
-using Jalvoria.Core.Resx.Extension;
 using Jalvoria.Core.Services.Trackers;
 using Jalvoria.Core.ViewModels.Base;
 using System;

@@ -20,11 +20,8 @@ namespace Jalvoria.Core.ViewModels.Trackers
     using System.Windows.Input;
     using Xamarin.Forms;
     using Jalvoria.Core.Models.Generic;
-    using Jalvoria.Core.Helpers.Enumeration;
     using Jalvoria.Core.ViewModels.Dashboard;
     using Jalvoria.Core.ViewModels.Utility;
-    using Jalvoria.Core.Services.Medicines;
-    using Jalvoria.Core.Models.Medicines;
     #endregion
 
     public class TrackerEntryViewModel : ViewModelBase, IJavaScriptHandler

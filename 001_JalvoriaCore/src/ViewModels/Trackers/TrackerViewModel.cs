@@ -259,7 +259,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
                     }
                 }
 
-                if (!tile.ShowTick && tile.TileType == TrackerTileType.Standard)
+                if (!tile.ShowTick && tile.TileType == TrackerTileType.Tick)
                 {
                     uiTile.ShowTickNoData = true;
                     uiTile.ShowTextResult = true;
@@ -314,7 +314,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
 
                 if (tile.LastUpdatedByUser != null)
                 {
-                    if (tile.TileType == TrackerTileType.Standard || uiTile.Trend.Count == 0)
+                    if (tile.TileType == TrackerTileType.Tick || uiTile.Trend.Count == 0)
                     {
                         uiTile.ShowTick = true;
                         uiTile.ShowChart = false;

@@ -202,7 +202,7 @@ namespace Jalvoria.Core.ViewModels.Users
                     // message.
                     if (_userService.HasError)
                     {
-                        if (_userService.Error.ErrorCode == (int)Constants.ErrorCode.InvalidVerificationCode)
+                        if (_userService.Error.ErrorCode == (int)ErrorCode.InvalidVerificationCode)
                         {
                             _verificationCode.AddCustomError(_invalidVerificationCode);
                         }
@@ -269,18 +269,18 @@ namespace Jalvoria.Core.ViewModels.Users
                     // When the e-mail or username is taken, the conflicting value and the service
                     // error go on a UserRegistrationError, and the user is sent to the login
                     // screen with it.
-                    if (_userService.Error.ErrorCode == (int)Constants.ErrorCode.EmailExists)
+                    if (_userService.Error.ErrorCode == (int)ErrorCode.EmailAlreadyExist)
                     {
                         model.Email = userRegData.UserInfo.Email;                        
                         await NavigateToLoginView(model);                        
                     }
-                    else if (_userService.Error.ErrorCode == (int)Constants.ErrorCode.UsernameExists)
+                    else if (_userService.Error.ErrorCode == (int)ErrorCode.UsernameAlreadyExist)
                     {
                         model.Username = userRegData.UserInfo.Username; 
                         await NavigateToLoginView(model);
                     }
-                    else if (_userService.Error.ErrorCode == (int)Constants.ErrorCode.InvalidAppSettingsExist
-                        || _userService.Error.ErrorCode == (int)Constants.ErrorCode.ServerFallToConnectAppinDB)
+                    else if (_userService.Error.ErrorCode == (int)ErrorCode.InvalidAppSettingsExist
+                        || _userService.Error.ErrorCode == (int)ErrorCode.ServerFallToConnectAppinDB)
                     {
                         // For these two error codes nothing is done, and IsValid stays true.
                         ;

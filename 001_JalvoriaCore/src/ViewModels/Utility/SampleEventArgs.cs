@@ -8,7 +8,6 @@ using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.Services;
 using Plugin.Media.Abstractions;
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.ViewModels.DetailItems;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Jalvoria.Core.ViewModels.Utility

@@ -11,7 +11,6 @@ using Jalvoria.Core.Controls;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Models.Trackers;
-using Jalvoria.Core.Repositories;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services;
 using Jalvoria.Core.Services.Trackers;
@@ -20,7 +19,6 @@ using Jalvoria.Core.ViewModels.About;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Utility;
 using Jalvoria.Core.Views.Profile;
-using Jalvoria.Core.Views.Timeline;
 using Jalvoria.Core.Views.Trackers;
 using Jalvoria.Core.Views.Utility;
 

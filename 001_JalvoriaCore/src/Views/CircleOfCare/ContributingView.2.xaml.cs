@@ -8,6 +8,11 @@ namespace Jalvoria.Core.Views.CircleOfCare
 {
     public partial class ContributingView : BaseContentPage
     {
+		private object LoadSubAccountsHeaderTemplate()
+		{
+			return new pi().LoadDataTemplate();
+		}
+
 		private sealed partial class pi
 		{
 			internal object LoadDataTemplate()

@@ -5,115 +5,84 @@ using UXDivers.Grial;
 using Jalvoria.Core.Controls;
 using Jalvoria.Core.ViewModels.CircleOfCare;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.Helpers.Common;
 
 namespace Jalvoria.Core.Views.CircleOfCare
 {
     public partial class ContributingView : BaseContentPage
     {
-        public ContributingView(IHealthViewModel healthViewModel)
+        private object LoadSubAccountItemTemplate()
         {
-            var model = new ContributingViewModel(healthViewModel);
-            model.FromAccountManagementView = true;
-            BindingContext = model;
-            MessagingCenter.Subscribe<string>(this, MessagingServiceQuestion.StopFirstLoader, (sender) =>
+            var avatar = new CircleCachedImage
             {
-                model.IsLoader = false;
-            });
-            InitializeComponent();
-        }
-        
-        public void SubAccounts_More_Tapped(object sender, EventArgs e)
-        {
-            var model = (ContributingViewModel)BindingContext;
-            model.SubAccounts_More_With_UserModel();
-        }
+                BackgroundColor = Color.Transparent,
+                HeightRequest = 60d,
+                WidthRequest = 60d,
+                HorizontalOptions = LayoutOptions.Center
+            };
+            Grid.SetRow(avatar, 0);
+            Grid.SetColumn(avatar, 0);
+            avatar.SetDynamicResource(CircleCachedImage.BorderColorProperty, "ListViewSeparatorColor");
+            avatar.SetValue(CircleCachedImage.BorderSizeProperty, 1d);
+            avatar.SetBinding(CachedImage.SourceProperty, "BackgroundImage");
 
-        protected override void OnDisappearing()
-        {
-            base.OnDisappearing();
-            if (BindingContext is ContributingViewModel contributingViewModel)
+            var nameLabel = new Label
             {
-                contributingViewModel.RemoveViewModelMessagingEvents();
-            }
-        }
+                FontFamily = (string)Application.Current.Resources["AppSemiboldFontFamily"],
+                LineBreakMode = LineBreakMode.TailTruncation,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetColumn(nameLabel, 1);
+            nameLabel.SetBinding(Label.TextProperty, "Name");
 
-        private DataTemplate CreateSubAccountItemTemplate()
-        {
-            return new DataTemplate(() =>
+            var smallIcon = new Label
             {
-                var avatar = new CircleCachedImage
-                {
-                    BackgroundColor = Color.Transparent,
-                    HeightRequest = 60d,
-                    WidthRequest = 60d,
-                    HorizontalOptions = LayoutOptions.Center
-                };
-                Grid.SetRow(avatar, 0);
-                Grid.SetColumn(avatar, 0);
-                avatar.SetDynamicResource(CircleCachedImage.BorderColorProperty, "ListViewSeparatorColor");
-                avatar.SetValue(CircleCachedImage.BorderSizeProperty, 1d);
-                avatar.SetBinding(CachedImage.SourceProperty, "BackgroundImage");
+                FontSize = 20d,
+                HorizontalOptions = LayoutOptions.Center,
+                Text = "\uE9BE",
+                VerticalOptions = LayoutOptions.Center
+            };
+            smallIcon.SetDynamicResource(VisualElement.StyleProperty, "FontIcon");
+            smallIcon.SetDynamicResource(Label.TextColorProperty, "BlackColor");
 
-                var nameLabel = new Label
-                {
-                    FontFamily = (string)Application.Current.Resources["AppSemiboldFontFamily"],
-                    LineBreakMode = LineBreakMode.TailTruncation,
-                    VerticalTextAlignment = TextAlignment.Center
-                };
-                Grid.SetColumn(nameLabel, 1);
-                nameLabel.SetBinding(Label.TextProperty, "Name");
+            var largeIcon = new Label
+            {
+                FontSize = 40d,
+                HorizontalOptions = LayoutOptions.End,
+                Text = "\uE9EA",
+                VerticalOptions = LayoutOptions.Center
+            };
+            largeIcon.SetDynamicResource(VisualElement.StyleProperty, "FontIcon");
+            largeIcon.SetDynamicResource(Label.TextColorProperty, "BlackColor");
 
-                var smallIcon = new Label
-                {
-                    FontSize = 20d,
-                    HorizontalOptions = LayoutOptions.Center,
-                    Text = "\uE9BE",
-                    VerticalOptions = LayoutOptions.Center
-                };
-                smallIcon.SetDynamicResource(VisualElement.StyleProperty, "FontIcon");
-                smallIcon.SetDynamicResource(Label.TextColorProperty, "BlackColor");
+            var iconGrid = new Grid();
+            Grid.SetRow(iconGrid, 0);
+            Grid.SetColumn(iconGrid, 2);
+            iconGrid.Children.Add(smallIcon);
+            iconGrid.Children.Add(largeIcon);
 
-                var largeIcon = new Label
-                {
-                    FontSize = 40d,
-                    HorizontalOptions = LayoutOptions.End,
-                    Text = "\uE9EA",
-                    VerticalOptions = LayoutOptions.Center
-                };
-                largeIcon.SetDynamicResource(VisualElement.StyleProperty, "FontIcon");
-                largeIcon.SetDynamicResource(Label.TextColorProperty, "BlackColor");
+            var card = new CardView();
+            card.SetValue(CardView.PaddingProperty, new Thickness(15d));
+            card.SetValue(CardView.ColumnSpacingProperty, 20d);
+            card.SetValue(CardView.CornerRadiusProperty, 12d);
+            card.SetValue(CardView.RowSpacingProperty, 5d);
+            card.SetValue(CardView.ShadowSizeProperty, 10f);
+            card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            card.Children.Add(avatar);
+            card.Children.Add(nameLabel);
+            card.Children.Add(iconGrid);
 
-                var iconGrid = new Grid();
-                Grid.SetRow(iconGrid, 0);
-                Grid.SetColumn(iconGrid, 2);
-                iconGrid.Children.Add(smallIcon);
-                iconGrid.Children.Add(largeIcon);
+            var tapGesture = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            tapGesture.Tapped += SubAccounts_More_Tapped;
 
-                var card = new CardView();
-                card.SetValue(CardView.PaddingProperty, new Thickness(15d));
-                card.SetValue(CardView.ColumnSpacingProperty, 20d);
-                card.SetValue(CardView.CornerRadiusProperty, 12d);
-                card.SetValue(CardView.RowSpacingProperty, 5d);
-                card.SetValue(CardView.ShadowSizeProperty, 10f);
-                card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                card.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                card.Children.Add(avatar);
-                card.Children.Add(nameLabel);
-                card.Children.Add(iconGrid);
-
-                var tapGesture = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-                tapGesture.Tapped += SubAccounts_More_Tapped;
-
-                var root = new Grid
-                {
-                    Padding = new Thickness(15d, 0d, 15d, 15d)
-                };
-                root.GestureRecognizers.Add(tapGesture);
-                root.Children.Add(card);
-                return root;
-            });
+            var root = new Grid
+            {
+                Padding = new Thickness(15d, 0d, 15d, 15d)
+            };
+            root.GestureRecognizers.Add(tapGesture);
+            root.Children.Add(card);
+            return root;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContributingView : BaseContentPage
     {
-        private static object CreateContributingHeaderTemplate()
+        private static object LoadContributingHeaderTemplate()
         {
             var headerGrid = new Grid
             {

@@ -10,8 +10,15 @@ namespace Jalvoria.Core.Views.CircleOfCare
     {
 		#region Data Template
 
+		private object LoadContributingItemTemplate()
+		{
+			return new pl { root = this }.LoadDataTemplate();
+		}
+
 		private sealed partial class pl
 		{
+			internal ContributingView root;
+
 			internal object LoadDataTemplate ()
 			{
 				// LABEL OVER GRIDS

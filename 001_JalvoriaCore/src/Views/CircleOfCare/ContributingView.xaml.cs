@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using Jalvoria.Core.Controls;
 using Jalvoria.Core.Converters;
+using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.CircleOfCare;
 using Jalvoria.Core.Views.Templates;
@@ -30,8 +31,8 @@ namespace Jalvoria.Core.Views.CircleOfCare
 
 			var segmentedTabResources = new ResourceDictionary();
 			segmentedTabResources.SetAndLoadSource(
-				new Uri("/Styles/TabControl/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
-				"Styles/TabControl/SegmentedTabResources.xaml",
+				new Uri("/src/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
+				"src/SegmentedTabResources.xaml",
 				typeof(ContributingView).GetTypeInfo().Assembly,
 				null);
 
@@ -110,6 +111,30 @@ namespace Jalvoria.Core.Views.CircleOfCare
 			body.Children.Add(pageTabs);
 			PageContent.Body = body;
 			Content = PageContent;
+		}
+
+		private void SubAccounts_More_Tapped(object sender, EventArgs e)
+		{
+			var model = (sender as VisualElement).BindingContext as UIDataCategory;
+			((ContributingViewModel)BindingContext).ShowSubAccountOptionsMenuCommand.Execute(model);
+		}
+
+		private void OtherUsers_More_Tapped(object sender, EventArgs e)
+		{
+			var model = (sender as VisualElement).BindingContext as UIDataCategory;
+			((ContributingViewModel)BindingContext).ShowOtherUsersOptionsMenuCommand.Execute(model.Contributing);
+		}
+
+		private void AcceptContributingRequest_Tapped(object sender, EventArgs e)
+		{
+			var model = (sender as VisualElement).BindingContext as UIDataCategory;
+			((ContributingViewModel)BindingContext).AcceptInviteCommand.Execute(model.Contributing);
+		}
+
+		private void DeclineContributingRequest_Tapped(object sender, EventArgs e)
+		{
+			var model = (sender as VisualElement).BindingContext as UIDataCategory;
+			((ContributingViewModel)BindingContext).DeclineInviteCommand.Execute(model.Contributing);
 		}
 
 		private static Binding Translate(string key)

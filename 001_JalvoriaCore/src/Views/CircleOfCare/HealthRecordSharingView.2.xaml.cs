@@ -8,10 +8,6 @@ using Jalvoria.Core.Controls;
 using Jalvoria.Core.Converters;
 using Jalvoria.Core.Views.Common;
 using Jalvoria.Core.Views.Templates;
-using Jalvoria.Core.ViewModels.ProfileViewModels;
-using Jalvoria.Core.ViewModels.DashBoardViewModels;
-using Jalvoria.Core.ViewModels.TrackerViewModels;
-using Jalvoria.Core.ViewModels.CircleOfCareViewModels;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.Helpers;
 using Xamarin.Essentials;
@@ -27,23 +23,18 @@ namespace Jalvoria.Core.Views.CircleOfCare
         private AppMainTemplate PageContent;
         private TabControl pageTabs;
 
-        public HealthRecordSharingView()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             MainPage = this;
 
             var segmentedTabResources = new ResourceDictionary();
             segmentedTabResources.SetAndLoadSource(
-                new Uri("/Styles/TabControl/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
-                "Styles/TabControl/SegmentedTabResources.xaml",
+                new Uri("/src/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
+                "src/SegmentedTabResources.xaml",
                 typeof(HealthRecordSharingView).GetTypeInfo().Assembly,
                 null);
 
-            SetBinding(TitleProperty, "ViewTitle");
+            this.SetBinding(TitleProperty, "ViewTitle");
             SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Top | IOSSafeArea.Bottom);
             SetValue(UXDivers.Grial.Effects.IOSSafeAreaBottomSizeProperty, 1d);
             SetValue(UXDivers.Grial.Effects.IOSSafeAreaTopSizeProperty, 10d);
@@ -67,7 +58,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
             pageTitle.SetBinding(PageTitle.TitleProperty, "ViewTitle");
             pageTitle.SetValue(PageTitle.ShowBackProperty, true);
 
-            pageTabs = new TabControl { Style = (Style)Resources["SegmentedTabStyle"] };
+            pageTabs = new TabControl { Style = (Style)segmentedTabResources["SegmentedTabStyle"] };
 
             // Shared with others
             var sharedWithOthersTab = new TabItem();

@@ -1,6 +1,5 @@
  using System;
  using Xamarin.Forms;
- using Jalvoria.Core.Resources.Localization;
  using UXDivers.Grial;
  using Xamarin.Essentials;
  using FFImageLoading.Forms;
@@ -9,17 +8,30 @@
  {
      public partial class HealthRecordSharingView : BaseContentPage
      {
-         public HealthRecordSharingView()
-         {
-             InitializeComponent();
-             InitializeData();
-         }
- 
-         void InitializeData()
+         private object CreateSharedWithOthersHeader()
          {
              #region LoadDataTemplate
              var LoadDataTemplate = new Func<object>(() =>
              {
+                 var titleLabel = new Label()
+                 {
+                     HorizontalOptions = LayoutOptions.FillAndExpand,
+                     Style = (Style)Application.Current.Resources["LabelBoldStyle"],
+                     VerticalOptions = LayoutOptions.Center,
+                     FontSize = new OnIdiom<double> { Phone = 21, Tablet = 25 }
+                 };
+                 titleLabel.SetBinding(Label.TextProperty, Translate("HealthRecordSharingViewSharedWithOthersTitle"));
+ 
+                 var descriptionLabel = new Label()
+                 {
+                     HorizontalOptions = LayoutOptions.FillAndExpand,
+                     Margin = new Thickness(0,0,0,15),
+                     VerticalOptions = LayoutOptions.Center,
+                     Opacity = 0.7,
+                     FontSize = new OnIdiom<double> { Phone = 18, Tablet = 22 }
+                 };
+                 descriptionLabel.SetBinding(Label.TextProperty, Translate("HealthRecordSharingViewSharedWithOthersDescription"));
+ 
                  var healthRecordGrid = new Grid()
                  {
                      ColumnSpacing = 5,
@@ -53,26 +65,11 @@
                      Children =
                      {
                          {
-                             new Label()
-                             {
-                             HorizontalOptions = LayoutOptions.FillAndExpand,
-                             Style = (Style)Application.Current.Resources["LabelBoldStyle"],
-                             Text = Translate.HealthRecordSharingViewSharedWithOthersTitle,
-                             VerticalOptions = LayoutOptions.Center,
-                             FontSize = new OnIdiom<double> { Phone = 21, Tablet = 25 }
-                             },
+                             titleLabel,
                              0, 0
                          },
                          {
-                             new Label()
-                             {
-                                HorizontalOptions = LayoutOptions.FillAndExpand,
-                                Margin = new Thickness(0,0,0,15),
-                                Text = Translate.HealthRecordSharingViewSharedWithOthersDescription,
-                                VerticalOptions = LayoutOptions.Center,
-                                Opacity = 0.7,
-                                FontSize = new OnIdiom<double> { Phone = 18, Tablet = 22 }
-                             },
+                             descriptionLabel,
                              0, 1
                          },
                          {
@@ -91,7 +88,7 @@
                  return healthRecordGrid;
              });
              #endregion LoadDataTemplate
-             this.GridLayoutDataTemplate = new DataTemplate(LoadDataTemplate);
+             return LoadDataTemplate();
          }
  
      }

@@ -4,14 +4,21 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.CircleOfCare
 {
-    public partial class HealthRecordSharingView : Jalvoria.Core.Views.Common.BaseContentPage
+    public partial class HealthRecordSharingView : Jalvoria.Core.BaseContentPage
     {
+        private object CreateSharedWithOthersItem()
+        {
+            return new pr { root = this }.LoadDataTemplate();
+        }
+
         private sealed partial class pr
         {
+            internal HealthRecordSharingView root;
+
             internal object LoadDataTemplate()
             {
                 var container = new Grid();
-                container.SetValue(Layout.PaddingProperty, new Thickness(15, 0, 15, 15));
+                container.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(15, 0, 15, 15));
                 container.SetValue(VisualElement.HeightRequestProperty, 100d);
 
                 var card = new CardView();

@@ -7,6 +7,11 @@ namespace Jalvoria.Core.Views.CircleOfCare
 {
     public partial class HealthRecordSharingView : BaseContentPage
     {
+        private object CreateSharedWithMeHeader()
+        {
+            return new SharedWithMeTemplate().LoadDataTemplate();
+        }
+
         private sealed partial class SharedWithMeTemplate
         {
             internal object LoadDataTemplate()

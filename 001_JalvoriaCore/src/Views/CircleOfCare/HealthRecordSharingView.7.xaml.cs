@@ -7,23 +7,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
 {
     public partial class HealthRecordSharingView : BaseContentPage
     {
-        public HealthRecordSharingView()
-        {
-            InitializeComponent();
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            ((HealthRecordSharingViewModel) BindingContext).OnAppearing();
-        }
-
-        private void InitializeComponent()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(HealthRecordSharingView));
-        }
-
-        private object LoadDataTemplate()
+        private object CreateSharedWithMeItem()
         {
             var grid = new Grid { HeightRequest = 100, Padding = new Thickness(15, 0, 15, 15) };
 

@@ -8,8 +8,6 @@ using Xamarin.Forms.Xaml;
 using Jalvoria.Core.ViewModels.CircleOfCare;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Generic;
-using Template = Jalvoria.Core.Resources.Templates;
-using Utils = Jalvoria.Core.Resources.Utils;
 using Jalvoria.Core.Helpers;
 using Newtonsoft.Json;
 

@@ -206,7 +206,7 @@ namespace Jalvoria.Core.Views.Common
             TimePickerGrid.Children.Add(TimePickerLabel, 0, _timePickerGridRowNumber);
             Label RoundedLabelCheckbox = new Label
             {
-                Text = JalvoriaFontIcon.MinusCircleOutline,
+                Text = Helpers.Fonts.JalvoriaIconsFont.MinusRound,
                 Style = (Style)Application.Current.Resources["JalvoriaFontIcon"],
                 FontSize = 22,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,

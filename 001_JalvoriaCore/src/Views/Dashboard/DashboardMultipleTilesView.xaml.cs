@@ -1,5 +1,4 @@
 using Jalvoria.Core.Constants;
-using Jalvoria.Core.Dashboard.Models;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.ViewModels.Dashboard;
 using Xamarin.Forms;

@@ -1,6 +1,7 @@
 using Jalvoria.Core.ViewModels.Dashboard;
 using System;
 using System.ComponentModel;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.Dashboard

@@ -37,9 +37,9 @@ namespace Jalvoria.Core.Views.Devices
 				{ "InverseBoolConverter", inverseBoolConverter },
 				{ "TextToBoolConverter", textToBoolConverter },
 			};
-			SetValue (Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Top | IOSSafeArea.Bottom);
-			SetValue (Effects.IOSSafeAreaBottomSizeProperty, 1d);
-			SetValue (Effects.IOSSafeAreaTopSizeProperty, 10d);
+			SetValue (UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Top | IOSSafeArea.Bottom);
+			SetValue (UXDivers.Grial.Effects.IOSSafeAreaBottomSizeProperty, 1d);
+			SetValue (UXDivers.Grial.Effects.IOSSafeAreaTopSizeProperty, 10d);
 			SetValue (ViewModelLocator.AutoWireViewModelProperty, true);
 
 			var modalTemplate = new AppModalTemplate ();

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Jalvoria.Core.Services;
 using Jalvoria.Core.ViewModels.Base;
-using Jalvoria.Core.ViewModels.Common;
 using Jalvoria.Core.ViewModels.Devices;
-using Jalvoria.Core.Views.Base;
 using UXDivers.Grial;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Jalvoria.Core.Extensions;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.ViewModels.HealthRecord;
 using Jalvoria.Core.Views.Templates;

@@ -1,5 +1,4 @@
 using System;
-using Jalvoria.Core.Models.Family;
 using Jalvoria.Core.Resx;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.HealthRecord;

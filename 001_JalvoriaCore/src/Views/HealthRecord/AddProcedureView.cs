@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace Jalvoria.Core.Views.HealthRecord
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Views\\HealthRecord\\AddProcedureView.xaml")]
 	public partial class AddProcedureView : BaseContentPage
 	{
 		ToolbarItem _toolbarItem;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.HealthRecord
 {
-    [XamlFilePath("Views\\HealthRecord\\BasicsView.xaml")]
     public partial class BasicsView : BaseContentPage
     {
         private ToolbarItem _toolbarItem;

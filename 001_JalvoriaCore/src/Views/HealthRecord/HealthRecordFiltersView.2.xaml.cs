@@ -14,12 +14,19 @@ namespace Jalvoria.Core.Views.HealthRecord
     {
         private const string CollapseIcon = "\uEA08";
 
+        private AppFormTemplate PageTemplate;
+        private CardView ProfileOuterBlockStackLayout;
+        private StackLayout ProfileContentBlockStackLayout;
+        private StackLayout UpCommingAppointmentsContentBlockStackLayout;
+        private Button ProfileFilterCollapseButton;
+        private Button UpcomingAppointmentsFilterCollapseButton;
+
         private void InitializeComponent()
         {
             var filterResources = new ResourceDictionary();
             filterResources.SetAndLoadSource(
-                new Uri("/Styles/TabControl/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
-                "Styles/TabControl/SegmentedTabResources.xaml",
+                new Uri("/src/SegmentedTabResources.xaml;assembly=Jalvoria.Core", UriKind.RelativeOrAbsolute),
+                "src/SegmentedTabResources.xaml",
                 typeof(HealthRecordFiltersView).GetTypeInfo().Assembly,
                 null);
 

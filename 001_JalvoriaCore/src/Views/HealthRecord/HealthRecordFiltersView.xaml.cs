@@ -1,10 +1,7 @@
 using System;
-using Jalvoria.Core.Helpers.Device;
 using Jalvoria.Core.ViewModels;
-using Jalvoria.Core.ViewModels.Account;
 using Jalvoria.Core.ViewModels.HealthRecord;
 using Xamarin.Forms;
-using static Jalvoria.Core.Domain.CommonEnums;
 using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.HealthRecord

@@ -1,5 +1,4 @@
 using Jalvoria.Core.Models.Generic;
-using Jalvoria.Core.Models.Measurements;
 using Jalvoria.Core.ViewModels.HealthRecord;
 using System;
 using System.ComponentModel;

@@ -5,6 +5,8 @@ namespace Jalvoria.Core.Views.HealthRecord
     {
         private sealed partial class nh
         {
+            internal UserHealthRecordView root;
+
             internal object LoadDataTemplate()
             {
                 var stack = new StackLayout();

@@ -1,17 +1,11 @@
-using Jalvoria.Core.Data.DTO;
 using Jalvoria.Core.Services;
-using Jalvoria.Core.Util.Extensions;
 using Jalvoria.Core.ViewModels;
-using Jalvoria.Core.Views.Component;
 using Jalvoria.Core.Views.Templates;
-using Jalvoria.Core.Views.View;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Rg.Plugins.Popup.Services;
 using Microcharts;
-using Jalvoria.Core.Util.Converters;
-using Jalvoria.Core.ViewModels.Searchable;
 using FFImageLoading.Forms;
 
 namespace Jalvoria.Core.Views.HealthRecord

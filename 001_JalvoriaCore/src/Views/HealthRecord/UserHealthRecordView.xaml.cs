@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.HealthRecord
 {
-    [XamlFilePath("Views\\HealthRecord\\UserHealthRecordView.xaml")]
     public partial class UserHealthRecordView : BaseContentPage
     {
         UserHealthRecordViewModel _viewModel;
@@ -16,6 +15,7 @@ namespace Jalvoria.Core.Views.HealthRecord
         public UserHealthRecordView()
         {
             InitializeComponent();
+            UpcomingAppointmentsListView.GroupHeaderTemplate = new DataTemplate(() => new nh { root = this }.LoadDataTemplate());
             _viewModel = BindingContext as UserHealthRecordViewModel;
             NavigationPage.SetBackButtonTitle(this, "");
         }

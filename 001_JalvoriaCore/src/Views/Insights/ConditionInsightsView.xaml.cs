@@ -7,7 +7,6 @@ using Jalvoria.Core.ViewModels.Insights;
 
 namespace Jalvoria.Core.Views.Insights
 {
-    [XamlFilePath("Views\\Insights\\ConditionInsightsView.xaml")]
     public partial class ConditionInsightsView : BaseContentPage
     {
         ConditionInsightsViewModel _viewModel;

@@ -8,8 +8,6 @@ using Jalvoria.Core.ViewModels.Base;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Jalvoria.Core.Settings;
-using Jalvoria.Core.ApiModels.Output.Base;
 
 
 namespace Jalvoria.Core.Views.Insights

@@ -1,6 +1,5 @@
 using System;
 using Acr.UserDialogs;
-using Jalvoria.Core.Services.Cloud;
 using Jalvoria.Core.Services.LabTests;
 using Jalvoria.Core.ViewModels.Base;
 using Xamarin.Forms;

@@ -2,8 +2,6 @@ using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Services;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.LabTests;
-using Jalvoria.Core.Views.Actions;
-using Jalvoria.Core.Views.Base;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

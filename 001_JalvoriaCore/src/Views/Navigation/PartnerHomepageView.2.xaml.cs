@@ -10,19 +10,17 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.Navigation
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PartnerHomepageView : BaseContentPage
     {
-        public PartnerHomepageView()
+        private sealed partial class CustomLinkTemplateLoader
         {
-            InitializeComponent();
-        }
+            internal object[] parentValues;
 
-        private DataTemplate CreatePartnerItemTemplate()
-        {
-            // The factory runs once for each tile, so every item gets its own grid and children.
-            return new DataTemplate(() =>
+            internal PartnerHomepageView root;
+
+            internal object LoadDataTemplate()
             {
+                // The factory runs once for each tile, so every item gets its own grid and children.
                 var grid = new Grid
                 {
                     HeightRequest = 150,
@@ -38,7 +36,7 @@ namespace Jalvoria.Core.Views.Navigation
                 // reach existing tiles. The cast throws if the resource is not a Color.
                 var background = new BoxView
                 {
-                    BackgroundColor = (Color)FindResource("BrandBlockBackgroundColor"),
+                    BackgroundColor = (Color)root.FindResource("BrandBlockBackgroundColor"),
                     CornerRadius = 12,
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
@@ -70,7 +68,7 @@ namespace Jalvoria.Core.Views.Navigation
                 grid.Children.Add(title);
 
                 return grid;
-            });
+            }
         }
 
         private object FindResource(string key)

@@ -3,9 +3,13 @@ using Xamarin.Forms.Xaml;
 using Jalvoria.Core;
 
 namespace Jalvoria.Core.Views.Navigation {
-    public partial class PartnerHomepageView : global::Jalvoria.Core.Views.Base.BaseContentPage {
+    public partial class PartnerHomepageView : global::Jalvoria.Core.BaseContentPage {
 
-        private sealed partial class hu {
+        private sealed partial class ActivityTemplateLoader {
+
+            internal object[] parentValues;
+
+            internal PartnerHomepageView root;
 
             internal object LoadDataTemplate() {
                 var grid = new Grid {

@@ -1,5 +1,4 @@
 using Jalvoria.Core.ViewModels.Profile;
-using Jalvoria.Core.Views.Popups;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Jalvoria.Core.ViewModels.Profile;
-using Jalvoria.Core.Views.Starter;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;

@@ -1,10 +1,6 @@
 using System;
-using Jalvoria.Core.BLLs;
-using Jalvoria.Core.Definitions.Enums;
 using Jalvoria.Core.Models;
-using Jalvoria.Core.Services.ServiceResponses;
 using Jalvoria.Core.ViewModels.Profile;
-using Jalvoria.Core.ViewModels.Shared;
 using Polly;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using Jalvoria.Core.Controls;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Helpers.Fonts;
-using Jalvoria.Core.Models.Base;
 using Jalvoria.Core.ViewModels.Profile;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using Jalvoria.Core.ViewModels.SocialNetworking;
-using Jalvoria.Core.Views.Base;
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;

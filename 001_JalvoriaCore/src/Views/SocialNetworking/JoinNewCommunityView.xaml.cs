@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.SocialNetworking
 {
-    [XamlFilePath("Views\\SocialNetworking\\JoinNewCommunityView.xaml")]
     public partial class JoinNewCommunityView : BaseContentPage
     {
         #region Services

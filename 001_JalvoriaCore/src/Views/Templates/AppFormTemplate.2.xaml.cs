@@ -3,6 +3,7 @@ using Jalvoria.Core.Views.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CardView = UXDivers.Grial.CardView;
+using CustomActivityIndicator = Jalvoria.Core.Controls.CustomActivityIndicator;
 using GrialEffects = UXDivers.Grial.Effects;
 using IOSSafeArea = UXDivers.Grial.IOSSafeArea;
 using OnOrientationDouble = UXDivers.Grial.OnOrientationDouble;
@@ -10,7 +11,6 @@ using TranslateExtension = UXDivers.Grial.TranslateExtension;
 
 namespace Jalvoria.Core.Views.Templates
 {
-    [ContentProperty("Child")]
     public partial class AppFormTemplate : ContentView
     {
         private AppFormTemplate Root;
@@ -28,11 +28,6 @@ namespace Jalvoria.Core.Views.Templates
         private Button ReceivedButton;
         private Button SentButton;
         private Button NewMessageButton;
-
-        public AppFormTemplate()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

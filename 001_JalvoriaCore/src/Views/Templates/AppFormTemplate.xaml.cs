@@ -3,7 +3,6 @@ using System;
 using System.Windows.Input;
 using Jalvoria.Core.ViewModels;
 using Xamarin.Forms;
-using Jalvoria.Core.Views.Inbox;
 using Jalvoria.Core.Views.Navigation;
 using UXDivers.Grial;
 

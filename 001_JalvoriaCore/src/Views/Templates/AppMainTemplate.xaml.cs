@@ -50,7 +50,7 @@ namespace Jalvoria.Core.Views.Templates
                 cvShadow.BackgroundColor = (Color)Application.Current.Resources["MainMenuSubAccountBackgroundColor"];
             }
 
-            if (Tools.PlatformInfo.IsAndroidApi35Plus())
+            if (PlatformInfo.IsAndroidApi35Plus())
                 AppMainTemplateGrid.Padding = new Thickness(0, 10, 0, 0);
             else
                 AppMainTemplateGrid.Padding = new Thickness(0);

@@ -1,4 +1,3 @@
-using Jalvoria.Core.Common;
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Interfaces;
 using Jalvoria.Core.Models.Generic;

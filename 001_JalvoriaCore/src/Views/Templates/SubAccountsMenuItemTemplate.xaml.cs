@@ -1,9 +1,7 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Services;
-using Jalvoria.Core.ViewModels.Tabs.Main.Menu;
 using Jalvoria.Core.Views.Common;
-using Jalvoria.Core.Views.Tabs.Main.Menu;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

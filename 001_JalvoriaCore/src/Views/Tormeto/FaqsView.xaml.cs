@@ -1,6 +1,4 @@
-using Jalvoria.Core.Resources.Locales;
 using Jalvoria.Core.ViewModels.Tormeto;
-using Jalvoria.Core.Views.Subviews.Tormeto;
 using UXDivers.Grial;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using System;
 using Jalvoria.Core.Helpers.Ui;
-using Jalvoria.Core.Serializable;
 using Jalvoria.Core.Services;
 using Jalvoria.Core.ViewModels.Trackers;
 using Xamarin.Forms;

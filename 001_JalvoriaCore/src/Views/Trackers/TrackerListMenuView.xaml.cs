@@ -3,8 +3,6 @@ using Jalvoria.Core.Controls;
 using Jalvoria.Core.Helpers.Ui;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Services;
-using Jalvoria.Core.Services.HealthTracker;
-using Jalvoria.Core.Services.Matomo;
 using Jalvoria.Core.Services.Trackers;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Trackers;

@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.Trackers
 {
-    [XamlFilePath("Views\\Trackers\\TrackerReminderView.xaml")]
     public partial class TrackerReminderView : BaseContentPage
     {
         private TrackerReminderViewModel _viewModel;
@@ -259,12 +258,12 @@ namespace Jalvoria.Core.Views.Trackers
         }
         private void ShowPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (ShowPicker.SelectedIndex + 1 == (int)ReminderShowPicker.Every)
+            if (ShowPicker.SelectedIndex + 1 == (int)Models.ReminderSchedule.SpecificWeekDays)
             {
                 WeekGrid.IsVisible = true;
                 IntervalFieldBlock.IsVisible = false;
             }
-            else if (ShowPicker.SelectedIndex + 1 == (int)ReminderShowPicker.Interval)
+            else if (ShowPicker.SelectedIndex + 1 == (int)Models.ReminderSchedule.DaysInternal)
             {
                 WeekGrid.IsVisible = false;
                 IntervalFieldBlock.IsVisible = true;

@@ -1,6 +1,4 @@
-using Jalvoria.Core.Extensions;
 using Jalvoria.Core.Services.Trackers;
-using Jalvoria.Core.Termination;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Trackers;
 using System;

@@ -1,4 +1,3 @@
-using Jalvoria.Core.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Jalvoria.Core.ViewModels.Trends;

@@ -1,5 +1,4 @@
 using Jalvoria.Core.Converters;
-using Jalvoria.Core.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

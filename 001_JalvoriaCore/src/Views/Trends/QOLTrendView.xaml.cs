@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using UXDivers.Grial;
-using Jalvoria.Core.Resources.Strings;
-using Jalvoria.Core.Configurations;
 using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.Controls;
 using Jalvoria.Core.Interfaces;

@@ -7,6 +7,14 @@ namespace Jalvoria.Core.Views.Users
 {
     public partial class LoginView : BaseContentPage
     {
+        private Grid mainContainer;
+        private Label UserRegistrationErrorMessage;
+        private Entry LoginEntryField;
+        private Jalvoria.Core.Controls.CustomWebView CustomWebView;
+        private Entry PasswordEntryField;
+        private Label ShowPassword;
+        private Button SignInButton;
+
         private void InitializeComponent()
         {
             var firstValidationErrorConverter = new Converters.FirstValidationErrorConverter();

@@ -19,11 +19,16 @@ namespace Jalvoria.Core.Views.Users
 		private Button NextButton;
 		private Label GenderPickerArrow;
 
+		public OnBoardingStep4View()
+		{
+			InitializeComponent();
+			NavigationPage.SetBackButtonTitle(this, "");
+			NavigationPage.SetHasNavigationBar(this, false);
+		}
+
 		protected override void OnViewModelSet()
 		{
 			base.OnViewModelSet();
-
-			((OnBoardingStep4ViewModel)BindingContext).PageLoad();
 		}
 
 		private void AgePickerArrow_Tapped(object sender, System.EventArgs e)
@@ -38,7 +43,7 @@ namespace Jalvoria.Core.Views.Users
 
         private void Picker_Unfocused(object sender, FocusEventArgs e)
         {
-            if (((OnBoardingStep4ViewModel)BindingContext).SelectedGender.Value == null)
+            if (((OnBoardingStep4ViewModel)BindingContext).SelectedGender.Value.Key == null)
             {
                 GenderPickerArrow.FontFamily = GenderPickerArrow.FontFamily.Replace("-Var", "");
             }
@@ -57,9 +62,9 @@ namespace Jalvoria.Core.Views.Users
 			};
 
 			SetBinding(TitleProperty, Provide(new TranslateExtension { Key = "OnBoardingStep2ViewPageTitle" }));
-			SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
-			SetValue(Effects.IOSSafeAreaBottomSizeProperty, (double?)1d);
-			SetValue(Effects.IOSSafeAreaTopSizeProperty, (double?)10d);
+			SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
+			SetValue(UXDivers.Grial.Effects.IOSSafeAreaBottomSizeProperty, (double?)1d);
+			SetValue(UXDivers.Grial.Effects.IOSSafeAreaTopSizeProperty, (double?)10d);
 			SetValue(ViewModelLocator.AutoWireViewModelProperty, true);
 			SetDynamicResource(BackgroundColorProperty, "BasePageColor3");
 
@@ -80,7 +85,7 @@ namespace Jalvoria.Core.Views.Users
 				Padding = new Thickness(25, 30, 25, 15),
 				RowSpacing = 30
 			};
-			contentGrid.SetBinding(MarginProperty, Provide(new OnOrientationThickness
+			contentGrid.SetBinding(View.MarginProperty, Provide(new OnOrientationThickness
 			{
 				Portrait = new Thickness(10, 0),
 				LandscapePhone = new Thickness(100, 0),
@@ -130,7 +135,7 @@ namespace Jalvoria.Core.Views.Users
 				VerticalOptions = LayoutOptions.Center
 			};
 			Grid.SetRow(image, 1);
-			image.SetBinding(MarginProperty, Provide(new OnOrientationThickness
+			image.SetBinding(View.MarginProperty, Provide(new OnOrientationThickness
 			{
 				Portrait = new Thickness(0, 20, 0, 10),
 				LandscapePhone = new Thickness(0, 20, 0, 10),
@@ -331,7 +336,7 @@ namespace Jalvoria.Core.Views.Users
 
 			NextButton = new Button();
 			NextButton.SetBinding(Button.CommandProperty, new Binding("NavigateToNextStepCommand"));
-			NextButton.SetBinding(HorizontalOptionsProperty, Provide(new OnOrientationLayoutOptions
+			NextButton.SetBinding(View.HorizontalOptionsProperty, Provide(new OnOrientationLayoutOptions
 			{
 				PortraitPhone = LayoutOptions.Fill,
 				LandscapePhone = LayoutOptions.Center,

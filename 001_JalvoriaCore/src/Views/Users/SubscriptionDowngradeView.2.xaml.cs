@@ -64,7 +64,7 @@ namespace Jalvoria.Core.Views.Users
                     tapGestureRecognizer
                 }
             };
-            grid.SetBinding (Layout.PaddingProperty, ((IMarkupExtension<Binding>) padding).ProvideValue (null));
+            grid.SetBinding (Xamarin.Forms.Layout.PaddingProperty, ((IMarkupExtension<Binding>) padding).ProvideValue (null));
 
             grid.Children.Add (trackerViewSwitch);
             grid.Children.Add (selectedLabel);

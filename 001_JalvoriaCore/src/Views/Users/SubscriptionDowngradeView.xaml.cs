@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.Users
 {
-    [XamlFilePath("Views\\Users\\SubscriptionDowngradeView.xaml")]
     public partial class SubscriptionDowngradeView : BaseContentPage
     {
         SubscriptionDowngradeViewModel _viewModel;
@@ -16,6 +15,7 @@ namespace Jalvoria.Core.Views.Users
         public SubscriptionDowngradeView()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(content, new DataTemplate(LoadDataTemplate));
             this._viewModel = BindingContext as SubscriptionDowngradeViewModel;
             _viewModel.PropertyChanged += _viewModel_PropertyChanged;
             NavigationPage.SetHasNavigationBar(this, false);

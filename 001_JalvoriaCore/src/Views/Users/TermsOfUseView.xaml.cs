@@ -1,4 +1,3 @@
-using Jalvoria.Core.Utility;
 using Jalvoria.Core.ViewModels.Users;
 using System;
 using Xamarin.Forms;

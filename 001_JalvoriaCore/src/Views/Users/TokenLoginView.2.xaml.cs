@@ -25,18 +25,6 @@ namespace Jalvoria.Core.Views.Users
         Label ShowToken;
         Button SignInButton;
 
-        public TokenLoginView()
-        {
-            InitializeComponent();
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            ViewModel = (TokenLoginViewModel)BindingContext;
-            CustomWebView.Source = ViewModel.TermsAndConditionsUrl;
-        }
-
         //Temporal fix to remove the cursor from the textbox StudyIDEntryField
         public void Entry_Focused(object sender, FocusEventArgs e)
         {
@@ -68,33 +56,6 @@ namespace Jalvoria.Core.Views.Users
                 TextTransform thisTransform = TokenEntryField.TextTransform;
                 TokenEntryField.TextTransform = TextTransform.Lowercase;
                 TokenEntryField.TextTransform = thisTransform;
-            }
-        }
-
-        public void ShowPassword_Tapped(object sender, EventArgs e)
-        {
-            if (TokenEntryField.IsPassword)
-            {
-                Xamarin.Forms.FontImageSource eye;
-                if (Device.RuntimePlatform == Device.Android)
-                {
-                    eye = (FontImageSource)Resources["EyeIcon"];
-                }
-                else
-                {
-                    eye = (FontImageSource)Resources["EyeIconiOS"];
-                }
-                ShowToken.Text = eye.Glyph;
-                TokenEntryField.IsPassword = false;
-                TokenEntryField.CursorPosition = TokenEntryField.Text?.Length ?? 0;
-            }
-            else
-            {
-                Xamarin.Forms.FontImageSource eye;
-
-                eye = (FontImageSource)Resources["EyeSlashIcon"];
-                ShowToken.Text = eye.Glyph;
-                TokenEntryField.IsPassword = true;
             }
         }
 

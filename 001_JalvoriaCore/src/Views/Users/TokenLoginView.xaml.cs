@@ -42,6 +42,8 @@ namespace Jalvoria.Core.Views.Users
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            ViewModel = (TokenLoginViewModel)BindingContext;
+            CustomWebView.Source = ViewModel.TermsAndConditionsUrl;
 
 			GAHelper.SendView = "LoginView";
 			GAHelper.EventCategory = "Example-LoginViewLoaded";
@@ -72,6 +74,7 @@ namespace Jalvoria.Core.Views.Users
                 // Show password
                 ShowToken.Text = "\uE965";
                 this.TokenEntryField.IsPassword = false;
+                TokenEntryField.CursorPosition = TokenEntryField.Text?.Length ?? 0;
                 return;
             }
             // Hide password

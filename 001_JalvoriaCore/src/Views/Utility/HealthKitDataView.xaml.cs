@@ -3,7 +3,6 @@ using Jalvoria.Core.Helpers;
 using Jalvoria.Messages;
 
 using Xamarin.Forms;
-using Jalvoria.Core.Models.Heath;
 using UXDivers.Grial;
 using Jalvoria.Core;
 

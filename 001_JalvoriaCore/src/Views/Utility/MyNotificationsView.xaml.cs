@@ -1,5 +1,4 @@
 using Jalvoria.Core.Helpers;
-using Jalvoria.Core.Helpers.MemoryStore;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Notification;
 using Jalvoria.Core.Services;

@@ -1,6 +1,5 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Services;
-using Jalvoria.Core.Utility;
 using Jalvoria.Core.ViewModels;
 using Jalvoria.Core.ViewModels.Base;
 using Plugin.Settings;
@@ -14,7 +13,6 @@ using Jalvoria.Core.ViewModels.Utility;
 
 namespace Jalvoria.Core.Views.Utility
 {
-    [XamlFilePath("Views\\Utility\\StudyWelcomeView.xaml")]
     public partial class StudyWelcomeView : BaseContentPage
 	{
         #region Fields

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalvoria.Core.Views.Utility
 {
-    [XamlFilePath("Views\\Utility\\UpdateAppView.xaml")]
     public partial class UpdateAppView : BaseContentPage
     {
         protected readonly INavigationService NavigationService;

@@ -183,7 +183,7 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
                 return true;
             }
             GlobalSetting.SynRunningCount = 0;
-            Response<bool> result = await _deviceService.IsSyncRunning(ProviderId);
+            Models.Generic.BooleanResult result = await _deviceService.IsSyncRunning(ProviderId);
             GlobalSetting.IsDevicesSyncRunning = result.Result;
 
             return GlobalSetting.IsDevicesSyncRunning;
