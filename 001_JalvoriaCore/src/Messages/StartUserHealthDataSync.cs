@@ -1,0 +1,9 @@
+namespace Jalvoria.Messages
+{
+    /// <summary>
+    /// MessagingCenter message asking the platform part to start syncing health-store data.
+    /// </summary>
+    public class StartUserHealthDataSync
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.Users
+{
+    public class UserAccountPlan
+    {
+        public int TrackerLimit { get; set; }
+        public int ConditionLimit { get; set; }
+        public int LabTestLimit { get; set; }
+        public int SharedViewLimit { get; set; }
+        public int SubAccountLimit { get; set; }
+        public int AppDeviceLimit { get; set; }
+    }
+}

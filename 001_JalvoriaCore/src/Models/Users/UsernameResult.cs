@@ -1,0 +1,12 @@
+namespace Jalvoria.Core.Models.Users
+{
+    public class UsernameResult
+    {
+        public UsernameResult()
+        {
+            Username = string.Empty;
+        }
+
+        public string Username { get; set; }
+    }
+}

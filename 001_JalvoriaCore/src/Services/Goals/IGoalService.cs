@@ -1,0 +1,6 @@
+namespace Jalvoria.Core.Services.Goals
+{
+    public interface IGoalService : IBaseService
+    {
+    }
+}

@@ -1,0 +1,29 @@
+/*
+ * Backs the flat first-run walkthrough carousel (WalkthroughFlatView). The view passes its own Close and
+ * GoToStep; the flat step template binds MoveNextCommand (next step, or close after the last one),
+ * and CloseCommand runs the view's Close.
+ */
+using Jalvoria.Core.ViewModels.Base;
+using System;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace Jalvoria.Core.ViewModels.Utility
+{
+    public class WalkthroughFlatViewModel : ViewModelBase
+    {
+        private readonly Func<Task> _close;
+        private readonly Func<Task> _moveNext;
+
+        public WalkthroughFlatViewModel(Func<Task> close, Func<Task> moveNext)
+        {
+            _close = close;
+            _moveNext = moveNext;
+        }
+
+        public ICommand CloseCommand => new Command(async () => await _close());
+
+        public ICommand MoveNextCommand => new Command(async () => await _moveNext());
+    }
+}
