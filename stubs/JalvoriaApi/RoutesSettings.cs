@@ -1,0 +1,23 @@
+// Stands in for the app's back end: the settings routes under /api/v1/settings (api.md §2.3): the
+// study app's settings (name, footer, burger and more menus, custom links, tracker options, expiry
+// date), the init settings (theme) and the partner home page, all from seed.json. The study's name
+// and description come from the study itself.
+namespace JalvoriaApi
+{
+    public static class RoutesSettings
+    {
+        public static void MapSettingsRoutes(this WebApplication app)
+        {
+            var group = app.MapGroup("/api/v1/settings");
+            group.MapGet("/appinitsettings", (ApiStore store) => store.AppInitSettings);
+            var authed = group.Authed();
+            authed.MapGet("/appsettings", (ApiStore store) =>
+            {
+                var settings = store.AppSettings.Clone();
+                settings["basicAppInfo"] = new System.Text.Json.Nodes.JsonObject { ["name"] = store.Study.Name, ["description"] = store.Study.Description };
+                return settings;
+            });
+            authed.MapGet("/partner-homepage", (ApiStore store) => store.PartnerHomepage);
+        }
+    }
+}

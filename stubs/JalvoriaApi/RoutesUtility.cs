@@ -1,0 +1,26 @@
+// Stands in for the app's back end: the utility routes under /api/v1/utility (api.md §2.4). The
+// app reports each of its errors to sendfeedback, so the feedback is kept (and printed) as a debug
+// log, readable at GET /api/v1/utility/feedback. apistatus reports the store's maintenance switch,
+// which tests turn on through ApiStore.MaintenanceMode.
+namespace JalvoriaApi
+{
+    public static class RoutesUtility
+    {
+        public static void MapUtilityRoutes(this WebApplication app)
+        {
+            var group = app.MapGroup("/api/v1/utility");
+            group.MapPut("/sendfeedback", async (HttpContext ctx, ApiStore store) =>
+            {
+                var feedback = await Api.BodyObject(ctx.Request);
+                feedback["recordDate"] = DateTime.UtcNow;
+                feedback["deviceId"] = ctx.Request.Headers["x-deviceid"].ToString();
+                store.Feedback.Add(feedback);
+                Api.Log("feedback: " + feedback.Str("message"));
+                return Api.Success("Thank you for your feedback.");
+            });
+            group.MapGet("/feedback", (ApiStore store) => store.Feedback);
+            group.MapGet("/ping", () => new { utcTime = DateTime.UtcNow });
+            group.MapGet("/apistatus", (ApiStore store) => new { maintenanceMode = store.MaintenanceMode, message = store.MaintenanceMode ? store.MaintenanceMessage : string.Empty });
+        }
+    }
+}
