@@ -44,7 +44,13 @@ namespace JalvoriaApi
             {
                 return Api.TokenError("invalid_username", "The username was not found.");
             }
-            if (user.Password != Field("password"))
+            // The study login sends the study ID where a password would go.
+            bool studyLogin = !string.IsNullOrEmpty(user.StudyId) && user.Password != Field("password");
+            if (studyLogin && !user.StudyId.Equals(Field("password"), StringComparison.OrdinalIgnoreCase))
+            {
+                return Api.TokenError("invalid_study_id", "The study ID does not match the participant token.");
+            }
+            if (!studyLogin && user.Password != Field("password"))
             {
                 return Api.TokenError("invalid_grant", "The username or password is incorrect.");
             }

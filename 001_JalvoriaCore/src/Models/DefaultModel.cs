@@ -52,7 +52,21 @@ namespace Jalvoria.Core.Models
         PushNotificationCustomUrl = 23, // used for push notification to go to custom url, no specific purpose, generic
         PushNotificationHealthRecord = 24, // used for push notification to clicking the notification will go to app health record page
         PushNotificationTrackerRecordId = 25, // used for push notification to clicking the notification will go to app with tracker id
-        PushNotificationHealthRecordId = 26 // used for push notification to clicking the notification will go to app with health record id (click on the notification i am passed away, but get a chance to write the open letter) this is only for jalvoria clients
+        PushNotificationHealthRecordId = 26, // used for push notification to clicking the notification will go to app with health record id (click on the notification i am passed away, but get a chance to write the open letter) this is only for jalvoria clients
+        MedicationTrackerReminder = 27,
+        UserConditionReminder = 28,
+
+        // The names the Android part uses for the values above.
+        HomeScreen = Home,
+        UserAppointmentReminder = Appointment,
+        UserMedicineReminder = Medicine,
+        UserProcedureReminder = Procedure,
+        UserImmunisationReminder = Immunisation,
+        AppTrackerReminder = Tracker,
+        LabtestReminder = LabTest,
+        TrackerReminder = PushNotificationTracker,
+        CustomUrl = PushNotificationCustomUrl,
+        TrackerCustomReminder = PushNotificationTrackerRecordId
     }
 
     /// <summary>

@@ -23,14 +23,12 @@ using xf = Xamarin.Forms;
 
 using Firebase;
 
-using Google.Apis.Fitness.v1;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Plugin.Permissions;
 using Jalvoria.Core.Resources;
-using Jalvoria.Core.Views.Scans;
 using Jalvoria.Core.Helpers;
 using System.Globalization;
 using AndroidX.Core.Content;
@@ -41,9 +39,7 @@ using Plugin.CurrentActivity;
 using UXDivers.Grial;
 using Rg.Plugins.Popup;
 using System.Runtime.InteropServices;
-using Jalvoria.Droid.Helpers;
 using AndroidX.Core.View;
-using GoogleGson.Internal;
 using UXDivers.Effects;
 using Jalvoria.Messages;
 using View = Android.Views.View;
@@ -163,9 +159,9 @@ namespace Jalvoria.Droid
             Xamarin.Essentials.Platform.Init(this, bundle);
             Rg.Plugins.Popup.Popup.Init(this);
             GrialKit.Init(this, "Jalvoria.Droid.GrialLicense");
-            FormsHelper.ForceLoadingAssemblyContainingType(typeof(Effects));
+            FormsHelper.ForceLoadingAssemblyContainingType(typeof(UXDivers.Effects.Effects));
             Firebase.Analytics.FirebaseAnalytics.GetInstance(this);
-            FormsHelper.ForceLoadingAssemblyContainingType(typeof(Effects));
+            FormsHelper.ForceLoadingAssemblyContainingType(typeof(UXDivers.Effects.Effects));
 
 
 

@@ -5,7 +5,7 @@
  * stores the token that the polling call returns.
  */
 using Google.Apis.Auth.OAuth2.Responses;
-using Google.Apis.Fitness.v1;
+using Jalvoria.Core.Helpers;
 using Plugin.CurrentActivity;
 using System;
 using System.Threading.Tasks;

@@ -19,6 +19,8 @@ using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Models;
 using Jalvoria.Core.Models.Notification;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Jalvoria.Droid.DependencyService.LocalNotificationService))]
+
 namespace Jalvoria.Droid.DependencyService
 {
     public class LocalNotificationService : ILocalNotificationService
@@ -44,11 +46,11 @@ namespace Jalvoria.Droid.DependencyService
             // hours gives 21,600,000 ms.
             double intervalValue = 0;
 
-            if (localNotification.IntervalUnit == IntervalUnits.Days)
+            if (localNotification.IntervalUnit == IntervalUnits.Day)
             {
                 intervalValue = TimeSpan.FromDays(Convert.ToDouble(localNotification.Interval)).TotalMilliseconds;
             }
-            else if (localNotification.IntervalUnit == IntervalUnits.Hours)
+            else if (localNotification.IntervalUnit == IntervalUnits.Hour)
             {
                 intervalValue = TimeSpan.FromHours(Convert.ToDouble(localNotification.Interval)).TotalMilliseconds;
             }

@@ -1,5 +1,7 @@
 using Jalvoria.Core.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Jalvoria.iOS.DependencyService.IClearCookiesImplementation))]
+
 namespace Jalvoria.iOS.DependencyService
 {
     public class IClearCookiesImplementation : IClearCookies

@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using JalvoriaApi;
+using Microsoft.AspNetCore.Builder;
+
+namespace Jalvoria.Tests
+{
+    /// <summary>
+    /// The app as a person runs it: the back end's stand-in in this process on a free loopback port,
+    /// and the launcher (stubs/AndroidHost) in its own process, with a new phone's settings folder,
+    /// driven line by line as from the keyboard.
+    /// </summary>
+    public sealed class Phone : IDisposable
+    {
+        readonly Process _process;
+        readonly string _settings = Directory.CreateTempSubdirectory("jalvoria-phone").FullName;
+
+        public WebApplication Api { get; }
+        public ApiStore Store { get; }
+        public string Screen { get; private set; }
+
+        public Phone()
+        {
+            Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
+            Store = JalvoriaApiServer.StoreOf(Api);
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add(typeof(AndroidHost.Program).Assembly.Location);
+            start.ArgumentList.Add("--api");
+            start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
+            start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
+            _process = Process.Start(start);
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginErrorReadLine();
+            Screen = ReadScreen();
+        }
+
+        /// <summary>Types one command and returns the screen that follows.</summary>
+        public string Do(string command)
+        {
+            _process.StandardInput.WriteLine(command);
+            _process.StandardInput.Flush();
+            return Screen = ReadScreen();
+        }
+
+        /// <summary>Finds the number the screen gives the first line that contains the text.</summary>
+        public int Find(string text)
+        {
+            foreach (var line in Screen.Split('\n'))
+            {
+                if (line.StartsWith("[") && line.Contains(text))
+                {
+                    return int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+                }
+            }
+            throw new InvalidOperationException($"'{text}' is not on the screen:\n{Screen}");
+        }
+
+        public string Tap(string text) => Do("tap " + Find(text));
+
+        public string Type(string field, string text) => Do($"type {Find(field)} {text}");
+
+        /// <summary>Logs in with the seeded study and passes the consents.</summary>
+        public string LogIn(string studyId = "JALV-STUDY-01", string token = "PT-4821-7733")
+        {
+            Type("StudyIDPlaceholder", studyId);
+            Type("TokenLoginViewLoginPlaceholder", token);
+            return Tap("ButtonLogin");
+        }
+
+        string ReadScreen()
+        {
+            var text = new StringBuilder();
+            var reader = _process.StandardOutput;
+            var read = Task.Run(() =>
+            {
+                int c;
+                while ((c = reader.Read()) >= 0)
+                {
+                    text.Append((char)c);
+                    if (text.Length >= 3 && text[^1] == ' ' && text[^2] == '>' && text[^3] == '\n')
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            });
+            if (!read.Wait(TimeSpan.FromSeconds(90)) || !read.Result)
+            {
+                throw new InvalidOperationException("The launcher stopped answering:\n" + text);
+            }
+            return text.ToString(0, text.Length - 2);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                _process.StandardInput.WriteLine("quit");
+                if (!_process.WaitForExit(10000))
+                {
+                    _process.Kill(true);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            Api.StopAsync().GetAwaiter().GetResult();
+            Directory.Delete(_settings, true);
+        }
+    }
+}
