@@ -113,8 +113,18 @@ namespace UXDivers.Grial
         }
 
         /// <summary>The OnOrientation values follow Device.Info, which the headless platform keeps up to date.</summary>
+        /// <summary>A new locale becomes the app's culture, which refreshes the translated texts.</summary>
         public static void NotifyConfigurationChanged(Configuration newConfig)
         {
+            var locale = newConfig?.Locale;
+            if (locale != null)
+            {
+                var name = string.IsNullOrEmpty(locale.Country) ? locale.Language : locale.Language + "-" + locale.Country;
+                if (!name.Equals(System.Globalization.CultureInfo.CurrentUICulture.Name, StringComparison.OrdinalIgnoreCase))
+                {
+                    CultureChangeNotifier.SetCulture(new System.Globalization.CultureInfo(name));
+                }
+            }
         }
     }
 

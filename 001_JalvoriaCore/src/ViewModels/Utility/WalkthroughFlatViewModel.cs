@@ -1,29 +1,16 @@
 /*
- * Backs the flat first-run walkthrough carousel (WalkthroughFlatView). The view passes its own Close and
- * GoToStep; the flat step template binds MoveNextCommand (next step, or close after the last one),
- * and CloseCommand runs the view's Close.
+ * Backs the flat first-run walkthrough carousel (WalkthroughFlatView): the same step commands as the
+ * illustrated one.
  */
-using Jalvoria.Core.ViewModels.Base;
 using System;
 using System.Threading.Tasks;
-using System.Windows.Input;
-using Xamarin.Forms;
 
 namespace Jalvoria.Core.ViewModels.Utility
 {
-    public class WalkthroughFlatViewModel : ViewModelBase
+    public class WalkthroughFlatViewModel : WalkthroughIllustrationViewModel
     {
-        private readonly Func<Task> _close;
-        private readonly Func<Task> _moveNext;
-
-        public WalkthroughFlatViewModel(Func<Task> close, Func<Task> moveNext)
+        public WalkthroughFlatViewModel(Func<Task> close, Func<Task> moveNext) : base(close, moveNext)
         {
-            _close = close;
-            _moveNext = moveNext;
         }
-
-        public ICommand CloseCommand => new Command(async () => await _close());
-
-        public ICommand MoveNextCommand => new Command(async () => await _moveNext());
     }
 }

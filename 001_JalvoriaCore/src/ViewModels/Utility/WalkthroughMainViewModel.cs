@@ -1,29 +1,16 @@
 /*
- * Backs the main first-run walkthrough carousel (WalkthroughMainView). The view passes its own Close and
- * GoToStep; the flat step template binds MoveNextCommand (next step, or close after the last one),
- * and CloseCommand runs the view's Close.
+ * Backs the main first-run walkthrough carousel (WalkthroughMainView): the same step commands as the
+ * illustrated one.
  */
-using Jalvoria.Core.ViewModels.Base;
 using System;
 using System.Threading.Tasks;
-using System.Windows.Input;
-using Xamarin.Forms;
 
 namespace Jalvoria.Core.ViewModels.Utility
 {
-    public class WalkthroughMainViewModel : ViewModelBase
+    public class WalkthroughMainViewModel : WalkthroughIllustrationViewModel
     {
-        private readonly Func<Task> _close;
-        private readonly Func<Task> _moveNext;
-
-        public WalkthroughMainViewModel(Func<Task> close, Func<Task> moveNext)
+        public WalkthroughMainViewModel(Func<Task> close, Func<Task> moveNext) : base(close, moveNext)
         {
-            _close = close;
-            _moveNext = moveNext;
         }
-
-        public ICommand CloseCommand => new Command(async () => await _close());
-
-        public ICommand MoveNextCommand => new Command(async () => await _moveNext());
     }
 }
