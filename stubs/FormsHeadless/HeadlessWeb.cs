@@ -1,5 +1,5 @@
 // Stands in for Xamarin.Forms' Android WebViewRenderer and its WebViewClient (and the app's own WebView renderer):
-// loads the WebView's source over HTTP with the view's cookies, raising Navigating and Navigated, keeps the history
+// loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
 // EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply.
 using System;
@@ -46,8 +46,10 @@ namespace FormsHeadless
             public readonly List<Field> Fields = new List<Field>();
             public readonly List<(string Text, Uri Href)> Links = new List<(string, Uri)>();
             public readonly List<Uri> History = new List<Uri>();
-            public readonly CookieContainer OwnCookies = new CookieContainer();
         }
+
+        /// <summary>The phone's one cookie store (Android's CookieManager): each WebView's own cookies join it before a request.</summary>
+        private static readonly CookieContainer Jar = new CookieContainer();
 
         private static readonly ConditionalWeakTable<WebView, Page> Pages = new ConditionalWeakTable<WebView, Page>();
 
@@ -230,11 +232,15 @@ namespace FormsHeadless
         }
 
         /// <summary>Requests the address and follows redirects (a Navigating for each when navigationEvent is
-        /// given), sending and keeping the cookies of the address as the app knows it (before mapping).
+        /// given), sending and keeping the cookies of the address as the app knows it (before mapping) in the phone's store.
         /// Url is null when the app canceled; Body is null when no reply came.</summary>
         private static async Task<(Uri Url, int Status, string Body)> Fetch(WebView web, Page page, Uri address, HttpMethod method, HttpContent content, WebNavigationEvent? navigationEvent)
         {
-            var cookies = Property(web, "Cookies", typeof(CookieContainer))?.GetValue(web) as CookieContainer ?? page.OwnCookies;
+            if (Property(web, "Cookies", typeof(CookieContainer))?.GetValue(web) is CookieContainer own)
+            {
+                Jar.Add(own.GetAllCookies());
+            }
+            var cookies = Jar;
             for (int hop = 0; hop < 10; hop++)
             {
                 if (navigationEvent != null && !Navigating(web, address, navigationEvent.Value))
@@ -425,14 +431,20 @@ namespace FormsHeadless
         }
 
         /// <summary>The page's script: submitWebViewForm() posts the form to its action (following redirects) and
-        /// gives the reply's body; any other script gives an empty string.</summary>
+        /// gives the reply's body; a reply holding a form (the form again with its errors) is shown in its place.
+        /// Any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
             if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
             {
                 return "";
             }
-            return (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
+            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
+            if (reply.Contains("<form", StringComparison.OrdinalIgnoreCase))
+            {
+                Parse(page, page.Url, reply);
+            }
+            return reply;
         }
 
         private static string Quoted(string text) => "\"" + text.Replace("\"", "%22") + "\"";

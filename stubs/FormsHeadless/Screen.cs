@@ -430,8 +430,9 @@ namespace FormsHeadless
                     var template = itemsView.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(items[i], itemsView) : itemsView.ItemTemplate;
                     var content = template?.CreateContent();
                     var row = content as View ?? (content as ViewCell)?.View ?? new Label { Text = items[i]?.ToString() };
-                    itemsView.AddLogicalChild(row);
+                    // The item first, as the renderer binds a row before it joins the view.
                     row.BindingContext = items[i];
+                    itemsView.AddLogicalChild(row);
                     if (i < rows.Items.Count)
                     {
                         itemsView.RemoveLogicalChild(rows.Items[i].View);

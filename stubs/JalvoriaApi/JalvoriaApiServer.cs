@@ -54,6 +54,7 @@ namespace JalvoriaApi
             app.MapDeviceRoutes();
             app.MapMyHealthRoutes();
             app.MapMyChartsRoutes();
+            app.MapWebRoutes();
 
             await app.StartAsync();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>();

@@ -209,36 +209,36 @@ namespace Jalvoria.Core.Controls
             Cookie pCookie = new Cookie {
                 Name = "Token",
                 Value = Jalvoria.Core.Helpers.Settings.AuthAccessToken,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pCookie);
 
             Cookie pClientCookie = new Cookie {
                 Name = "ClientId",
                 Value = globalSetting.ClientId,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pClientCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pClientCookie);
 
             // Only the secret is URL-encoded, so characters such as ';' or ',' that a cookie value
             // cannot hold are escaped; the other values are added as they are.
             Cookie pClientCookieKey = new Cookie {
                 Name = "ClientKey",
                 Value = System.Net.WebUtility.UrlEncode(globalSetting.ClientSecret),
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pClientCookieKey);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pClientCookieKey);
 
             Cookie pWebTokenCookie = new Cookie {
                 Name = "Pow",
                 Value = Jalvoria.Core.Helpers.Settings.WebsiteAuthAccessToken,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pWebTokenCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pWebTokenCookie);
 
             // This cookie carries ParentUserId only for a sub-account. ContributorUserId below
             // sends the same setting only for a contributor, so at most one of the two is
@@ -246,20 +246,20 @@ namespace Jalvoria.Core.Controls
             Cookie pUserIdCookie = new Cookie {
                 Name = "ParentUserId",
                 Value = Jalvoria.Core.Helpers.Settings.UserType == Helpers.LoggedInUserType.SubAccount ? Jalvoria.Core.Helpers.Settings.ParentUserId : string.Empty,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
 
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pUserIdCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pUserIdCookie);
 
             Cookie pContributorUserIdCookie = new Cookie {
                 Name = "ContributorUserId",
                 Value = Jalvoria.Core.Helpers.Settings.UserType == LoggedInUserType.Contributor ? Jalvoria.Core.Helpers.Settings.ParentUserId : string.Empty,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
 
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pContributorUserIdCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pContributorUserIdCookie);
 
 
             // SubUsername goes into exactly one of this cookie and SubAccountUsername, chosen by
@@ -269,38 +269,38 @@ namespace Jalvoria.Core.Controls
             Cookie pContributorUsernameCookie = new Cookie {
                 Name = "ContributorUsername",
                 Value = !string.IsNullOrEmpty(Jalvoria.Core.Helpers.Settings.SubUsername) && (Jalvoria.Core.Helpers.Settings.IsContributorProfile) ? Jalvoria.Core.Helpers.Settings.SubUsername : string.Empty,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
 
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pContributorUsernameCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pContributorUsernameCookie);
 
             Cookie pSubaccountUsernameCookie = new Cookie {
                 Name = "SubAccountUsername",
                 Value = !string.IsNullOrEmpty(Jalvoria.Core.Helpers.Settings.SubUsername) && (!Jalvoria.Core.Helpers.Settings.IsContributorProfile) ? Jalvoria.Core.Helpers.Settings.SubUsername : string.Empty,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pSubaccountUsernameCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pSubaccountUsernameCookie);
 
 
             Cookie pDevicePropCookie = new Cookie {
                 Name = "DeviceUniqueIdentifier",
                 Value = Jalvoria.Core.Helpers.Settings.DeviceUniqueIdentifier,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pDevicePropCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pDevicePropCookie);
 
 
             // Device.RuntimePlatform gives the platform name string, such as "iOS" or "Android".
             Cookie pPlatformTypeCookie = new Cookie {
                 Name = "PlatformType",
                 Value = Device.RuntimePlatform,
-                Domain = ".jalvoria.com",
+                Domain = GlobalSetting.WebsiteCookieDomain,
                 Expires = Jalvoria.Core.Helpers.Settings.WebsiteAuthTokenExpiry
             };
-            Cookies.Add (new Uri ("https://app.jalvoria.com"), pPlatformTypeCookie);
+            Cookies.Add (new Uri (GlobalSetting.WebsiteUrl), pPlatformTypeCookie);
         }
     }
 }

@@ -105,7 +105,7 @@ namespace Jalvoria.Core.ViewModels.About
                 // through unchanged. Both tests are case-sensitive.
                 if (customsource.Contains("Contentpage.aspx") && !customsource.StartsWith("http"))
                 {
-                    customsource = "https://app.jalvoria.example" + customsource;
+                    customsource = GlobalSetting.WebsiteUrl + customsource;
                 }
 
                 if (Uri.TryCreate(customsource, UriKind.Absolute, out Uri myUri))
@@ -124,7 +124,7 @@ namespace Jalvoria.Core.ViewModels.About
                     var CustomSource = ((CustomLinksParam)navigationData).Url;
                     if (CustomSource.Contains("Contentpage.aspx") && !CustomSource.StartsWith("http"))
                     {
-                        CustomSource = "https://app.jalvoria.example" + CustomSource;
+                        CustomSource = GlobalSetting.WebsiteUrl + CustomSource;
                     }
 
                     CustomLinkSource = CustomSource;

@@ -16,7 +16,7 @@ namespace Jalvoria.Core.ViewModels.About
     {
 
 
-        public string _newsSource = "https://app.jalvoria.example/app/news/";
+        public string _newsSource = GlobalSetting.WebsiteUrl + "/app/news/";
 
         public string NewsSource
         {

@@ -14,7 +14,7 @@ namespace Jalvoria.Core.ViewModels.About
 {
     public class PoweredByViewModel : ViewModelBase
     {
-        public string _webViewUrl = "https://www.jalvoria.example/powered-by-jalvoria/ ";
+        public string _webViewUrl = GlobalSetting.CorporateWebsiteUrl + "/powered-by-jalvoria/ ";
 
         public string WebViewUrl
         {

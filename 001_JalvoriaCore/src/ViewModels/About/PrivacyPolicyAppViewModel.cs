@@ -14,7 +14,7 @@ namespace Jalvoria.Core.ViewModels.About
 {
     public class PrivacyPolicyAppViewModel : ViewModelBase
     {
-        public string _privacyPolicysSource = "https://app.jalvoria.example/Mobile/PrivacyPolicy.aspx";
+        public string _privacyPolicysSource = GlobalSetting.WebsiteUrl + "/Mobile/PrivacyPolicy.aspx";
 
         public string PrivacyPolicySource
         {

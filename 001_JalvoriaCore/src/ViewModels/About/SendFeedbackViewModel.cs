@@ -11,7 +11,7 @@ namespace Jalvoria.Core.ViewModels.About
 {
     public class SendFeedbackViewModel : ViewModelBase
     {
-        public string _sendFeedbackSource = "https://app.jalvoria.example/Mobile/PrivacyPolicy.aspx";
+        public string _sendFeedbackSource = GlobalSetting.WebsiteUrl + "/Mobile/PrivacyPolicy.aspx";
 
         public string SendFeedbackSource
         {

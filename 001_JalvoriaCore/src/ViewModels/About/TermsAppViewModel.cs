@@ -20,7 +20,7 @@ namespace Jalvoria.Core.ViewModels.About
         /// False by default; the view reads it through ShowCloseButton.
         /// </summary>
         private bool _showCloseButton;
-        public string _tAndCsSource = "https://app.jalvoria.example/Mobile/TandC.aspx";
+        public string _tAndCsSource = GlobalSetting.WebsiteUrl + "/Mobile/TandC.aspx";
 
         public string TAndCSource
         {

@@ -40,7 +40,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
         private string _loggedInMessage2 = AppResources.StringCarerModeMessage2;
 
-        private string _cookiesLoadingUrl = "https://portal.example/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
+        private string _cookiesLoadingUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
         private string _cookiesLoadingSource = string.Empty;
         private string _subAccountUsername = Settings.SubUsername;
 

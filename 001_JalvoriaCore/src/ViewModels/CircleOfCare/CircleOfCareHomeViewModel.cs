@@ -18,7 +18,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
         {
             #region Declarations
             private List<CustomMenuItem> _moreMenu;
-            private string _cookiesLoadingUrl = "https://portal.example/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
+            private string _cookiesLoadingUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
             #endregion
             #region Properties
 

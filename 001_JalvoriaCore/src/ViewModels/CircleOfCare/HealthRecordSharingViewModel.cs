@@ -25,7 +25,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
         private string _viewTitle = AppResources.HealthRecordSharingViewTitle;
 
-        public string _sharedHealthRecordListSourceUrl = "https://app.careportal.example/Mobile/Viewer/SharedView.aspx";
+        public string _sharedHealthRecordListSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedView.aspx";
 
         public string _sharedHealthRecordListSource = string.Empty;
 
@@ -260,7 +260,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
                 IsLoaded = true;
 
-                string sharedHealthRecordViewUrl = "https://pwa.careportal.example/health-record?ViewId=" + uIDataCategory.GUID + "&IsSharedWithMe=true";
+                string sharedHealthRecordViewUrl = GlobalSetting.IonicAppUrl + "/health-record?ViewId=" + uIDataCategory.GUID + "&IsSharedWithMe=true";
 
                 await NavigationService.NavigateToModalAsync<HealthRecordDetailViewModel>(sharedHealthRecordViewUrl);
 

@@ -142,7 +142,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                             IsClicked = true;
                             IsBusy = false;
 
-                            await Launcher.OpenAsync(new Uri("https://app.example" + healthRecordView.ExportToPDFUrl.Replace("~", string.Empty)));
+                            await Launcher.OpenAsync(new Uri(GlobalSetting.WebsiteUrl + healthRecordView.ExportToPDFUrl.Replace("~", string.Empty)));
 
                             IsLoaded = false;
                             IsClicked = false;
@@ -154,7 +154,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                             IsClicked = true;
                             IsBusy = false;
                             await PopupNavigation.Instance.PopAsync();
-                            var parameter = "https://pwa.example/health-record?ViewId=" + healthRecordViewId;
+                            var parameter = GlobalSetting.IonicAppUrl + "/health-record?ViewId=" + healthRecordViewId;
 
                             await NavigationService.NavigateToModalByType(item.PageType, parameter);
 

@@ -61,7 +61,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
         #region Methods
         public override async Task InitializeAsync(object navigationData)
         {
-            ShareViewUrl = "https://app.example/Mobile/HealthRecord/ShareView.aspx";
+            ShareViewUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/ShareView.aspx";
 
             if (navigationData is UIDataCategory)
             {

@@ -21,7 +21,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
             }
         }
 
-        public string _myHealthMenuUrl = "https://app.jalvoria.example/Mobile/MyHealthMenu.aspx";
+        public string _myHealthMenuUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealthMenu.aspx";
 
         public DashboardViewModel()
         {

@@ -73,7 +73,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
             set { _allTimeUrl = value; }
         }
 
-        string _goalUrl = "https://app.jalvoria.example/Mobile/MyHealth.aspx";
+        string _goalUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealth.aspx";
         public string GoalUrl
         {
             get { return _goalUrl; }
@@ -108,8 +108,8 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 
         public override async Task InitializeAsync(object navigationData)
         {
-            RecentUrl = "https://app.jalvoria.example/Mobile/MyHealth.aspx";
-            GoalUrl = "https://app.jalvoria.example/Mobile/MyHealth.aspx";
+            RecentUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealth.aspx";
+            GoalUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealth.aspx";
             string panelId = string.Empty;
 
             if (navigationData is TodayNavigationArgs)
@@ -134,32 +134,32 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                 }
                 else if (panelId == "87CF7853-B0AA-49C1-A78D-7B2C521C3F41") //Calories
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/CaloriesTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/CaloriesTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "A19B68EC-BA55-4E82-88A1-F46632A0F34C") //Excercise
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/ActivityTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/ActivityTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "1525F502-437A-4A3E-B278-C818831ED2B6") //Nutrition
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/NutritionTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/NutritionTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "F1ED36A6-A291-403A-8FF5-9914624D2116") //Weight
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/WeightTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/WeightTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "17F4A75B-3E3A-4DCD-8740-B461053CDE6C") //SleepTrends
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/SleepTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/SleepTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "07EFACFE-E246-460C-9C40-A7012E56B0A1") //Period/ MyCycleTrends
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/MyCycleTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/MyCycleTrends.aspx";
                     TabsLimit = 2;
                 }
                 else if (panelId == "839703C8-28EA-4924-9472-E0CBB9225862") //Condition
@@ -168,12 +168,12 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                 }
                 else if (panelId == "E1918208-110B-474E-BD1B-52319FA68CC5") //Blood Pressure/ Blood pressurre entries
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/BloodPressureTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/BloodPressureTrends.aspx";
                     TabsLimit = 3;
                 }
                 else if (panelId == "4994FC58-8F2C-4FA4-9898-D1D40E62321B") // Quality of life
                 {
-                    AllTimeUrl = "https://app.jalvoria.example/Mobile/Trends/QOLTrends.aspx";
+                    AllTimeUrl = GlobalSetting.WebsiteUrl + "/Mobile/Trends/QOLTrends.aspx";
                     TabsLimit = 2;
                 }
                 else

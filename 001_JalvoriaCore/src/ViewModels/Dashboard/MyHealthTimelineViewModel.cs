@@ -112,7 +112,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
             set { _noDataFound = value; RaisePropertyChanged(() => NoDataFound); }
         }
 
-        public string _timelineUrl = "https://app.jalvoria.example/Mobile/MyHealthTimelineMobile.aspx?a=" + Guid.NewGuid().ToString();
+        public string _timelineUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealthTimelineMobile.aspx?a=" + Guid.NewGuid().ToString();
 
         string _profilePhoto = string.Empty;
         public string _studyLogo = string.Empty;

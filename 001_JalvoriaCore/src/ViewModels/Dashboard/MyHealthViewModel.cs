@@ -338,13 +338,13 @@ namespace Jalvoria.Core.ViewModels.Dashboard
             if (navigationData is string)
             {
                 string healthPanelId = (string)navigationData;
-                MyHealthUrl = "https://app.wellness-portal.example/Mobile/MyHealth.aspx?HealthPanelId=" + healthPanelId;
+                MyHealthUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealth.aspx?HealthPanelId=" + healthPanelId;
                 var panel = await _myHealthService.GetHealthPanel(healthPanelId);
                 PanelName = panel.Name; 
             }
             else 
             {
-                MyHealthUrl = "https://app.wellness-portal.example/Mobile/MyHealth.aspx";
+                MyHealthUrl = GlobalSetting.WebsiteUrl + "/Mobile/MyHealth.aspx";
                 PanelName = AppResources.NavigationStringMyHealth; 
             }
             MyHealthSource = MyHealthUrl;

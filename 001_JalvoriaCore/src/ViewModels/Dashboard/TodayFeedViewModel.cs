@@ -30,7 +30,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 		private NoRecordDataItem _noRecordData;
 		private bool _noDataFound;
 
-		public string _timelineUrl = "https://pwa.jalvoria.example/today";
+		public string _timelineUrl = GlobalSetting.IonicAppUrl + "/today";
 		private Func<string, Task<string>> _evaluateJavascript;
 		private Guid _changeProfilePhoto = Guid.Empty;
 		public string _timelineSource = string.Empty;

@@ -91,7 +91,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// Base address of the form page; InitializeAsync appends an AllergyId query parameter to
         /// open an existing record.
         /// </summary>
-        public string _addAllergyUrl = "https://app.records-portal.example/Mobile/HealthRecord/AddAllergy.aspx";
+        public string _addAllergyUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddAllergy.aspx";
         public string _addAllergySource = string.Empty;
         public string _allergyId = string.Empty;
         public string AllergyId

@@ -86,7 +86,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base address of the form page; edit mode adds an AppointmentId query parameter.
         /// </summary>
-        public string _addAppointmentUrl = "https://app.records-portal.example/Mobile/HealthRecord/AddAppointment.aspx";
+        public string _addAppointmentUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddAppointment.aspx";
 
         public string _addAppointmentSource = string.Empty;
         public string _appointmentId = string.Empty;

@@ -94,7 +94,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Form page address; an edit adds a ConditionId query parameter.
         /// </summary>
-        public string _addConditionUrl = "https://app.records-portal.example/Mobile/HealthRecord/AddCondition.aspx";
+        public string _addConditionUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddCondition.aspx";
         public string _addConditionSource = string.Empty;
         public string _conditionId = string.Empty;
         public string ConditionId

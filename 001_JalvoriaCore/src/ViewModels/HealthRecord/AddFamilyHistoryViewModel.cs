@@ -51,7 +51,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address. InitializeAsync adds a FamilyHistoryId query for edits.
         /// </summary>
-        public string _addFamilyHistoryUrl = "https://app.carenotes.example/Mobile/HealthRecord/AddFamilyHistory.aspx";
+        public string _addFamilyHistoryUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddFamilyHistory.aspx";
         public string _addFamilyHistorySource = string.Empty;
         public string _familyHistoryId = string.Empty;
         string _viewTitle = string.Empty;

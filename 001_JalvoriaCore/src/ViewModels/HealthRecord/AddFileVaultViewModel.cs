@@ -48,7 +48,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address. Edit mode adds a FileVaultId query to it.
         /// </summary>
-        public string _addFileVaultUrl = "https://app.carenotes.example/Mobile/HealthRecord/AddFileVault.aspx";
+        public string _addFileVaultUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddFileVault.aspx";
         public string _addFileVaultSource = string.Empty;
         public string _fileVaultId = string.Empty;
         string _viewTitle = string.Empty;

@@ -48,7 +48,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address. Edits add an ImmunisationId query.
         /// </summary>
-        public string _addImmunisationUrl = "https://app.carenotes.example/Mobile/HealthRecord/AddImmunisation.aspx";
+        public string _addImmunisationUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddImmunisation.aspx";
         public string _addImmunisationSource = string.Empty;
         public string _immunisationId = string.Empty;
         string _viewTitle = string.Empty;

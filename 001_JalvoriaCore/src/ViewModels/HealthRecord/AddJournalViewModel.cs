@@ -43,7 +43,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address; edit mode appends the entry id as a query parameter.
         /// </summary>
-        public string _addJournalUrl = "https://records.example/Mobile/HealthRecord/AddJournal.aspx";
+        public string _addJournalUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddJournal.aspx";
         public string _addJournalSource = string.Empty;
         public string _JournalId = string.Empty;
         private string _viewTitle = string.Empty;

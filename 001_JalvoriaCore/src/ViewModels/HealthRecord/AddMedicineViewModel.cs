@@ -37,7 +37,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address; edit mode appends MedicineId as a query parameter.
         /// </summary>
-        public string _addMedicineUrl = "https://records.example/Mobile/HealthRecord/AddMedicine.aspx";
+        public string _addMedicineUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddMedicine.aspx";
         public string _addMedicineSource = string.Empty;
         public string _medicineId = string.Empty;
         private string _viewTitle = string.Empty;

@@ -40,7 +40,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// <summary>
         /// Base form address; edit mode appends ObservationId as a query parameter.
         /// </summary>
-        public string _addObservationUrl = "https://records.example/Mobile/HealthRecord/AddObservation.aspx";
+        public string _addObservationUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddObservation.aspx";
         public string _addObservationSource = string.Empty;
         public string _observationId = string.Empty;
         private string _viewTitle = string.Empty;

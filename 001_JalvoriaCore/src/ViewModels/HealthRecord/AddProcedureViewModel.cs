@@ -37,7 +37,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// Only read. InitializeAsync creates a new string when it adds the query, so this base
         /// address never changes.
         /// </summary>
-        public string _addProcedureUrl = "https://app.jalvoria.example/Mobile/HealthRecord/AddProcedure.aspx";
+        public string _addProcedureUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddProcedure.aspx";
 
         public string _addProcedureSource = string.Empty;
 

@@ -37,7 +37,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// Never modified. InitializeAsync builds AddSideEffectSource from it as a new string, so
         /// repeated initialisation always starts from the same base address.
         /// </summary>
-        public string _addSideEffectUrl = "https://app.jalvoria.example/Mobile/HealthRecord/AddSideEffect.aspx";
+        public string _addSideEffectUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddSideEffect.aspx";
 
         public string _addSideEffectSource = string.Empty;
 

@@ -40,7 +40,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         /// PreInitializeAsync appends the query string to this field in place, so afterwards the
         /// field holds the extended address.
         /// </summary>
-        public string _addSymptomUrl = "https://app.jalvoria.example/Mobile/HealthRecord/AddSymptom.aspx";
+        public string _addSymptomUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/AddSymptom.aspx";
 
         public string _addSymptomSource = string.Empty;
 

@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         public Func<string, Task<string>> EvaluateJavascript { get; set; }
 
         public string _isSaved = string.Empty;
-        public string _basicsSource = "https://app.jalvoria.example/Mobile/HealthRecord/Basics.aspx";
+        public string _basicsSource = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/Basics.aspx";
         public string _basicsId = string.Empty;
 
         IUserService _userService;

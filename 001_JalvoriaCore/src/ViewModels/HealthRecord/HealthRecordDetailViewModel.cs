@@ -239,7 +239,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 {
                     int indexOfViewId = param.Url.IndexOf("?ViewId=");
                     _viewId = param.Url.Substring((indexOfViewId + 8), 36);
-                    _healthRecordViewUrl = string.Concat("https://pwa.example/health-record?ViewId=", _viewId);
+                    _healthRecordViewUrl = string.Concat(GlobalSetting.IonicAppUrl + "/health-record?ViewId=", _viewId);
                     HealthRecordViewSource = _healthRecordViewUrl;
                     await SetViewSelection(_viewId);
                 }
@@ -393,9 +393,9 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 param = navigationData as string;
             }
 
-            HealthRecordViewUrl = "https://pwa.example/health-record";
-            SavedViewUrl = "https://app.example/Mobile/HealthRecord/SavedView.aspx";
-            ShareViewUrl = "https://app.example/Mobile/HealthRecord/ShareView.aspx";
+            HealthRecordViewUrl = GlobalSetting.IonicAppUrl + "/health-record";
+            SavedViewUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/SavedView.aspx";
+            ShareViewUrl = GlobalSetting.WebsiteUrl + "/Mobile/HealthRecord/ShareView.aspx";
 
             if (param.Contains("health-record?ViewId="))
             {

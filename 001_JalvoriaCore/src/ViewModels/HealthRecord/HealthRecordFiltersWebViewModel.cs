@@ -91,11 +91,11 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             if (string.IsNullOrEmpty(viewId))
             {
-                HealthRecordFiltersViewUrl = "https://portal.example/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx";
+                HealthRecordFiltersViewUrl = GlobalSetting.WebsiteUrl + "/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx";
             }
             else
             {
-                HealthRecordFiltersViewUrl = "https://portal.example/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx?ViewId=" + viewId;
+                HealthRecordFiltersViewUrl = GlobalSetting.WebsiteUrl + "/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx?ViewId=" + viewId;
             }
             HealthRecordFiltersViewSource = _healthRecordFiltersViewUrl;
         }

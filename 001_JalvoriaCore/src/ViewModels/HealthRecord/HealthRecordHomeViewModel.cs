@@ -25,7 +25,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
     public class HealthRecordHomeViewModel : ViewModelBase
     {
         private List<CustomMenuItem> _moreMenu;
-        private string _cookiesLoadingUrl = "https://portal.example/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
+        private string _cookiesLoadingUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
         private string _cookiesLoadingSource = string.Empty;
 
         public HealthRecordHomeViewModel()

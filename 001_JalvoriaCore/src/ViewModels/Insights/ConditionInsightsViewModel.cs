@@ -175,7 +175,7 @@ namespace Jalvoria.Core.ViewModels.Insights
                 UIDataCategory data = (UIDataCategory)navigationData;
                 // The GUID becomes the UserConditionId query value. Navigation data of any other
                 // type leaves both the source and the title empty.
-                InsightSource = "https://app.wellnessapp.example/Mobile/Insights/MyCondition.aspx?UserConditionId=" + data.GUID;
+                InsightSource = GlobalSetting.WebsiteUrl + "/Mobile/Insights/MyCondition.aspx?UserConditionId=" + data.GUID;
                 // For example, a condition named Asthma gives a title of Asthma, a space, and then
                 // the localized title text.
                 ViewTitle = $"{data.Name} {AppResources.ConditionInsightsViewTitle}";

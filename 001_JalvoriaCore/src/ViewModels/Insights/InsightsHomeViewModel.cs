@@ -27,7 +27,7 @@ namespace Jalvoria.Core.ViewModels.Insights
         /// <summary>
         /// Cookie Loading Url
         /// </summary>
-        private string _cookiesLoadingUrl = "https://app.wellnessapp.example/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
+        private string _cookiesLoadingUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
 
         /// <summary>
         /// Cookie Loading Resource

@@ -126,7 +126,7 @@ namespace Jalvoria.Core.ViewModels.LabTests
             // The service call is awaited before the source is set, so the title is in place
             // before the web view starts loading.
             PageTitle = (await _labTestService.GetLabTestById(LabTestId)).Name;
-            LabTestChartUrl = "https://app.portal.example/Mobile/Tracker/LabTestChart.aspx?LabTestId=" + LabTestId;
+            LabTestChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/LabTestChart.aspx?LabTestId=" + LabTestId;
             LabTestChartSource = LabTestChartUrl; 
 
             await base.InitializeAsync(navigationData);

@@ -224,8 +224,8 @@ namespace Jalvoria.Core.ViewModels.LabTests
 
             // Both URLs append the id as the LabTestId query value. Only NewEntrySource is set
             // from them here, so the entry page is the one that loads.
-            NewEntryUrl = "https://app.portal.example/Mobile/Tracker/LabTestEntry.aspx?LabTestId=" + LabTestId;
-            ChartUrl = "https://app.portal.example/Mobile/Tracker/LabTestChart.aspx?LabTestId=" + LabTestId;
+            NewEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/LabTestEntry.aspx?LabTestId=" + LabTestId;
+            ChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/LabTestChart.aspx?LabTestId=" + LabTestId;
 
             // The test details are awaited before the source is set, so the page starts loading
             // only after LabTestInfo is available.

@@ -276,13 +276,13 @@ namespace Jalvoria.Core.ViewModels.LabTests
             if (navigationData is string)
             {
                 LabTestId = navigationData as string;
-                LabTestHistoryUrl = $"https://app.portal.example/Mobile/Tracker/LabTestHistory.aspx?LabTestId={LabTestId}";
+                LabTestHistoryUrl = $"{GlobalSetting.WebsiteUrl}/Mobile/Tracker/LabTestHistory.aspx?LabTestId={LabTestId}";
             }
             else if (navigationData is TodayNavigationArgs)
             {
                 TodayNavArgs = (TodayNavigationArgs)navigationData;
                 LabTestId = TodayNavArgs.Id;
-                LabTestHistoryUrl = $"https://app.portal.example/Mobile/Tracker/LabTestEntry.aspx?ShowHistory=false&LabTestId={LabTestId}&EntryId={TodayNavArgs.EntryId}";
+                LabTestHistoryUrl = $"{GlobalSetting.WebsiteUrl}/Mobile/Tracker/LabTestEntry.aspx?ShowHistory=false&LabTestId={LabTestId}&EntryId={TodayNavArgs.EntryId}";
                 IsEditingView = true;
             }
 

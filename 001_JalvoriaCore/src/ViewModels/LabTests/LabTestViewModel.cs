@@ -31,7 +31,7 @@ namespace Jalvoria.Core.ViewModels.LabTests
         /// <summary>
         /// Lab Test Url
         /// </summary>
-        public string _labTestsListViewUrl = "https://app.wellnessapp.example/Mobile/Tracker/LabTestsList.aspx";
+        public string _labTestsListViewUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/LabTestsList.aspx";
 
         /// <summary>
         /// Source to web view

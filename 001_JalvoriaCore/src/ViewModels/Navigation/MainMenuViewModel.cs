@@ -21,8 +21,8 @@ namespace Jalvoria.Core.ViewModels.Navigation
         private string _profilePhoto = string.Empty;
         private string _displayName = string.Empty;
         private string _userType = string.Empty;
-        private string _defaultLoaderPageUrl = "https://app.example/Mobile/BlankWebView.aspx";
-        private string _loaderPageUrl = "https://app.example/Mobile/BlankWebView.aspx";
+        private string _defaultLoaderPageUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
+        private string _loaderPageUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
 
         private readonly IUserService _userService;
 

@@ -70,7 +70,7 @@ namespace Jalvoria.Core.ViewModels.Navigation
                         string url = (string)item.Parameter;
                         if (url.Contains("Contentpage.aspx"))
                         {
-                            url = "https://portal.example" + url;
+                            url = GlobalSetting.WebsiteUrl + url;
                         }
                         await NavigationService.NavigateToAsync<CustomLinksViewModel>(url, true);
 

@@ -28,7 +28,7 @@ namespace Jalvoria.Core.ViewModels.Navigation
         /// A new GUID is generated once per instance and appended as the token query value, so each
         /// instance requests a different URL.
         /// </summary>
-        string _loaderPageUrl = "https://app.portal.example/Mobile/BlankWebView.aspx?token=" + Guid.NewGuid().ToString();
+        string _loaderPageUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?token=" + Guid.NewGuid().ToString();
         string _loaderPageSource = string.Empty;
         #endregion
 

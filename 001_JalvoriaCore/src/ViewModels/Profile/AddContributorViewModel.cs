@@ -41,7 +41,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// <summary>
         /// InitializeAsync copies this into AddContributorSource, which is what the WebView binds.
         /// </summary>
-        public string _addContributorUrl = "https://app.carehub.example/Mobile/Profile/AddContributor.aspx";
+        public string _addContributorUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/AddContributor.aspx";
 
         public string _addContributorSource = string.Empty;
 

@@ -35,7 +35,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// <summary>
         /// InitializeAsync copies this into AddSubAccountSource, which the WebView binds.
         /// </summary>
-        public string _addSubAccountUrl = "https://app.carehub.example/Mobile/Profile/AddSubAccount.aspx";
+        public string _addSubAccountUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/AddSubAccount.aspx";
 
         public string _addSubAccountSource = string.Empty;
 

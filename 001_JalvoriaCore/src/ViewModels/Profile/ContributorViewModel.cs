@@ -27,7 +27,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// <summary>
         /// InitializeAsync copies this into ContributorSource, which the WebView binds.
         /// </summary>
-        public string _contributorUrl = "https://app.carehub.example/Mobile/Profile/Contributor.aspx";
+        public string _contributorUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/Contributor.aspx";
 
         public string _contributorSource = string.Empty;
 

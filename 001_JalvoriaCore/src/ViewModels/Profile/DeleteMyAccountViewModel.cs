@@ -38,7 +38,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// Holds the raw string returned by the submit script, not a true/false flag.
         /// </summary>
         public string _isSaved = string.Empty;
-        public string _deleteAccountUrl = "https://app.jalvoria.com/Mobile/Profile/ManageDeleteAccount.aspx";
+        public string _deleteAccountUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/ManageDeleteAccount.aspx";
         public string _deleteAccountSource = string.Empty;
         public string _profileId = string.Empty;
         private string _viewTitle = AppResources.DeleteMyAccountViewTitle;

@@ -28,7 +28,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         
         public bool _isSaved = false;
         public Func<string, Task<string>> EvaluateJavascript { get; set; }
-        public string _editPasswordUrl = "https://app.jalvoria.com/Mobile/Profile/EditPassword.aspx";
+        public string _editPasswordUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/EditPassword.aspx";
         public string _editPasswordSource = string.Empty;
         public string _profileId = string.Empty;
         private string _viewTitle = AppResources.EditPasswordViewTitle;

@@ -41,7 +41,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// Already holds a query string, so every later part is joined with '&amp;' rather than
         /// '?'.
         /// </summary>
-        public string _editProfileUrl = "https://app.jalvoria.com/Mobile/Profile/EditProfile.aspx?Tab=1";
+        public string _editProfileUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/EditProfile.aspx?Tab=1";
         public string _editProfileSource = string.Empty;
         public string _profileId = string.Empty;
 

@@ -35,7 +35,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// </summary>
         private static INavigationService _navigationService;
         public Func<string, Task<string>> EvaluateJavascript { get; set; }
-        public string _emailSettingUrl = "https://app.jalvoria.com/Mobile/Profile/EmailSetting.aspx";
+        public string _emailSettingUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/EmailSetting.aspx";
 
         public string _emailSettingSource = string.Empty;
         public string _profileId = string.Empty;

@@ -22,7 +22,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         #region " DEFINE "
 
         private IUserService _userService;
-        public string _friendsUrl = "https://app.jalvoria.com/Mobile/Profile/Friends.aspx";
+        public string _friendsUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/Friends.aspx";
         public string _friendsSource = string.Empty;
         private string _viewTitle = AppResources.FriendsViewTitle;
 

@@ -26,7 +26,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// Base address for every inbox page. Tab, new-message and message queries are appended to
         /// it as plain strings.
         /// </summary>
-        public string _inboxUrl = "https://app.webportal.example/Mobile/Profile/Inbox.aspx";
+        public string _inboxUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/Inbox.aspx";
         /// <summary>
         /// Backing field for InboxSource. It stays empty until InitializeAsync assigns an address.
         /// </summary>

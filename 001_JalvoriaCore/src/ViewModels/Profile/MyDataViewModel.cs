@@ -25,7 +25,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// </summary>
         public Func<string, Task<string>> EvaluateJavascript { get; set; }
         public string _isSaved = string.Empty;
-		public string _myDataUrl = "https://app.webportal.example/Mobile/Profile/ManageMyData.aspx";
+		public string _myDataUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/ManageMyData.aspx";
 		public string _myDataSource = string.Empty;
 		public string _profileId = string.Empty;
 		private string _viewTitle = AppResources.MyDataViewTitle;

@@ -42,7 +42,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// <summary>
         /// The initial address is a blank page until InitializeAsync replaces it.
         /// </summary>
-        public string _profileUrlSource = "https://app.webportal.example/Mobile/BlankWebView.aspx";
+        public string _profileUrlSource = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
         /// <summary>
         /// Profile address without the random suffix, kept so that Reload can rebuild the source.
         /// </summary>
@@ -204,7 +204,7 @@ namespace Jalvoria.Core.ViewModels.Profile
 				ViewTitle = profileId + AppResources.StringApostrophe + " " + AppResources.StringProfile.ToLower();
 			}
 			// Trim removes surrounding spaces from the name before it is placed in the path.
-			_profileUrl = "https://app.webportal.example/mobile/profile/" + profileId.Trim() + "/";
+			_profileUrl = GlobalSetting.WebsiteUrl + "/mobile/profile/" + profileId.Trim() + "/";
 
             // A new Guid makes every address unique, so repeated loads never reuse the previous
             // address.

@@ -31,7 +31,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// Backing field for IsSaved. Nothing in this class changes its value.
         /// </summary>
         public string _isSaved = string.Empty;
-		public string _privacyComplianceUrl = "https://app.webportal.example/Mobile/Profile/PrivacyCompliance.aspx";
+		public string _privacyComplianceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/PrivacyCompliance.aspx";
 		public string _privacyComplianceSource = string.Empty;
 		public string _profileId = string.Empty;
 		private string _viewTitle = AppResources.PrivacyComplianceViewTitle;

@@ -32,7 +32,7 @@ namespace Jalvoria.Core.ViewModels.Profile
         /// Copied into PrivacySettingSource only during InitializeAsync, so changing it later does
         /// not reach the view.
         /// </summary>
-        public string _privacySettingUrl = "https://app.jalvoria.example/Mobile/Profile/ManagePrivacySettings.aspx";
+        public string _privacySettingUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/ManagePrivacySettings.aspx";
         public string _privacySettingSource = string.Empty;
         public string _profileId = string.Empty;
 

@@ -20,8 +20,8 @@ namespace Jalvoria.Core.ViewModels.Profile
 {
     public class SwitchProfileViewModel : ViewModelBase
     {
-        public string _contributorUrl = "https://app.careportal.example/Mobile/Profile/Contributor.aspx?PageName=ManageContributor&call_navigating";
-        public string _sharedHealthRecordListSourceUrl = "https://app.careportal.example/Mobile/Viewer/SharedView.aspx?PageName=SharedView&call_navigating";
+        public string _contributorUrl = GlobalSetting.WebsiteUrl + "/Mobile/Profile/Contributor.aspx?PageName=ManageContributor&call_navigating";
+        public string _sharedHealthRecordListSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedView.aspx?PageName=SharedView&call_navigating";
         private string _profilePhoto = string.Empty;
         private string _displayName = string.Empty;
         private string _viewTitle = AppResources.NavigationStringCareCircle;

@@ -9,7 +9,7 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
 {
     public class CommunitiesByCategoryViewModel : ViewModelBase
     {
-        public string _communitiesByCatetoryUrl = "https://mobile.example/Mobile/SocialNetworking/CommunitiesMobile.aspx?Tab=2";
+        public string _communitiesByCatetoryUrl = GlobalSetting.WebsiteUrl + "/Mobile/SocialNetworking/CommunitiesMobile.aspx?Tab=2";
 
         public string CommunitiesByCatetorySource
         {

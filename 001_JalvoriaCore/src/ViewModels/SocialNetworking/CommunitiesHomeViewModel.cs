@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
     public class CommunitiesHomeViewModel : ViewModelBase
     {
         private List<CustomMenuItem> _moreMenu;
-        private string _cookiesLoadingUrl = "https://mobile.example/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
+        private string _cookiesLoadingUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
         private string _cookiesLoadingSource = string.Empty;
 
         public CommunitiesHomeViewModel()

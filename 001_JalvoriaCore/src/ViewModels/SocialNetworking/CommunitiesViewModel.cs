@@ -26,7 +26,7 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
         /// Backs CommunitiesSource, which the WebView binds as its start page. A non-blank value is
         /// what lets Navigated mark the screen as loaded.
         /// </summary>
-        public string _communitiesUrl = "https://app.carehub.example/Mobile/SocialNetworking/CommunitiesMobile.aspx";
+        public string _communitiesUrl = GlobalSetting.WebsiteUrl + "/Mobile/SocialNetworking/CommunitiesMobile.aspx";
 
         string _viewTitle = String.Empty;
 

@@ -126,7 +126,7 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
                 var data = (string)navigationData;
                 // The query text is appended as it is, so "?boardId=3&GroupId=12" becomes the
                 // discussion page URL with that query.
-                CommunitySource = $"https://app.carehub.example/Mobile/SocialNetworking/DiscussionMobile.aspx" + data;
+                CommunitySource = $"{GlobalSetting.WebsiteUrl}/Mobile/SocialNetworking/DiscussionMobile.aspx" + data;
             }
 
             ViewTitle = AppResources.CommunityViewTitle;

@@ -25,7 +25,7 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
         /// Backs CommunitiesSource, which the WebView binds as its start page. It holds the join
         /// page, not the communities list.
         /// </summary>
-        public string _communitiesUrl = "https://app.carehub.example/Mobile/SocialNetworking/JoinANewCommunity.aspx";
+        public string _communitiesUrl = GlobalSetting.WebsiteUrl + "/Mobile/SocialNetworking/JoinANewCommunity.aspx";
 
         string _viewTitle = String.Empty;
 

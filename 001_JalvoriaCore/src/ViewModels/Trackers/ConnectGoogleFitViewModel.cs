@@ -20,7 +20,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         private string _pageTitle = string.Empty;
         private string _statusMessage = string.Empty;
         private string _lastSyncedDate = string.Empty;
-        private string _logoUrl = "https://app.vendor.example/App_Themes/Responsive/images/devices/logos/googlefit-icon.png";
+        private string _logoUrl = GlobalSetting.WebsiteUrl + "/App_Themes/Responsive/images/devices/logos/googlefit-icon.png";
         public string LogoUrl
         {
             get { return _logoUrl; }

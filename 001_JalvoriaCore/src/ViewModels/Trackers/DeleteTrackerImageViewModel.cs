@@ -54,7 +54,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             {
                 IsTrackerNewEntryForm = false;
             }
-            TrackerImageUrl = url.Replace("|IsTrackerNewEntryForm", string.Empty).Replace("https://app.vendor.example/Mobile/Tracker/viewtrackerimageurl.html?imageurl=", string.Empty);
+            TrackerImageUrl = url.Replace("|IsTrackerNewEntryForm", string.Empty).Replace(GlobalSetting.WebsiteUrl + "/Mobile/Tracker/viewtrackerimageurl.html?imageurl=", string.Empty);
             IsBusy = false;
             await base.InitializeAsync(navigationData);
         }

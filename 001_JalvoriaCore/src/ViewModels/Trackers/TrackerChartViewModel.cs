@@ -109,31 +109,31 @@ namespace Jalvoria.Core.ViewModels.Trackers
             // null as empty.
             if (TrackerId == "1")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
             }
             else if (TrackerId == "2" || TrackerId == "b7ae49ac-dd5a-4f67-8d53-95e28531b73c")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
             }
             else if (TrackerId == "3")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
             }
             else if (TrackerId == "4")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
             }
             else if (TrackerId == "5")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?CategoryId=" + TrackerId;
             }
             else if (TrackerId == "9826cd89-c5a4-4212-a18d-d5aae3b7c99b")
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?ChartId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?ChartId=" + TrackerId;
             }
             else
             {
-                TrackerChartUrl = "https://app.healthtracker.example/Mobile/Tracker/TrackerChart.aspx?ChartId=" + TrackerId;
+                TrackerChartUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerChart.aspx?ChartId=" + TrackerId;
             }
   
             // Awaited before the title and source are set, so neither changes until the tracker

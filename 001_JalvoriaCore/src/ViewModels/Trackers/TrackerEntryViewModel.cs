@@ -479,36 +479,36 @@ namespace Jalvoria.Core.ViewModels.Trackers
 
             if (TrackerId == "1")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/AllergyTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/AllergyTrackerEntry.aspx?TrackerId=" + TrackerId;
             }
             else if (TrackerId == "b7ae49ac-dd5a-4f67-8d53-95e28531b73c")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/SymptomTrackerEntry.aspx?TrackerId=" + TrackerId + "&Covid19=true";
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/SymptomTrackerEntry.aspx?TrackerId=" + TrackerId + "&Covid19=true";
             }
             else if (TrackerId == "2")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/SymptomTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/SymptomTrackerEntry.aspx?TrackerId=" + TrackerId;
             }
             else if (TrackerId == "3")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/SideEffectTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/SideEffectTrackerEntry.aspx?TrackerId=" + TrackerId;
             }
             else if (TrackerId == "4")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/ConditionTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/ConditionTrackerEntry.aspx?TrackerId=" + TrackerId;
             }
             else if (TrackerId == "5")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/TreatmentTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TreatmentTrackerEntry.aspx?TrackerId=" + TrackerId;
             }
             else if (TrackerId == "9826cd89-c5a4-4212-a18d-d5aae3b7c99b")
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/NutritionTrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/NutritionTrackerEntry.aspx?TrackerId=" + TrackerId;
                 NewTabTitle = AppResources.StringView;
             }
             else
             {
-                NewTrackerEntryUrl = "https://app.wellnessportal.example/Mobile/Tracker/TrackerEntry.aspx?TrackerId=" + TrackerId;
+                NewTrackerEntryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerEntry.aspx?TrackerId=" + TrackerId;
             }
 
             NewTrackerEntrySource = NewTrackerEntryUrl;

@@ -86,7 +86,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         public override async Task InitializeAsync(object navigationData)
         {
             TrackerId = navigationData as string;
-            TrackerGoalUrl = "https://portal.example/Mobile/Tracker/TrackerGoals.aspx?TrackerId=" + TrackerId;
+            TrackerGoalUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerGoals.aspx?TrackerId=" + TrackerId;
             TrackerGoalSource = TrackerGoalUrl;
 
             var tracker = await _trackerService.GetTracker(TrackerId);

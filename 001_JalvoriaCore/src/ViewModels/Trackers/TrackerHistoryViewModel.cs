@@ -485,44 +485,44 @@ namespace Jalvoria.Core.ViewModels.Trackers
 
             if (customDataType1 != null && !string.IsNullOrWhiteSpace(customDataType1.Id) && customDataType1.Id != "4bc17d9b-c8e5-4e61-8b24-e6420163c1e4") //Id is not null, meaning this is an edit from Health Record
             {
-                TrackerHistoryUrl = string.Format("https://app.portal.example/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&TrackerId={0}&EntryId={1}", TrackerId, customDataType1.Id);
+                TrackerHistoryUrl = string.Format(GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&TrackerId={0}&EntryId={1}", TrackerId, customDataType1.Id);
                 IsEditingView = true;
                 IsEditFromHealthRecord = true;
             }
             else if (TodayNavArgs != null) //From home, action from health record to entry
             {
                 if (TrackerId == "1")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/AllergyTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/AllergyTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if(TrackerId == "b7ae49ac-dd5a-4f67-8d53-95e28531b73c")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SymptomTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}&Covid19=true", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SymptomTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}&Covid19=true", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if(TrackerId == "2")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SymptomTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}&Covid19=false", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SymptomTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}&Covid19=false", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if (TrackerId == "3")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SideEffectTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/SideEffectTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if (TrackerId == "4")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/ConditionTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/ConditionTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if (TrackerId == "5")
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/TreatmentTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/TreatmentTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 else if(TrackerId =="9826cd89-c5a4-4212-a18d-d5aae3b7c99b")
                 {
                     TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/NutritionTrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}",
-                    "https://app.portal.example", TrackerId, TodayNavArgs.EntryId.Replace("-", "/"));
+                    GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId.Replace("-", "/"));
                     await RefreshTrackersOnBack();
                 }
                 else
-                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", "https://app.portal.example", TrackerId, TodayNavArgs.EntryId);
+                    TrackerHistoryUrl = string.Format("{0}/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&TrackerId={1}&EntryId={2}", GlobalSetting.WebsiteUrl, TrackerId, TodayNavArgs.EntryId);
 
                 IsEditingView = true;
             }
             else //New Entry
             {
-                TrackerHistoryUrl = "https://app.portal.example/Mobile/Tracker/TrackerHistory.aspx?TrackerId=" + TrackerId;
+                TrackerHistoryUrl = GlobalSetting.WebsiteUrl + "/Mobile/Tracker/TrackerHistory.aspx?TrackerId=" + TrackerId;
             }
 
             TrackerHistorySource = TrackerHistoryUrl;

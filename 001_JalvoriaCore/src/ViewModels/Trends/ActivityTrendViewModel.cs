@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class ActivityTrendViewModel : ViewModelBase
     {
-        public string _activityTrendSource = "https://app.jalvoria.example/Mobile/Trends/ActivityTrends.aspx";
+        public string _activityTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/ActivityTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class BloodPressureTrendViewModel : ViewModelBase
     {
-        public string _bloodPressureTrendSource = "https://app.jalvoria.example/Mobile/Trends/BloodPressureTrends.aspx";
+        public string _bloodPressureTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/BloodPressureTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

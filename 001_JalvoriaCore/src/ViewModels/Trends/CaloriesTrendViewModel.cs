@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class CaloriesTrendViewModel : ViewModelBase
     {
-        public string _caloriesTrendSource = "https://app.jalvoria.example/Mobile/Trends/CaloriesTrends.aspx";
+        public string _caloriesTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/CaloriesTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

@@ -17,7 +17,7 @@ namespace Jalvoria.Core.ViewModels.Trends
     public class MyChartsDetailViewModel : ViewModelBase
     {
         public string _myChartsViewSource = string.Empty;
-        public string _myChartsViewUrl = "https://app.jalvoria.example/Mobile/Charts/MyCharts.aspx?CategoryId=";
+        public string _myChartsViewUrl = GlobalSetting.WebsiteUrl + "/Mobile/Charts/MyCharts.aspx?CategoryId=";
         private string _viewTitle = string.Empty;
 
         #region properties

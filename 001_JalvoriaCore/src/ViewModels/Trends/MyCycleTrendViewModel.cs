@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class MyCycleTrendViewModel : ViewModelBase
     {
-        public string _myCycleTrendSource = "https://app.jalvoria.example/Mobile/Trends/MyCycleTrends.aspx";
+        public string _myCycleTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/MyCycleTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

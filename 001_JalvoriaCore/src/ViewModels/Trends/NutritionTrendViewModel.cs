@@ -15,7 +15,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class NutritionTrendViewModel : ViewModelBase
     {
-        public string _nutritionTrendSource = "https://app.jalvoria.example/Mobile/Trends/NutritionTrends.aspx";
+        public string _nutritionTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/NutritionTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

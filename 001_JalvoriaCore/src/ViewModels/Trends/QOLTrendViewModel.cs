@@ -14,7 +14,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class QOLTrendViewModel : ViewModelBase
     {
-        public string _qOLTrendSource = "https://app.jalvoria.example/Mobile/Trends/QOLTrends.aspx";
+        public string _qOLTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/QOLTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

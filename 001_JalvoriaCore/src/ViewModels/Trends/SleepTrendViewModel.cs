@@ -14,7 +14,7 @@ namespace Jalvoria.Core.ViewModels.Trends
 {
     public class SleepTrendViewModel : ViewModelBase
     {
-        public string _sleepTrendSource = "https://app.jalvoria.example/Mobile/Trends/SleepTrends.aspx";
+        public string _sleepTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/SleepTrends.aspx";
         private string _viewTitle = string.Empty;
 
         #region properties

@@ -10,7 +10,7 @@ namespace Jalvoria.Core.ViewModels.Trends
     {
         #region Properties
 
-        public string _weightTrendSource = "https://app.vendor.example/Mobile/Trends/WeightTrends.aspx";
+        public string _weightTrendSource = GlobalSetting.WebsiteUrl + "/Mobile/Trends/WeightTrends.aspx";
         private string _viewTitle = string.Empty;
 
         public string ViewTitle

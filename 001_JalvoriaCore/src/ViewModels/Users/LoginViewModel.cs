@@ -28,7 +28,7 @@ namespace Jalvoria.Core.ViewModels.Users
         private IUserService _userService;
         private IAppSettingService _appSettingService;
         private string _userRegistrationErrorMessage = string.Empty;
-        private string _loaderPageUrl = "https://app.example/Mobile/BlankWebView.aspx";
+        private string _loaderPageUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
         private string _loaderPageSource = string.Empty;
         private string _appName = string.Empty;
 

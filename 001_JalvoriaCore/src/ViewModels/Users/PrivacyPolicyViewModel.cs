@@ -73,7 +73,7 @@ namespace Jalvoria.Core.ViewModels.Users
         #endregion Constructors
 
         #region Properties
-        public string _privacyPolicysSource = "https://portal.example/Mobile/PrivacyPolicy.aspx?ConsentRequestOnAppSignUp=yes";
+        public string _privacyPolicysSource = GlobalSetting.WebsiteUrl + "/Mobile/PrivacyPolicy.aspx?ConsentRequestOnAppSignUp=yes";
         #endregion Properties
 
         #region Commands

@@ -29,7 +29,7 @@ namespace Jalvoria.Core.ViewModels.Users
         private bool _isValid;
         private string _userCountryId = string.Empty;
         private string _emailAlreadyExists = AppResources.ErrorEmailAlreadyExists;
-        private string _loaderPageUrl = "https://app.wellnessportal.example/Mobile/BlankWebView.aspx?dc=true&token=" + Guid.NewGuid().ToString();
+        private string _loaderPageUrl = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?dc=true&token=" + Guid.NewGuid().ToString();
         private string _appName = string.Empty;
 
         #endregion

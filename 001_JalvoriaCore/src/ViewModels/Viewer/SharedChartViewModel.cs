@@ -23,7 +23,7 @@ namespace Jalvoria.Core.ViewModels.Viewer
         private string _viewTitle = string.Empty;
         #endregion
 
-        public string _sharedChartSourceUrl = "https://records.example/Mobile/Viewer/SharedChart.aspx";
+        public string _sharedChartSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedChart.aspx";
         public string _sharedChartSource = string.Empty;
         /// <summary>
         /// Both setters raise PropertyChanged, so the bound title and web source update on the page

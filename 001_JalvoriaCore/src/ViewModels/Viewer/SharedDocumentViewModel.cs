@@ -23,7 +23,7 @@ namespace Jalvoria.Core.ViewModels.Viewer
         private string _viewTitle = string.Empty;
         #endregion
 
-        public string _sharedDocumentSourceUrl = "https://records.example/Mobile/Viewer/SharedDocument.aspx";
+        public string _sharedDocumentSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedDocument.aspx";
         public string _sharedDocumentSource = string.Empty;
         /// <summary>
         /// The setters notify bindings. Assigning SharedDocumentSource is what makes the web view

@@ -28,7 +28,7 @@ namespace Jalvoria.Core.ViewModels.Viewer
         /// Address of the shared-list page. InitializeAsync assigns it to the bound source
         /// unchanged.
         /// </summary>
-        public string _sharedHealthRecordListSourceUrl = "https://records.example/Mobile/Viewer/SharedView.aspx";
+        public string _sharedHealthRecordListSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedView.aspx";
         public string _sharedHealthRecordListSource = string.Empty;
         public string ViewTitle { get { return _viewTitle; } set { _viewTitle = value; RaisePropertyChanged(() => ViewTitle); } }
         public string SharedHealthRecordListSource { get { return _sharedHealthRecordListSource; } set { _sharedHealthRecordListSource = value; RaisePropertyChanged(() => SharedHealthRecordListSource); } }

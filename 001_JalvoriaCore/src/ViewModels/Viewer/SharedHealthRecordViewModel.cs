@@ -23,7 +23,7 @@ namespace Jalvoria.Core.ViewModels.Viewer
         private string _viewTitle = string.Empty;
         #endregion
 
-        public string _sharedHealthRecordSourceUrl = "https://records.example/Mobile/Viewer/SharedHealthRecord.aspx";
+        public string _sharedHealthRecordSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedHealthRecord.aspx";
         public string _sharedHealthRecordSource = string.Empty;
         /// <summary>
         /// Each setter raises PropertyChanged for its property so the page's title and web view

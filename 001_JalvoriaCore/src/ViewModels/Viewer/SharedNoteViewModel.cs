@@ -30,7 +30,7 @@ namespace Jalvoria.Core.ViewModels.Viewer
             }
         }
 
-        public string _sharedNoteSourceUrl = "https://app.example/Mobile/Viewer/SharedNote.aspx";
+        public string _sharedNoteSourceUrl = GlobalSetting.WebsiteUrl + "/Mobile/Viewer/SharedNote.aspx";
         public string _sharedNoteSource = string.Empty;
         private string _viewTitle = string.Empty;
 

@@ -24,7 +24,7 @@ namespace Jalvoria.Core.Views.Help
             if (!_viewModel.IsLoaded)
             {
                 _viewModel.IsBusy = true;
-                _viewModel.HelpViewSource = "http://msupport-en.helpdesk.example";
+                _viewModel.HelpViewSource = GlobalSetting.HelpWebsiteUrl;
                 CustomWebView.SetBinding(WebView.SourceProperty, "HelpViewSource");
             }
         }

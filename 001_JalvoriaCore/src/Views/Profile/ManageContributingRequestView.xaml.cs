@@ -20,7 +20,7 @@ namespace Jalvoria.Core.Views.Profile
         {
             base.OnAppearing();
             await CustomWebView.SetAuthCookie();
-            CustomWebView.Source = "https://app.portal.example/Mobile/BlankWebView.aspx";
+            CustomWebView.Source = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
             tapGestureRecognizer.Tapped += OnProfileHeaderStackTapped;
             avatar.GestureRecognizers.Add(tapGestureRecognizer);
 

@@ -218,7 +218,7 @@ namespace Jalvoria.Core.Views.Templates
             if(Settings.IsUserSwitched)
             {
                 CustomWebView.SetAuthCookies();
-                CustomWebView.Source = "https://app.portal.example/Mobile/BlankWebView.aspx";
+                CustomWebView.Source = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
                 CustomWebView.NavigatedCommand = new Xamarin.Forms.Command(x =>
                 {
                     Settings.IsUserSwitched = false;

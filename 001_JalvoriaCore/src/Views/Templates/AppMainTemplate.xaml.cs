@@ -39,7 +39,7 @@ namespace Jalvoria.Core.Views.Templates
             if (Settings.IsUserSwitched)
             {
                 CustomWebView.SetAuthCookies();
-                CustomWebView.Source = "https://app.clinicportal.example/Mobile/BlankWebView.aspx";
+                CustomWebView.Source = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
                 CustomWebView.NavigatedCommand = new Command(arg =>
                 {
                     Settings.IsUserSwitched = false;

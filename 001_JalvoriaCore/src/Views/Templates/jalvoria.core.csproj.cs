@@ -14,7 +14,7 @@ namespace Jalvoria.Core.Views.Templates
             if (Helpers.Settings.IsUserSwitched)
             {
                 CustomWebView.SetAuthCookies();
-                CustomWebView.Source = "https://app.example/Mobile/BlankWebView.aspx";
+                CustomWebView.Source = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx";
                 CustomWebView.NavigatedCommand = new Command((arg) => {
                     Helpers.Settings.IsUserSwitched = false;
                 });

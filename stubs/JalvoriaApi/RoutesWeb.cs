@@ -1,0 +1,217 @@
+// Stands in for the app's website: the pages the app opens in CustomWebView (api.md §4). The add/edit
+// forms of the health-record types (/Mobile/HealthRecord/Add{Page}.aspx[?{Page}Id=]) are one plain
+// HTML form each, built from the fields described in WebForms.All, filled from the stored record the
+// address names; posting them (the app's submitWebViewForm()) stores into the same user data the REST
+// routes read and answers "success", or the form again with the first field's error. The cookies the
+// app sets (CustomWebView.SetAuthCookies) say whose data it is: Pow (the website token) or Token (the
+// API token) with SubAccountUsername / ContributorUsername, as the REST headers do. The pages that
+// only show something (the cookie loader, terms, privacy, the Today feed) show it from the store.
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace JalvoriaApi
+{
+    /// <summary>A form field: its record key, label, kind (text, date, area, check, number, pick, file),
+    /// the master-data list a pick chooses from, and whether it (or its Or field) must be filled.</summary>
+    public sealed record WebField(string Name, string Label, string Kind = "text", string Catalogue = null, bool Required = false, string Or = null);
+
+    public sealed record WebForm(string Page, string Type, string Title, params WebField[] Fields);
+
+    public static class WebForms
+    {
+        static WebField Notes => new WebField("notes", "Notes", "area");
+        static WebField OnGoing => new WebField("isOnGoing", "Ongoing", "check");
+
+        public static readonly WebForm[] All =
+        {
+            new WebForm("Allergy", "allergies", "Allergy", new WebField("allergyName", "Allergy name", Required: true, Or: "allergyId"), new WebField("allergyId", "Allergy", "pick", "allergies"),
+                new WebField("startDate", "Start date", "date"), new WebField("allergicReaction", "Reaction"), OnGoing, Notes),
+            new WebForm("Appointment", "appointments", "Appointment", new WebField("title", "Title", Required: true), new WebField("appointmentDate", "Date", "date", Required: true),
+                new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("thingsToTake", "Things to take"), Notes),
+            new WebForm("Condition", "conditions", "Condition", new WebField("conditionName", "Condition name", Required: true, Or: "conditionId"), new WebField("conditionId", "Condition", "pick", "conditions"),
+                new WebField("startDate", "Start date", "date"), OnGoing, Notes),
+            new WebForm("Symptom", "symptoms", "Symptom", new WebField("symptomName", "Symptom name", Required: true, Or: "symptomId"), new WebField("symptomId", "Symptom", "pick", "symptoms"),
+                new WebField("startDate", "Start date", "date"), OnGoing, Notes),
+            new WebForm("Medicine", "medicines", "Medicine", new WebField("medicineName", "Medicine name", Required: true, Or: "medicineId"), new WebField("medicineId", "Medicine", "pick", "medicines"),
+                new WebField("startDate", "Start date", "date"), new WebField("nextRefillDate", "Next refill", "date"), OnGoing, Notes),
+            new WebForm("SideEffect", "sideeffects", "Side effect", new WebField("sideEffectName", "Side effect name", Required: true, Or: "sideEffectId"), new WebField("sideEffectId", "Side effect", "pick", "sideEffects"),
+                new WebField("startDate", "Start date", "date"), new WebField("reaction", "Reaction"), OnGoing, Notes),
+            new WebForm("Immunisation", "immunisations", "Immunisation", new WebField("immunisationName", "Immunisation name", Required: true, Or: "immunisationId"), new WebField("immunisationId", "Immunisation", "pick", "immunisations"),
+                new WebField("immunisationDate", "Date", "date", Required: true), new WebField("nextDueDate", "Next due", "date"), new WebField("clinicName", "Clinic"), Notes),
+            new WebForm("Procedure", "procedures", "Procedure", new WebField("procedureName", "Procedure name", Required: true, Or: "procedureId"), new WebField("procedureId", "Procedure", "pick", "procedures"),
+                new WebField("procedureDate", "Date", "date", Required: true), new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("isMajorEvent", "Major event", "check"), Notes),
+            new WebForm("Observation", "observations", "Observation", new WebField("title", "Title", Required: true), new WebField("startDate", "Date", "date"),
+                new WebField("description", "Description"), OnGoing, Notes),
+            new WebForm("FamilyHistory", "familyhistory", "Family history", new WebField("relationshipId", "Relationship", "pick", "familyRelationships", Required: true),
+                new WebField("conditionName", "Condition name", Required: true, Or: "conditionId"), new WebField("conditionId", "Condition", "pick", "conditions"), new WebField("age", "Age", "number"), Notes),
+            new WebForm("FileVault", "filevault", "Document", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("file", "File", "file"), Notes),
+            new WebForm("Journal", "journal", "Journal entry", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("notes", "Entry", "area", Required: true))
+        };
+    }
+
+    public static class RoutesWeb
+    {
+        public static void MapWebRoutes(this WebApplication app)
+        {
+            foreach (var form in WebForms.All)
+            {
+                var path = $"/Mobile/HealthRecord/Add{form.Page}.aspx";
+                app.MapGet(path, (HttpContext ctx, ApiStore store) => Show(ctx, store, form));
+                app.MapPost(path, (HttpContext ctx, ApiStore store) => Post(ctx, store, form));
+            }
+            app.MapGet("/Mobile/BlankWebView.aspx", () => Page("Jalvoria", string.Empty));
+            app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
+            app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
+            app.MapGet("/today", (HttpContext ctx, ApiStore store) => WebUser(ctx, store) is ApiUser user ? Today(store, user) : Denied());
+        }
+
+        /// <summary>The user the page is for: the website token's, else the API token's caller or the
+        /// sub-account / contributed-to user it names, when the caller may act for them.</summary>
+        static ApiUser WebUser(HttpContext ctx, ApiStore store)
+        {
+            var cookies = ctx.Request.Cookies;
+            if (store.WebsiteTokens.TryGetValue(cookies["Pow"] ?? string.Empty, out var name))
+            {
+                return store.FindUser(name);
+            }
+            var caller = store.UserForAccessToken(cookies["Token"]);
+            var named = new[] { cookies["SubAccountUsername"], cookies["ContributorUsername"] }.FirstOrDefault(n => !string.IsNullOrWhiteSpace(n));
+            var user = named == null ? caller : store.FindUser(named);
+            return store.MayActFor(caller, user) ? user : null;
+        }
+
+        #region Record forms
+
+        static IResult Show(HttpContext ctx, ApiStore store, WebForm form)
+        {
+            if (WebUser(ctx, store) is not ApiUser user)
+            {
+                return Denied();
+            }
+            var id = ctx.Query(form.Page + "Id");
+            var record = id.Length == 0 ? new JsonObject() : user.List(form.Type).FirstOrDefault(r => r.Str("id") == id);
+            return record == null ? Page(form.Title, "<p>The record was not found.</p>", 404) : Form(store, form, record, string.Empty);
+        }
+
+        static async Task<IResult> Post(HttpContext ctx, ApiStore store, WebForm form)
+        {
+            if (WebUser(ctx, store) is not ApiUser user)
+            {
+                return Denied();
+            }
+            var posted = await ctx.Request.ReadFormAsync();
+            var id = ctx.Query(form.Page + "Id");
+            if (id.Length > 0 && !user.List(form.Type).Any(r => r.Str("id") == id))
+            {
+                return Page(form.Title, "<p>The record was not found.</p>", 404);
+            }
+            var record = new JsonObject { ["id"] = id };
+            foreach (var field in form.Fields)
+            {
+                var value = posted[field.Name].ToString().Trim();
+                switch (field.Kind)
+                {
+                    case "check":
+                        record[field.Name] = value.Length > 0;
+                        break;
+                    case "number":
+                        record[field.Name] = int.TryParse(value, out var number) ? number : 0;
+                        break;
+                    case "file":
+                        if (posted.Files.GetFile(field.Name) is IFormFile file && file.Length > 0)
+                        {
+                            using var bytes = new MemoryStream();
+                            await file.CopyToAsync(bytes);
+                            var fileId = Api.NewId();
+                            store.Files[fileId] = bytes.ToArray();
+                            record["fileName"] = Path.GetFileName(file.FileName);
+                            record["fileUrl"] = "/api/v1/trackers/files/" + fileId;
+                        }
+                        break;
+                    default:
+                        record[field.Name] = value;
+                        break;
+                }
+            }
+            var missing = form.Fields.FirstOrDefault(f => f.Required && record.Str(f.Name).Length == 0 && (f.Or == null || record.Str(f.Or).Length == 0));
+            if (missing != null)
+            {
+                return Form(store, form, record, $"{missing.Label} is required.");
+            }
+            RecordTypes.Save(store, user, form.Type, record);
+            return Results.Text("success", "text/plain");
+        }
+
+        static IResult Form(ApiStore store, WebForm form, JsonObject record, string error)
+        {
+            var html = new StringBuilder("<form method=\"post\" action=\"\">");
+            if (error.Length > 0)
+            {
+                html.Append($"<p class=\"error\">{Enc(error)}</p>");
+            }
+            foreach (var field in form.Fields)
+            {
+                var value = field.Kind == "date" ? record.Date(field.Name)?.ToString("yyyy-MM-dd") ?? string.Empty : record.Str(field.Name);
+                html.Append($"<label for=\"{field.Name}\">{Enc(field.Label)}</label>");
+                switch (field.Kind)
+                {
+                    case "area":
+                        html.Append($"<textarea id=\"{field.Name}\" name=\"{field.Name}\">{Enc(value)}</textarea>");
+                        break;
+                    case "check":
+                        html.Append($"<input type=\"checkbox\" id=\"{field.Name}\" name=\"{field.Name}\" value=\"true\"{(record.Bool(field.Name) ? " checked" : string.Empty)}>");
+                        break;
+                    case "pick":
+                        html.Append($"<select id=\"{field.Name}\" name=\"{field.Name}\"><option value=\"\"></option>");
+                        foreach (var item in store.List(field.Catalogue))
+                        {
+                            html.Append($"<option value=\"{Enc(item.Str("id"))}\"{(item.Str("id") == value ? " selected" : string.Empty)}>{Enc(item.Str("name"))}</option>");
+                        }
+                        html.Append("</select>");
+                        break;
+                    default:
+                        html.Append($"<input type=\"{field.Kind}\" id=\"{field.Name}\" name=\"{field.Name}\" value=\"{Enc(value)}\">");
+                        break;
+                }
+            }
+            return Page(form.Title, html.Append("</form>").ToString());
+        }
+
+        #endregion
+
+        #region Pages that show
+
+        /// <summary>Terms and privacy: the consent whose page it is, else the website's own consent.</summary>
+        static IResult Consent(ApiStore store, string path)
+        {
+            var consent = store.Consents.FirstOrDefault(c => c.Str("consentUrl").EndsWith(path, StringComparison.OrdinalIgnoreCase)) ?? store.Consents.FirstOrDefault(c => c.Bool("isJalvoriaConsent"));
+            return consent == null ? Page(path, "<p>Not found.</p>", 404) : Page(consent.Str("title"), $"<h1>{Enc(consent.Str("title"))}</h1><p>{Enc(consent.Str("description"))}</p>");
+        }
+
+        /// <summary>The Today feed: the user's records of every type, newest first.</summary>
+        static IResult Today(ApiStore store, ApiUser user)
+        {
+            var entries = RecordTypes.All.SelectMany(t => user.List(t.Key).Select(r => RecordTypes.TimelineEntry(store, t, r)))
+                                         .OrderByDescending(e => e.Date("recordDate")).Take(20);
+            return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")));
+        }
+
+        #endregion
+
+        static IResult Denied()
+        {
+            return Page("Sign in", "<p>Please sign in to the app again.</p>", 401);
+        }
+
+        static IResult Page(string title, string body, int status = 200)
+        {
+            return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title></head><body>{body}</body></html>", "text/html; charset=utf-8", Encoding.UTF8, status);
+        }
+
+        static string Enc(string text)
+        {
+            return WebUtility.HtmlEncode(text ?? string.Empty);
+        }
+    }
+}
