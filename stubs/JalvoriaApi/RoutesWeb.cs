@@ -145,11 +145,7 @@ namespace JalvoriaApi
 
         static IResult Form(ApiStore store, WebForm form, JsonObject record, string error)
         {
-            var html = new StringBuilder("<form method=\"post\" action=\"\">");
-            if (error.Length > 0)
-            {
-                html.Append($"<p class=\"error\">{Enc(error)}</p>");
-            }
+            var html = new StringBuilder(error.Length > 0 ? $"<p class=\"error\">{Enc(error)}</p>" : string.Empty).Append("<form method=\"post\" action=\"\">");
             foreach (var field in form.Fields)
             {
                 var value = field.Kind == "date" ? record.Date(field.Name)?.ToString("yyyy-MM-dd") ?? string.Empty : record.Str(field.Name);

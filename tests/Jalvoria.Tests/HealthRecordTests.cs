@@ -1,0 +1,138 @@
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using JalvoriaApi;
+using Xunit;
+
+namespace Jalvoria.Tests
+{
+    /// <summary>Jobs H09-H56: the health records by type, added and edited in the website's forms.</summary>
+    public class HealthRecordTests
+    {
+        const string Username = "participant-4821";
+
+        static ApiUser User(Phone phone) => phone.Store.Users.Find(u => u.Username == Username);
+
+        /// <summary>Logs in, passes the consent and opens a record type's list from the health-record hub.</summary>
+        static string OpenList(Phone phone, string row)
+        {
+            phone.LogIn();
+            phone.Do($"toggle {phone.Find("switch")}");
+            phone.Tap("StringAccept");
+            phone.Tap("ButtonContinue");
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            return phone.Tap(row);
+        }
+
+        static JsonObject Stored(Phone phone, string type, string name, string reaction = "")
+        {
+            return RecordTypes.Save(phone.Store, User(phone), type, new JsonObject { ["allergyName"] = name, ["allergicReaction"] = reaction });
+        }
+
+        [Fact]
+        public void H09_TheAllergyListShowsTheStoredAllergies()
+        {
+            using var phone = new Phone();
+            Stored(phone, "allergies", "Peanuts", "Hives");
+            Stored(phone, "allergies", "Pollen");
+
+            var screen = OpenList(phone, "NavigationStringAllergies");
+
+            Assert.Contains("(AllergiesListView)", screen);
+            Assert.Contains("Peanuts | Hives", screen);
+            Assert.Contains("Pollen", screen);
+        }
+
+        [Fact]
+        public void H10_AddAnAllergyThroughItsForm()
+        {
+            using var phone = new Phone();
+            OpenList(phone, "NavigationStringAllergies");
+            phone.Tap("button: ");
+            phone.Type("web field \"Allergy name\"", "Peanuts");
+            phone.Type("web field \"Reaction\"", "Hives");
+
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("(AllergiesListView)", screen);
+            Assert.Contains("Peanuts | Hives", screen);
+            var stored = Assert.Single(User(phone).List("allergies"));
+            Assert.Equal("Hives", stored.Str("allergicReaction"));
+        }
+
+        [Fact]
+        public void H11_EditAnAllergyInItsFilledForm()
+        {
+            using var phone = new Phone();
+            var allergy = Stored(phone, "allergies", "Peanuts");
+            OpenList(phone, "NavigationStringAllergies");
+
+            Assert.Contains("web field \"Allergy name\": Peanuts", phone.Tap("Peanuts"));
+            phone.Type("web field \"Allergy name\"", "Peanut oil");
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("Peanut oil", screen);
+            Assert.Equal("Peanut oil", Assert.Single(User(phone).List("allergies")).Str("allergyName"));
+            Assert.Equal(allergy.Str("id"), User(phone).List("allergies")[0].Str("id"));
+        }
+
+        [Fact]
+        public void H12_DeleteAnAllergy()
+        {
+            using var phone = new Phone();
+            Stored(phone, "allergies", "Peanuts");
+            OpenList(phone, "NavigationStringAllergies");
+            phone.Tap("Peanuts");
+            phone.Tap("button: ");
+
+            var screen = phone.Do("answer 1");
+
+            Assert.DoesNotContain("Peanuts", screen);
+            Assert.Empty(User(phone).List("allergies"));
+        }
+
+        [Fact]
+        public void AFormLeftWithoutItsRequiredFieldShowsTheErrorAndStoresNothing()
+        {
+            using var phone = new Phone();
+            OpenList(phone, "NavigationStringAllergies");
+            phone.Tap("button: ");
+            phone.Type("web field \"Reaction\"", "Hives");
+
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("(AddAllergyView)", screen);
+            Assert.Contains("Allergy name is required.", screen);
+            Assert.Contains("web field \"Reaction\": Hives", screen);
+            Assert.Empty(User(phone).List("allergies"));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task AFormNamingAnUnknownRecordOrWithoutTheAppsCookiesIsRefused()
+        {
+            var api = await JalvoriaApiServer.StartAsync();
+            try
+            {
+                var store = JalvoriaApiServer.StoreOf(api);
+                var token = store.IssueTokens(store.FindUser(Username)).Access;
+                using var http = new HttpClient();
+                var page = api.Urls.First() + "/Mobile/HealthRecord/AddAllergy.aspx";
+                var unknown = new HttpRequestMessage(HttpMethod.Get, page + "?AllergyId=nope");
+                unknown.Headers.Add("Cookie", "Token=" + token);
+
+                var notFound = await http.SendAsync(unknown);
+                var signedOut = await http.PostAsync(page, new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("allergyName", "Peanuts") }));
+
+                Assert.Equal(HttpStatusCode.NotFound, notFound.StatusCode);
+                Assert.Equal(HttpStatusCode.Unauthorized, signedOut.StatusCode);
+                Assert.Empty(store.FindUser(Username).List("allergies"));
+            }
+            finally
+            {
+                await api.StopAsync();
+            }
+        }
+    }
+}
