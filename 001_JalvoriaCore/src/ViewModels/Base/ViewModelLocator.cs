@@ -237,6 +237,8 @@ namespace Jalvoria.Core.ViewModels.Base
             builder.RegisterType<UpdateAppViewModel>();
             builder.RegisterType<NotConnectedViewModel>();
             builder.RegisterType<HelpViewModel>();
+            builder.RegisterType<About.SendFeedbackViewModel>();
+            builder.RegisterType<HealthKitDataViewModel>();
             builder.RegisterType<MaintenanceViewModel>();
 
             builder.RegisterType<LocalNotificationViewModel>();
