@@ -30,7 +30,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 		private NoRecordDataItem _noRecordData;
 		private bool _noDataFound;
 
-		public string _timelineUrl = "https://pwa.jalvoria.example/today";
+		public string _timelineUrl = GlobalSetting.IonicAppUrl + "/today";
 		private Func<string, Task<string>> _evaluateJavascript;
 		private Guid _changeProfilePhoto = Guid.Empty;
 		public string _timelineSource = string.Empty;
@@ -172,8 +172,8 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 		{
 			return Uri.TryCreate(url, UriKind.Absolute, out var uri)
 				&& uri.Scheme == Uri.UriSchemeHttps
-				&& (string.Equals(uri.Host, "pwa.jalvoria.example", StringComparison.OrdinalIgnoreCase)
-					|| string.Equals(uri.Host, "app.jalvoria.example", StringComparison.OrdinalIgnoreCase));
+				&& (string.Equals(uri.Host, new Uri(GlobalSetting.IonicAppUrl).Host, StringComparison.OrdinalIgnoreCase)
+					|| string.Equals(uri.Host, new Uri(GlobalSetting.WebsiteUrl).Host, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public async Task InitializeDeviceSync()

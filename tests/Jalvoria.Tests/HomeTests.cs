@@ -1,0 +1,147 @@
+using System;
+using JalvoriaApi;
+using Xunit;
+
+namespace Jalvoria.Tests
+{
+    /// <summary>Jobs D01-D10, P10, P11, the footer and H01-H08: home, the Today feed, the menus and the health-record hub.</summary>
+    public class HomeTests
+    {
+        /// <summary>Logs in, accepts the consents and closes the welcome screen; the back end's settings first.</summary>
+        static Phone Home(Action<ApiStore> setup = null)
+        {
+            var phone = new Phone();
+            setup?.Invoke(phone.Store);
+            phone.LogIn();
+            phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Tap("StringAccept");
+            phone.Tap("ButtonContinue");
+            return phone;
+        }
+
+        /// <summary>Taps a menu item: the last line that names it (a group's row names all its items first).</summary>
+        static string TapItem(Phone phone, string text)
+        {
+            var number = 0;
+            foreach (var line in phone.Screen.Split('\n'))
+            {
+                if (line.StartsWith("[") && line.Contains(text))
+                {
+                    number = int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+                }
+            }
+            return phone.Do("tap " + number);
+        }
+
+        /// <summary>The footer's four slots as the back end gives them: Today, health record, partner homepage, burger.</summary>
+        static Phone HomeWithFooter() => Home(s =>
+        {
+            s.AppSettings["footerMenuHomePage"] = "33";
+            s.AppSettings["footerMenuSecondOption"] = "3";
+            s.AppSettings["footerMenuThirdOption"] = "13";
+            s.AppSettings["footerMenuForthOption"] = "11";
+        });
+
+        [Fact]
+        public void D01_TheTodayFeedIsHomeWhenTheFooterNamesIt()
+        {
+            using var phone = HomeWithFooter();
+
+            Assert.Contains("(TodayFeedView)", phone.Screen);
+            Assert.Contains("button: NavigationStringDashboard", phone.Screen);
+        }
+
+        [Fact]
+        public void D06_TheFooterOpensThePartnerHomepageFromTheBackEnd()
+        {
+            using var phone = HomeWithFooter();
+            phone.Store.PartnerHomepage["bannerTitle"] = "Spring check-in";
+
+            var screen = phone.Tap("NavigationStringDashboard");
+
+            Assert.Contains("(PartnerHomepageView)", screen);
+            Assert.Contains("label: Spring check-in", screen);
+            Assert.Contains("tap: About the study", screen);
+        }
+
+        [Fact]
+        public void P11_TheFourthSlotOpensTheBurgerMenuWithItsCustomLink()
+        {
+            using var phone = HomeWithFooter();
+
+            var screen = phone.Tap("NavigationTabMore");
+
+            Assert.Contains("(OptionsMenuView) (modal)", screen);
+            Assert.Contains("row: About the study", screen);
+            Assert.Contains("NavigationStringBasics", screen);
+            Assert.Contains("(TodayFeedView)", phone.Tap("ButtonClose"));
+        }
+
+        [Fact]
+        public void P10_TheMoreMenuListsTheBackEndsItemsAndPlan()
+        {
+            using var phone = Home();
+
+            var screen = phone.Tap("NavigationStringMore");
+
+            Assert.Contains("(MoreMenuView)", screen);
+            Assert.Contains("NavigationStringMyProfile", screen);
+            Assert.Contains("Free | The free plan", screen);
+            Assert.Contains("tap: Contact the study team", screen);
+        }
+
+        [Fact]
+        public void D07_ACustomLinkOpensItsPageInTheWebView()
+        {
+            using var phone = Home();
+            phone.Tap("NavigationStringMore");
+
+            var screen = TapItem(phone, "About the study");
+
+            Assert.Contains("(CustomLinksView)", screen);
+            Assert.Contains("/Mobile/Study/About.aspx", screen);
+        }
+
+        [Fact]
+        public void D09_AResetRemindersSlotOpensTheLegacyHomeMenu()
+        {
+            using var phone = Home(s => s.AppSettings["footerMenuThirdOption"] = "26");
+            var lines = phone.Screen.TrimEnd().Split('\n');
+            var third = int.Parse(lines[^1].Substring(1, lines[^1].IndexOf(']') - 1)) - 1;
+
+            var screen = phone.Do("tap " + third);
+
+            Assert.Contains("(HomeMenuView)", screen);
+        }
+
+        [Fact]
+        public void H01_H02_H03_TheHealthRecordHomeOpensTheHubAndTheRecord()
+        {
+            using var phone = Home();
+
+            var screen = phone.Tap("NavigationStringHealthRecord");
+            Assert.Contains("(HealthRecordHomeView)", screen);
+
+            screen = phone.Tap("HeathRecordHomeViewSubHeading1");
+            Assert.Contains("(ManageHealthRecordView)", screen);
+            Assert.Contains("row: NavigationStringFamilyHistory", screen);
+
+            screen = phone.Tap("NavigationStringViewHealthRecord");
+            Assert.Contains("(HealthRecordDetailView)", screen);
+            Assert.Contains("Default View", screen);
+        }
+
+        [Fact]
+        public void H08_TheHubsBasicsRowOpensPersonalBasics()
+        {
+            using var phone = Home();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+
+            var screen = phone.Tap("row: NavigationStringBasics");
+
+            Assert.Contains("(BasicsView)", screen);
+            Assert.Contains("/Mobile/HealthRecord/Basics.aspx", screen);
+        }
+    }
+}
