@@ -172,8 +172,8 @@ namespace Jalvoria.Core.ViewModels.Dashboard
 		{
 			return Uri.TryCreate(url, UriKind.Absolute, out var uri)
 				&& uri.Scheme == Uri.UriSchemeHttps
-				&& (string.Equals(uri.Host, "pwa.jalvoria.example", StringComparison.OrdinalIgnoreCase)
-					|| string.Equals(uri.Host, "app.jalvoria.example", StringComparison.OrdinalIgnoreCase));
+				&& (string.Equals(uri.Host, new Uri(GlobalSetting.IonicAppUrl).Host, StringComparison.OrdinalIgnoreCase)
+					|| string.Equals(uri.Host, new Uri(GlobalSetting.WebsiteUrl).Host, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public async Task InitializeDeviceSync()
