@@ -103,6 +103,47 @@ namespace Android.Gms.Auth.Api.SignIn
                 ? new Android.Gms.Tasks.Task(null, new InvalidOperationException("Sign-in failed: no account in the result."))
                 : new Android.Gms.Tasks.Task(new GoogleSignInAccount(email), null);
         }
+
+        private static readonly Dictionary<string, HashSet<string>> Granted = new Dictionary<string, HashSet<string>>();
+        private static GoogleSignInAccount _lastSignedIn;
+
+        /// <summary>The account that last signed in on this phone, or null.</summary>
+        public static GoogleSignInAccount GetLastSignedInAccount(Context context)
+        {
+            return _lastSignedIn;
+        }
+
+        public static bool HasPermissions(GoogleSignInAccount account, params Android.Gms.Fitness.Data.DataType[] dataTypes)
+        {
+            lock (Granted)
+            {
+                return account != null && Granted.TryGetValue(account.Email, out var types) && dataTypes.All(type => types.Contains(type.Name));
+            }
+        }
+
+        /// <summary>
+        /// The sign-in screen: the person picks the account named in $JALVORIA_GOOGLE_ACCOUNT and grants the
+        /// data types, or cancels when none is named; the answer comes to the activity's OnActivityResult.
+        /// </summary>
+        public static void RequestPermissions(Activity activity, int requestCode, GoogleSignInAccount account, params Android.Gms.Fitness.Data.DataType[] dataTypes)
+        {
+            var email = System.Environment.GetEnvironmentVariable("JALVORIA_GOOGLE_ACCOUNT");
+            if (string.IsNullOrEmpty(email))
+            {
+                activity.PerformActivityResult(requestCode, Result.Canceled, null);
+                return;
+            }
+            lock (Granted)
+            {
+                if (!Granted.TryGetValue(email, out var types))
+                {
+                    Granted[email] = types = new HashSet<string>();
+                }
+                types.UnionWith(dataTypes.Select(type => type.Name));
+            }
+            _lastSignedIn = new GoogleSignInAccount(email);
+            activity.PerformActivityResult(requestCode, Result.Ok, new Intent().PutExtra(AccountExtra, email));
+        }
     }
 }
 

@@ -143,6 +143,8 @@ namespace JalvoriaApi
                 }
             }
             connection["isSynced"] = true;
+            connection["syncRunning"] = false;
+            connection["syncEndDate"] = DateTime.UtcNow;
             connection["syncLastUpdate"] = DateTime.UtcNow;
             return Results.Json(Api.Success($"{count} readings stored"), Api.Json);
         }

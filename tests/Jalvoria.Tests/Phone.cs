@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -22,7 +23,7 @@ namespace Jalvoria.Tests
         public ApiStore Store { get; }
         public string Screen { get; private set; }
 
-        public Phone()
+        public Phone(IDictionary<string, string> environment = null)
         {
             Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
             Store = JalvoriaApiServer.StoreOf(Api);
@@ -37,6 +38,10 @@ namespace Jalvoria.Tests
             start.ArgumentList.Add("--api");
             start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
             start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
+            foreach (var variable in environment ?? new Dictionary<string, string>())
+            {
+                start.Environment[variable.Key] = variable.Value;
+            }
             _process = Process.Start(start);
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginErrorReadLine();
