@@ -60,5 +60,38 @@ namespace Jalvoria.Tests
             Assert.Contains("(TrackerView)", screen);
             Assert.Contains("Weight | StringNoData", screen);
         }
+
+        [Fact]
+        public void T02_T03_SearchAndFilterMyTrackersAndSwitchToWideTiles()
+        {
+            using var phone = Home.Open();
+            phone.Tap("button: ButtonAddTracker");
+            phone.Tap("Body measurements");
+            phone.Tap("row: Weight");
+            phone.Do("back");
+            phone.Tap("Wellbeing");
+            phone.Tap("Women's health");
+            phone.Tap("row: ");
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("back");
+            Assert.Contains("tap: Weight", phone.Screen);
+
+            var screen = phone.Type("search \"StringSearchMyTrackers\"", "wei");
+            Assert.Contains("tap: Weight", screen);
+            Assert.Equal(1, screen.Split("tap: ").Length - 1);
+            screen = phone.Type("search \"StringSearchMyTrackers\"", "zzz");
+            Assert.Contains("No Result Found", screen);
+            phone.Type("search \"StringSearchMyTrackers\"", "");
+
+            phone.Do("tap " + (phone.Find("search \"StringSearchMyTrackers\"") + 1));
+            phone.Tap("tap: StringWideView");
+            phone.Tap("tap: Body measurements");
+            screen = phone.Tap("button: ButtonApply");
+            Assert.DoesNotContain("tap: Weight", screen);
+
+            phone.Do("tap " + (phone.Find("search \"StringSearchMyTrackers\"") + 1));
+            Assert.Contains("StringWideView\n[7] switch: on", phone.Screen);
+        }
     }
 }
