@@ -22,7 +22,8 @@ namespace Jalvoria.Tests
         public ApiStore Store { get; }
         public string Screen { get; private set; }
 
-        public Phone()
+        /// <param name="timeZone">The phone's time zone (TZ), or null for this machine's.</param>
+        public Phone(string timeZone = null)
         {
             Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
             Store = JalvoriaApiServer.StoreOf(Api);
@@ -37,6 +38,10 @@ namespace Jalvoria.Tests
             start.ArgumentList.Add("--api");
             start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
             start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
+            if (timeZone != null)
+            {
+                start.Environment["TZ"] = timeZone;
+            }
             _process = Process.Start(start);
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginErrorReadLine();

@@ -3,7 +3,8 @@
  * through the alarm intent as XML (XmlSerializer), so every member is a public settable property
  * and the class keeps a public parameterless constructor. NotificationChannelId starts as the
  * channel the Android part registers its notifications under, since the alarm receiver sets the
- * channel from this property.
+ * channel from this property. IntervalUnit starts as Day: XmlSerializer refuses an enum value that
+ * IntervalUnits does not name, and a push message's item sets no interval.
  */
 using System;
 
@@ -21,6 +22,7 @@ namespace Jalvoria.Core.Models.Notification
             BroadcastMessageId = string.Empty;
             ButtonTitle1 = string.Empty;
             NotificationChannelId = "JalvoriaNotificationsHighImportance";
+            IntervalUnit = IntervalUnits.Day;
         }
 
         public long NotificationId { get; set; }

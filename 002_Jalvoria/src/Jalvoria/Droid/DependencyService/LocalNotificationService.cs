@@ -71,9 +71,11 @@ namespace Jalvoria.Droid.DependencyService
                 minutesToSubtract = Math.Abs((utcOffsetTimeSpan.Hours * 60) + utcOffsetTimeSpan.Minutes);
             }
             // The unshifted time is used only for the check against the current time, while the
-            // trigger comes from the time moved by minutesToSubtract.
+            // trigger comes from the time moved by minutesToSubtract. The reminder's time is the
+            // phone's wall-clock time whatever its Kind says, so it is shifted once, here, and not
+            // again by ToUniversalTime (a Local time would otherwise move twice).
             TimeSpan localTimeUtcSpan = localNotification.NotificationDateTime.ToUniversalTime() - _jan1st1970;
-            TimeSpan realUtcTimeSpan = localNotification.NotificationDateTime.AddMinutes(minutesToSubtract).ToUniversalTime() - _jan1st1970;
+            TimeSpan realUtcTimeSpan = DateTime.SpecifyKind(localNotification.NotificationDateTime, DateTimeKind.Utc).AddMinutes(minutesToSubtract) - _jan1st1970;
 
             var triggerTime = (long)(realUtcTimeSpan.TotalMilliseconds);
 

@@ -1,0 +1,92 @@
+using System.Linq;
+using JalvoriaApi;
+using Xunit;
+
+namespace Jalvoria.Tests
+{
+    /// <summary>Jobs O01-O14: the Android part's entries, driven by the launcher's phone commands.</summary>
+    public class PhoneTests
+    {
+        [Fact]
+        public void O02_AnAppLinkOpensItsPage()
+        {
+            using var phone = ReminderTests.AtHome();
+
+            var screen = phone.Do("link https://app.studyportal.example/studyapp/Pages/ManageEmailSettings.aspx");
+
+            Assert.Contains("(EmailSettingView) (modal)", screen);
+        }
+
+        [Fact]
+        public void O03_APushMessageIsShown()
+        {
+            using var phone = ReminderTests.AtHome();
+
+            phone.Do("push Time for your weekly check-in|0||bm-1");
+
+            Assert.Contains("Time for your weekly check-in", phone.Do("notifications"));
+        }
+
+        [Fact]
+        public void O04_ANewTokenIsRegisteredWithTheHub()
+        {
+            using var phone = new Phone();
+
+            Assert.Contains(": default, installed", phone.Do("hub"));
+        }
+
+        [Fact]
+        public void O05_LoggingInRegistersTheUsersTags()
+        {
+            using var phone = ReminderTests.AtHome();
+
+            var hub = phone.Do("hub");
+
+            Assert.Contains("participant-4821", hub);
+            Assert.Contains("userloggedin", hub);
+        }
+
+        [Fact]
+        public void O06_AReminderComingDueIsShown()
+        {
+            using var phone = ReminderTests.AtHome(u => u.ReminderSettings.Add(ReminderTests.DailyReminder()));
+
+            phone.Do("fire 1");
+
+            Assert.Contains("Time to update How am I doing.", phone.Do("notifications"));
+        }
+
+        [Fact]
+        public void O07_AfterARebootTheRemindersAreScheduledAgain()
+        {
+            using var phone = ReminderTests.AtHome();
+            ReminderTests.Participant(phone).ReminderSettings.Add(ReminderTests.DailyReminder());
+
+            phone.Do("boot");
+
+            Assert.Contains("19:00 every 1.00:00:00", phone.Do("alarms"));
+        }
+
+        [Fact]
+        public void O08_TappingAPushOpensTheAppAndCountsTheTap()
+        {
+            using var phone = ReminderTests.AtHome();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Do("push Your results are in|0||bm-7");
+
+            var screen = phone.Do("tap-notification 1");
+
+            Assert.Contains("(TrackerView)", screen);
+            Assert.Contains(phone.Store.NotificationStats, s => s.Str("broadcastMessageId") == "bm-7");
+        }
+
+        [Fact]
+        public void O09_BackOnARootPageGoesHome()
+        {
+            using var phone = ReminderTests.AtHome();
+            phone.Tap("NavigationStringHealthRecord");
+
+            Assert.Contains("(TrackerView)", phone.Do("back"));
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using JalvoriaApi;
+using Xunit;
+
+namespace Jalvoria.Tests
+{
+    /// <summary>Jobs N01-N11: reminders and the notifications they show.</summary>
+    public class ReminderTests
+    {
+        internal const string HowAmIDoing = "93a05fcb-2186-4d68-9e3b-624ce9717917";
+
+        /// <summary>A phone logged in with the seeded participant, past the consents and the welcome, on its home page.</summary>
+        internal static Phone AtHome(Action<ApiUser> seed = null, string timeZone = null)
+        {
+            var phone = new Phone(timeZone);
+            seed?.Invoke(Participant(phone));
+            phone.LogIn();
+            phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Tap("StringAccept");
+            phone.Tap("ButtonContinue");
+            return phone;
+        }
+
+        internal static ApiUser Participant(Phone phone) => phone.Store.Users.Find(u => u.Username == "participant-4821");
+
+        /// <summary>A tracker reminder as the tracker's reminder page stores it: daily at 19:00.</summary>
+        internal static JsonObject DailyReminder(string id = "rs-daily") => new JsonObject
+        {
+            ["id"] = id, ["dataType"] = 12, ["recordId"] = HowAmIDoing, ["times"] = "19:00:00", ["schedule"] = 1, ["isReminder"] = true, ["pause"] = false
+        };
+
+        static string OpenMyReminders(Phone phone)
+        {
+            phone.Tap("NavigationStringMore");
+            return phone.Tap("NavigationStringMyReminders");
+        }
+
+        [Fact]
+        public void N01_SwitchingAReminderOffSavesItAndCancelsItsAlarm()
+        {
+            using var phone = AtHome(u => u.ReminderSettings.Add(DailyReminder()));
+            var screen = OpenMyReminders(phone);
+            Assert.Contains("How am I doing", screen);
+
+            phone.Do("toggle " + phone.Find("switch: on"));
+            phone.Tap("ButtonSave");
+
+            Assert.Contains(HowAmIDoing, Participant(phone).DisabledNotifications.Select(d => d.Str("recordId")));
+            Assert.Contains("(none)", phone.Do("alarms"));
+        }
+
+        [Fact]
+        public void N02_AddAReminderOffersTheKindsAndOpensTheChosenOne()
+        {
+            using var phone = AtHome();
+            OpenMyReminders(phone);
+
+            var sheet = phone.Tap("ButtonAddReminder");
+            Assert.Contains("MedicinesListViewPageTitle", sheet);
+            Assert.Contains("ImmunisationsListViewPageTitle", sheet);
+
+            Assert.Contains("(TrackerView)", phone.Tap("TrackerViewStringTitle"));
+        }
+
+        [Fact]
+        public void N03_ResetRemindersSchedulesWhatTheBackEndHolds()
+        {
+            using var phone = AtHome();
+            Participant(phone).ReminderSettings.Add(DailyReminder());
+
+            phone.Tap("NavigationStringMore");
+            phone.Tap("NavigationStringResetReminders");
+            phone.Do("answer 0");
+
+            Assert.Contains("19:00 every 1.00:00:00", phone.Do("alarms"));
+            Assert.Single(phone.Store.DeviceNotifications.Values.Single());
+        }
+
+        [Fact]
+        public void N04_OpeningTheAppSchedulesTheUsersReminders()
+        {
+            using var phone = AtHome(u => u.ReminderSettings.Add(DailyReminder()));
+
+            Assert.Contains("19:00 every 1.00:00:00 LocalNotifierIntent", phone.Do("alarms"));
+            Assert.Single(phone.Store.DeviceNotifications.Values.Single());
+        }
+
+        [Fact]
+        public void N09_TappingATrackerReminderOpensTheTrackersEntry()
+        {
+            using var phone = AtHome(u => u.ReminderSettings.Add(DailyReminder()));
+            phone.Do("fire 1");
+
+            var screen = phone.Do("tap-notification 1");
+
+            Assert.Contains("(TrackerEntryView)", screen);
+        }
+
+        [Fact]
+        public void N10_TappingANudgeOpensTheFormItAsksFor()
+        {
+            using var phone = AtHome(u => u.Notifications.Add(new JsonObject
+            {
+                ["id"] = "nudge-1", ["notificationType"] = 27, ["title"] = "Add your condition", ["description"] = "Which condition is this medicine for?",
+                ["interval"] = 1, ["intervalUnit"] = 1, ["repeat"] = true, ["notificationDateTime"] = "2024-01-01T10:00:00", ["repeatUntilDate"] = "2099-12-31T00:00:00",
+                ["recordId"] = string.Empty
+            }));
+            phone.Do("fire 1");
+
+            var screen = phone.Do("tap-notification 1");
+
+            Assert.Contains("(AddConditionView)", screen);
+        }
+
+        [Fact]
+        public void AReminderComesDueAtItsLocalTimeEastOfUtc()
+        {
+            // Weekly, on the day after tomorrow, from a start two weeks back: the next time is worked out on the phone.
+            var reminder = DailyReminder();
+            reminder["schedule"] = 2;
+            reminder["weekDay"] = ((int)DateTime.Today.AddDays(2).DayOfWeek).ToString();
+            reminder["startDate"] = DateTime.Today.AddDays(-14).ToString("yyyy-MM-dd'T'00:00:00");
+            using var phone = AtHome(u => u.ReminderSettings.Add(reminder), "Asia/Tokyo");
+
+            Assert.Contains("19:00 every 7.00:00:00", phone.Do("alarms"));
+        }
+
+        [Fact]
+        public void APausedOrEndedReminderIsNotScheduled()
+        {
+            var paused = DailyReminder("rs-paused");
+            paused["pause"] = true;
+            var ended = DailyReminder("rs-ended");
+            ended["startDate"] = "2024-01-01T00:00:00";
+            ended["endDate"] = "2024-02-01T00:00:00";
+            using var phone = AtHome(u => { u.ReminderSettings.Add(paused); u.ReminderSettings.Add(ended); });
+
+            Assert.Contains("(none)", phone.Do("alarms"));
+        }
+    }
+}
