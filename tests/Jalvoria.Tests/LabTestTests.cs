@@ -28,7 +28,7 @@ namespace Jalvoria.Tests
             var screen = phone.Do("back");
             Assert.Contains("(LabTestView)", screen);
 
-            phone.Do("tap " + phone.Find("button: ") );
+            phone.Do("tap " + phone.Find("button: "));
             phone.Tap("| Lipids");
             phone.Tap("| TC |");
             Assert.DoesNotContain("lab-cholesterol", phone.User().EnabledLabTests);
