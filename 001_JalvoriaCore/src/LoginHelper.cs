@@ -182,9 +182,9 @@ namespace Jalvoria.Core
                     }
 
                     // Outside registration, a user not yet registered for this app who still lacks
-                    // app consent is sent to the app consent page; an empty consent list shows
-                    // nothing.
-                    if (!isSignInDuringRegistration)
+                    // app consent and has no consent page open yet is sent to the app consent page;
+                    // an empty consent list shows nothing.
+                    if (!isSignInDuringRegistration && !isConsentRequired)
                     {
                         var userRegisterForAppResult = await _userService.CheckUserRegisteredForApp(userName);
                         if (!userRegisterForAppResult.Result && !Settings.IsAppConsentDone)

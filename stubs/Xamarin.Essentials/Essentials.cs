@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Essentials 1.8.1, whose netstandard build throws for every device call:
 // the members the core calls, answering for this machine. The app's version is the version of the
 // program that runs it (the entry assembly); the platform and idiom are the ones Xamarin.Forms
-// runs as; the network is always there; permissions are granted; opened addresses are written to
+// runs as; the network is there unless JALVORIA_NETWORK is "none"; permissions are granted; opened addresses are written to
 // standard output. VersionTracking keeps its history in versiontracking.json next to the settings
 // (the folder named by JALVORIA_SETTINGS_DIR, default jalvoria-settings under the temp folder).
 using System;
@@ -146,7 +146,8 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
-        public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        public static NetworkAccess NetworkAccess =>
+            Environment.GetEnvironmentVariable("JALVORIA_NETWORK") == "none" ? NetworkAccess.None : NetworkAccess.Internet;
     }
 
     public static class Launcher

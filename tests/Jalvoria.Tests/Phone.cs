@@ -15,7 +15,7 @@ namespace Jalvoria.Tests
     /// </summary>
     public sealed class Phone : IDisposable
     {
-        readonly Process _process;
+        Process _process;
         readonly string _settings = Directory.CreateTempSubdirectory("jalvoria-phone").FullName;
 
         public WebApplication Api { get; }
@@ -116,5 +116,35 @@ namespace Jalvoria.Tests
             Api.StopAsync().GetAwaiter().GetResult();
             Directory.Delete(_settings, true);
         }
+
+        /// <summary>Quits the launcher and starts it again on the same settings folder and back end,
+        /// with the environment's NAME=value pairs; returns the first screen.</summary>
+        public string Relaunch(params string[] environment)
+        {
+            _process.StandardInput.WriteLine("quit");
+            _process.WaitForExit(10000);
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add(typeof(AndroidHost.Program).Assembly.Location);
+            start.ArgumentList.Add("--api");
+            start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
+            start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
+            foreach (var pair in environment)
+            {
+                start.Environment[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
+            }
+            _process = Process.Start(start);
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginErrorReadLine();
+            return Screen = ReadScreen();
+        }
+
+        /// <summary>The phone's settings file (Plugin.Settings stand-in), kept between starts.</summary>
+        public string SettingsFile => Path.Combine(_settings, "settings.json");
     }
 }

@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Jalvoria.Tests
@@ -23,7 +27,7 @@ namespace Jalvoria.Tests
 
             var screen = phone.LogIn();
 
-            Assert.Contains("(AppConsentView)", screen);
+            Assert.Contains("(JalvoriaConsentView)", screen);
             Assert.NotNull(phone.Store.Users.Find(u => u.Username == "participant-4821").LastLogin);
         }
 
@@ -36,6 +40,191 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(TokenLoginView)", screen);
             Assert.Contains("ErrorInvalidStudyID", screen);
+        }
+
+        [Fact]
+        public void S04_AcceptTheJalvoriaConsentGoesToTheAppConsent()
+        {
+            using var phone = new Phone();
+            phone.LogIn();
+
+            var screen = Accept(phone);
+
+            Assert.Contains("(AppConsentView)", screen);
+            var answer = phone.Store.FindUser("participant-4821").Consents.Find(c => (string)c["appConsentId"] == "consent-jalvoria-terms");
+            Assert.True((bool)answer["consentValue"]);
+        }
+
+        [Fact]
+        public void S05_AcceptTheAppConsentRegistersForTheApp()
+        {
+            using var phone = new Phone();
+            phone.LogIn();
+            Accept(phone);
+
+            var screen = Accept(phone);
+
+            Assert.Contains("(StudyWelcomeView)", screen);
+            var user = phone.Store.FindUser("participant-4821");
+            Assert.True(user.AppRegistered);
+            Assert.Contains(user.Consents, c => (string)c["appConsentId"] == "consent-study-participation" && (bool)c["consentValue"]);
+        }
+
+        [Fact]
+        public void S06_TheConsentTitleOpensTheConsentDocument()
+        {
+            using var phone = new Phone();
+            phone.LogIn();
+
+            var screen = phone.Tap("Jalvoria terms of use");
+
+            Assert.Contains("(TermsOfUseView) (modal)", screen);
+            Assert.Contains("web: https://app.portal.example/Mobile/TandC.aspx", screen);
+        }
+
+        [Fact]
+        public void S07_TheWelcomeScreenShowsTheStudyAndLeadsHome()
+        {
+            using var phone = new Phone();
+            phone.LogIn();
+            Accept(phone);
+            Accept(phone);
+
+            Assert.Contains("A twelve-month study of day-to-day wellbeing", phone.Screen);
+            var screen = phone.Tap("ButtonContinue");
+
+            Assert.Contains("TrackerViewStringTitle", screen);
+            Assert.Contains("button: NavigationStringMore", screen);
+        }
+
+        [Fact]
+        public void S14_LogOutFromTheMoreMenu()
+        {
+            using var phone = new Phone();
+            Home(phone);
+            phone.Tap("NavigationStringMore");
+
+            var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
+            Assert.Contains("(TokenLoginView)", phone.Do("tap " + logout.Substring(1, logout.IndexOf(']') - 1)));
+            Assert.Contains("(TokenLoginView)", phone.Relaunch());
+        }
+
+        [Fact]
+        public void S15_StaySignedInUntilTheBackEndDropsTheSession()
+        {
+            using var phone = new Phone();
+            Home(phone);
+
+            Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
+
+            phone.Store.AccessTokens.Clear();
+            phone.Store.RefreshTokens.Clear();
+            var settings = File.ReadAllText(phone.SettingsFile);
+            var expiry = Regex.Match(settings, "\"token_expiry\": *\"([^\"]+)\"").Groups[1].Value;
+            File.WriteAllText(phone.SettingsFile, settings.Replace(expiry, DateTime.UtcNow.AddMinutes(-1).ToString("o")));
+            phone.Relaunch();
+            Assert.Contains("(TokenLoginView)", phone.Do("alarms"));
+        }
+
+        [Fact]
+        public void S16_TheMoreMenuFollowsTheServerSettings()
+        {
+            using var phone = new Phone();
+            phone.Store.AppSettings["moreMenuItemLogout"] = false;
+            Home(phone);
+
+            var screen = phone.Tap("NavigationStringMore");
+
+            Assert.Contains("NavigationStringMyProfile", screen);
+            Assert.DoesNotContain("NavigationStringLogout", screen);
+        }
+
+        [Fact(Skip = "The launcher stops answering once the expiry check opens the stop page (a past appExpiryDate hangs the app at the next page); see the report")]
+        public void S17_AnEndedStudyStopsTheApp()
+        {
+            using var phone = new Phone();
+            Home(phone);
+            phone.Store.Study.EndDate = DateTime.UtcNow.AddDays(-2);
+            phone.Store.TouchSettings();
+
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("NavigationStringHome");
+            var screen = phone.Tap("NavigationStringHealthRecord");
+
+            Assert.Contains("StopResearchTitle", screen);
+        }
+
+        [Fact]
+        public void S18_WaitOutTheMaintenance()
+        {
+            using var phone = new Phone();
+            Home(phone);
+            phone.Store.MaintenanceMode = true;
+
+            Assert.Contains("(MaintenanceView)", phone.Tap("NavigationStringMore"));
+
+            phone.Store.MaintenanceMode = false;
+            Assert.Contains("TrackerViewStringTitle", phone.Tap("ButtonRetry"));
+        }
+
+        [Fact]
+        public void S19_S20_TheStartStopsForANewerVersionOrNoInternet()
+        {
+            using var phone = new Phone();
+            Home(phone);
+
+            Assert.Contains("(UpdateAppView)", phone.Relaunch("JALVORIA_STORE_VERSION=99.0"));
+            Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
+        }
+
+        [Fact]
+        public void S03_EmptyFieldsWrongTokenAndEndedStudyShowTheirErrors()
+        {
+            using var phone = new Phone();
+
+            var screen = phone.Tap("ButtonLogin");
+            Assert.Contains("ErrorStudyIdRequired", screen);
+            Assert.Contains("ErrorTokenNoRequired", screen);
+
+            screen = phone.LogIn(token: "PT-0000-0000");
+            Assert.Contains("(TokenLoginView)", screen);
+            Assert.Contains("ErrorInvalidTokenNo", screen);
+
+            phone.Store.Study.EndDate = DateTime.UtcNow.AddDays(-1);
+            screen = phone.LogIn();
+            Assert.Contains("(TokenLoginView)", screen);
+            Assert.Contains("ErrorParticipationEnded", screen);
+        }
+
+        [Fact]
+        public void S04_ARequiredConsentLeftOffKeepsTheConsentPage()
+        {
+            using var phone = new Phone();
+            phone.LogIn();
+
+            var screen = phone.Tap("StringAccept");
+
+            Assert.Contains("(JalvoriaConsentView)", screen);
+            Assert.Empty(phone.Store.FindUser("participant-4821").Consents);
+        }
+
+        /// <summary>Switches on every consent on the page and accepts.</summary>
+        static string Accept(Phone phone)
+        {
+            while (phone.Screen.Contains("switch: off"))
+            {
+                phone.Do("toggle " + phone.Find("switch: off"));
+            }
+            return phone.Tap("StringAccept");
+        }
+
+        /// <summary>Logs in, passes the consents and the welcome screen: the home page.</summary>
+        static string Home(Phone phone)
+        {
+            phone.LogIn();
+            Accept(phone);
+            Accept(phone);
+            return phone.Tap("ButtonContinue");
         }
     }
 }

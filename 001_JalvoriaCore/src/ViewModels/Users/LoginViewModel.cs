@@ -211,7 +211,7 @@ namespace Jalvoria.Core.ViewModels.Users
                 var username = _userName.Value.Trim();
                 if (isValid)
                 {
-                    bool signInResponse = await LoginHelper.SignIn(username, _password.Value.Trim(), string.Empty, isSignInDuringRegistration, false);
+                    bool signInResponse = await LoginHelper.SignIn(username, _password.Value.Trim(), string.Empty, false, isSignInDuringRegistration);
                     if (signInResponse)
                     {
                         LoaderPageSource = _loaderPageUrl + "?token=" + Guid.NewGuid().ToString();
