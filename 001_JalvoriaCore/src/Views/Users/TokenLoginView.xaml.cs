@@ -17,7 +17,8 @@ namespace Jalvoria.Core.Views.Users
         {
             this.InitializeComponent();            
 
-            ViewModel = _viewModel = this.BindingContext as TokenLoginViewModel;
+            _viewModel = this.BindingContext as TokenLoginViewModel;
+            ViewModel = _viewModel;
             _viewModel.PropertyChanged += _viewModel_PropertyChanged;
 
             NavigationPage.SetHasNavigationBar(this, false);
