@@ -94,6 +94,7 @@ namespace FormsHeadless
                 }
                 else if (Uri.TryCreate(key, UriKind.Absolute, out var address))
                 {
+                    SourceLoads.AddOrUpdate(web, address);
                     HeadlessPlatform.Track(Navigate(web, page, address, HttpMethod.Get, null, WebNavigationEvent.NewPage));
                 }
             }
@@ -282,11 +283,18 @@ namespace FormsHeadless
             return (address, 0, null);
         }
 
+        /// <summary>The WebViews whose Source is being loaded: the app's renderer, as Android's WebViewClient, hands only
+        /// the navigations that the page starts (links, redirects, posts) to CustomWebView.NewNavigating.</summary>
+        private static readonly ConditionalWeakTable<WebView, Uri> SourceLoads = new ConditionalWeakTable<WebView, Uri>();
+
         private static bool Navigating(WebView web, Uri address, WebNavigationEvent navigationEvent)
         {
             var args = new WebNavigatingEventArgs(navigationEvent, new UrlWebViewSource { Url = address.ToString() }, address.ToString());
             web.SendNavigating(args);
-            Call(web, "NewNavigating", args);
+            if (!(SourceLoads.TryGetValue(web, out var source) && SourceLoads.Remove(web) && source == address))
+            {
+                Call(web, "NewNavigating", args);
+            }
             return !args.Cancel;
         }
 

@@ -48,7 +48,7 @@ namespace Jalvoria.Tests
             using var phone = HomeWithFooter();
 
             Assert.Contains("(TodayFeedView)", phone.Screen);
-            Assert.Contains("button: NavigationStringDashboard", phone.Screen);
+            Assert.Contains("web: https://pwa.portal.example/today", phone.Screen);
         }
 
         [Fact]
@@ -112,6 +112,19 @@ namespace Jalvoria.Tests
             var screen = phone.Do("tap " + third);
 
             Assert.Contains("(HomeMenuView)", screen);
+        }
+
+        [Fact]
+        public void Footer_ASlotNamingACustomLinkOpensItsPage()
+        {
+            using var phone = Home(s => s.AppSettings["footerMenuForthOption"] = "link-contact-team");
+            var lines = phone.Screen.TrimEnd().Split('\n');
+            var fourth = int.Parse(lines[^1].Substring(1, lines[^1].IndexOf(']') - 1));
+
+            var screen = phone.Do("tap " + fourth);
+
+            Assert.Contains("(CustomLinksView)", screen);
+            Assert.Contains("/Mobile/Study/Contact.aspx", screen);
         }
 
         [Fact]
