@@ -145,6 +145,23 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void H05_SwitchingToASavedViewShowsIt()
+        {
+            using var phone = Home();
+            phone.Store.Users.Find(u => u.Username == "participant-4821").Views.Add(
+                new System.Text.Json.Nodes.JsonObject { ["id"] = "view-gp", ["viewName"] = "For my GP" });
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading2");
+
+            var screen = phone.Tap("tap: ");
+
+            Assert.Contains("(HealthRecordViewSelectionView)", screen);
+            screen = phone.Tap("For my GP");
+            Assert.Contains("(HealthRecordDetailView)", screen);
+            Assert.Contains("field \"\": For my GP", screen);
+        }
+
+        [Fact]
         public void H08_TheHubsBasicsRowOpensPersonalBasics()
         {
             using var phone = Home();
