@@ -128,6 +128,18 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void Footer_ASlotNamingNoPageOpensItsDefault()
+        {
+            using var phone = Home(s => s.AppSettings["footerMenuSecondOption"] = "20");
+            var lines = phone.Screen.TrimEnd().Split('\n');
+            var second = int.Parse(lines[^1].Substring(1, lines[^1].IndexOf(']') - 1)) - 2;
+
+            var screen = phone.Do("tap " + second);
+
+            Assert.Contains("(ManageHealthRecordView)", screen);
+        }
+
+        [Fact]
         public void H01_H02_H03_TheHealthRecordHomeOpensTheHubAndTheRecord()
         {
             using var phone = Home();
