@@ -48,7 +48,7 @@ namespace Jalvoria.Tests
             using var phone = HomeWithFooter();
 
             Assert.Contains("(TodayFeedView)", phone.Screen);
-            Assert.Contains("button: NavigationStringDashboard", phone.Screen);
+            Assert.Contains("web: https://pwa.portal.example/today", phone.Screen);
         }
 
         [Fact]
@@ -115,6 +115,31 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void Footer_ASlotNamingACustomLinkOpensItsPage()
+        {
+            using var phone = Home(s => s.AppSettings["footerMenuForthOption"] = "link-contact-team");
+            var lines = phone.Screen.TrimEnd().Split('\n');
+            var fourth = int.Parse(lines[^1].Substring(1, lines[^1].IndexOf(']') - 1));
+
+            var screen = phone.Do("tap " + fourth);
+
+            Assert.Contains("(CustomLinksView)", screen);
+            Assert.Contains("/Mobile/Study/Contact.aspx", screen);
+        }
+
+        [Fact]
+        public void Footer_ASlotNamingNoPageOpensItsDefault()
+        {
+            using var phone = Home(s => s.AppSettings["footerMenuSecondOption"] = "20");
+            var lines = phone.Screen.TrimEnd().Split('\n');
+            var second = int.Parse(lines[^1].Substring(1, lines[^1].IndexOf(']') - 1)) - 2;
+
+            var screen = phone.Do("tap " + second);
+
+            Assert.Contains("(ManageHealthRecordView)", screen);
+        }
+
+        [Fact]
         public void H01_H02_H03_TheHealthRecordHomeOpensTheHubAndTheRecord()
         {
             using var phone = Home();
@@ -129,6 +154,23 @@ namespace Jalvoria.Tests
             screen = phone.Tap("NavigationStringViewHealthRecord");
             Assert.Contains("(HealthRecordDetailView)", screen);
             Assert.Contains("Default View", screen);
+        }
+
+        [Fact]
+        public void H05_SwitchingToASavedViewShowsIt()
+        {
+            using var phone = Home();
+            phone.Store.Users.Find(u => u.Username == "participant-4821").Views.Add(
+                new System.Text.Json.Nodes.JsonObject { ["id"] = "view-gp", ["viewName"] = "For my GP" });
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading2");
+
+            var screen = phone.Tap("tap: ");
+
+            Assert.Contains("(HealthRecordViewSelectionView)", screen);
+            screen = phone.Tap("For my GP");
+            Assert.Contains("(HealthRecordDetailView)", screen);
+            Assert.Contains("field \"\": For my GP", screen);
         }
 
         [Fact]
