@@ -12,10 +12,7 @@ namespace Jalvoria.Tests
         {
             var phone = new Phone();
             setup?.Invoke(phone.Store);
-            phone.LogIn();
-            phone.Do("toggle " + phone.Find("switch: off"));
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             return phone;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using JalvoriaApi;
@@ -27,6 +28,12 @@ namespace Jalvoria.Tests
         {
             Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
             Store = JalvoriaApiServer.StoreOf(Api);
+            Launch(environment);
+        }
+
+        /// <summary>Starts the launcher on this phone's settings folder and back end, with the given environment.</summary>
+        string Launch(IDictionary<string, string> environment)
+        {
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -45,7 +52,7 @@ namespace Jalvoria.Tests
             _process = Process.Start(start);
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginErrorReadLine();
-            Screen = ReadScreen();
+            return Screen = ReadScreen();
         }
 
         /// <summary>Types one command and returns the screen that follows.</summary>
@@ -128,25 +135,23 @@ namespace Jalvoria.Tests
         {
             _process.StandardInput.WriteLine("quit");
             _process.WaitForExit(10000);
-            var start = new ProcessStartInfo("dotnet")
+            return Launch(environment.ToDictionary(pair => pair.Substring(0, pair.IndexOf('=')), pair => pair.Substring(pair.IndexOf('=') + 1)));
+        }
+
+        /// <summary>Logs in, switches on every consent and accepts each consent page, then leaves the
+        /// welcome screen: the home page.</summary>
+        public string GoHome()
+        {
+            LogIn();
+            while (Screen.Contains("ConsentView)"))
             {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            start.ArgumentList.Add(typeof(AndroidHost.Program).Assembly.Location);
-            start.ArgumentList.Add("--api");
-            start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
-            start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
-            foreach (var pair in environment)
-            {
-                start.Environment[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
+                while (Screen.Contains("switch: off"))
+                {
+                    Do("toggle " + Find("switch: off"));
+                }
+                Tap("StringAccept");
             }
-            _process = Process.Start(start);
-            _process.ErrorDataReceived += (s, e) => { };
-            _process.BeginErrorReadLine();
-            return Screen = ReadScreen();
+            return Tap("ButtonContinue");
         }
 
         /// <summary>The phone's settings file (Plugin.Settings stand-in), kept between starts.</summary>

@@ -17,10 +17,7 @@ namespace Jalvoria.Tests
         {
             var phone = new Phone(timeZone == null ? null : new Dictionary<string, string> { { "TZ", timeZone } });
             seed?.Invoke(Participant(phone));
-            phone.LogIn();
-            phone.Do("toggle " + phone.Find("switch: off"));
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             return phone;
         }
 

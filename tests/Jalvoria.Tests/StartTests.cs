@@ -101,7 +101,7 @@ namespace Jalvoria.Tests
         public void S14_LogOutFromTheMoreMenu()
         {
             using var phone = new Phone();
-            Home(phone);
+            phone.GoHome();
             phone.Tap("NavigationStringMore");
 
             var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
@@ -113,7 +113,7 @@ namespace Jalvoria.Tests
         public void S15_StaySignedInUntilTheBackEndDropsTheSession()
         {
             using var phone = new Phone();
-            Home(phone);
+            phone.GoHome();
 
             Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
 
@@ -131,7 +131,7 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.Store.AppSettings["moreMenuItemLogout"] = false;
-            Home(phone);
+            phone.GoHome();
 
             var screen = phone.Tap("NavigationStringMore");
 
@@ -143,7 +143,7 @@ namespace Jalvoria.Tests
         public void S17_AnEndedStudyStopsTheApp()
         {
             using var phone = new Phone();
-            Home(phone);
+            phone.GoHome();
             phone.Store.Study.EndDate = DateTime.UtcNow.AddDays(-2);
             phone.Store.TouchSettings();
 
@@ -158,7 +158,7 @@ namespace Jalvoria.Tests
         public void S18_WaitOutTheMaintenance()
         {
             using var phone = new Phone();
-            Home(phone);
+            phone.GoHome();
             phone.Store.MaintenanceMode = true;
 
             Assert.Contains("(MaintenanceView)", phone.Tap("NavigationStringMore"));
@@ -171,7 +171,7 @@ namespace Jalvoria.Tests
         public void S19_S20_TheStartStopsForANewerVersionOrNoInternet()
         {
             using var phone = new Phone();
-            Home(phone);
+            phone.GoHome();
 
             Assert.Contains("(UpdateAppView)", phone.Relaunch("JALVORIA_STORE_VERSION=99.0"));
             Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
@@ -218,13 +218,5 @@ namespace Jalvoria.Tests
             return phone.Tap("StringAccept");
         }
 
-        /// <summary>Logs in, passes the consents and the welcome screen: the home page.</summary>
-        static string Home(Phone phone)
-        {
-            phone.LogIn();
-            Accept(phone);
-            Accept(phone);
-            return phone.Tap("ButtonContinue");
-        }
     }
 }

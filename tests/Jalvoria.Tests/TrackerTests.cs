@@ -13,10 +13,7 @@ namespace Jalvoria.Tests
         public static Phone Open(IDictionary<string, string> environment = null)
         {
             var phone = new Phone(environment);
-            phone.LogIn();
-            phone.Do("toggle " + phone.Find("switch: off"));
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             return phone;
         }
 
