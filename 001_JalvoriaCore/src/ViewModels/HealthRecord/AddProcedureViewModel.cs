@@ -247,9 +247,9 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
             if (lastPageViewModelBase.GetType() == typeof(NoDataViewModel))
             {
-                // An empty-state page is replaced by the appointments list, which receives the
+                // An empty-state page is replaced by the procedures list, which receives the
                 // reminder flag, and the last back-stack entry is then removed.
-                await NavigationService.NavigateToAsync<AppointmentsListViewModel>(updateReminders);
+                await NavigationService.NavigateToAsync<ProceduresListViewModel>(updateReminders);
                 await NavigationService.RemoveLastFromBackStackAsync();
             }
             else if (lastPageViewModelBase.GetType() == typeof(TodayFeedViewModel))
