@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Jalvoria.Tests
 {
-    /// <summary>Jobs H09-H56: the health records by type, added and edited in the website's forms.</summary>
+    /// <summary>Jobs H09-H12 (allergies) and H49-H52 (documents), added and edited in the website's forms.</summary>
     public class HealthRecordTests
     {
         const string Username = "participant-4821";
@@ -107,6 +107,54 @@ namespace Jalvoria.Tests
             Assert.Contains("Allergy name is required.", screen);
             Assert.Contains("web field \"Reaction\": Hives", screen);
             Assert.Empty(User(phone).List("allergies"));
+        }
+
+        static string OpenDocuments(Phone phone)
+        {
+            phone.LogIn();
+            phone.Do($"toggle {phone.Find("switch")}");
+            phone.Tap("StringAccept");
+            phone.Tap("ButtonContinue");
+            return phone.Do("link https://app.studyportal.example/studyapp/Pages/HealthRecord/FileVault.aspx");
+        }
+
+        [Fact]
+        public void H49_H50_UploadADocumentAndSeeItInTheList()
+        {
+            using var phone = new Phone();
+            var file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "scan");
+            OpenDocuments(phone);
+            phone.Tap("button: ");
+            phone.Type("web field \"Title\"", "Scan");
+            phone.Type("web file \"File\"", file);
+
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("(FileVaultListView)", screen);
+            Assert.Contains("Scan", screen);
+            var stored = Assert.Single(User(phone).List("filevault"));
+            Assert.Equal(System.IO.Path.GetFileName(file), stored.Str("fileName"));
+            Assert.Equal("scan", System.Text.Encoding.UTF8.GetString(phone.Store.Files[stored.Str("fileUrl").Split('/').Last()]));
+        }
+
+        [Fact]
+        public void H51_H52_EditADocumentsDetailsThenDeleteIt()
+        {
+            using var phone = new Phone();
+            RecordTypes.Save(phone.Store, User(phone), "filevault", new JsonObject { ["title"] = "Scan" });
+            OpenDocuments(phone);
+            phone.Tap("Scan");
+            phone.Type("web field \"Title\"", "Letter");
+            Assert.Contains("Letter", phone.Tap("ButtonSave"));
+            Assert.Equal("Letter", Assert.Single(User(phone).List("filevault")).Str("title"));
+
+            phone.Tap("Letter");
+            phone.Tap("button: ");
+            var screen = phone.Do("answer 1");
+
+            Assert.DoesNotContain("Letter", screen);
+            Assert.Empty(User(phone).List("filevault"));
         }
 
         [Fact]
