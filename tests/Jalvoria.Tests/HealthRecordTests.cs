@@ -12,15 +12,11 @@ namespace Jalvoria.Tests
     {
         const string Username = "participant-4821";
 
-        static ApiUser User(Phone phone) => phone.Store.Users.Find(u => u.Username == Username);
 
         /// <summary>Logs in, passes the consent and opens a record type's list from the health-record hub.</summary>
         static string OpenList(Phone phone, string row)
         {
-            phone.LogIn();
-            phone.Do($"toggle {phone.Find("switch")}");
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             phone.Tap("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
             return phone.Tap(row);
@@ -28,7 +24,7 @@ namespace Jalvoria.Tests
 
         static JsonObject Stored(Phone phone, string type, string name, string reaction = "")
         {
-            return RecordTypes.Save(phone.Store, User(phone), type, new JsonObject { ["allergyName"] = name, ["allergicReaction"] = reaction });
+            return RecordTypes.Save(phone.Store, phone.User(), type, new JsonObject { ["allergyName"] = name, ["allergicReaction"] = reaction });
         }
 
         [Fact]
@@ -58,7 +54,7 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(AllergiesListView)", screen);
             Assert.Contains("Peanuts | Hives", screen);
-            var stored = Assert.Single(User(phone).List("allergies"));
+            var stored = Assert.Single(phone.User().List("allergies"));
             Assert.Equal("Hives", stored.Str("allergicReaction"));
         }
 
@@ -74,8 +70,8 @@ namespace Jalvoria.Tests
             var screen = phone.Tap("ButtonSave");
 
             Assert.Contains("Peanut oil", screen);
-            Assert.Equal("Peanut oil", Assert.Single(User(phone).List("allergies")).Str("allergyName"));
-            Assert.Equal(allergy.Str("id"), User(phone).List("allergies")[0].Str("id"));
+            Assert.Equal("Peanut oil", Assert.Single(phone.User().List("allergies")).Str("allergyName"));
+            Assert.Equal(allergy.Str("id"), phone.User().List("allergies")[0].Str("id"));
         }
 
         [Fact]
@@ -90,7 +86,7 @@ namespace Jalvoria.Tests
             var screen = phone.Do("answer 1");
 
             Assert.DoesNotContain("Peanuts", screen);
-            Assert.Empty(User(phone).List("allergies"));
+            Assert.Empty(phone.User().List("allergies"));
         }
 
         [Fact]
@@ -106,15 +102,12 @@ namespace Jalvoria.Tests
             Assert.Contains("(AddAllergyView)", screen);
             Assert.Contains("Allergy name is required.", screen);
             Assert.Contains("web field \"Reaction\": Hives", screen);
-            Assert.Empty(User(phone).List("allergies"));
+            Assert.Empty(phone.User().List("allergies"));
         }
 
         static string OpenDocuments(Phone phone)
         {
-            phone.LogIn();
-            phone.Do($"toggle {phone.Find("switch")}");
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             return phone.Do("link https://app.studyportal.example/studyapp/Pages/HealthRecord/FileVault.aspx");
         }
 
@@ -133,7 +126,7 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(FileVaultListView)", screen);
             Assert.Contains("Scan", screen);
-            var stored = Assert.Single(User(phone).List("filevault"));
+            var stored = Assert.Single(phone.User().List("filevault"));
             Assert.Equal(System.IO.Path.GetFileName(file), stored.Str("fileName"));
             Assert.Equal("scan", System.Text.Encoding.UTF8.GetString(phone.Store.Files[stored.Str("fileUrl").Split('/').Last()]));
         }
@@ -142,19 +135,19 @@ namespace Jalvoria.Tests
         public void H51_H52_EditADocumentsDetailsThenDeleteIt()
         {
             using var phone = new Phone();
-            RecordTypes.Save(phone.Store, User(phone), "filevault", new JsonObject { ["title"] = "Scan" });
+            RecordTypes.Save(phone.Store, phone.User(), "filevault", new JsonObject { ["title"] = "Scan" });
             OpenDocuments(phone);
             phone.Tap("Scan");
             phone.Type("web field \"Title\"", "Letter");
             Assert.Contains("Letter", phone.Tap("ButtonSave"));
-            Assert.Equal("Letter", Assert.Single(User(phone).List("filevault")).Str("title"));
+            Assert.Equal("Letter", Assert.Single(phone.User().List("filevault")).Str("title"));
 
             phone.Tap("Letter");
             phone.Tap("button: ");
             var screen = phone.Do("answer 1");
 
             Assert.DoesNotContain("Letter", screen);
-            Assert.Empty(User(phone).List("filevault"));
+            Assert.Empty(phone.User().List("filevault"));
         }
 
         [Fact]

@@ -22,14 +22,10 @@ namespace Jalvoria.Tests
             { "H45-H48", "NavigationStringFamilyHistory", "familyhistory", "Condition name|conditionName", "Relationship#1|relationshipId" },
         };
 
-        static ApiUser User(Phone phone) => phone.Store.Users.Find(u => u.Username == "participant-4821");
 
         static string OpenList(Phone phone, string row)
         {
-            phone.LogIn();
-            phone.Do($"toggle {phone.Find("switch")}");
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             phone.Tap("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
             return phone.Tap(row);
@@ -43,7 +39,7 @@ namespace Jalvoria.Tests
             {
                 posted[other.Split('|')[1]] = other.Contains('#') ? phone.Store.List("familyRelationships")[0].Str("id") : other.Split('|')[0].Split('=')[1];
             }
-            return RecordTypes.Save(phone.Store, User(phone), type, posted);
+            return RecordTypes.Save(phone.Store, phone.User(), type, posted);
         }
 
         [Theory]
@@ -64,7 +60,7 @@ namespace Jalvoria.Tests
 
             Assert.Contains($"({row.Replace("NavigationString", string.Empty).Replace("Immunisation", "Immunisations")}ListView)", screen);
             Assert.Contains("Alpha " + jobs, screen);
-            Assert.Equal("Alpha " + jobs, Assert.Single(User(phone).List(type)).Str(name.Split('|')[1]));
+            Assert.Equal("Alpha " + jobs, Assert.Single(phone.User().List(type)).Str(name.Split('|')[1]));
         }
 
         [Theory]
@@ -80,7 +76,7 @@ namespace Jalvoria.Tests
             var screen = phone.Tap("ButtonSave");
 
             Assert.Contains("Beta " + jobs, screen);
-            var stored = Assert.Single(User(phone).List(type));
+            var stored = Assert.Single(phone.User().List(type));
             Assert.Equal(record.Str("id"), stored.Str("id"));
             Assert.Equal("Beta " + jobs, stored.Str(name.Split('|')[1]));
         }
@@ -98,7 +94,7 @@ namespace Jalvoria.Tests
             var screen = phone.Do("answer 1");
 
             Assert.DoesNotContain("Alpha " + jobs, screen);
-            Assert.Empty(User(phone).List(type));
+            Assert.Empty(phone.User().List(type));
         }
     }
 }

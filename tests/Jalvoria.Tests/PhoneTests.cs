@@ -60,7 +60,7 @@ namespace Jalvoria.Tests
         public void O07_AfterARebootTheRemindersAreScheduledAgain()
         {
             using var phone = ReminderTests.AtHome();
-            ReminderTests.Participant(phone).ReminderSettings.Add(ReminderTests.DailyReminder());
+            phone.User().ReminderSettings.Add(ReminderTests.DailyReminder());
 
             phone.Do("boot");
 

@@ -16,12 +16,11 @@ namespace Jalvoria.Tests
         internal static Phone AtHome(Action<ApiUser> seed = null, string timeZone = null)
         {
             var phone = new Phone(timeZone == null ? null : new Dictionary<string, string> { { "TZ", timeZone } });
-            seed?.Invoke(Participant(phone));
+            seed?.Invoke(phone.User());
             phone.GoHome();
             return phone;
         }
 
-        internal static ApiUser Participant(Phone phone) => phone.Store.Users.Find(u => u.Username == "participant-4821");
 
         /// <summary>A tracker reminder as the tracker's reminder page stores it: daily at 19:00.</summary>
         internal static JsonObject DailyReminder(string id = "rs-daily") => new JsonObject
@@ -45,7 +44,7 @@ namespace Jalvoria.Tests
             phone.Do("toggle " + phone.Find("switch: on"));
             phone.Tap("ButtonSave");
 
-            Assert.Contains(HowAmIDoing, Participant(phone).DisabledNotifications.Select(d => d.Str("recordId")));
+            Assert.Contains(HowAmIDoing, phone.User().DisabledNotifications.Select(d => d.Str("recordId")));
             Assert.Contains("(none)", phone.Do("alarms"));
         }
 
@@ -66,7 +65,7 @@ namespace Jalvoria.Tests
         public void N03_ResetRemindersSchedulesWhatTheBackEndHolds()
         {
             using var phone = AtHome();
-            Participant(phone).ReminderSettings.Add(DailyReminder());
+            phone.User().ReminderSettings.Add(DailyReminder());
 
             phone.Tap("NavigationStringMore");
             phone.Tap("NavigationStringResetReminders");
