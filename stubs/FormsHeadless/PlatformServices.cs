@@ -61,8 +61,8 @@ namespace FormsHeadless
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => HeadlessWeb.Http.GetStreamAsync(HeadlessWeb.MapUri(uri), cancellationToken);
 
-        // Only renderers cache images in the application's store, and there are none here.
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage without renderers.");
+        // The application's own store, where UriImageSource caches the images it fetches: a folder in the temp folder.
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore(Path.Combine(Path.GetTempPath(), "jalvoria-app-store"));
 
         public void OpenUriAction(Uri uri) => HeadlessPlatform.OnUriOpened(uri);
 
@@ -186,5 +186,35 @@ namespace FormsHeadless
         public void OnError(Exception error)
         {
         }
+    }
+
+    /// <summary>The application's isolated store as a folder: paths are relative to it.</summary>
+    internal sealed class FolderStore : IIsolatedStorageFile
+    {
+        private readonly string _root;
+
+        public FolderStore(string root)
+        {
+            _root = root;
+            Directory.CreateDirectory(root);
+        }
+
+        private string Full(string path) => Path.Combine(_root, path);
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Full(path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 }

@@ -422,7 +422,7 @@ namespace JalvoriaApi
         {
             var caller = ctx.Auth().Caller;
             var profiles = SubAccounts(store, caller).Select(u => (object)new { user = UserJson(ctx, u) }).ToList();
-            profiles.AddRange(Links(store, caller, false).Where(c => c.Accepted).Select(c => (object)new { contributing = ContributorJson(ctx, store, c) }));
+            profiles.AddRange(Links(store, caller, false).Where(c => c.Active && c.InvitationStatus != 3).Select(c => (object)new { contributing = ContributorJson(ctx, store, c) }));
             return profiles;
         }
 
@@ -463,7 +463,13 @@ namespace JalvoriaApi
         {
             var body = await Api.BodyObject(ctx.Request);
             var link = store.Contributors.FirstOrDefault(c => c.Id == body.Str("id") && !c.Deleted);
-            if (link == null || !link.OwnerUsername.Equals(ctx.Auth().Caller.Username, StringComparison.OrdinalIgnoreCase))
+            var caller = ctx.Auth().Caller.Username;
+            if (link != null && link.ContributingUsername.Equals(caller, StringComparison.OrdinalIgnoreCase))
+            {
+                // The invited user answers the invitation with the whole record: only its status is theirs to set.
+                return SetContributorStatus(store, caller, body);
+            }
+            if (link == null || !link.OwnerUsername.Equals(caller, StringComparison.OrdinalIgnoreCase))
             {
                 return Api.Error(101, "The contributor was not found.");
             }
@@ -485,14 +491,19 @@ namespace JalvoriaApi
 
         static async Task<IResult> UpdateContributorStatus(HttpContext ctx, ApiStore store)
         {
-            var body = await Api.BodyObject(ctx.Request);
-            var caller = ctx.Auth().Caller.Username;
+            return SetContributorStatus(store, ctx.Auth().Caller.Username, await Api.BodyObject(ctx.Request));
+        }
+
+        /// <summary>The invited user, or the owner, sets the link's invitation status, or ends it (deleted).</summary>
+        static IResult SetContributorStatus(ApiStore store, string caller, JsonObject body)
+        {
             var link = store.Contributors.FirstOrDefault(c => c.Id == body.Str("id") && !c.Deleted);
             if (link == null || !(link.ContributingUsername.Equals(caller, StringComparison.OrdinalIgnoreCase) || link.OwnerUsername.Equals(caller, StringComparison.OrdinalIgnoreCase)))
             {
                 return Api.Error(101, "The contributor was not found.");
             }
             link.InvitationStatus = body.Int("invitationStatus");
+            link.Deleted = body.Bool("deleted");
             link.LatestActivityMessage = link.InvitationStatus == 1 ? "Invitation accepted" : link.InvitationStatus == 3 ? "Invitation declined" : link.LatestActivityMessage;
             return Results.Json(Api.Success(link.Id), Api.Json);
         }

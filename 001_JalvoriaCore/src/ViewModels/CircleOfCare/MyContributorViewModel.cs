@@ -304,7 +304,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
             List<CustomMenuItem> items = new List<CustomMenuItem>();
             items.Add(new CustomMenuItem(AppResources.StringManagePermissions, "\uEA17", EditContributorAccountCommand, parameter));
-            items.Add(new CustomMenuItem(AppResources.ButtonDelete, "\uEA75", DeleteContributorAccountCommand, parameter.Id));
+            items.Add(new CustomMenuItem(AppResources.ButtonDelete, "\uEA75", DeleteContributorAccountCommand, parameter.GUID));
             items.Add(new CustomMenuItem(AppResources.ButtonCancel, "\uEA0C", (Type)null, true, false, false, null, true));
 
             await dialogViewModel.InitializeAsync(new CustomMenu(AppResources.NavigationStringMore, items));

@@ -113,6 +113,16 @@ namespace Jalvoria.Core.Views.CircleOfCare
 			Content = PageContent;
 		}
 
+		protected override async void OnAppearing()
+		{
+			if (!((ContributingViewModel)BindingContext).IsLoaded)
+			{
+				await ((ContributingViewModel)BindingContext).LoadDataAsync();
+			}
+
+			base.OnAppearing();
+		}
+
 		private void SubAccounts_More_Tapped(object sender, EventArgs e)
 		{
 			var model = (sender as VisualElement).BindingContext as UIDataCategory;
