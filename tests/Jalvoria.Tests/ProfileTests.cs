@@ -18,12 +18,25 @@ namespace Jalvoria.Tests
             return phone;
         }
 
+        /// <summary>Taps the More menu's item (its line begins with the item's icon, then its name).</summary>
+        static string Open(Phone phone, string item)
+        {
+            foreach (var line in phone.Screen.Split('\n'))
+            {
+                if (line.Contains("] tap:") && System.Array.IndexOf(line.TrimEnd().Split(" | "), item) > 0)
+                {
+                    return phone.Do("tap " + line.Substring(1, line.IndexOf(']') - 1));
+                }
+            }
+            throw new System.InvalidOperationException(item + " is not in the More menu:\n" + phone.Screen);
+        }
+
         [Fact]
         public void P01_MyLoginProfileShowsWhoIsLoggedIn()
         {
             using var phone = More();
 
-            var screen = phone.Tap("tap:  | NavigationStringEditProfile");
+            var screen = Open(phone, "NavigationStringEditProfile");
 
             Assert.Contains("(UserLoginProfileView)", screen);
             Assert.Contains("participant-4821", screen);
@@ -58,7 +71,7 @@ namespace Jalvoria.Tests
         {
             using var phone = More();
 
-            var screen = phone.Tap("tap:  | " + item);
+            var screen = Open(phone, item);
 
             Assert.Contains(view, screen);
             Assert.Contains(address, screen);
