@@ -45,6 +45,25 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void RemovingACarerOrDecliningAnInvitationAnsweredNoChangesNothing()
+        {
+            using var phone = CircleOfCare();
+
+            phone.Tap("CircleOfCareHomeViewSubHeading1");
+            phone.Tap("row: alex.morgan");
+            phone.Tap("ButtonDelete");
+            Assert.Contains("row: alex.morgan", phone.Do("answer StringNo"));
+            phone.Do("back");
+            phone.Tap("CircleOfCareHomeViewSubHeading2");
+            phone.Tap("ContributingViewContributingTab");
+            phone.Do("tap " + (phone.Find("row: jamie.lee | StringNewRequest") + 1));
+            Assert.Contains("StringNewRequest", phone.Do("answer StringNo"));
+
+            Assert.False(Link(phone, Participant, "alex.morgan").Deleted);
+            Assert.Equal(2, Link(phone, "jamie.lee", Participant).InvitationStatus);
+        }
+
+        [Fact]
         public void C04_ChangeACarersPermissions()
         {
             using var phone = CircleOfCare();
