@@ -16,10 +16,7 @@ namespace Jalvoria.Tests
         static Phone CircleOfCare()
         {
             var phone = new Phone();
-            phone.LogIn();
-            phone.Do("toggle " + phone.Find("switch:"));
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             phone.Do(CircleOfCareLink);
             phone.Do("back");
             Assert.Contains("(CircleOfCareHomeView)", phone.Screen);

@@ -9,10 +9,7 @@ namespace Jalvoria.Tests
         static Phone More()
         {
             var phone = new Phone();
-            phone.LogIn();
-            phone.Do("toggle " + phone.Find("switch:"));
-            phone.Tap("StringAccept");
-            phone.Tap("ButtonContinue");
+            phone.GoHome();
             phone.Tap("button: NavigationStringMore");
             Assert.Contains("(MoreMenuView)", phone.Screen);
             return phone;
