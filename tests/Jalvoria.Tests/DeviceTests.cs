@@ -75,6 +75,7 @@ namespace Jalvoria.Tests
             phone.WaitUntil(() => Readings(phone).Count > 0);
             Assert.Equal("72.5", Assert.Single(Readings(phone)).Str("value"));
 
+            phone.WaitFor("button: ButtonDisconnect");
             phone.Tap("button: ButtonDisconnect");
             var screen = phone.WaitFor("ButtonConnect");
             Assert.Contains("DeviceViewDisconnectedTitle", screen);

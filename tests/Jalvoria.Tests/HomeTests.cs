@@ -16,19 +16,6 @@ namespace Jalvoria.Tests
             return phone;
         }
 
-        /// <summary>Taps a menu item: the last line that names it (a group's row names all its items first).</summary>
-        static string TapItem(Phone phone, string text)
-        {
-            var number = 0;
-            foreach (var line in phone.Screen.Split('\n'))
-            {
-                if (line.StartsWith("[") && line.Contains(text))
-                {
-                    number = int.Parse(line.Substring(1, line.IndexOf(']') - 1));
-                }
-            }
-            return phone.Do("tap " + number);
-        }
 
         /// <summary>The footer's four slots as the back end gives them: Today, health record, partner homepage, burger.</summary>
         static Phone HomeWithFooter() => Home(s =>
@@ -93,7 +80,7 @@ namespace Jalvoria.Tests
             using var phone = Home();
             phone.Tap("NavigationStringMore");
 
-            var screen = TapItem(phone, "About the study");
+            var screen = phone.TapItem("About the study");
 
             Assert.Contains("(CustomLinksView)", screen);
             Assert.Contains("/Mobile/Study/About.aspx", screen);

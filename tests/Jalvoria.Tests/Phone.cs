@@ -78,6 +78,20 @@ namespace Jalvoria.Tests
 
         public string Tap(string text) => Do("tap " + Find(text));
 
+        /// <summary>Taps a menu item: the last line that names it (a group's row names all its items first).</summary>
+        public string TapItem(string text)
+        {
+            var number = 0;
+            foreach (var line in Screen.Split('\n'))
+            {
+                if (line.StartsWith("[") && line.Contains(text))
+                {
+                    number = int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+                }
+            }
+            return Do("tap " + number);
+        }
+
         public string Type(string field, string text) => Do($"type {Find(field)} {text}");
 
         /// <summary>Logs in with the seeded study and passes the consents.</summary>

@@ -63,8 +63,9 @@ namespace Jalvoria.Tests
             phone.User().ReminderSettings.Add(ReminderTests.DailyReminder());
 
             phone.Do("boot");
+            phone.WaitUntil(() => phone.Do("alarms").Contains("19:00 every 1.00:00:00"));
 
-            Assert.Contains("19:00 every 1.00:00:00", phone.Do("alarms"));
+            Assert.Contains("19:00 every 1.00:00:00", phone.Screen);
         }
 
         [Fact]
@@ -76,7 +77,7 @@ namespace Jalvoria.Tests
 
             var screen = phone.Do("tap-notification 1");
 
-            Assert.Contains("(TrackerView)", screen);
+            Assert.Contains("== TrackerViewStringTitle", screen);
             Assert.Contains(phone.Store.NotificationStats, s => s.Str("broadcastMessageId") == "bm-7");
         }
 
@@ -86,7 +87,7 @@ namespace Jalvoria.Tests
             using var phone = ReminderTests.AtHome();
             phone.Tap("NavigationStringHealthRecord");
 
-            Assert.Contains("(TrackerView)", phone.Do("back"));
+            Assert.Contains("== TrackerViewStringTitle", phone.Do("back"));
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Jalvoria.Tests
         static string OpenMyReminders(Phone phone)
         {
             phone.Tap("NavigationStringMore");
-            return phone.Tap("NavigationStringMyReminders");
+            return phone.TapItem("NavigationStringMyReminders");
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace Jalvoria.Tests
             Assert.Contains("MedicinesListViewPageTitle", sheet);
             Assert.Contains("ImmunisationsListViewPageTitle", sheet);
 
-            Assert.Contains("(TrackerView)", phone.Tap("TrackerViewStringTitle"));
+            Assert.Contains("== TrackerViewStringTitle", phone.Tap("TrackerViewStringTitle"));
         }
 
         [Fact]
@@ -68,8 +68,8 @@ namespace Jalvoria.Tests
             phone.User().ReminderSettings.Add(DailyReminder());
 
             phone.Tap("NavigationStringMore");
-            phone.Tap("NavigationStringResetReminders");
-            phone.Do("answer 0");
+            phone.TapItem("NavigationStringResetReminders");
+            phone.Do("answer StringSetReminders");
 
             Assert.Contains("19:00 every 1.00:00:00", phone.Do("alarms"));
             Assert.Single(phone.Store.DeviceNotifications.Values.Single());
