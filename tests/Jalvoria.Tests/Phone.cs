@@ -159,13 +159,19 @@ namespace Jalvoria.Tests
             LogIn();
             while (Screen.Contains("ConsentView)"))
             {
-                while (Screen.Contains("switch: off"))
-                {
-                    Do("toggle " + Find("switch: off"));
-                }
-                Tap("StringAccept");
+                AcceptConsent();
             }
             return Tap("ButtonContinue");
+        }
+
+        /// <summary>Switches on every consent on the page and accepts.</summary>
+        public string AcceptConsent()
+        {
+            while (Screen.Contains("switch: off"))
+            {
+                Do("toggle " + Find("switch: off"));
+            }
+            return Tap("StringAccept");
         }
 
         /// <summary>The phone's settings file (Plugin.Settings stand-in), kept between starts.</summary>

@@ -48,7 +48,7 @@ namespace Jalvoria.Tests
             using var phone = new Phone();
             phone.LogIn();
 
-            var screen = Accept(phone);
+            var screen = phone.AcceptConsent();
 
             Assert.Contains("(AppConsentView)", screen);
             var answer = phone.Store.FindUser("participant-4821").Consents.Find(c => (string)c["appConsentId"] == "consent-jalvoria-terms");
@@ -60,9 +60,9 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.LogIn();
-            Accept(phone);
+            phone.AcceptConsent();
 
-            var screen = Accept(phone);
+            var screen = phone.AcceptConsent();
 
             Assert.Contains("(StudyWelcomeView)", screen);
             var user = phone.Store.FindUser("participant-4821");
@@ -87,8 +87,8 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.LogIn();
-            Accept(phone);
-            Accept(phone);
+            phone.AcceptConsent();
+            phone.AcceptConsent();
 
             Assert.Contains("A twelve-month study of day-to-day wellbeing", phone.Screen);
             var screen = phone.Tap("ButtonContinue");
@@ -193,15 +193,6 @@ namespace Jalvoria.Tests
             Assert.Empty(phone.Store.FindUser("participant-4821").Consents);
         }
 
-        /// <summary>Switches on every consent on the page and accepts.</summary>
-        static string Accept(Phone phone)
-        {
-            while (phone.Screen.Contains("switch: off"))
-            {
-                phone.Do("toggle " + phone.Find("switch: off"));
-            }
-            return phone.Tap("StringAccept");
-        }
 
     }
 }
