@@ -12,7 +12,7 @@ using System.Text.Json.Nodes;
 
 namespace JalvoriaApi
 {
-    /// <summary>A form field: its record key, label, kind (text, date, area, check, number, pick, file),
+    /// <summary>A form field: its record key, label, kind (text, date, time, area, check, number, pick, file),
     /// the master-data list a pick chooses from, and whether it (or its Or field) must be filled.</summary>
     public sealed record WebField(string Name, string Label, string Kind = "text", string Catalogue = null, bool Required = false, string Or = null);
 
@@ -22,25 +22,26 @@ namespace JalvoriaApi
     {
         static WebField Notes => new WebField("notes", "Notes", "area");
         static WebField OnGoing => new WebField("isOnGoing", "Ongoing", "check");
+        static WebField Reminder => new WebField("reminderTime", "Reminder time", "time");
 
         public static readonly WebForm[] All =
         {
             new WebForm("Allergy", "allergies", "Allergy", new WebField("allergyName", "Allergy name", Required: true, Or: "allergyId"), new WebField("allergyId", "Allergy", "pick", "allergies"),
                 new WebField("startDate", "Start date", "date"), new WebField("allergicReaction", "Reaction"), OnGoing, Notes),
             new WebForm("Appointment", "appointments", "Appointment", new WebField("title", "Title", Required: true), new WebField("appointmentDate", "Date", "date", Required: true),
-                new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("thingsToTake", "Things to take"), Notes),
+                new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("thingsToTake", "Things to take"), Reminder, Notes),
             new WebForm("Condition", "conditions", "Condition", new WebField("conditionName", "Condition name", Required: true, Or: "conditionId"), new WebField("conditionId", "Condition", "pick", "conditions"),
                 new WebField("startDate", "Start date", "date"), OnGoing, Notes),
             new WebForm("Symptom", "symptoms", "Symptom", new WebField("symptomName", "Symptom name", Required: true, Or: "symptomId"), new WebField("symptomId", "Symptom", "pick", "symptoms"),
                 new WebField("startDate", "Start date", "date"), OnGoing, Notes),
             new WebForm("Medicine", "medicines", "Medicine", new WebField("medicineName", "Medicine name", Required: true, Or: "medicineId"), new WebField("medicineId", "Medicine", "pick", "medicines"),
-                new WebField("startDate", "Start date", "date"), new WebField("nextRefillDate", "Next refill", "date"), OnGoing, Notes),
+                new WebField("startDate", "Start date", "date"), new WebField("nextRefillDate", "Next refill", "date"), OnGoing, Reminder, Notes),
             new WebForm("SideEffect", "sideeffects", "Side effect", new WebField("sideEffectName", "Side effect name", Required: true, Or: "sideEffectId"), new WebField("sideEffectId", "Side effect", "pick", "sideEffects"),
                 new WebField("startDate", "Start date", "date"), new WebField("reaction", "Reaction"), OnGoing, Notes),
             new WebForm("Immunisation", "immunisations", "Immunisation", new WebField("immunisationName", "Immunisation name", Required: true, Or: "immunisationId"), new WebField("immunisationId", "Immunisation", "pick", "immunisations"),
-                new WebField("immunisationDate", "Date", "date", Required: true), new WebField("nextDueDate", "Next due", "date"), new WebField("clinicName", "Clinic"), Notes),
+                new WebField("immunisationDate", "Date", "date", Required: true), new WebField("nextDueDate", "Next due", "date"), new WebField("clinicName", "Clinic"), Reminder, Notes),
             new WebForm("Procedure", "procedures", "Procedure", new WebField("procedureName", "Procedure name", Required: true, Or: "procedureId"), new WebField("procedureId", "Procedure", "pick", "procedures"),
-                new WebField("procedureDate", "Date", "date", Required: true), new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("isMajorEvent", "Major event", "check"), Notes),
+                new WebField("procedureDate", "Date", "date", Required: true), new WebField("clinicName", "Clinic"), new WebField("specialistName", "Specialist"), new WebField("isMajorEvent", "Major event", "check"), Reminder, Notes),
             new WebForm("Observation", "observations", "Observation", new WebField("title", "Title", Required: true), new WebField("startDate", "Date", "date"),
                 new WebField("description", "Description"), OnGoing, Notes),
             new WebForm("FamilyHistory", "familyhistory", "Family history", new WebField("relationshipId", "Relationship", "pick", "familyRelationships", Required: true),
@@ -139,7 +140,7 @@ namespace JalvoriaApi
             {
                 return Form(store, form, record, $"{missing.Label} is required.");
             }
-            RecordTypes.Save(store, user, form.Type, record);
+            RoutesWebPhone.SetReminder(user, form, RecordTypes.Save(store, user, form.Type, record));
             return Results.Text("success", "text/plain");
         }
 

@@ -84,6 +84,41 @@ namespace Jalvoria.Tests
             Assert.Single(phone.Store.DeviceNotifications.Values.Single());
         }
 
+        /// <summary>Each row: the job, the hub's row, the form's name field, and its date fields (typed with the reminder's day).</summary>
+        public static TheoryData<string, string, string, string[]> RecordReminders => new TheoryData<string, string, string, string[]>
+        {
+            { "N05", "NavigationStringMedicines", "Medicine name", new string[0] },
+            { "N06", "NavigationStringAppointments", "Title", new[] { "Date" } },
+            { "N07", "NavigationStringProcedures", "Procedure name", new[] { "Date" } },
+            { "N08", "NavigationStringImmunisation", "Immunisation name", new[] { "Date", "Next due" } },
+        };
+
+        [Theory]
+        [MemberData(nameof(RecordReminders))]
+        public void N05_N08_AReminderTimeInARecordsFormIsScheduled(string job, string row, string name, string[] dates)
+        {
+            using var phone = AtHome();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap(row);
+            phone.Tap("button: ");
+            var day = DateTime.Today.AddDays(3).ToString("yyyy-MM-dd");
+            phone.Type($"web field \"{name}\"", "Reminded " + job);
+            foreach (var date in dates)
+            {
+                phone.Type($"web field \"{date}\"", day);
+            }
+            phone.Type("web field \"Reminder time\"", "08:30");
+
+            phone.Tap("ButtonSave");
+            phone.WaitUntil(() => phone.Do("alarms").Contains(" 08:30"));
+
+            Assert.Contains((dates.Length > 0 ? day : string.Empty) + " 08:30", phone.Screen);
+            var record = phone.User().Records.Values.SelectMany(r => r).Single(r => r.ToJsonString().Contains("Reminded " + job));
+            Assert.Equal("08:30", Assert.Single(phone.User().ReminderSettings).Str("times"));
+            Assert.Equal(record.Str("id"), phone.User().ReminderSettings[0].Str("recordId"));
+        }
+
         [Fact]
         public void N09_TappingATrackerReminderOpensTheTrackersEntry()
         {
