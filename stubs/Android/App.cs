@@ -1,7 +1,8 @@
 // Stands in for Android.App: the application context, activities and services with the lifecycle
 // calls the OS makes (the launcher makes them through the Perform* methods), and the manifest
 // attributes. Running activities and services are kept, so that an intent for a running activity
-// reaches it through OnNewIntent and a started service is created once.
+// reaches it through OnNewIntent and a started service is created once. The file picker answers
+// StartActivityForResult from the phone's gallery folder.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -239,6 +240,28 @@ namespace Android.App
             {
                 action();
             }
+        }
+
+        /// <summary>
+        /// The phone's file picker answers ACTION_GET_CONTENT: the person picks the first file (by name) in
+        /// $JALVORIA_MEDIA_DIR, the phone's gallery, or cancels when it holds none; the answer comes to
+        /// OnActivityResult as a file: address. No other activity answers with a result here.
+        /// </summary>
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            if (intent.Action != Intent.ActionGetContent)
+            {
+                throw new InvalidOperationException("No activity found to handle " + intent);
+            }
+            var folder = System.Environment.GetEnvironmentVariable("JALVORIA_MEDIA_DIR");
+            var file = string.IsNullOrEmpty(folder) || !System.IO.Directory.Exists(folder)
+                ? null : System.IO.Directory.GetFiles(folder).OrderBy(name => name, StringComparer.Ordinal).FirstOrDefault();
+            if (file == null)
+            {
+                PerformActivityResult(requestCode, Result.Canceled, null);
+                return;
+            }
+            PerformActivityResult(requestCode, Result.Ok, new Intent { Data = Android.Net.Uri.Parse(new System.Uri(file).AbsoluteUri) });
         }
 
         public bool ShouldShowRequestPermissionRationale(string permission)

@@ -183,6 +183,8 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string ActionTimeChanged = "android.intent.action.TIME_SET";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryHome = "android.intent.category.HOME";
@@ -257,6 +259,15 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags)
         {
             Flags = flags;
+            return this;
+        }
+
+        /// <summary>The MIME type of the data asked for (ACTION_GET_CONTENT).</summary>
+        public string Type { get; set; }
+
+        public Intent SetType(string type)
+        {
+            Type = type;
             return this;
         }
 

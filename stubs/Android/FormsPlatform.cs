@@ -1,16 +1,35 @@
-// Stands in for Xamarin.Forms.Platform.Android: Forms.Init, FormsAppCompatActivity, ColorExtensions
-// and the fast LabelRenderer. The activity runs the Forms app on the headless platform
+// Stands in for Xamarin.Forms.Platform.Android: Forms.Init, FormsAppCompatActivity, ColorExtensions,
+// the fast LabelRenderer, and the WebViewRenderer with ExportRenderer. The activity runs the Forms app on the headless platform
 // (stubs/FormsHeadless) in place of renderers: LoadApplication starts it there, stopping and
 // restarting the activity send the app to sleep and back, the screen's back command comes to the
 // activity's OnBackPressed and Forms takes it first, and an app link (an ACTION_VIEW intent with an
-// address) is handed to the app, at start or as a new intent.
+// address) is handed to the app, at start or as a new intent. A WebView's renderer (the one exported for
+// its type, else the plain one) is made when its page first asks for a file, and its chrome client answers.
 using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.OS;
 using FormsHeadless;
 
 namespace Xamarin.Forms
 {
+    /// <summary>Names the renderer (Target) the platform makes for a type of element (Handler).</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : Attribute
+    {
+        public ExportRendererAttribute(Type handler, Type target)
+        {
+            Handler = handler;
+            Target = target;
+        }
+
+        public Type Handler { get; }
+
+        public Type Target { get; }
+    }
+
     public static class Forms
     {
         public static bool IsInitialized { get; private set; }
@@ -27,6 +46,7 @@ namespace Xamarin.Forms
             if (!IsInitialized)
             {
                 HeadlessPlatform.Init(activity.GetType().Assembly);
+                Platform.Android.WebViewRenderer.Register(activity);
                 IsInitialized = true;
             }
         }
@@ -94,6 +114,59 @@ namespace Xamarin.Forms.Platform.Android
             {
                 HeadlessPlatform.OpenAppLink(link);
             }
+        }
+    }
+
+    public class ElementChangedEventArgs<TElement> : EventArgs
+        where TElement : Element
+    {
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        {
+            OldElement = oldElement;
+            NewElement = newElement;
+        }
+
+        public TElement OldElement { get; }
+
+        public TElement NewElement { get; }
+    }
+
+    /// <summary>A Forms WebView's native view: Control, an Android WebView, made when the element is set.</summary>
+    public class WebViewRenderer : global::Android.Views.View
+    {
+        private static readonly ConditionalWeakTable<WebView, WebViewRenderer> Renderers = new ConditionalWeakTable<WebView, WebViewRenderer>();
+
+        public WebViewRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        public WebView Element { get; private set; }
+
+        public global::Android.Webkit.WebView Control { get; private set; }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            Control ??= new global::Android.Webkit.WebView(Context);
+        }
+
+        /// <summary>Tapping a page's file input: the renderer's WebView asks its chrome client; without one nothing opens.</summary>
+        internal static void Register(global::Android.App.Activity activity)
+        {
+            var exported = activity.GetType().Assembly.GetCustomAttributes<ExportRendererAttribute>()
+                .Where(a => typeof(WebViewRenderer).IsAssignableFrom(a.Target)).ToList();
+            HeadlessPlatform.ShowFileChooser = (web, choose) =>
+            {
+                var renderer = Renderers.GetValue(web, element =>
+                {
+                    var type = exported.FirstOrDefault(a => a.Handler.IsInstanceOfType(element))?.Target ?? typeof(WebViewRenderer);
+                    var made = (WebViewRenderer)Activator.CreateInstance(type, activity);
+                    made.Element = element;
+                    made.OnElementChanged(new ElementChangedEventArgs<WebView>(null, element));
+                    return made;
+                });
+                renderer.Control.ShowFileChooser(choose);
+            };
         }
     }
 

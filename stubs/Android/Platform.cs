@@ -2,7 +2,7 @@
 // exception event, the generated-code attributes), Android.Util (Log to standard error, DisplayMetrics),
 // the framework's Manifest and Resource constants, Android.Net.Uri, Android.Graphics.Color,
 // Android.Media (default sounds, audio attributes), Android.Provider.Settings.Secure and
-// Android.Webkit (the cookie store and the file chooser callback).
+// Android.Webkit (the cookie store, the WebView with its chrome client and the file chooser callback).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -326,6 +326,57 @@ namespace Android.Webkit
     public interface IValueCallback
     {
         void OnReceiveValue(Java.Lang.Object value);
+    }
+
+    /// <summary>A WebView's native view: a page's file input asks its chrome client, which may show a chooser.</summary>
+    public class WebView : Android.Views.View
+    {
+        private WebChromeClient _chromeClient;
+
+        public WebView(Android.Content.Context context)
+            : base(context)
+        {
+        }
+
+        public void SetWebChromeClient(WebChromeClient client)
+        {
+            _chromeClient = client;
+        }
+
+        /// <summary>The page's file input was tapped: the file chosen (a file: or content: address) goes to choose as a local path, null for none.</summary>
+        internal void ShowFileChooser(Action<string> choose)
+        {
+            _chromeClient?.OnShowFileChooser(this, new FilePathCallback(choose), new WebChromeClient.FileChooserParams());
+        }
+
+        private sealed class FilePathCallback : Java.Lang.Object, IValueCallback
+        {
+            private readonly Action<string> _choose;
+
+            public FilePathCallback(Action<string> choose)
+            {
+                _choose = choose;
+            }
+
+            public void OnReceiveValue(Java.Lang.Object value)
+            {
+                var uri = value as Android.Net.Uri;
+                _choose(uri == null ? null : new System.Uri(uri.ToString()).LocalPath);
+            }
+        }
+    }
+
+    public class WebChromeClient : Java.Lang.Object
+    {
+        /// <summary>Without an override the page's file input opens nothing.</summary>
+        public virtual bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams)
+        {
+            return false;
+        }
+
+        public class FileChooserParams : Java.Lang.Object
+        {
+        }
     }
 
     /// <summary>The WebView cookie store of the app.</summary>

@@ -44,6 +44,10 @@ namespace FormsHeadless
         /// Activity.OnBackPressed; otherwise the screen calls SendBackButtonPressed.</summary>
         public static Action BackPressed { get; set; }
 
+        /// <summary>When set (by the WebView renderer), tapping a page's file input calls it with the WebView and
+        /// what to do with the chosen file's path (null: none chosen), as Android's WebView asks its chrome client.</summary>
+        public static Action<WebView, Action<string>> ShowFileChooser { get; set; }
+
         public static Application Application => _app;
 
         public static bool IsMainThread => _loop?.IsMainThread == true;

@@ -1,7 +1,8 @@
 // Stands in for Xamarin.Forms' Android WebViewRenderer and its WebViewClient (and the app's own WebView renderer):
 // loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
-// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply.
+// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply. Tapping a file input
+// asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -134,6 +135,7 @@ namespace FormsHeadless
                     {
                         Type = text => field.Value = text,
                         Date = text => Set(() => field.Value = text),
+                        Tap = field.Kind == "file" ? () => HeadlessPlatform.ShowFileChooser?.Invoke(web, path => field.Value = path ?? "") : (Action)null,
                     });
                 }
             }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using JalvoriaApi;
 using Xunit;
 
@@ -79,6 +82,34 @@ namespace Jalvoria.Tests
 
             Assert.Contains("== TrackerViewStringTitle", screen);
             Assert.Contains(phone.Store.NotificationStats, s => s.Str("broadcastMessageId") == "bm-7");
+        }
+
+        /// <summary>The documents' add form, on a phone whose gallery folder holds the files given (name, text).</summary>
+        static Phone OpenDocumentForm(string gallery)
+        {
+            var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = gallery });
+            phone.GoHome();
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/HealthRecord/FileVault.aspx");
+            phone.Tap("button: ");
+            phone.Type("web field \"Title\"", "Scan");
+            return phone;
+        }
+
+        [Fact]
+        public void O11_H50_AFilePickedFromTheGalleryIsUploadedWithTheForm()
+        {
+            var gallery = Directory.CreateTempSubdirectory("jalvoria-gallery").FullName;
+            File.WriteAllText(Path.Combine(gallery, "letter.pdf"), "dear patient");
+            using var phone = OpenDocumentForm(gallery);
+
+            Assert.Contains("letter.pdf", phone.Tap("web file \"File\""));
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("(FileVaultListView)", screen);
+            var stored = Assert.Single(phone.User().List("filevault"));
+            Assert.Equal("letter.pdf", stored.Str("fileName"));
+            Assert.Equal("dear patient", Encoding.UTF8.GetString(phone.Store.Files[stored.Str("fileUrl").Split('/').Last()]));
+            Directory.Delete(gallery, true);
         }
 
         [Fact]
