@@ -1,7 +1,8 @@
 // Stands in for Android's alarm and notification services and pending intents (Android.App). They
 // keep what the app gives them, for the launcher to play the OS: AlarmManager.Scheduled lists the
 // alarms and Fire/FireDue deliver their pending intents; NotificationManager.Posted lists the
-// notifications shown and Tap/TapAction send their intents, as the notification shade does.
+// notifications shown (with the notification permission only) and Tap/TapAction send their intents, as the
+// notification shade does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -529,9 +530,15 @@ namespace Android.App
             }
         }
 
-        /// <summary>Shows the notification; one shown under the same id is replaced.</summary>
+        /// <summary>Shows the notification, when the app holds the notification permission (Android 13); one shown
+        /// under the same id is replaced.</summary>
         public void Notify(int id, Notification notification)
         {
+            if (Context.DeviceContext.CheckSelfPermission(Manifest.Permission.PostNotifications) != Android.Content.PM.Permission.Granted)
+            {
+                Console.WriteLine("Notification not shown: the app may not post notifications.");
+                return;
+            }
             lock (Shown)
             {
                 Shown.RemoveAll(shown => shown.Id == id);

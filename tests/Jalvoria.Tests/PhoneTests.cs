@@ -113,6 +113,16 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void O13_AtTheFirstStartTheNotificationPermissionIsAskedAndGranted()
+        {
+            using var phone = new Phone();
+
+            phone.Do("push Welcome to the study|0||bm-2");
+
+            Assert.Contains("Welcome to the study", phone.Do("notifications"));
+        }
+
+        [Fact]
         public void O09_BackOnARootPageGoesHome()
         {
             using var phone = ReminderTests.AtHome();
