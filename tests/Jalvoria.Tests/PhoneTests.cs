@@ -11,6 +11,19 @@ namespace Jalvoria.Tests
     public class PhoneTests
     {
         [Fact]
+        public void O01_LaunchingAgainFromTheHomeScreenBringsBackTheSamePage()
+        {
+            using var phone = new Phone();
+            phone.Type("StudyIDPlaceholder", "JALV-STUDY-01");
+            phone.Do("back");
+
+            var screen = phone.Do("resume");
+
+            Assert.Contains("(TokenLoginView)", screen);
+            Assert.Contains("\"StudyIDPlaceholder\": JALV-STUDY-01", screen);
+        }
+
+        [Fact]
         public void O02_AnAppLinkOpensItsPage()
         {
             using var phone = ReminderTests.AtHome();
