@@ -120,6 +120,29 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void ClearingTheReminderTimeInARecordsFormCancelsItsAlarm()
+        {
+            using var phone = new Phone();
+            var medicine = RecordTypes.Save(phone.Store, phone.User(), "medicines", new JsonObject { ["medicineName"] = "Aspirin", ["reminderTime"] = "08:30" });
+            var reminder = DailyReminder();
+            (reminder["dataType"], reminder["recordId"], reminder["times"]) = (10, medicine.Str("id"), "08:30");
+            phone.User().ReminderSettings.Add(reminder);
+            phone.GoHome();
+            Assert.Contains(" 08:30", phone.Do("alarms"));
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringMedicines");
+            phone.Tap("Aspirin");
+
+            phone.Do($"type {phone.Find("web field \"Reminder time\"")}");
+            phone.Tap("ButtonSave");
+            phone.WaitUntil(() => phone.Do("alarms").Contains("(none)"));
+
+            Assert.Contains("(none)", phone.Screen);
+            Assert.Empty(phone.User().ReminderSettings);
+        }
+
+        [Fact]
         public void N09_TappingATrackerReminderOpensTheTrackersEntry()
         {
             using var phone = AtHome(u => u.ReminderSettings.Add(DailyReminder()));
