@@ -51,6 +51,19 @@ namespace DLToolkit.Forms.Controls
 
         public List<ITransformation> PreviewTransformations { get; set; } = new List<ITransformation>();
 
+        /// <summary>The cropper shows a new photo as soon as it is given: its stream is read once.</summary>
+        protected override async void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == SourceProperty.PropertyName && Source is IStreamImageSource streamSource)
+            {
+                using (var stream = await streamSource.GetStreamAsync())
+                {
+                    await stream.CopyToAsync(Stream.Null);
+                }
+            }
+        }
+
         /// <summary>
         /// The bytes of the image in Source, read from the stream a picked or taken photo is shown
         /// from; quality and size are not applied.

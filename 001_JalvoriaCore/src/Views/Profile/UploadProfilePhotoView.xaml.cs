@@ -40,7 +40,7 @@ namespace Jalvoria.Core.Views.Profile {
 
                 _viewModel.IsBusy = true;
                 
-                if (_viewModel.Action == "Gallery" || _viewModel.Action == "Camera") {
+                if (_viewModel.Action == _txtGallery || _viewModel.Action == _txtCamera) {
                     await _viewModel.SaveProfilePhoto(image);
                 } else if (_viewModel.Action == _txtRemovePhoto) {
                     await _viewModel.DeleteProfilePhoto();
