@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JalvoriaApi;
 using Xunit;
 
 namespace Jalvoria.Tests
@@ -48,6 +52,146 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(UserAccountPlanView)", screen);
             Assert.Contains("Free", screen);
+        }
+
+        /// <summary>Opens the privacy centre from the More menu and follows its link to the page.</summary>
+        static string PrivacyCentre(Phone phone, string link)
+        {
+            Open(phone, "NavigationStringManagePrivacy");
+            return phone.Tap("web link: " + link);
+        }
+
+        [Fact]
+        public void P02_ChangeAndRemoveMyProfilePhoto()
+        {
+            var media = Directory.CreateTempSubdirectory("jalvoria-media").FullName;
+            File.WriteAllBytes(Path.Combine(media, "me.png"), new byte[] { 137, 80, 78, 71, 1, 2, 3 });
+            using var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
+            phone.GoHome();
+            phone.Tap("button: NavigationStringMore");
+            Open(phone, "NavigationStringEditProfile");
+            phone.Tap("LabelChangePhoto");
+            Assert.Contains("(UploadProfilePhotoView)", phone.Tap("label (tap)"));
+            phone.Do("answer StringGallery");
+            phone.Tap("ButtonSave");
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(media, "me.png")), phone.User().Photo);
+
+            phone.Tap("label (tap)");
+            phone.Do("answer StringRemovephoto");
+            phone.Tap("ButtonSave");
+
+            Assert.Null(phone.User().Photo);
+        }
+
+        [Fact]
+        public void P03_P07_EditMyDetailsFromThePrivacyCentre()
+        {
+            using var phone = More();
+
+            Assert.Contains("(EditProfileView)", PrivacyCentre(phone, "My details"));
+            phone.Type("web field \"First name\"", "Samantha");
+            phone.Type("web field \"About me\"", "Walker");
+            var screen = phone.Tap("web button: Save");
+
+            Assert.Contains("Your profile was saved.", screen);
+            Assert.Equal("Samantha", phone.User().Profile.Str("firstName"));
+            Assert.Equal("Walker", phone.User().Profile.Str("aboutMe"));
+        }
+
+        [Fact]
+        public void P04_ChangeMyPassword()
+        {
+            using var phone = More();
+
+            Open(phone, "NavigationStringPassword");
+            phone.Type("web field \"Current password\"", "PT-4821-7733");
+            phone.Type("web field \"New password\"", "Walk-2-Work");
+            phone.Type("web field \"Confirm new password\"", "Walk-2-Work");
+
+            Assert.Contains("Your password was changed.", phone.Tap("web button: Change password"));
+            Assert.Equal("Walk-2-Work", phone.User().Password);
+        }
+
+        [Fact]
+        public void P05_TurnOffAnEmailTopic()
+        {
+            using var phone = More();
+
+            Open(phone, "NavigationStringEmailSettings");
+            phone.Do("toggle " + phone.Find("web checkbox \"E-mail me about newsletter\": on"));
+            var screen = phone.Tap("web button: Save");
+
+            Assert.Contains("web checkbox \"E-mail me about newsletter\": off", screen);
+            Assert.False(phone.User().Settings["emailSettings"].Bool("newsletter"));
+            Assert.True(phone.User().Settings["emailSettings"].Bool("messages"));
+        }
+
+        [Fact]
+        public void P06_MakeMyProfilePrivate()
+        {
+            using var phone = More();
+
+            Assert.Contains("(PrivacySettingView)", PrivacyCentre(phone, "Privacy settings"));
+            phone.Do($"pick {phone.Find("web choice")} 2");
+            phone.Tap("web button: Save");
+
+            Assert.Equal("onlyMe", phone.User().Settings["privacySettings"].Str("profileVisibility"));
+        }
+
+        [Fact]
+        public void P08_MyDataDownloadsInTheBrowser()
+        {
+            using var phone = More();
+
+            Open(phone, "NavigationStringMyData");
+            var screen = phone.Tap("web link: Download my data");
+
+            Assert.Contains("(MyDataView)", screen);
+            Assert.DoesNotContain("ManageDownloadData", screen);
+        }
+
+        [Fact]
+        public void P09_DeleteMyAccountLogsOut()
+        {
+            using var phone = More();
+
+            Assert.Contains("(DeleteMyAccountView)", PrivacyCentre(phone, "Delete my account"));
+            phone.Do("toggle " + phone.Find("web checkbox"));
+            var screen = phone.Tap("web button: Delete my account");
+
+            Assert.Contains("(TokenLoginView)", screen);
+            Assert.Null(phone.Store.FindUser("participant-4821"));
+        }
+
+        /// <summary>The settings forms' rules: a wrong current password, new passwords that differ, an empty
+        /// first name and an unticked deletion are refused with the reason, and nothing is stored.</summary>
+        [Fact]
+        public void ASettingsFormWithAWrongOrMissingValueSaysWhyAndStoresNothing()
+        {
+            using var phone = More();
+
+            Open(phone, "NavigationStringPassword");
+            phone.Type("web field \"Current password\"", "guess");
+            phone.Type("web field \"New password\"", "Walk-2-Work");
+            Assert.Contains("The current password is wrong.", phone.Tap("web button: Change password"));
+            phone.Type("web field \"Current password\"", "PT-4821-7733");
+            phone.Type("web field \"New password\"", "Walk-2-Work");
+            phone.Type("web field \"Confirm new password\"", "Walk-2-Wrok");
+            Assert.Contains("The new passwords do not match.", phone.Tap("web button: Change password"));
+            phone.Do("back");
+
+            PrivacyCentre(phone, "My details");
+            phone.Type("web field \"First name\"", "");
+            Assert.Contains("First name is required.", phone.Tap("web button: Save"));
+            phone.Do("back");
+
+            phone.Tap("web link: Delete my account");
+            Assert.Contains("Tick the box to confirm.", phone.Tap("web button: Delete my account"));
+
+            Assert.Equal("PT-4821-7733", phone.User().Password);
+            Assert.Equal("Sam", phone.User().Profile.Str("firstName"));
+            Assert.NotNull(phone.Store.FindUser("participant-4821"));
         }
 
         /// <summary>The jobs whose page is on the website: the More menu opens the view on the website's page.</summary>
