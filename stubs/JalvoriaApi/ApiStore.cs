@@ -122,6 +122,7 @@ namespace JalvoriaApi
             public JsonObject PartnerHomepage { get; set; } = new JsonObject();
             public List<JsonObject> Plans { get; set; } = new List<JsonObject>();
             public JsonObject Catalogue { get; set; } = new JsonObject();
+            public List<Study> Studies { get; set; } = new List<Study>();
         }
 
         public static readonly TimeSpan AccessTokenLifetime = TimeSpan.FromDays(30);
@@ -138,6 +139,7 @@ namespace JalvoriaApi
             PartnerHomepage = seed.PartnerHomepage;
             Plans = seed.Plans;
             Catalogue = seed.Catalogue;
+            Studies = seed.Studies;
         }
 
         public SemaphoreSlim Gate { get; } = new SemaphoreSlim(1, 1);
@@ -151,6 +153,8 @@ namespace JalvoriaApi
         public JsonObject PartnerHomepage { get; }
         public List<JsonObject> Plans { get; }
         public JsonObject Catalogue { get; }
+        /// <summary>Earlier studies of the same app (their participants' tokens still name them).</summary>
+        public List<Study> Studies { get; }
 
         /// <summary>While true, answers carry x-maintenance-mode: true and apistatus reports it.</summary>
         public bool MaintenanceMode { get; set; }
@@ -196,6 +200,16 @@ namespace JalvoriaApi
                 return null;
             }
             return Users.FirstOrDefault(u => !u.IsSubAccount && u.Email.Equals(email.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The study a participant belongs to (null when it is none of the store's); other users get the current study.</summary>
+        public Study StudyOf(ApiUser user)
+        {
+            if (user == null || string.IsNullOrEmpty(user.StudyId))
+            {
+                return Study;
+            }
+            return new[] { Study }.Concat(Studies).FirstOrDefault(s => s.Id.Equals(user.StudyId, StringComparison.OrdinalIgnoreCase));
         }
 
         public ApiUser FindByStudyToken(string token)

@@ -64,16 +64,19 @@ namespace JalvoriaApi
             }
             if (!string.IsNullOrEmpty(user.StudyId))
             {
-                if (!user.StudyId.Equals(store.Study.Id, StringComparison.OrdinalIgnoreCase))
+                var study = store.StudyOf(user);
+                if (study == null)
                 {
                     return Api.TokenError("invalid_study_id", "The participant token belongs to no current study.");
                 }
-                if (store.Study.EndDate.HasValue && store.Study.EndDate.Value < DateTime.UtcNow)
+                // One who never took part cannot join an ended study; one who did gets in, and the
+                // app stops at its expiry date (appsettings' appExpiryDate).
+                if (study.EndDate.HasValue && study.EndDate.Value < DateTime.UtcNow && !user.AppRegistered)
                 {
                     return Api.TokenError("participation_ended", "The study has ended.");
                 }
                 var participants = store.Users.Count(u => u.StudyId == user.StudyId && u.AppRegistered);
-                if (store.Study.UserLimit > 0 && !user.AppRegistered && participants >= store.Study.UserLimit)
+                if (study.UserLimit > 0 && !user.AppRegistered && participants >= study.UserLimit)
                 {
                     return Api.TokenError("study_users_limit_reached", "The study has all the participants it can take.");
                 }
@@ -85,7 +88,7 @@ namespace JalvoriaApi
         static object UserToken(ApiStore store, ApiUser user)
         {
             var tokens = store.IssueTokens(user);
-            var study = store.Study;
+            var study = store.StudyOf(user) ?? store.Study;
             return new Dictionary<string, object>
             {
                 ["accessToken"] = tokens.Access,

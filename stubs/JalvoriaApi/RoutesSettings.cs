@@ -11,11 +11,12 @@ namespace JalvoriaApi
             var group = app.MapGroup("/api/v1/settings");
             group.MapGet("/appinitsettings", (ApiStore store) => store.AppInitSettings);
             var authed = group.Authed();
-            authed.MapGet("/appsettings", (ApiStore store) =>
+            authed.MapGet("/appsettings", (HttpContext ctx, ApiStore store) =>
             {
                 var settings = store.AppSettings.Clone();
-                settings["basicAppInfo"] = new System.Text.Json.Nodes.JsonObject { ["name"] = store.Study.Name, ["description"] = store.Study.Description };
-                if (store.Study.EndDate is DateTime end)
+                var study = store.StudyOf(ctx.Auth().Caller) ?? store.Study;
+                settings["basicAppInfo"] = new System.Text.Json.Nodes.JsonObject { ["name"] = study.Name, ["description"] = study.Description };
+                if (study.EndDate is DateTime end)
                 {
                     settings["appExpiryDate"] = Api.IsoDate(end);
                 }

@@ -29,7 +29,7 @@ namespace JalvoriaApi
             open.MapGet("/sendpasswordrecoverycode", SendPasswordRecoveryCode);
             open.MapPut("/changepasswordwitharecoverycode", ChangePassword);
             open.MapGet("/accountstatus", (HttpContext ctx, ApiStore store) => AccountStatus(store, store.FindUser(ctx.Query("username"))));
-            open.MapGet("/app/check-user-registered", (HttpContext ctx, ApiStore store) => Api.Boolean(store.FindUser(ctx.Query("username"))?.AppRegistered == true));
+            open.MapGet("/app/check-user-registered", (HttpContext ctx, ApiStore store) => Api.Boolean((store.FindUser(ctx.Query("username")) ?? store.FindByEmail(ctx.Query("username")))?.AppRegistered == true));
             open.MapGet("/files/profilephoto/{id}", ProfilePhotoFile);
 
             var user = open.Authed();
@@ -70,7 +70,15 @@ namespace JalvoriaApi
             var body = await Api.BodyObject(ctx.Request);
             var username = body.Str("username").Trim();
             var email = body.Str("email").Trim();
-            if (username.Length == 0 || store.FindUser(username) != null ||
+            var pending = store.FindUser(username);
+            if (pending != null && !pending.Approved && (email.Length == 0 || email.Equals(pending.Email, StringComparison.OrdinalIgnoreCase)))
+            {
+                // The login of an account not verified yet registers it again: a new code is sent.
+                pending.VerificationCode = NewVerificationCode();
+                Api.Log($"registered {username} again: verification code {pending.VerificationCode}");
+                return Results.Json(UserJson(ctx, pending), Api.Json);
+            }
+            if (username.Length == 0 || pending != null ||
                 (store.ReservedUsernames.TryGetValue(username, out var reservedFor) && !reservedFor.Equals(email, StringComparison.OrdinalIgnoreCase)))
             {
                 return Api.Error(105, "The username is already taken.");
@@ -86,7 +94,7 @@ namespace JalvoriaApi
                 Email = email,
                 Approved = false,
                 OnBoardingCompleted = false,
-                VerificationCode = ApiStore.NewCode()
+                VerificationCode = NewVerificationCode()
             };
             user.Profile["email"] = email;
             user.Profile["gender"] = body.Str("gender");
@@ -103,6 +111,12 @@ namespace JalvoriaApi
             store.ReservedUsernames.Remove(username);
             Api.Log($"registered {username}: verification code {user.VerificationCode}");
             return Results.Json(UserJson(ctx, user), Api.Json);
+        }
+
+        /// <summary>Four digits: the app's verification code field takes four.</summary>
+        static string NewVerificationCode()
+        {
+            return System.Security.Cryptography.RandomNumberGenerator.GetInt32(1000, 10000).ToString();
         }
 
         static object CheckAndReserveUsername(HttpContext ctx, ApiStore store)
@@ -141,7 +155,7 @@ namespace JalvoriaApi
             {
                 return Api.Error(101, "The user was not found.");
             }
-            user.VerificationCode = ApiStore.NewCode();
+            user.VerificationCode = NewVerificationCode();
             Api.Log($"verification code for {user.Username}: {user.VerificationCode}");
             return Results.Json(Api.Success("A new verification code was sent."), Api.Json);
         }
@@ -156,7 +170,8 @@ namespace JalvoriaApi
             }
             user.RecoveryCode = ApiStore.NewCode();
             Api.Log($"password recovery code for {user.Username}: {user.RecoveryCode}");
-            return Results.Json(Api.Success("A recovery code was sent."), Api.Json);
+            // The message names the address the code went to (the app shows it masked).
+            return Results.Json(Api.Success(user.Email), Api.Json);
         }
 
         static async Task<IResult> ChangePassword(HttpContext ctx, ApiStore store)

@@ -194,5 +194,100 @@ namespace Jalvoria.Tests
         }
 
 
+        #region Verification, sign-up, already registered, password recovery
+
+        /// <summary>The participant whose account is not verified yet: the token login opens the verification.</summary>
+        const string PendingToken = "PT-5310-2468";
+
+        static string OpenSignUp(Phone phone)
+        {
+            phone.LogIn(token: PendingToken);
+            return phone.Tap("VerificationViewRegisterAgain");
+        }
+
+        [Fact]
+        public void S09_S11_VerifyTheAccountWithTheCodeThenSignInWithThePassword()
+        {
+            using var phone = new Phone();
+
+            Assert.Contains("(VerificationView)", phone.LogIn(token: PendingToken));
+            var user = phone.Store.FindUser("participant-5310");
+            phone.Type("LabelToken", user.VerificationCode);
+            var screen = phone.Tap("ButtonVerify");
+
+            Assert.Contains("(JalvoriaConsentView)", screen);
+            Assert.True(user.Approved);
+            Assert.NotNull(user.LastLogin);
+        }
+
+        [Fact]
+        public void S10_SignUpRegistersTheAccountAndAsksForTheCode()
+        {
+            using var phone = new Phone();
+            Assert.Contains("(SignUpView)", OpenSignUp(phone));
+
+            phone.Type("LabelEmail", "robin.hale@mail.example");
+            phone.Type("LabelPassword", "Walk#2026x");
+            phone.Do("toggle " + phone.Find("switch: off"));
+            var screen = phone.Tap("SignUpViewString");
+
+            Assert.Contains("(VerificationView)", screen);
+            var user = phone.Store.FindByEmail("robin.hale@mail.example");
+            Assert.Equal("robin.hale", user.Username);
+            Assert.False(user.Approved);
+            Assert.Equal(4, user.VerificationCode.Length);
+        }
+
+        [Fact]
+        public void S12_S13_AnAccountAlreadyRegisteredRecoversItsPassword()
+        {
+            using var phone = new Phone();
+            OpenSignUp(phone);
+            phone.Type("LabelEmail", "alex.morgan@mail.example");
+            phone.Type("LabelPassword", "Walk#2026x");
+            phone.Do("toggle " + phone.Find("switch: off"));
+
+            Assert.Contains("(AlreadyRegisteredView)", phone.Tap("SignUpViewString"));
+            var screen = phone.Tap("ButtonForgottenPassword");
+            Assert.Contains("(PasswordRecoveryView)", screen);
+            phone.Type("LabelUsernameOrEmail", "alex.morgan@mail.example");
+            phone.Tap("ButtonSend");
+            phone.Type("LabelPasswordRecoveryCode", phone.Store.FindUser("alex.morgan").RecoveryCode);
+            phone.Type("\"LabelPassword\"", "Carer#2026x");
+            phone.Type("LabelConfirmPassword", "Carer#2026x");
+            Assert.Contains("AlertPasswordChanged", phone.Tap("ButtonSave"));
+
+            Assert.Equal("Carer#2026x", phone.Store.FindUser("alex.morgan").Password);
+            Assert.Contains("(TokenLoginView)", phone.Do("answer ButtonLogin"));
+        }
+
+        [Fact]
+        public void S10_S11_S13_EmptyFieldsWrongCodeAndUnknownUserShowTheirErrors()
+        {
+            using var phone = new Phone();
+            phone.LogIn(token: PendingToken);
+
+            Assert.Contains("ErrorVerificationCodeRequired", phone.Tap("ButtonVerify"));
+            phone.Type("LabelToken", "0000");
+            Assert.Contains("ErrorInvalidVerificationCode", phone.Tap("ButtonVerify"));
+            Assert.False(phone.Store.FindUser("participant-5310").Approved);
+
+            phone.Tap("VerificationViewRegisterAgain");
+            var screen = phone.Tap("SignUpViewString");
+            Assert.Contains("ErrorEmail", screen);
+            Assert.Contains("ErrorAcceptAllTermsAndPolicies", screen);
+
+            phone.Type("LabelEmail", "alex.morgan@mail.example");
+            phone.Type("LabelPassword", "Walk#2026x");
+            phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Tap("SignUpViewString");
+            phone.Tap("ButtonForgottenPassword");
+            phone.Type("LabelUsernameOrEmail", "nobody@mail.example");
+            screen = phone.Tap("ButtonSend");
+            Assert.Contains("(PasswordRecoveryView)", screen);
+            Assert.Contains("ErrorInvalidUserName", screen);
+        }
+
+        #endregion
     }
 }
