@@ -265,7 +265,7 @@ namespace JalvoriaApi
         {
             var user = ctx.Auth().User;
             var body = await Api.BodyObject(ctx.Request);
-            foreach (var key in new[] { "firstName", "lastName", "gender", "weight", "weightUnit", "height", "heightUnit" })
+            foreach (var key in new[] { "firstName", "lastName", "gender", "weight", "weightUnit", "height", "heightUnit", "aboutWeight", "acivityLevel" })
             {
                 if (body[key] != null)
                 {

@@ -194,6 +194,63 @@ namespace Jalvoria.Tests
         }
 
 
+        #region Onboarding
+
+        [Fact]
+        public void S08_OnboardingStepsStoreTheAnswersAndLeadHome()
+        {
+            using var phone = new Phone();
+            phone.User().OnBoardingCompleted = false;
+            Assert.Contains("(OnBoardingStep1View)", phone.GoHome());
+
+            phone.Tap("ButtonNext");
+            phone.Type("StringFirstName", "Sasha");
+            phone.Type("StringLastName", "Reid");
+            phone.Tap("ButtonNext");
+            phone.Type("StringPostZipCode", "EH1 1YZ");
+            phone.Tap("ButtonNext");
+            phone.Do($"pick {phone.Find("LabelAge")} 25");
+            phone.Do($"pick {phone.Find("LabelGender")} 1");
+            phone.Tap("ButtonNext");
+            phone.Do("pick 4 1");
+            phone.Do("type 5 170");
+            phone.Do("type 8 66");
+            phone.Tap("ButtonNext");
+            phone.Do("pick 3 1");
+            phone.Tap("ButtonNext");
+            phone.Do("pick 3 2");
+            var screen = phone.Tap("ButtonDone");
+
+            Assert.Contains("TrackerViewStringTitle", screen);
+            var profile = phone.User().Profile;
+            Assert.True(phone.User().OnBoardingCompleted);
+            Assert.Equal("Sasha", (string)profile["firstName"]);
+            Assert.Equal("EH1 1YZ", (string)profile["countryOfBirth"]);
+            Assert.Equal(40, (int)profile["ageInYears"]);
+            Assert.Equal(170, (double)profile["height"]);
+            Assert.Equal(2, (int)profile["aboutWeight"]);
+            Assert.Equal(3, (int)profile["acivityLevel"]);
+        }
+
+        [Fact]
+        public void S08_AgeAndGenderAreRequired()
+        {
+            using var phone = new Phone();
+            phone.User().OnBoardingCompleted = false;
+            phone.GoHome();
+            phone.Tap("ButtonNext");
+            phone.Tap("ButtonNext");
+            phone.Tap("ButtonNext");
+
+            var screen = phone.Tap("ButtonNext");
+
+            Assert.Contains("(OnBoardingStep4View)", screen);
+            Assert.Contains("ErrorGender", screen);
+            Assert.Contains("ErrorAge", screen);
+        }
+
+        #endregion
+
         #region Verification, sign-up, already registered, password recovery
 
         /// <summary>The participant whose account is not verified yet: the token login opens the verification.</summary>
