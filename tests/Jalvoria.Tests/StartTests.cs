@@ -194,6 +194,20 @@ namespace Jalvoria.Tests
         }
 
 
+        [Fact]
+        public void S21_AnErrorInTheAppIsReportedToTheBackEnd()
+        {
+            using var phone = new Phone();
+            phone.GoHome();
+            Assert.Empty(phone.Store.Feedback);
+
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/TrackerEntry.aspx?TrackerId=00000000-0000-0000-0000-000000000000");
+
+            var report = phone.Store.Feedback.Select(f => (string)f["message"]).Single();
+            Assert.Contains("TrackerEntryViewModel.InitializeAsync", report);
+            Assert.Contains("Username: participant-4821", report);
+        }
+
         #region Onboarding
 
         [Fact]
