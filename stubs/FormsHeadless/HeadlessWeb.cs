@@ -1,7 +1,8 @@
 // Stands in for Xamarin.Forms' Android WebViewRenderer and its WebViewClient (and the app's own WebView renderer):
 // loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
-// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply.
+// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply; "f();" for the function a form
+// names in data-function gives the number of comma-separated entries in the field its data-counts names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,7 @@ namespace FormsHeadless
             public Uri Action;
             public bool Get;
             public bool Multipart;
+            public (string Function, string Field) Count;
             public readonly List<Field> Fields = new List<Field>();
             public readonly List<(string Text, Uri Href)> Links = new List<(string, Uri)>();
             public readonly List<Uri> History = new List<Uri>();
@@ -324,6 +326,7 @@ namespace FormsHeadless
             page.Words = Text(string.Join(" ", words.Select(t => t.Text)));
             page.Fields.Clear();
             page.Links.Clear();
+            page.Count = (string.Empty, string.Empty);
             var form = root.SelectSingleNode("//form");
             if (form != null)
             {
@@ -331,6 +334,7 @@ namespace FormsHeadless
                 page.Action = Uri.TryCreate(address, action, out var target) ? target : address;
                 page.Get = form.GetAttributeValue("method", "get").Equals("get", StringComparison.OrdinalIgnoreCase);
                 page.Multipart = form.GetAttributeValue("enctype", "").Contains("multipart");
+                page.Count = (form.GetAttributeValue("data-function", ""), form.GetAttributeValue("data-counts", ""));
                 var labels = (root.SelectNodes("//label[@for]") ?? Enumerable.Empty<HtmlNode>()).GroupBy(l => l.GetAttributeValue("for", ""))
                     .ToDictionary(g => g.Key, g => Text(g.First().InnerText));
                 foreach (var node in form.SelectNodes(".//input|.//select|.//textarea|.//button") ?? Enumerable.Empty<HtmlNode>())
@@ -443,6 +447,10 @@ namespace FormsHeadless
         /// Any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
+            if (page.Count.Function.Length > 0 && script?.Trim() == page.Count.Function + "();")
+            {
+                return Pairs(page, null).Where(p => p.Name == page.Count.Field).Sum(p => p.Value.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Length).ToString();
+            }
             if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
             {
                 return "";

@@ -143,7 +143,7 @@ namespace JalvoriaApi
         #region Views
 
         /// <summary>The caller's own view, or one another user shares with the caller (Owner: that user).</summary>
-        static (JsonObject View, ApiUser Owner) FindView(ApiStore store, ApiUser user, string viewId)
+        internal static (JsonObject View, ApiUser Owner) FindView(ApiStore store, ApiUser user, string viewId)
         {
             var own = user.Views.FirstOrDefault(v => v.Str("id") == viewId);
             if (own != null)
@@ -161,7 +161,7 @@ namespace JalvoriaApi
             return (null, null);
         }
 
-        static bool SharedWith(JsonObject view, ApiUser user)
+        internal static bool SharedWith(JsonObject view, ApiUser user)
         {
             if (!view.Bool("activeSharing") || (view.Date("expiryDate") is DateTime expiry && expiry.Year > 1900 && expiry < DateTime.UtcNow))
             {
@@ -178,7 +178,7 @@ namespace JalvoriaApi
         }
 
         /// <summary>Gives the view's options and shared users their view id, and shared users their user id when they have an account.</summary>
-        static void Link(ApiStore store, JsonObject view)
+        internal static void Link(ApiStore store, JsonObject view)
         {
             foreach (var option in (view["viewOptions"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
             {

@@ -64,11 +64,12 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
             app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
             app.MapGet("/today", (HttpContext ctx, ApiStore store) => WebUser(ctx, store) is ApiUser user ? Today(store, user) : Denied());
+            app.MapWebCareRoutes();
         }
 
         /// <summary>The user the page is for: the website token's, else the API token's caller or the
         /// sub-account / contributed-to user it names, when the caller may act for them.</summary>
-        static ApiUser WebUser(HttpContext ctx, ApiStore store)
+        internal static ApiUser WebUser(HttpContext ctx, ApiStore store)
         {
             var cookies = ctx.Request.Cookies;
             if (store.WebsiteTokens.TryGetValue(cookies["Pow"] ?? string.Empty, out var name))
@@ -190,22 +191,22 @@ namespace JalvoriaApi
         {
             var entries = RecordTypes.All.SelectMany(t => user.List(t.Key).Select(r => RecordTypes.TimelineEntry(store, t, r)))
                                          .OrderByDescending(e => e.Date("recordDate")).Take(20);
-            return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")));
+            return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")) + RoutesWebCare.TodayCards(store, user));
         }
 
         #endregion
 
-        static IResult Denied()
+        internal static IResult Denied()
         {
             return Page("Sign in", "<p>Please sign in to the app again.</p>", 401);
         }
 
-        static IResult Page(string title, string body, int status = 200)
+        internal static IResult Page(string title, string body, int status = 200)
         {
             return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title></head><body>{body}</body></html>", "text/html; charset=utf-8", Encoding.UTF8, status);
         }
 
-        static string Enc(string text)
+        internal static string Enc(string text)
         {
             return WebUtility.HtmlEncode(text ?? string.Empty);
         }

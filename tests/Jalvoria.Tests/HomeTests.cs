@@ -35,6 +35,52 @@ namespace Jalvoria.Tests
             Assert.Contains("web: https://pwa.portal.example/today", phone.Screen);
         }
 
+        static Phone TodayWithACondition() => Home(s =>
+        {
+            s.AppSettings["footerMenuHomePage"] = "33";
+            s.FindUser("participant-4821").List("conditions").Add(new System.Text.Json.Nodes.JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
+        });
+
+        [Fact]
+        public void D02_ATodayCardOpensItsRecordAndAnotherAddsOne()
+        {
+            using var phone = TodayWithACondition();
+
+            var screen = phone.Tap("web link: Condition: Asthma");
+            Assert.Contains("(AddConditionView) (modal)", screen);
+            Assert.Contains("AddCondition.aspx?ConditionId=cond-1", screen);
+            Assert.Contains("\"Condition name\": Asthma", screen);
+            phone.Do("back");
+
+            screen = phone.Tap("web link: Add condition");
+            Assert.Contains("(AddConditionView) (modal)", screen);
+            Assert.Contains("\"Condition name\": \n", screen + "\n");
+        }
+
+        [Fact]
+        public void D03_D04_RatingTheDayAndSwitchingOnTheCovidTrackersAreStored()
+        {
+            using var phone = TodayWithACondition();
+            var user = phone.Store.FindUser("participant-4821");
+
+            phone.Tap("web link: Feeling 4 of 5");
+            phone.Tap("web link: Track COVID-19 symptoms");
+
+            Assert.Contains(user.List(RoutesTrackers.Readings), r => r.Str("value") == "4" && r.Str("source") == "user");
+            Assert.Contains("b7ae49ac-dd5a-4f67-8d53-95e28531b73c", user.ActiveTrackers);
+        }
+
+        [Fact]
+        public void D05_TheRemindersCardOpensTheRemindersActionSheet()
+        {
+            using var phone = TodayWithACondition();
+
+            var screen = phone.Tap("web link: Set up reminders");
+
+            Assert.Contains("(ActionSheetView)", screen);
+            Assert.Contains("tap: TrackerViewStringTitle", screen);
+        }
+
         [Fact]
         public void D06_TheFooterOpensThePartnerHomepageFromTheBackEnd()
         {

@@ -45,6 +45,8 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
         /// </summary>
         private int _subUserListViewHeight = 220;
 
+        private string _cookiesLoadingSource = string.Empty;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="ContributingViewModel"/> class.
         /// </summary>
@@ -101,6 +103,23 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             {
                 this._isContributingListEmpty = value;
                 this.RaisePropertyChanged(() => this.IsContributingListEmpty);
+            }
+        }
+
+        /// <summary>
+        /// The website page that loads the cookies of the account switched to (its Navigated goes home).
+        /// </summary>
+        public string CookiesLoadingSource
+        {
+            get
+            {
+                return this._cookiesLoadingSource;
+            }
+
+            set
+            {
+                this._cookiesLoadingSource = value;
+                this.RaisePropertyChanged(() => this.CookiesLoadingSource);
             }
         }
 
@@ -344,6 +363,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                     Settings.IsContributorProfile = true;
                     Settings.IsUserSwitched = true;
                     await Helpers.Settings.GetWebsiteAccessToken();
+                    CookiesLoadingSource = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
                     Settings.ContributingPermissionMyHealth = contributorUser.Permissions.MyHealthPermission;
                     Settings.ContributingPermissionHealthRecord = contributorUser.Permissions.HealthRecordPermission;
                     Settings.ContributingPermissionTrackers = contributorUser.Permissions.TrackerPermission;
@@ -417,6 +437,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
                     Settings.SubAccountPermissionAddSubAccount = false;
                     Settings.IsUserSwitched = true;
                     await Helpers.Settings.GetWebsiteAccessToken();
+                    CookiesLoadingSource = GlobalSetting.WebsiteUrl + "/Mobile/BlankWebView.aspx?a=" + Guid.NewGuid().ToString();
                     UIDataDefinition.InitializeUIData();
                 }
             }

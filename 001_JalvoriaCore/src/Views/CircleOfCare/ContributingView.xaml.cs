@@ -17,10 +17,21 @@ namespace Jalvoria.Core.Views.CircleOfCare
 		private ContributingView MainPage;
 		private AppMainTemplate PageContent;
 		private UXDivers.Grial.TabControl pageTabs;
+		private CustomWebView cookiesWebView;
 
 		public ContributingView()
 		{
 			InitializeComponent();
+
+			var viewModel = (ContributingViewModel)BindingContext;
+			viewModel.PropertyChanged += (sender, e) =>
+			{
+				if (e.PropertyName == nameof(viewModel.CookiesLoadingSource) && !string.IsNullOrWhiteSpace(viewModel.CookiesLoadingSource))
+				{
+					cookiesWebView.SetBinding(WebView.SourceProperty, nameof(viewModel.CookiesLoadingSource));
+				}
+			};
+			MessagingCenter.Subscribe<App>(Application.Current, "RefreshContributingViewData", async (App sender) => await viewModel.LoadDataAsync());
 		}
 
 		private void InitializeComponent()
@@ -109,6 +120,12 @@ namespace Jalvoria.Core.Views.CircleOfCare
 			pageTabs.Tabs.Add(contributingTab);
 
 			body.Children.Add(pageTabs);
+
+			// Loads the website's cookies for the account switched to; its Navigated goes home.
+			cookiesWebView = new CustomWebView { HeightRequest = 1d, WidthRequest = 1d, HorizontalOptions = LayoutOptions.Center };
+			cookiesWebView.SetBinding(CustomWebView.NavigatingCommandProperty, new Binding("NavigatingCommand"));
+			cookiesWebView.SetBinding(CustomWebView.NavigatedCommandProperty, new Binding("NavigatedCommand"));
+			body.Children.Add(cookiesWebView);
 			PageContent.Body = body;
 			Content = PageContent;
 		}
