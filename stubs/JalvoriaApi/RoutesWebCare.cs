@@ -226,7 +226,8 @@ namespace JalvoriaApi
             var permissions = new JsonObject();
             foreach (var permission in Permissions)
             {
-                posted[permission] = permissions[permission] = form[permission].ToString().Length > 0;
+                permissions[permission] = form[permission].ToString().Length > 0;
+                posted[permission] = permissions.Bool(permission);
             }
             if (posted.Str("email").Length == 0)
             {
