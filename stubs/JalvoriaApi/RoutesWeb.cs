@@ -65,6 +65,7 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
             app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
             app.MapGet("/today", (HttpContext ctx, ApiStore store) => WebUser(ctx, store) is ApiUser user ? Today(store, user) : Denied());
+            app.MapWebCareRoutes();
         }
 
         /// <summary>The user the page is for: the website token's, else the API token's caller or the
@@ -191,7 +192,7 @@ namespace JalvoriaApi
         {
             var entries = RecordTypes.All.SelectMany(t => user.List(t.Key).Select(r => RecordTypes.TimelineEntry(store, t, r)))
                                          .OrderByDescending(e => e.Date("recordDate")).Take(20);
-            return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")));
+            return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")) + RoutesWebCare.TodayCards(store, user));
         }
 
         #endregion
@@ -206,7 +207,7 @@ namespace JalvoriaApi
             return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title></head><body>{body}</body></html>", "text/html; charset=utf-8", Encoding.UTF8, status);
         }
 
-        static string Enc(string text)
+        internal static string Enc(string text)
         {
             return WebUtility.HtmlEncode(text ?? string.Empty);
         }
