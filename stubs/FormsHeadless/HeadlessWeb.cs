@@ -1,7 +1,9 @@
 // Stands in for Xamarin.Forms' Android WebViewRenderer and its WebViewClient (and the app's own WebView renderer):
 // loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
-// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply.
+// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply; a call of a function the page's
+// script declares (function name(...)) posts the form with script=name and argument=its argument, shows the page that
+// comes back and gives the value its <meta name="script-result"> holds (else the reply).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +48,7 @@ namespace FormsHeadless
             public readonly List<Field> Fields = new List<Field>();
             public readonly List<(string Text, Uri Href)> Links = new List<(string, Uri)>();
             public readonly List<Uri> History = new List<Uri>();
+            public readonly HashSet<string> Functions = new HashSet<string>();
         }
 
         /// <summary>The phone's one cookie store (Android's CookieManager): each WebView's own cookies join it before a request.</summary>
@@ -324,6 +327,11 @@ namespace FormsHeadless
             page.Words = Text(string.Join(" ", words.Select(t => t.Text)));
             page.Fields.Clear();
             page.Links.Clear();
+            page.Functions.Clear();
+            foreach (var script in root.SelectNodes("//script") ?? Enumerable.Empty<HtmlNode>())
+            {
+                page.Functions.UnionWith(Regex.Matches(script.InnerText, @"function\s+(\w+)\s*\(").Select(m => m.Groups[1].Value));
+            }
             var form = root.SelectSingleNode("//form");
             if (form != null)
             {
@@ -440,9 +448,25 @@ namespace FormsHeadless
 
         /// <summary>The page's script: submitWebViewForm() posts the form to its action (following redirects) and
         /// gives the reply's body; a reply holding a form (the form again with its errors) is shown in its place.
-        /// Any other script gives an empty string.</summary>
+        /// A function the page declares runs on the website (see the top); any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
+            var call = Regex.Match(script ?? "", @"^\s*(\w+)\((.*)\);?\s*$", RegexOptions.Singleline);
+            if (call.Success && page.Functions.Contains(call.Groups[1].Value) && page.Action != null)
+            {
+                var argument = call.Groups[2].Value.Trim().Trim('\'', '"').Replace("\\'", "'").Replace("\\\\", "\\");
+                var pairs = Pairs(page, null).Select(p => new KeyValuePair<string, string>(p.Name, p.Value))
+                    .Append(new KeyValuePair<string, string>("script", call.Groups[1].Value)).Append(new KeyValuePair<string, string>("argument", argument));
+                var answer = (await Fetch(web, page, page.Action, HttpMethod.Post, new FormUrlEncodedContent(pairs), null)).Body ?? "";
+                if (!answer.Contains("<html", StringComparison.OrdinalIgnoreCase))
+                {
+                    return answer;
+                }
+                Parse(page, page.Url, answer);
+                var document = new HtmlDocument();
+                document.LoadHtml(answer);
+                return document.DocumentNode.SelectSingleNode("//meta[@name='script-result']")?.GetAttributeValue("content", answer) ?? answer;
+            }
             if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
             {
                 return "";
