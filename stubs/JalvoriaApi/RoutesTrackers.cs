@@ -41,7 +41,8 @@ namespace JalvoriaApi
             group.MapGet("/tracker-entry", (HttpContext ctx) =>
             {
                 var entryId = ctx.Query("entryId");
-                return new { canEdit = entryId.Length == 0 || ctx.Auth().User.List(Readings).Any(r => r.Str("id") == entryId && r.Str("source") == "user") };
+                var user = ctx.Auth().User;
+                return new { canEdit = entryId.Length == 0 || user.List(Readings).Any(r => r.Str("id") == entryId && r.Str("source") == "user") || user.List("journal").Any(r => r.Str("id") == entryId) };
             });
             group.MapGet("/trackerimage", (HttpContext ctx) => new { imageUrl = ctx.Auth().User.List(Readings).Where(r => r.Str("imageUrl").Length > 0).Select(r => r.Str("imageUrl")).LastOrDefault() ?? string.Empty });
             group.MapGet("/tracker/trackerAvailability", (HttpContext ctx, ApiStore store) =>

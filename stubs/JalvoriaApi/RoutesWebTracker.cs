@@ -133,8 +133,12 @@ namespace JalvoriaApi
                 case "actionCancel":
                     return Results.Redirect(ctx.Request.Path + ctx.Request.QueryString);
                 case "actionDelete":
+                    if (stored == null)
+                    {
+                        return Results.Text("error", "text/plain");
+                    }
                     user.List(tracker.Str("id") == JournalTrackerId ? "journal" : RoutesTrackers.Readings).Remove(stored);
-                    return Results.Text(stored == null ? "error" : "success", "text/plain");
+                    return Readings(store, user, tracker.Str("id"), true, "success");
                 case "actionSaveDraft":
                 case "actionSave":
                     var draft = posted["script"] == "actionSaveDraft";
@@ -144,7 +148,7 @@ namespace JalvoriaApi
                         return Form(tracker, fields, values, step, steps, kind, error, "error");
                     }
                     Save(store, user, tracker, values, draft ? step : 0, entryId.Length > 0 ? entryId : null);
-                    return Results.Text("success", "text/plain");
+                    return Readings(store, user, tracker.Str("id"), true, "success");
             }
             return Form(tracker, fields, values, step, steps, kind, string.Empty, string.Empty);
         }
@@ -219,7 +223,13 @@ namespace JalvoriaApi
             }
             html.Append("<script>function actionNext() { } function actionPrevious() { } function getCurrentStep() { } function actionSave() { } function actionSaveDraft() { } ")
                 .Append("function actionDelete() { } function actionCancel() { } function loadTrackerImage(url) { } function deleteTrackerImage(url) { } function getTrackerImageUrls() { }</script>");
-            return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(tracker.Str("name"))}</title><meta name=\"script-result\" content=\"{Enc(result)}\"></head><body>{html}</body></html>",
+            return Html(tracker.Str("name"), html.ToString(), result);
+        }
+
+        /// <summary>A page answering a script function: its value in the script-result meta.</summary>
+        static IResult Html(string title, string body, string result)
+        {
+            return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title><meta name=\"script-result\" content=\"{Enc(result)}\"></head><body>{body}</body></html>",
                 "text/html; charset=utf-8", Encoding.UTF8);
         }
 
@@ -227,8 +237,8 @@ namespace JalvoriaApi
 
         #region Pages that show
 
-        /// <summary>The tracker's entries, newest first: in the history each opens its entry form.</summary>
-        static IResult Readings(ApiStore store, ApiUser user, string trackerId, bool links)
+        /// <summary>The tracker's entries, newest first: in the history each opens its entry form (the page a saved or deleted entry shows).</summary>
+        static IResult Readings(ApiStore store, ApiUser user, string trackerId, bool links, string result = "")
         {
             var tracker = store.Item("trackers", trackerId);
             if (tracker == null)
@@ -244,7 +254,7 @@ namespace JalvoriaApi
                 var line = $"{date:yyyy-MM-dd} {text}";
                 html.Append(links ? $"<a href=\"/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&amp;TrackerId={Enc(trackerId)}&amp;EntryId={Enc(id)}\">{Enc(line)}</a>" : $"<p>{Enc(line)}</p>");
             }
-            return Page(tracker.Str("name"), html.ToString());
+            return Html(tracker.Str("name"), html.ToString(), result);
         }
 
         /// <summary>The chart: the tracker's numeric readings in date order, lowest and highest.</summary>

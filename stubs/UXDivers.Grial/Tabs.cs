@@ -39,6 +39,8 @@ namespace UXDivers.Grial
         public static readonly BindableProperty BadgeTextColorProperty = Create(nameof(BadgeTextColor), Color.Default);
         public static readonly BindableProperty BadgeBackgroundColorProperty = Create(nameof(BadgeBackgroundColor), Color.Default);
         public static readonly BindableProperty TapCommandProperty = Create<ICommand>(nameof(TapCommand), null);
+        /// <summary>Whether the tab's header shows in the strip: the tab's content stays when its tab is selected.</summary>
+        public static new readonly BindableProperty IsVisibleProperty = Create(nameof(IsVisible), true);
 
         public event EventHandler Tapped;
 
@@ -65,6 +67,8 @@ namespace UXDivers.Grial
         public Color BadgeBackgroundColor { get => (Color)GetValue(BadgeBackgroundColorProperty); set => SetValue(BadgeBackgroundColorProperty, value); }
 
         public ICommand TapCommand { get => (ICommand)GetValue(TapCommandProperty); set => SetValue(TapCommandProperty, value); }
+
+        public new bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
 
         internal void OnTapped()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading;
 using JalvoriaApi;
 using Xunit;
@@ -56,6 +57,103 @@ namespace Jalvoria.Tests
             screen = phone.Do("back");
             Assert.Contains("(TrackerView)", screen);
             Assert.Contains("Weight | StringNoData", screen);
+        }
+
+        /// <summary>Adds a tracker from the catalogue (from the empty tracker page) and opens its tile's entry form.</summary>
+        static string OpenEntry(Phone phone, string category, string tracker)
+        {
+            phone.Tap("button: ButtonAddTracker");
+            phone.Tap(category);
+            phone.Tap("row: " + tracker);
+            phone.Do("back");
+            phone.Do("back");
+            phone.Tap("tap: " + tracker);
+            return phone.WaitFor("web field");
+        }
+
+        static List<JsonObject> Readings(Phone phone) => phone.User().List(RoutesTrackers.Readings);
+
+        [Fact]
+        public void T07_RecordAnEntryAfterTheFormAsksForTheReading()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Body measurements", "Weight");
+
+            var screen = phone.Tap("button: ButtonSave");
+            Assert.Contains("Reading kg is required.", screen);
+            Assert.Contains("StringFormErrorMessage", screen);
+            phone.Do("answer 1");
+            phone.Type("web field \"Reading kg\"", "72.5");
+            phone.Do($"date {phone.Find("web field \"Date\"")} 2026-12-17");
+            phone.Tap("button: ButtonSave");
+
+            Assert.Contains("tap: Weight | 72.5", phone.WaitFor("(TrackerView)"));
+            var reading = Assert.Single(Readings(phone));
+            Assert.Equal(("72.5", "kg", "2026-12-17"), (reading.Str("value"), reading.Str("unit"), reading.Str("recordDate").Substring(0, 10)));
+        }
+
+        [Fact]
+        public void T07_T08_AMultiStepEntrySavedAsADraftThenFinishedOrDiscarded()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Activity", "Exercise session");
+            Assert.Contains("step 1 of 3", phone.Screen);
+            string Next() => phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") + 2));
+            Next();
+            Assert.Contains("step 2 of 3", Next());
+            Assert.Contains("StringFormErrorMessage", phone.Screen);
+            phone.Do("answer 1");
+            phone.Type("web field \"Reading minutes\"", "45");
+            phone.Tap("button: ButtonSaveDraft");
+            phone.Do("answer 1");
+
+            Assert.Contains("tap: Exercise session | StringInProgress", phone.WaitFor("(TrackerView)"));
+            Assert.Equal((true, 2), (Readings(phone)[0].Bool("draft"), Readings(phone)[0].Int("step")));
+            phone.Tap("tap: Exercise session");
+            Assert.Contains("web field \"Reading minutes\": 45", phone.WaitFor("step 2 of 3"));
+            Next();
+            phone.Type("web field \"Notes\"", "Brisk walk");
+            phone.Tap("button: ButtonFinish");
+            Assert.Contains("tap: Exercise session | 45", phone.WaitFor("(TrackerView)"));
+            Assert.Equal(("45", "Brisk walk", false), (Readings(phone)[0].Str("value"), Readings(phone)[0].Str("notes"), Readings(phone)[0].Bool("draft")));
+
+            phone.Tap("tap: Exercise session");
+            phone.WaitFor("step 1 of 3");
+            Next();
+            phone.Tap("button: ButtonSaveDraft");
+            phone.Do("answer 1");
+            phone.WaitFor("(TrackerView)");
+            phone.Tap("tap: Exercise session");
+            Assert.Equal(2, Readings(phone).Count);
+            phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") - 1));
+            phone.Do("answer 1");
+            phone.WaitFor("button: StringNew");
+            Assert.DoesNotContain(Readings(phone), r => r.Bool("draft"));
+        }
+
+        [Fact]
+        public void T11_EditAndDeleteAPastEntryFromTheHistory()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Body measurements", "Weight");
+            phone.Type("web field \"Reading kg\"", "72.5");
+            phone.Tap("button: ButtonSave");
+            phone.WaitFor("(TrackerView)");
+            phone.Tap("tap: Weight");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            phone.Tap("StringHistory");
+
+            phone.Tap("web link: " + DateTime.Today.ToString("yyyy-MM-dd") + " 72.5 kg");
+            phone.Type("web field \"Reading kg\"", "71");
+            phone.Tap("button: ButtonSave");
+            Assert.Contains("web link: " + DateTime.Today.ToString("yyyy-MM-dd") + " 71 kg", phone.WaitFor("web link"));
+            Assert.Equal("71", Assert.Single(Readings(phone)).Str("value"));
+
+            phone.Tap("web link: ");
+            phone.Do("tap " + (phone.Find("button: ButtonCancel") - 1));
+            phone.Do("answer 1");
+            phone.WaitUntil(() => Readings(phone).Count == 0);
+            Assert.Empty(Readings(phone));
         }
 
         [Fact]
