@@ -157,6 +157,59 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void T05_SearchTheCatalogueAndAddAFoundTracker()
+        {
+            using var phone = Home.Open();
+            phone.Tap("button: ButtonAddTracker");
+
+            var screen = phone.Type("search \"Search\"", "blood");
+            Assert.Contains("row: Blood pressure", screen);
+            Assert.Contains("row: Blood oxygen", screen);
+            Assert.DoesNotContain("row: Weight", screen);
+            phone.Tap("row: Blood oxygen");
+            Assert.Contains("cc99082e-9d43-433b-a593-faf6dc8afa83", phone.User().ActiveTrackers);
+        }
+
+        [Fact]
+        public void T12_T13_SetAGoalAndSeeTheReadingsOnTheChart()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Body measurements", "Weight");
+            phone.Type("web field \"Reading kg\"", "72.5");
+            phone.Tap("button: ButtonSave");
+            phone.WaitFor("(TrackerView)");
+            phone.Tap("tap: Weight");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+
+            phone.Tap("StringGoals");
+            Assert.Contains("The target is required.", phone.Tap("web button: Save goal"));
+            phone.Type("web field \"Target\"", "70");
+            Assert.Contains("Goal: 70 kg", phone.Tap("web button: Save goal"));
+            Assert.Equal("70", Assert.Single(phone.User().List("trackergoals")).Str("target"));
+            phone.Do("back");
+            var screen = phone.Tap("StringCharts");
+            Assert.Contains("Lowest 72.5 highest 72.5 kg", screen);
+        }
+
+        [Fact]
+        public void T14_SetAReminderForATracker()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Body measurements", "Weight");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            phone.Tap("StringReminder |");
+            phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Do($"date {phone.Find("date: ")} 2026-12-20");
+            phone.Tap("button: ButtonSave");
+
+            phone.WaitUntil(() => phone.User().ReminderSettings.Count > 0);
+            var setting = Assert.Single(phone.User().ReminderSettings);
+            Assert.Equal(("608b30ec-e137-431f-8280-b9afd0ba0444", 1, false), (setting.Str("recordId"), setting.Int("schedule"), setting.Bool("pause")));
+            Assert.StartsWith("2026-12-20", setting.Str("startDate"));
+            Assert.Contains("(TrackerEntryView)", phone.Screen);
+        }
+
+        [Fact]
         public void T02_T03_SearchAndFilterMyTrackersAndSwitchToWideTiles()
         {
             using var phone = Home.Open();

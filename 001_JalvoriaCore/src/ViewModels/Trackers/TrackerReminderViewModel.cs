@@ -38,7 +38,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         private string _pageTitle = string.Empty;
 
         private Dictionary<string, string> ReminderShowList = new Dictionary<string, string>() { { "1", AppResources.StringEveryDay }, { "2", AppResources.StringSpecificWeekDays }, { "3", AppResources.StrinDaysInternal } };
-        private KeyValuePair<string, string> _selectedReminderShow = new KeyValuePair<string, string>(AppResources.StringDaily, "1");
+        private KeyValuePair<string, string> _selectedReminderShow = new KeyValuePair<string, string>("1", AppResources.StringDaily);
         private DateTime _reminderStartDateFrom = DateTime.Now;
         private DateTime _reminderRepeatUntil = DateTime.Now.AddYears(1);
         private bool _remindAtSpecificTime = true;
