@@ -56,6 +56,7 @@ namespace JalvoriaApi
             app.MapMyChartsRoutes();
             app.MapWebRoutes();
             app.MapWebProfileRoutes();
+            app.MapWebTrackerRoutes();
 
             await app.StartAsync();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>();
