@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Forms' Android WebViewRenderer and its WebViewClient (and the app's own WebView renderer):
 // loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
-// EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply.
+// EvaluateJavaScriptAsync: "submitWebViewForm();" (or a call naming one of the form's submit buttons) posts the form and gives back the reply.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +36,8 @@ namespace FormsHeadless
         private sealed class Page
         {
             public string Key;
+            /// <summary>The source last loaded: a new source object loads again, as the renderer does, even with the same address.</summary>
+            public WebViewSource Source;
             public Uri Url;
             public string Note;
             public string Words;
@@ -83,9 +85,10 @@ namespace FormsHeadless
             }
             var html = web.Source as HtmlWebViewSource;
             string key = web.Source is UrlWebViewSource url ? url.Url : html != null ? html.BaseUrl + "\n" + html.Html : null;
-            if (frame && key != page.Key)
+            if (frame && (key != page.Key || (web.Source is UrlWebViewSource && web.Source != page.Source)))
             {
                 page.Key = key;
+                page.Source = web.Source;
                 if (html != null)
                 {
                     var address = Uri.TryCreate(html.BaseUrl, UriKind.Absolute, out var baseUrl) ? baseUrl : new Uri("about:blank");
@@ -439,15 +442,17 @@ namespace FormsHeadless
         }
 
         /// <summary>The page's script: submitWebViewForm() posts the form to its action (following redirects) and
-        /// gives the reply's body; a reply holding a form (the form again with its errors) is shown in its place.
-        /// Any other script gives an empty string.</summary>
+        /// gives the reply's body; a call such as actionSave(); whose name is a submit button's name in the form
+        /// posts the form with that button. A reply holding a form (the form again with its errors) is shown in
+        /// its place. Any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
-            if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
+            var button = page.Fields.FirstOrDefault(f => f.Kind == "submit" && !string.IsNullOrEmpty(f.Name) && script?.Trim() == f.Name + "();");
+            if ((script?.Contains("submitWebViewForm(") != true && button == null) || page.Action == null)
             {
                 return "";
             }
-            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
+            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, button), null)).Body ?? "";
             if (reply.Contains("<form", StringComparison.OrdinalIgnoreCase))
             {
                 Parse(page, page.Url, reply);

@@ -55,6 +55,7 @@ namespace JalvoriaApi
             app.MapMyHealthRoutes();
             app.MapMyChartsRoutes();
             app.MapWebRoutes();
+            app.MapWebLabRoutes();
 
             await app.StartAsync();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>();

@@ -68,7 +68,7 @@ namespace JalvoriaApi
 
         /// <summary>The user the page is for: the website token's, else the API token's caller or the
         /// sub-account / contributed-to user it names, when the caller may act for them.</summary>
-        static ApiUser WebUser(HttpContext ctx, ApiStore store)
+        internal static ApiUser WebUser(HttpContext ctx, ApiStore store)
         {
             var cookies = ctx.Request.Cookies;
             if (store.WebsiteTokens.TryGetValue(cookies["Pow"] ?? string.Empty, out var name))
@@ -200,7 +200,7 @@ namespace JalvoriaApi
             return Page("Sign in", "<p>Please sign in to the app again.</p>", 401);
         }
 
-        static IResult Page(string title, string body, int status = 200)
+        internal static IResult Page(string title, string body, int status = 200)
         {
             return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title></head><body>{body}</body></html>", "text/html; charset=utf-8", Encoding.UTF8, status);
         }
