@@ -6,6 +6,7 @@
 // comes back and gives the value its <meta name="script-result"> holds (else the reply).
 // A form's data-function names a function whose call gives the number of comma-separated entries in the field its data-counts
 // names. Tapping a file input asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
+// A call naming one of the form's submit buttons (actionSave();) posts the form with that button.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,8 @@ namespace FormsHeadless
         private sealed class Page
         {
             public string Key;
+            /// <summary>The source last loaded: a new source object loads again, as the renderer does, even with the same address.</summary>
+            public WebViewSource Source;
             public Uri Url;
             public string Note;
             public string Words;
@@ -89,9 +92,10 @@ namespace FormsHeadless
             }
             var html = web.Source as HtmlWebViewSource;
             string key = web.Source is UrlWebViewSource url ? url.Url : html != null ? html.BaseUrl + "\n" + html.Html : null;
-            if (frame && key != page.Key)
+            if (frame && (key != page.Key || (web.Source is UrlWebViewSource && web.Source != page.Source)))
             {
                 page.Key = key;
+                page.Source = web.Source;
                 if (html != null)
                 {
                     var address = Uri.TryCreate(html.BaseUrl, UriKind.Absolute, out var baseUrl) ? baseUrl : new Uri("about:blank");
@@ -454,7 +458,7 @@ namespace FormsHeadless
 
         /// <summary>The page's script: submitWebViewForm() posts the form to its action (following redirects) and
         /// gives the reply's body; a reply holding a form (the form again with its errors) is shown in its place.
-        /// A function the page declares runs on the website (see the top); any other script gives an empty string.</summary>
+        /// A function the page declares runs on the website (see the top); a call naming a submit button posts the form with it; any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
             if (page.Count.Function.Length > 0 && script?.Trim() == page.Count.Function + "();")
@@ -477,11 +481,12 @@ namespace FormsHeadless
                 document.LoadHtml(answer);
                 return document.DocumentNode.SelectSingleNode("//meta[@name='script-result']")?.GetAttributeValue("content", answer) ?? answer;
             }
-            if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
+            var button = page.Fields.FirstOrDefault(f => f.Kind == "submit" && !string.IsNullOrEmpty(f.Name) && script?.Trim() == f.Name + "();");
+            if ((script?.Contains("submitWebViewForm(") != true && button == null) || page.Action == null)
             {
                 return "";
             }
-            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
+            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, button), null)).Body ?? "";
             if (reply.Contains("<form", StringComparison.OrdinalIgnoreCase))
             {
                 Parse(page, page.Url, reply);

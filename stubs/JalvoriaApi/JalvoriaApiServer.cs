@@ -57,6 +57,7 @@ namespace JalvoriaApi
             app.MapWebRoutes();
             app.MapWebProfileRoutes();
             app.MapWebTrackerRoutes();
+            app.MapWebLabRoutes();
 
             await app.StartAsync();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>();
