@@ -1,10 +1,11 @@
 // Stands in for Xamarin.Forms.Platform.Android: Forms.Init, FormsAppCompatActivity, ColorExtensions,
-// the fast LabelRenderer, and the WebViewRenderer with ExportRenderer. The activity runs the Forms app on the headless platform
-// (stubs/FormsHeadless) in place of renderers: LoadApplication starts it there, stopping and
-// restarting the activity send the app to sleep and back, the screen's back command comes to the
-// activity's OnBackPressed and Forms takes it first, and an app link (an ACTION_VIEW intent with an
-// address) is handed to the app, at start or as a new intent. A WebView's renderer (the one exported for
-// its type, else the plain one) is made when its page first asks for a file, and its chrome client answers.
+// the fast LabelRenderer, and the WebViewRenderer with ExportRenderer. The activity runs the Forms app
+// on the headless platform (stubs/FormsHeadless) in place of renderers: LoadApplication starts it
+// there, stopping and restarting the activity send the app to sleep and back, the screen's back
+// command comes to the activity's OnBackPressed and Forms takes it first, and an app link (an
+// ACTION_VIEW intent with an address) is handed to the app, at start or as a new intent. A WebView's
+// renderer (the one exported for its type, else the plain one) is made when its page first asks for a
+// file, and its chrome client answers.
 using System;
 using System.Linq;
 using System.Reflection;
