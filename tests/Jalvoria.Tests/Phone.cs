@@ -140,6 +140,7 @@ namespace Jalvoria.Tests
             {
             }
             Api.StopAsync().GetAwaiter().GetResult();
+            Api.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Directory.Delete(_settings, true);
         }
 
