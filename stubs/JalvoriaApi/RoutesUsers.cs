@@ -346,7 +346,7 @@ namespace JalvoriaApi
                 ["countryId"] = user.Profile.Str("countryId"),
                 ["gender"] = user.Profile.Str("gender"),
                 ["profilePic"] = PhotoUrl(ctx, user, true),
-                ["subscriptionRestricted"] = false
+                ["subscriptionRestricted"] = Restricted(ctx.RequestServices.GetRequiredService<ApiStore>(), user)
             };
             if (user.Profile.Date("dateOfBirth") is DateTime birth)
             {
@@ -366,6 +366,14 @@ namespace JalvoriaApi
         public static List<ApiUser> SubAccounts(ApiStore store, ApiUser owner)
         {
             return store.Users.Where(u => u.OwnerUsername.Equals(owner.Username, StringComparison.OrdinalIgnoreCase)).ToList();
+        }
+
+        /// <summary>A sub-account past the first ones its owner's plan allows (a limit of 0 allows any number).</summary>
+        static bool Restricted(ApiStore store, ApiUser user)
+        {
+            var owner = store.FindUser(user.OwnerUsername);
+            var max = owner == null ? 0 : store.Plan(owner.PlanId).Int("subAccountLimit");
+            return max > 0 && SubAccounts(store, owner).IndexOf(user) >= max;
         }
 
         /// <summary>Creates a sub-account the owner manages (AddSubAccount page); the username must be free.</summary>

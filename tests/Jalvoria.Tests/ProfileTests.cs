@@ -194,6 +194,30 @@ namespace Jalvoria.Tests
             Assert.NotNull(phone.Store.FindUser("participant-4821"));
         }
 
+        /// <summary>P13: the free plan allows one sub-account; switching to the one past it asks to upgrade,
+        /// and continuing free stays on the main account.</summary>
+        [Fact]
+        public void P13_ASubAccountPastThePlansLimitAsksToUpgrade()
+        {
+            using var phone = new Phone();
+            foreach (var name in new[] { "robin.taylor", "casey.taylor" })
+            {
+                RoutesUsers.CreateSubAccount(phone.Store, phone.User(), new System.Text.Json.Nodes.JsonObject { ["username"] = name, ["relationshipWithCarer"] = 1 });
+            }
+            phone.GoHome();
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/ManageSubAccounts.aspx");
+
+            phone.Tap("row: robin.taylor");
+            Assert.Contains("StringSwitchToSubAccountTitle", phone.Tap("StringSwitchAccount"));
+            phone.Do("answer StringNo");
+            phone.Tap("row: casey.taylor");
+            var screen = phone.Tap("StringSwitchAccount");
+
+            Assert.Contains("(SubscriptionUpgradeView)", screen);
+            Assert.Contains("FeatureSubAccountsAccessUpgrade", screen);
+            Assert.Contains("(ContributingView)", phone.Tap("ButtonContinueWithAFreeAccount"));
+        }
+
         /// <summary>The jobs whose page is on the website: the More menu opens the view on the website's page.</summary>
         [Theory]
         [InlineData("NavigationStringMyProfile", "(MyProfileView)", "/mobile/profile/participant-4821")]
@@ -203,7 +227,7 @@ namespace Jalvoria.Tests
         [InlineData("NavigationStringEmailSettings", "(EmailSettingView)", "/Mobile/Profile/EmailSetting.aspx")]
         [InlineData("NavigationStringManagePrivacy", "(PrivacyComplianceView)", "/Mobile/Profile/PrivacyCompliance.aspx")]
         [InlineData("NavigationStringMyData", "(MyDataView)", "/Mobile/Profile/ManageMyData.aspx")]
-        [InlineData("NavigationStringNews", "(NewsView)", "/app/news/")]
+        [InlineData("NavigationStringNews", "(NewsView)", "The study's first year")]
         [InlineData("NavigationStringTermsOfUse", "(TermsAppView)", "/Mobile/TandC.aspx")]
         [InlineData("NavigationStringPrivacyPolicy", "(PrivacyPolicyAppView)", "/Mobile/PrivacyPolicy.aspx")]
         [InlineData("NavigationStringHelp", "(HelpView)", "web: http")]
