@@ -140,6 +140,20 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void S17_TheEndedStudyStopsTheAppUntilLogout()
+        {
+            using var phone = new Phone();
+
+            var screen = phone.LogIn(studyId: "JALV-STUDY-00", token: "PT-3107-5591");
+
+            Assert.Contains("(NoDataView)", screen);
+            Assert.Contains("StopResearchTitle", screen);
+            Assert.Contains("StopResearchTitle", phone.Do("back"));
+            Assert.Contains("StopResearchTitle", phone.Relaunch());
+            Assert.Contains("(TokenLoginView)", phone.Tap("ButtonLogout"));
+        }
+
+        [Fact]
         public void S18_WaitOutTheMaintenance()
         {
             using var phone = new Phone();

@@ -30,7 +30,9 @@ namespace Jalvoria.Core.Views.Utility
         {
             if (e.PropertyName == nameof(_viewModel.IsModal))
             {
-                if (_viewModel.IsModal)
+                // Wrapped once: moving the body re-applies its TwoWay Modal binding, which sets
+                // IsModal again and would wrap the page again and again.
+                if (_viewModel.IsModal && Content == PageContent)
                 {
                     NavigationPage.SetHasNavigationBar(this, false);
 
