@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using JalvoriaApi;
 using Xunit;
 
 namespace Jalvoria.Tests
@@ -44,6 +47,75 @@ namespace Jalvoria.Tests
 
             Assert.Contains("LDL", screen);
             Assert.DoesNotContain("| TC", screen);
+        }
+
+        /// <summary>My lab results with total cholesterol tracked (as L03 switches it on).</summary>
+        static Phone OpenLabResultsTracking()
+        {
+            var phone = Home.Open();
+            phone.User().EnabledLabTests.Add("lab-cholesterol");
+            phone.Tap("button: NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("row: NavigationStringLabResults");
+            phone.WaitFor("web link: Record TC");
+            return phone;
+        }
+
+        static void AddResult(Phone phone, string date, double value)
+        {
+            RecordTypes.Save(phone.Store, phone.User(), "labtests", new JsonObject { ["labTestId"] = "lab-cholesterol", ["recordDate"] = date, ["value"] = value });
+        }
+
+        [Fact]
+        public void L01_L04_ARecordedResultIsStoredAndShownInMyLabResults()
+        {
+            using var phone = OpenLabResultsTracking();
+            Assert.Contains("Total cholesterol: no results yet", phone.Screen);
+
+            phone.Tap("web link: Record TC");
+            phone.WaitFor("web field \"Result (mmol/L)\"");
+            phone.Tap("button: ButtonSave");
+            Assert.Contains("Result is required.", phone.WaitFor("Result is required."));
+            Assert.Empty(phone.User().List("labtests"));
+
+            phone.Type("web field \"Result (mmol/L)\"", "5.6");
+            phone.Do($"date {phone.Find("web field \"Date\"")} 2026-12-01");
+            phone.Tap("button: ButtonSave");
+
+            Assert.Contains("Total cholesterol: 5.6 mmol/L on 2026-12-01", phone.WaitFor("5.6 mmol/L"));
+            Assert.Equal("5.6", phone.User().List("labtests").Single(r => r.Str("labTestId") == "lab-cholesterol").Str("value"));
+        }
+
+        [Fact]
+        public void L06_L05_EditAndDeleteAPastResultThenTheChartDrawsWhatIsLeft()
+        {
+            using var phone = OpenLabResultsTracking();
+            AddResult(phone, "2026-11-01T00:00:00", 5.6);
+            AddResult(phone, "2026-12-01T00:00:00", 4.8);
+            phone.Tap("web link: Record TC");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+
+            phone.Tap("StringHistory");
+            phone.WaitFor("web link: 2026-11-01 5.6 mmol/L");
+            phone.Tap("web link: 2026-11-01");
+            phone.WaitFor("web field \"Result (mmol/L)\": 5.6");
+            phone.Type("web field \"Result (mmol/L)\"", "5.9");
+            phone.Tap("button: ButtonSave");
+            phone.WaitUntil(() => phone.User().List("labtests").Any(r => r.Str("value") == "5.9"));
+            Assert.Equal(11, phone.User().List("labtests").Single(r => r.Str("value") == "5.9").Date("recordDate")?.Month);
+
+            phone.Do("back");
+            phone.Tap("StringHistory");
+            phone.WaitFor("web link: 2026-12-01");
+            phone.Tap("web link: 2026-12-01");
+            phone.WaitFor("web field");
+            phone.Do("tap " + (phone.Find("label: Jalvoria") + 1));
+            phone.WaitUntil(() => phone.User().List("labtests").Count == 1);
+            Assert.DoesNotContain(phone.User().List("labtests"), r => r.Str("value") == "4.8");
+
+            phone.Do("back");
+            phone.Tap("StringCharts");
+            Assert.Contains("1 entries. Latest: 5.9 mmol/L on 2026-11-01.", phone.WaitFor("web text"));
         }
     }
 }
