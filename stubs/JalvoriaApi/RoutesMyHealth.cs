@@ -25,7 +25,7 @@ namespace JalvoriaApi
             });
         }
 
-        static JsonObject ForUser(ApiUser user, JsonObject panel)
+        internal static JsonObject ForUser(ApiUser user, JsonObject panel)
         {
             var copy = panel.Clone();
             foreach (var setting in user.PanelSettings.Where(s => s.Str("healthPanelId").Equals(panel.Str("id"), StringComparison.OrdinalIgnoreCase)))

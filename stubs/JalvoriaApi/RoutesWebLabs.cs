@@ -60,6 +60,7 @@ namespace JalvoriaApi
             {
                 app.MapGet($"/Mobile/Trends/{trend}Trends.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => RoutesWeb.Page(trend, Chart(Readings(store, user, trend)))));
             }
+            app.MapGet("/Mobile/MyHealthMenu.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyHealthMenu(store, user)));
             app.MapGet("/Mobile/MyHealth.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyHealth(ctx, store, user)));
             app.MapGet("/Mobile/Charts/MyCharts.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyCharts(ctx, store, user)));
             app.MapGet("/Mobile/MyHealthTimelineMobile.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Timeline(store, user)));
@@ -204,6 +205,13 @@ namespace JalvoriaApi
                 html.Append($"<li>{point.Date:yyyy-MM-dd}: {Enc(point.Value)} {Enc(point.Unit)}</li>");
             }
             return html.Append("</ul>").ToString();
+        }
+
+        /// <summary>The My Health dashboard: the panels the user shows, in the user's order, each a link to its page.</summary>
+        static IResult MyHealthMenu(ApiStore store, ApiUser user)
+        {
+            var panels = store.List("healthPanels").Select(p => RoutesMyHealth.ForUser(user, p)).Where(p => p.Bool("active")).OrderBy(p => p.Int("sortOrder"));
+            return RoutesWeb.Page("My health", string.Concat(panels.Select(p => $"<a href=\"MyHealth.aspx?HealthPanelId={p.Str("id")}\">{Enc(p.Str("name"))}</a>")));
         }
 
         /// <summary>A health panel (HealthPanelId), else every panel: its chart or records, a link to its
