@@ -1,7 +1,8 @@
 // Stands in for the app's website: the pages of the home feed, the health record, the circle of care
 // and the viewer that the app opens in CustomWebView (api.md §4). The Today feed's cards are links
 // (/pwa/{add,view,update}/{type}/{id}[/{entryId}]) that the app opens natively; the PWA health record
-// (/health-record?ViewId=) shows the sections a view's options choose, and its filter page saves the
+// (/health-record?ViewId=) shows the sections a view's options choose, with links to the user's other
+// views (/pwa/ion-select-change?ViewId=) and to its filter page, which saves the
 // chosen sections and dates into the view (or a new named view) and sends the app back to the record.
 // The carer invitation, sub-account and share forms store through the same helpers as the REST routes;
 // the viewer pages show the records, readings, documents and journal notes of a view shared with the
@@ -118,12 +119,13 @@ namespace JalvoriaApi
         static IResult HealthRecord(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var viewId = ctx.Query("ViewId");
+            var views = string.Concat(user.Views.Select(v => Link($"/pwa/ion-select-change?ViewId={v.Str("id")}", "Show " + v.Str("viewName"))));
             if (viewId.Length == 0)
             {
-                return Record(store, user, null, string.Empty);
+                return Record(store, user, null, views);
             }
             var (view, owner) = RoutesHealthRecord.FindView(store, user, viewId);
-            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") : string.Empty);
+            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") + views : string.Empty);
         }
 
         static IResult Record(ApiStore store, ApiUser owner, JsonObject view, string links)

@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using JalvoriaApi;
 using Xunit;
 
@@ -201,6 +202,61 @@ namespace Jalvoria.Tests
             screen = phone.Tap("For my GP");
             Assert.Contains("(HealthRecordDetailView)", screen);
             Assert.Contains("field \"\": For my GP", screen);
+        }
+
+        /// <summary>The record of the participant's saved view "For my GP" (a condition and a medicine recorded).</summary>
+        static (Phone Phone, JsonObject View) SavedViewRecord()
+        {
+            var phone = Home();
+            var user = phone.Store.FindUser("participant-4821");
+            user.List("conditions").Add(new JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
+            user.List("medicines").Add(new JsonObject { ["id"] = "med-1", ["medicineName"] = "Salbutamol" });
+            var view = RoutesHealthRecord.NewView(phone.Store, user, new JsonObject { ["viewName"] = "For my GP" });
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading2");
+            phone.Tap("web link: Show For my GP");
+            return (phone, view);
+        }
+
+        [Fact]
+        public void H04_FilterASavedViewToItsConditions()
+        {
+            var (phone, view) = SavedViewRecord();
+            using var _ = phone;
+            Assert.Contains("Salbutamol", phone.Screen);
+
+            var screen = phone.Tap("web link: Filter this record");
+            Assert.Contains("(HealthRecordFiltersWebView) (modal)", screen);
+            foreach (var section in new[] { "Medicines", "Allergies", "Symptoms", "Side effects", "Appointments", "Immunisations", "Procedures", "Observations", "Family history" })
+            {
+                phone.Do("toggle " + phone.Find($"web checkbox \"{section}\""));
+            }
+            screen = phone.Tap("web button: Apply");
+
+            Assert.Contains("(HealthRecordDetailView)", screen);
+            Assert.Contains("Asthma", screen);
+            Assert.DoesNotContain("Salbutamol", screen);
+            Assert.Equal(8, Assert.Single(view["viewOptions"].AsArray())["type"].GetValue<int>());
+        }
+
+        [Fact]
+        public void H06_SaveTheFilteredRecordAsANewView()
+        {
+            var (phone, view) = SavedViewRecord();
+            using var _ = phone;
+            phone.Tap("web link: Filter this record");
+
+            phone.Type("web field \"View name\"", "");
+            Assert.Contains("View name is required.", phone.Tap("web button: Apply"));
+            phone.Type("web field \"View name\"", "Since January");
+            phone.Do("date " + phone.Find("web field \"From\"") + " 2026-01-01");
+            phone.Do("toggle " + phone.Find("web checkbox \"Save as a new view\""));
+            var screen = phone.Tap("web button: Apply");
+
+            var saved = Assert.Single(phone.Store.FindUser("participant-4821").Views, v => v.Str("viewName") == "Since January");
+            Assert.Contains(saved["viewOptions"].AsArray(), o => o["type"].GetValue<int>() == 21);
+            Assert.Equal("For my GP", view.Str("viewName"));
+            Assert.Contains("field \"\": Since January", screen);
         }
 
         [Fact]

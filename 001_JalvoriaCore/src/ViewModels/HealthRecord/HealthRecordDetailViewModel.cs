@@ -223,6 +223,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 {
                     int indexOfViewId = param.Url.IndexOf("?ViewId=");
                     _viewId = param.Url.Substring((indexOfViewId + 8), 36);
+                    IsClicked = false;
                     await NavigateToFilterView();
                     await SetViewSelection(_viewId);
                 }
