@@ -36,7 +36,8 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? ShareForm(view, null) : NotFound()));
             app.MapPost("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => Share(ctx, store, user)));
             app.MapGet("/Mobile/HealthRecord/ExportToPDF.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? Record(store, user, view, string.Empty) : NotFound()));
-            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SharedList(store, user)));
+            app.MapGet("/Mobile/Profile/Contributor.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => Carers(ctx, store, user)));
+            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SharedList(ctx, store, user)));
             app.MapGet("/Mobile/Viewer/SharedHealthRecord.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Record(store, owner, view, ViewerLinks(view))));
             app.MapGet("/Mobile/Viewer/SharedChart.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Readings(store, owner, view)));
             app.MapGet("/Mobile/Viewer/SharedDocument.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Entries(store, owner, view, Documents, "filevault", "Documents")));
@@ -65,6 +66,13 @@ namespace JalvoriaApi
 
         static string Check(string name, string label, bool on) =>
             $"<label for=\"{name}\">{RoutesWeb.Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
+
+        /// <summary>Where the website sends a list with nothing on it: the blank page, with the asking page's name.</summary>
+        static IResult Empty(HttpContext ctx)
+        {
+            var name = ctx.Query("PageName");
+            return Results.Redirect("/Mobile/BlankWebView.aspx" + (name.Length > 0 ? "?PageName=" + Uri.EscapeDataString(name) : string.Empty));
+        }
 
         static string Error(string error) => error == null ? string.Empty : $"<p class=\"error\">{RoutesWeb.Enc(error)}</p>";
 
@@ -240,6 +248,18 @@ namespace JalvoriaApi
                 : Results.Text("success", "text/plain");
         }
 
+        /// <summary>My carers and the answer each gave to the invitation.</summary>
+        static IResult Carers(HttpContext ctx, ApiStore store, ApiUser user)
+        {
+            var links = store.Contributors.Where(c => !c.Deleted && c.OwnerUsername.Equals(user.Username, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (links.Count == 0)
+            {
+                return Empty(ctx);
+            }
+            var status = new Dictionary<int, string> { [1] = "Caring for you", [2] = "Invited", [3] = "Declined" };
+            return RoutesWeb.Page("My carers", string.Concat(links.Select(c => $"<p>{RoutesWeb.Enc(c.ContributingUsername)}: {(status.TryGetValue(c.InvitationStatus, out var text) ? text : string.Empty)}</p>")));
+        }
+
         static IResult SubAccountForm(JsonObject posted, string error)
         {
             var html = new StringBuilder(Error(error)).Append("<form method=\"post\" action=\"\">").Append(Field("username", "Username", posted.Str("username")))
@@ -315,12 +335,12 @@ namespace JalvoriaApi
 
         #region Viewer
 
-        static IResult SharedList(ApiStore store, ApiUser user)
+        static IResult SharedList(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var shared = store.Users.Where(u => u != user).SelectMany(u => u.Views.Where(v => RoutesHealthRecord.SharedWith(v, user)).Select(v => (Owner: u, View: v))).ToList();
             if (shared.Count == 0)
             {
-                return Results.Redirect("/Mobile/BlankWebView.aspx");
+                return Empty(ctx);
             }
             return RoutesWeb.Page("Shared with me", string.Concat(shared.Select(s => Link($"/Pages/Viewer/View.aspx?ViewId={s.View.Str("id")}&UserName={s.Owner.Username}", $"{s.View.Str("viewName")} ({s.Owner.Username})"))));
         }

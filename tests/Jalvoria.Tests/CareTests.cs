@@ -231,6 +231,24 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void C22_TheSwitchProfileHubListsMyProfiles()
+        {
+            using var phone = new Phone();
+            phone.Store.AppSettings["footerMenuThirdOption"] = "26";
+            phone.GoHome();
+            phone.Tap("NavigationStringResetReminders");
+
+            var screen = phone.Do("tap " + (phone.Find("NavigationStringPeople") + 2));
+            Assert.Contains("(SwitchProfileView)", screen);
+            Assert.Contains("row: alex.morgan", screen);
+
+            screen = phone.Tap("SwitchProfileViewTabContributors");
+            Assert.Contains("alex.morgan: Caring for you", screen);
+            screen = phone.Tap("SharedHealthRecordListViewTitle");
+            Assert.Contains("NoDataViewStringSharedHealthRecordListHeading", screen);
+        }
+
+        [Fact]
         public void C14_C21_SavedViewsAndViewsSharedWithMe()
         {
             using var phone = CircleOfCare();
