@@ -55,6 +55,9 @@ namespace JalvoriaApi
             app.MapMyHealthRoutes();
             app.MapMyChartsRoutes();
             app.MapWebRoutes();
+            app.MapWebProfileRoutes();
+            app.MapWebTrackerRoutes();
+            app.MapWebLabRoutes();
 
             await app.StartAsync();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>();

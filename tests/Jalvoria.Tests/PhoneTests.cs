@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using JalvoriaApi;
 using Xunit;
 
@@ -7,6 +10,19 @@ namespace Jalvoria.Tests
     /// <summary>Jobs O01-O14: the Android part's entries, driven by the launcher's phone commands.</summary>
     public class PhoneTests
     {
+        [Fact]
+        public void O01_LaunchingAgainFromTheHomeScreenBringsBackTheSamePage()
+        {
+            using var phone = new Phone();
+            phone.Type("StudyIDPlaceholder", "JALV-STUDY-01");
+            phone.Do("back");
+
+            var screen = phone.Do("resume");
+
+            Assert.Contains("(TokenLoginView)", screen);
+            Assert.Contains("\"StudyIDPlaceholder\": JALV-STUDY-01", screen);
+        }
+
         [Fact]
         public void O02_AnAppLinkOpensItsPage()
         {
@@ -79,6 +95,44 @@ namespace Jalvoria.Tests
 
             Assert.Contains("== TrackerViewStringTitle", screen);
             Assert.Contains(phone.Store.NotificationStats, s => s.Str("broadcastMessageId") == "bm-7");
+        }
+
+        /// <summary>The documents' add form, on a phone whose gallery folder holds the files given (name, text).</summary>
+        static Phone OpenDocumentForm(string gallery)
+        {
+            var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = gallery });
+            phone.GoHome();
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/HealthRecord/FileVault.aspx");
+            phone.Tap("button: ");
+            phone.Type("web field \"Title\"", "Scan");
+            return phone;
+        }
+
+        [Fact]
+        public void O11_H50_AFilePickedFromTheGalleryIsUploadedWithTheForm()
+        {
+            var gallery = Directory.CreateTempSubdirectory("jalvoria-gallery").FullName;
+            File.WriteAllText(Path.Combine(gallery, "letter.pdf"), "dear patient");
+            using var phone = OpenDocumentForm(gallery);
+
+            Assert.Contains("letter.pdf", phone.Tap("web file \"File\""));
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("(FileVaultListView)", screen);
+            var stored = Assert.Single(phone.User().List("filevault"));
+            Assert.Equal("letter.pdf", stored.Str("fileName"));
+            Assert.Equal("dear patient", Encoding.UTF8.GetString(phone.Store.Files[stored.Str("fileUrl").Split('/').Last()]));
+            Directory.Delete(gallery, true);
+        }
+
+        [Fact]
+        public void O13_AtTheFirstStartTheNotificationPermissionIsAskedAndGranted()
+        {
+            using var phone = new Phone();
+
+            phone.Do("push Welcome to the study|0||bm-2");
+
+            Assert.Contains("Welcome to the study", phone.Do("notifications"));
         }
 
         [Fact]
