@@ -1,7 +1,8 @@
 // Stands in for the app's website: the pages of the home feed, the health record, the circle of care
 // and the viewer that the app opens in CustomWebView (api.md §4). The Today feed's cards are links
 // (/pwa/{add,view,update}/{type}/{id}[/{entryId}]) that the app opens natively; the PWA health record
-// (/health-record?ViewId=) shows the sections a view's options choose, and its filter page saves the
+// (/health-record?ViewId=) shows the sections a view's options choose, with links to the user's other
+// views (/pwa/ion-select-change?ViewId=) and to its filter page, which saves the
 // chosen sections and dates into the view (or a new named view) and sends the app back to the record.
 // The carer invitation, sub-account and share forms store through the same helpers as the REST routes;
 // the viewer pages show the records, readings, documents and journal notes of a view shared with the
@@ -35,7 +36,8 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? ShareForm(view, null) : NotFound()));
             app.MapPost("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => Share(ctx, store, user)));
             app.MapGet("/Mobile/HealthRecord/ExportToPDF.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? Record(store, user, view, string.Empty) : NotFound()));
-            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SharedList(store, user)));
+            app.MapGet("/Mobile/Profile/Contributor.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => Carers(ctx, store, user)));
+            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SharedList(ctx, store, user)));
             app.MapGet("/Mobile/Viewer/SharedHealthRecord.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Record(store, owner, view, ViewerLinks(view))));
             app.MapGet("/Mobile/Viewer/SharedChart.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Readings(store, owner, view)));
             app.MapGet("/Mobile/Viewer/SharedDocument.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Entries(store, owner, view, Documents, "filevault", "Documents")));
@@ -64,6 +66,13 @@ namespace JalvoriaApi
 
         static string Check(string name, string label, bool on) =>
             $"<label for=\"{name}\">{RoutesWeb.Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
+
+        /// <summary>Where the website sends a list with nothing on it: the blank page, with the asking page's name.</summary>
+        static IResult Empty(HttpContext ctx)
+        {
+            var name = ctx.Query("PageName");
+            return Results.Redirect("/Mobile/BlankWebView.aspx" + (name.Length > 0 ? "?PageName=" + Uri.EscapeDataString(name) : string.Empty));
+        }
 
         static string Error(string error) => error == null ? string.Empty : $"<p class=\"error\">{RoutesWeb.Enc(error)}</p>";
 
@@ -118,12 +127,13 @@ namespace JalvoriaApi
         static IResult HealthRecord(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var viewId = ctx.Query("ViewId");
+            var views = string.Concat(user.Views.Select(v => Link($"/pwa/ion-select-change?ViewId={v.Str("id")}", "Show " + v.Str("viewName"))));
             if (viewId.Length == 0)
             {
-                return Record(store, user, null, string.Empty);
+                return Record(store, user, null, views);
             }
             var (view, owner) = RoutesHealthRecord.FindView(store, user, viewId);
-            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") : string.Empty);
+            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") + views : string.Empty);
         }
 
         static IResult Record(ApiStore store, ApiUser owner, JsonObject view, string links)
@@ -238,6 +248,18 @@ namespace JalvoriaApi
                 : Results.Text("success", "text/plain");
         }
 
+        /// <summary>My carers and the answer each gave to the invitation.</summary>
+        static IResult Carers(HttpContext ctx, ApiStore store, ApiUser user)
+        {
+            var links = store.Contributors.Where(c => !c.Deleted && c.OwnerUsername.Equals(user.Username, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (links.Count == 0)
+            {
+                return Empty(ctx);
+            }
+            var status = new Dictionary<int, string> { [1] = "Caring for you", [2] = "Invited", [3] = "Declined" };
+            return RoutesWeb.Page("My carers", string.Concat(links.Select(c => $"<p>{RoutesWeb.Enc(c.ContributingUsername)}: {(status.TryGetValue(c.InvitationStatus, out var text) ? text : string.Empty)}</p>")));
+        }
+
         static IResult SubAccountForm(JsonObject posted, string error)
         {
             var html = new StringBuilder(Error(error)).Append("<form method=\"post\" action=\"\">").Append(Field("username", "Username", posted.Str("username")))
@@ -313,12 +335,12 @@ namespace JalvoriaApi
 
         #region Viewer
 
-        static IResult SharedList(ApiStore store, ApiUser user)
+        static IResult SharedList(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var shared = store.Users.Where(u => u != user).SelectMany(u => u.Views.Where(v => RoutesHealthRecord.SharedWith(v, user)).Select(v => (Owner: u, View: v))).ToList();
             if (shared.Count == 0)
             {
-                return Results.Redirect("/Mobile/BlankWebView.aspx");
+                return Empty(ctx);
             }
             return RoutesWeb.Page("Shared with me", string.Concat(shared.Select(s => Link($"/Pages/Viewer/View.aspx?ViewId={s.View.Str("id")}&UserName={s.Owner.Username}", $"{s.View.Str("viewName")} ({s.Owner.Username})"))));
         }
