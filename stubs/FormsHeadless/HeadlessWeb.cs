@@ -4,8 +4,7 @@
 // EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply; a call of a function the page's
 // script declares (function name(...)) posts the form with script=name and argument=its argument, shows the page that
 // comes back and gives the value its <meta name="script-result"> holds (else the reply).
-// A form's data-function names a function whose call gives the number of comma-separated entries in the field its data-counts
-// names. Tapping a file input asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
+// Tapping a file input asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
 // A call naming one of the form's submit buttons (actionSave();) posts the form with that button.
 using System;
 using System.Collections.Generic;
@@ -50,7 +49,6 @@ namespace FormsHeadless
             public Uri Action;
             public bool Get;
             public bool Multipart;
-            public (string Function, string Field) Count;
             public readonly List<Field> Fields = new List<Field>();
             public readonly List<(string Text, Uri Href)> Links = new List<(string, Uri)>();
             public readonly List<Uri> History = new List<Uri>();
@@ -335,7 +333,6 @@ namespace FormsHeadless
             page.Words = Text(string.Join(" ", words.Select(t => t.Text)));
             page.Fields.Clear();
             page.Links.Clear();
-            page.Count = (string.Empty, string.Empty);
             page.Functions.Clear();
             foreach (var script in root.SelectNodes("//script") ?? Enumerable.Empty<HtmlNode>())
             {
@@ -348,7 +345,6 @@ namespace FormsHeadless
                 page.Action = Uri.TryCreate(address, action, out var target) ? target : address;
                 page.Get = form.GetAttributeValue("method", "get").Equals("get", StringComparison.OrdinalIgnoreCase);
                 page.Multipart = form.GetAttributeValue("enctype", "").Contains("multipart");
-                page.Count = (form.GetAttributeValue("data-function", ""), form.GetAttributeValue("data-counts", ""));
                 var labels = (root.SelectNodes("//label[@for]") ?? Enumerable.Empty<HtmlNode>()).GroupBy(l => l.GetAttributeValue("for", ""))
                     .ToDictionary(g => g.Key, g => Text(g.First().InnerText));
                 foreach (var node in form.SelectNodes(".//input|.//select|.//textarea|.//button") ?? Enumerable.Empty<HtmlNode>())
@@ -461,10 +457,6 @@ namespace FormsHeadless
         /// A function the page declares runs on the website (see the top); a call naming a submit button posts the form with it; any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
-            if (page.Count.Function.Length > 0 && script?.Trim() == page.Count.Function + "();")
-            {
-                return Pairs(page, null).Where(p => p.Name == page.Count.Field).Sum(p => p.Value.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Length).ToString();
-            }
             var call = Regex.Match(script ?? "", @"^\s*(\w+)\((.*)\);?\s*$", RegexOptions.Singleline);
             if (call.Success && page.Functions.Contains(call.Groups[1].Value) && page.Action != null)
             {

@@ -294,7 +294,7 @@ namespace JalvoriaApi
         {
             var shared = (view["sharedViewUsers"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(s => s.Str("email").Length > 0 ? s.Str("email") : s.Str("userName"));
             var html = new StringBuilder(Error(error)).Append($"<p>Shared with: {RoutesWeb.Enc(string.Join(", ", shared))}</p>")
-                .Append("<form method=\"post\" action=\"\" data-function=\"getInvitedPeople\" data-counts=\"emails\">")
+                .Append("<script>function getInvitedPeople() { }</script><form method=\"post\" action=\"\">")
                 .Append(Field("viewName", "View name", view.Str("viewName"))).Append(Field("emails", "Invite by e-mail (comma separated)", string.Empty))
                 .Append(Field("message", "Message", view.Str("message")));
             return RoutesWeb.Page("Share", html.Append("</form>").ToString());
@@ -308,12 +308,16 @@ namespace JalvoriaApi
                 return NotFound();
             }
             var form = await ctx.Request.ReadFormAsync();
+            var emails = form["emails"].ToString().Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            if (form["script"] == "getInvitedPeople")
+            {
+                return Results.Text(emails.Length.ToString(), "text/plain");
+            }
             var name = form["viewName"].ToString().Trim();
             if (name.Length == 0)
             {
                 return ShareForm(view, "View name is required.");
             }
-            var emails = form["emails"].ToString().Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
             if (emails.Any(e => !e.Contains('@')))
             {
                 return ShareForm(view, "Give e-mail addresses only.");
