@@ -5,7 +5,6 @@
 // script declares (function name(...)) posts the form with script=name and argument=its argument, shows the page that
 // comes back and gives the value its <meta name="script-result"> holds (else the reply).
 // Tapping a file input asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
-// A call naming one of the form's submit buttons (actionSave();) posts the form with that button.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -454,7 +453,7 @@ namespace FormsHeadless
 
         /// <summary>The page's script: submitWebViewForm() posts the form to its action (following redirects) and
         /// gives the reply's body; a reply holding a form (the form again with its errors) is shown in its place.
-        /// A function the page declares runs on the website (see the top); a call naming a submit button posts the form with it; any other script gives an empty string.</summary>
+        /// A function the page declares runs on the website (see the top); any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
             var call = Regex.Match(script ?? "", @"^\s*(\w+)\((.*)\);?\s*$", RegexOptions.Singleline);
@@ -473,12 +472,11 @@ namespace FormsHeadless
                 document.LoadHtml(answer);
                 return document.DocumentNode.SelectSingleNode("//meta[@name='script-result']")?.GetAttributeValue("content", answer) ?? answer;
             }
-            var button = page.Fields.FirstOrDefault(f => f.Kind == "submit" && !string.IsNullOrEmpty(f.Name) && script?.Trim() == f.Name + "();");
-            if ((script?.Contains("submitWebViewForm(") != true && button == null) || page.Action == null)
+            if (script?.Contains("submitWebViewForm(") != true || page.Action == null)
             {
                 return "";
             }
-            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, button), null)).Body ?? "";
+            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
             if (reply.Contains("<form", StringComparison.OrdinalIgnoreCase))
             {
                 Parse(page, page.Url, reply);

@@ -3,8 +3,8 @@
 // (/Mobile/MyHealth.aspx, /Mobile/Trends/{X}Trends.aspx, /Mobile/Charts/MyCharts.aspx,
 // /Mobile/MyHealthTimelineMobile.aspx, /Mobile/Insights/MyCondition.aspx). Everything shown is
 // computed from what the user has stored: lab results (records "labtests"), tracker readings
-// (RoutesTrackers.Readings) and health records. The result form's hidden submit buttons actionSave
-// and actionDelete are what the app's scripts of those names press.
+// (RoutesTrackers.Readings) and health records. The result form declares the app's scripts actionSave
+// and actionDelete, which the WebView posts back with the form.
 using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -117,11 +117,7 @@ namespace JalvoriaApi
                 .Append($"<h1>{Enc(test.Str("fullName"))}</h1><p>Reference {Enc(test.Str("referenceValue"))} {Enc(test.Str("unit"))}</p><form method=\"post\" action=\"\">")
                 .Append($"<label for=\"recordDate\">Date</label><input type=\"date\" id=\"recordDate\" name=\"recordDate\" value=\"{entry.Date("recordDate"):yyyy-MM-dd}\">")
                 .Append($"<label for=\"value\">Result ({Enc(test.Str("unit"))})</label><input type=\"number\" id=\"value\" name=\"value\" value=\"{Enc(entry.Str("value"))}\">")
-                .Append("<button type=\"submit\" name=\"actionSave\" value=\"1\" hidden>Save</button>");
-            if (entry.Str("id").Length > 0)
-            {
-                html.Append("<button type=\"submit\" name=\"actionDelete\" value=\"1\" hidden>Delete</button>");
-            }
+                .Append(entry.Str("id").Length > 0 ? "<script>function actionSave() { } function actionDelete() { }</script>" : "<script>function actionSave() { }</script>");
             return RoutesWeb.Page(test.Str("name"), html.Append("</form>").ToString());
         }
 
@@ -136,7 +132,7 @@ namespace JalvoriaApi
             {
                 return NotFound("Lab result");
             }
-            if (posted.ContainsKey("actionDelete"))
+            if (posted["script"] == "actionDelete")
             {
                 user.List(LabResults).Remove(entry);
                 return Results.Text("success", "text/plain");
