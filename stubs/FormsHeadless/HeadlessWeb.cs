@@ -38,6 +38,7 @@ namespace FormsHeadless
         private sealed class Page
         {
             public string Key;
+            public WebViewSource Source;
             public Uri Url;
             public string Note;
             public string Words;
@@ -86,9 +87,10 @@ namespace FormsHeadless
             }
             var html = web.Source as HtmlWebViewSource;
             string key = web.Source is UrlWebViewSource url ? url.Url : html != null ? html.BaseUrl + "\n" + html.Html : null;
-            if (frame && key != page.Key)
+            // A new source object loads again, even for the same address (as the renderer's OnSourceChanged does).
+            if (frame && (key != page.Key || !ReferenceEquals(web.Source, page.Source)))
             {
-                page.Key = key;
+                (page.Key, page.Source) = (key, web.Source);
                 if (html != null)
                 {
                     var address = Uri.TryCreate(html.BaseUrl, UriKind.Absolute, out var baseUrl) ? baseUrl : new Uri("about:blank");

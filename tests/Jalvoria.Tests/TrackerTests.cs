@@ -127,7 +127,7 @@ namespace Jalvoria.Tests
             Assert.Equal(2, Readings(phone).Count);
             phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") - 1));
             phone.Do("answer 1");
-            phone.WaitFor("button: StringNew");
+            Assert.Contains("step 1 of 3", phone.WaitFor("button: StringNew"));
             Assert.DoesNotContain(Readings(phone), r => r.Bool("draft"));
         }
 
@@ -207,6 +207,27 @@ namespace Jalvoria.Tests
             Assert.Equal(("608b30ec-e137-431f-8280-b9afd0ba0444", 1, false), (setting.Str("recordId"), setting.Int("schedule"), setting.Bool("pause")));
             Assert.StartsWith("2026-12-20", setting.Str("startDate"));
             Assert.Contains("(TrackerEntryView)", phone.Screen);
+        }
+
+        [Fact]
+        public void T15_AddTheAllergyToRateWhileLogging()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Health record", "Allergy severity");
+
+            Assert.Contains("(AddAllergyView)", phone.Tap("web link: Add new"));
+            phone.Type("web field \"Allergy name\"", "Peanuts");
+            phone.Tap("ButtonSave");
+            var screen = phone.WaitFor("Peanuts");
+            Assert.Contains("(TrackerEntryView)", screen);
+            phone.Do($"pick {phone.Find("web choice \"allergy\"")} 1");
+            phone.Do($"pick {phone.Find("web choice \"Severity\"")} 3");
+            phone.Tap("button: ButtonSave");
+
+            phone.WaitFor("(TrackerView)");
+            var allergy = Assert.Single(phone.User().List("allergies"));
+            var reading = Assert.Single(Readings(phone));
+            Assert.Equal((allergy.Str("id"), "3"), (reading.Str("recordId"), reading.Str("value")));
         }
 
         [Fact]
