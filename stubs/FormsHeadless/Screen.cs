@@ -262,6 +262,8 @@ namespace FormsHeadless
             }
         }
 
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ImageSource, object> ReadSources = new System.Runtime.CompilerServices.ConditionalWeakTable<ImageSource, object>();
+
         private void Walk(Element element)
         {
             if (element is VisualElement visual)
@@ -275,6 +277,12 @@ namespace FormsHeadless
                     }
                     return;
                 }
+            }
+            if (element is Image image && image.Source is StreamImageSource source && !ReadSources.TryGetValue(source, out _))
+            {
+                // The image renderer reads a stream source once, when the image first shows it.
+                ReadSources.Add(source, null);
+                HeadlessPlatform.Track(source.Stream(System.Threading.CancellationToken.None));
             }
             var view = element as View;
             var tap = view != null && view != _root && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? new Action(() => Tapped(view)) : null;

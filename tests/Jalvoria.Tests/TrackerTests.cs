@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -228,6 +229,29 @@ namespace Jalvoria.Tests
             var allergy = Assert.Single(phone.User().List("allergies"));
             var reading = Assert.Single(Readings(phone));
             Assert.Equal((allergy.Str("id"), "3"), (reading.Str("recordId"), reading.Str("value")));
+        }
+
+        [Fact]
+        public void T09_T10_AttachAPhotoToAnEntryAndRemoveIt()
+        {
+            var media = Directory.CreateTempSubdirectory("jalvoria-media").FullName;
+            File.WriteAllBytes(Path.Combine(media, "scale.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
+            using var phone = Home.Open(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
+            OpenEntry(phone, "Body measurements", "Weight");
+
+            Assert.Contains("(UploadTrackerImageView)", phone.Tap("web link: Add a photo"));
+            phone.Tap("StringChooseAPhoto");
+            phone.Do("answer " + phone.Screen.Split('\n').First(l => l.Contains("StringGallery")).Split(':')[0].Replace("answer", "").Trim());
+            Thread.Sleep(1000);
+            phone.Do(string.Empty);
+            phone.Tap("button: ButtonSave");
+            Assert.Contains("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, Assert.Single(phone.Store.Files.Values));
+
+            Assert.Contains("(DeleteTrackerImageView)", phone.Tap("web link: Photo"));
+            phone.Do("tap " + (phone.Find("button: ButtonCancel") - 1));
+            Assert.DoesNotContain("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
+            Assert.Empty(phone.Store.Files);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace Jalvoria.Core.Views.Trackers
 
 				_viewModel.IsBusy = true;
 
-				if(_viewModel.Action == "Gallery" || _viewModel.Action == "Camera")
+				if(_viewModel.Action == _txtGallery || _viewModel.Action == _txtCamera)
 				{
 					await _viewModel.SaveTrackerImage(_imageStream);
 				}
