@@ -39,7 +39,6 @@ namespace FormsHeadless
         private sealed class Page
         {
             public string Key;
-            /// <summary>The source last loaded: a new source object loads again, as the renderer does, even with the same address.</summary>
             public WebViewSource Source;
             public Uri Url;
             public string Note;
@@ -89,10 +88,10 @@ namespace FormsHeadless
             }
             var html = web.Source as HtmlWebViewSource;
             string key = web.Source is UrlWebViewSource url ? url.Url : html != null ? html.BaseUrl + "\n" + html.Html : null;
-            if (frame && (key != page.Key || (web.Source is UrlWebViewSource && web.Source != page.Source)))
+            // A new source object loads again, even for the same address (as the renderer's OnSourceChanged does).
+            if (frame && (key != page.Key || !ReferenceEquals(web.Source, page.Source)))
             {
-                page.Key = key;
-                page.Source = web.Source;
+                (page.Key, page.Source) = (key, web.Source);
                 if (html != null)
                 {
                     var address = Uri.TryCreate(html.BaseUrl, UriKind.Absolute, out var baseUrl) ? baseUrl : new Uri("about:blank");

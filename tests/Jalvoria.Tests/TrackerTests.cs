@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -127,7 +128,7 @@ namespace Jalvoria.Tests
             Assert.Equal(2, Readings(phone).Count);
             phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") - 1));
             phone.Do("answer 1");
-            phone.WaitFor("button: StringNew");
+            Assert.Contains("step 1 of 3", phone.WaitFor("button: StringNew"));
             Assert.DoesNotContain(Readings(phone), r => r.Bool("draft"));
         }
 
@@ -207,6 +208,50 @@ namespace Jalvoria.Tests
             Assert.Equal(("608b30ec-e137-431f-8280-b9afd0ba0444", 1, false), (setting.Str("recordId"), setting.Int("schedule"), setting.Bool("pause")));
             Assert.StartsWith("2026-12-20", setting.Str("startDate"));
             Assert.Contains("(TrackerEntryView)", phone.Screen);
+        }
+
+        [Fact]
+        public void T15_AddTheAllergyToRateWhileLogging()
+        {
+            using var phone = Home.Open();
+            OpenEntry(phone, "Health record", "Allergy severity");
+
+            Assert.Contains("(AddAllergyView)", phone.Tap("web link: Add new"));
+            phone.Type("web field \"Allergy name\"", "Peanuts");
+            phone.Tap("ButtonSave");
+            var screen = phone.WaitFor("Peanuts");
+            Assert.Contains("(TrackerEntryView)", screen);
+            phone.Do($"pick {phone.Find("web choice \"allergy\"")} 1");
+            phone.Do($"pick {phone.Find("web choice \"Severity\"")} 3");
+            phone.Tap("button: ButtonSave");
+
+            phone.WaitFor("(TrackerView)");
+            var allergy = Assert.Single(phone.User().List("allergies"));
+            var reading = Assert.Single(Readings(phone));
+            Assert.Equal((allergy.Str("id"), "3"), (reading.Str("recordId"), reading.Str("value")));
+        }
+
+        [Fact]
+        public void T09_T10_AttachAPhotoToAnEntryAndRemoveIt()
+        {
+            var media = Directory.CreateTempSubdirectory("jalvoria-media").FullName;
+            File.WriteAllBytes(Path.Combine(media, "scale.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
+            using var phone = Home.Open(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
+            OpenEntry(phone, "Body measurements", "Weight");
+
+            Assert.Contains("(UploadTrackerImageView)", phone.Tap("web link: Add a photo"));
+            phone.Tap("StringChooseAPhoto");
+            phone.Do("answer " + phone.Screen.Split('\n').First(l => l.Contains("StringGallery")).Split(':')[0].Replace("answer", "").Trim());
+            Thread.Sleep(1000);
+            phone.Do(string.Empty);
+            phone.Tap("button: ButtonSave");
+            Assert.Contains("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, Assert.Single(phone.Store.Files.Values));
+
+            Assert.Contains("(DeleteTrackerImageView)", phone.Tap("web link: Photo"));
+            phone.Do("tap " + (phone.Find("button: ButtonCancel") - 1));
+            Assert.DoesNotContain("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
+            Assert.Empty(phone.Store.Files);
         }
 
         [Fact]
