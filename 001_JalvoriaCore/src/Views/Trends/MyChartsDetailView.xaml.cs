@@ -15,6 +15,7 @@ namespace Jalvoria.Core.Views.Trends
         {
             InitializeComponent();
             _viewModel = BindingContext as MyChartsDetailViewModel;
+            _viewModel.PropertyChanged += _viewModel_PropertyChanged;
 
             NavigationPage.SetBackButtonTitle(this, "");
         }
