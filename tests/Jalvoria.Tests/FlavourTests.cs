@@ -101,12 +101,14 @@ namespace Jalvoria.Tests
         [Fact]
         public void H07_TheNativeHealthRecordSummaryShowsTheBasicsAndViews()
         {
-            using var phone = Open("UserHealthRecordViewModel");
+            using var phone = Open("UserHealthRecordViewModel", p =>
+                p.User().List("conditions").Add(new JsonObject { ["id"] = "cond-flavour", ["conditionName"] = "Migraine", ["events"] = new JsonArray() }));
 
             Assert.Contains("(UserHealthRecordView)", phone.Screen);
             Assert.Contains("168cm", phone.Screen);
             Assert.Contains("943 476 5919", phone.Screen);
             Assert.Contains("Another View", phone.Screen);
+            Assert.Contains("Migraine", phone.Screen);
         }
 
         [Fact]
