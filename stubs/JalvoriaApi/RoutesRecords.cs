@@ -86,7 +86,13 @@ namespace JalvoriaApi
             var type = RecordTypes.Get(key);
             var from = Api.ParseDate(ctx.Query("fromDate"));
             var to = Api.ParseDate(ctx.Query("toDate"));
-            return RecordTypes.Newest(ctx.Auth().User, type).Where(r => match(r) && RecordTypes.InRange(type, r, from, to)).Select(r => r.Clone()).ToList();
+            return RecordTypes.Newest(ctx.Auth().User, type).Where(r => match(r) && RecordTypes.InRange(type, r, from, to)).Select(r =>
+            {
+                // A record's events (its history) come with it; none are kept for a record added without them.
+                var record = r.Clone();
+                record["events"] ??= new JsonArray();
+                return record;
+            }).ToList();
         }
     }
 }

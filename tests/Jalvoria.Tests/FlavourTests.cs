@@ -102,7 +102,7 @@ namespace Jalvoria.Tests
         public void H07_TheNativeHealthRecordSummaryShowsTheBasicsAndViews()
         {
             using var phone = Open("UserHealthRecordViewModel", p =>
-                p.User().List("conditions").Add(new JsonObject { ["id"] = "cond-flavour", ["conditionName"] = "Migraine", ["events"] = new JsonArray() }));
+                p.User().List("conditions").Add(new JsonObject { ["id"] = "cond-flavour", ["conditionName"] = "Migraine" }));
 
             Assert.Contains("(UserHealthRecordView)", phone.Screen);
             Assert.Contains("168cm", phone.Screen);
