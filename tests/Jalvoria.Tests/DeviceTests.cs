@@ -33,6 +33,19 @@ namespace Jalvoria.Tests
             return phone;
         }
 
+        /// <summary>The phone with Today as home and the legacy home menu in the footer's third slot, open on its Apps and devices entry.</summary>
+        Phone OpenDevicesFromHomeMenu(string readings)
+        {
+            File.WriteAllText(_fitFile, "[" + readings + "]");
+            var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_GOOGLEFIT_FILE"] = _fitFile, ["JALVORIA_GOOGLE_ACCOUNT"] = "ana@example.com" });
+            phone.Store.AppSettings["footerMenuHomePage"] = "33";
+            phone.Store.AppSettings["footerMenuThirdOption"] = "26";
+            phone.GoHome();
+            phone.Do("tap " + (phone.Find("button: NavigationStringMore") - 1));
+            phone.Do("tap " + (phone.Find("NavigationStringAppsAndDevices") - 1));
+            return phone;
+        }
+
         static List<JsonObject> Readings(Phone phone) => phone.User().List("trackerentries").Where(r => r.Str("source") == GoogleFitId).ToList();
 
         [Fact]
@@ -102,6 +115,37 @@ namespace Jalvoria.Tests
 
                 Assert.Contains("button: StringInstallFirst", screen);
             }
+        }
+
+        [Fact]
+        public void V05_TheDeviceListAddsAndRemovesASupportedDevice()
+        {
+            using var phone = OpenDevicesFromHomeMenu(string.Empty);
+
+            var screen = phone.Tap("button: DeviceListMenuViewStringTitle");
+            Assert.Contains("(DeviceListMenuView)", screen);
+            Assert.Contains("Apple Health", screen);
+            phone.Tap("Google Fit");
+            phone.WaitUntil(() => phone.User().AddedDevices.Contains(GoogleFitId));
+
+            phone.Tap("Google Fit");
+            phone.WaitUntil(() => !phone.User().AddedDevices.Contains(GoogleFitId));
+        }
+
+        [Fact]
+        public void V07_TheNextStartSyncsWhatGoogleFitHoldsInTheBackground()
+        {
+            using var phone = OpenDevicesFromHomeMenu(string.Empty);
+            phone.Tap("button: ButtonConnect");
+            phone.Tap("button: ButtonConnect");
+            phone.WaitFor("DeviceViewConnectedTitle");
+
+            File.WriteAllText(_fitFile, "[" + WeightReading + "]");
+            phone.Relaunch("JALVORIA_GOOGLEFIT_FILE=" + _fitFile, "JALVORIA_GOOGLE_ACCOUNT=ana@example.com");
+
+            Assert.Contains("(TodayFeedView)", phone.Screen);
+            phone.WaitUntil(() => Readings(phone).Count > 0);
+            Assert.Equal("72.5", Assert.Single(Readings(phone)).Str("value"));
         }
 
         public void Dispose()

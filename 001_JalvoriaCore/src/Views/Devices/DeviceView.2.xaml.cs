@@ -25,6 +25,7 @@ namespace Jalvoria.Core.Views.Devices
 		public Button DisconnectButton;
 		public Button SyncNowDisabledButton;
 		public Button CloseSmallButton;
+		public Button DeviceMenuButton;
 
 		private void InitializeComponent ()
 		{
@@ -279,6 +280,14 @@ namespace Jalvoria.Core.Views.Devices
 			seeActivitiesButton.SetDynamicResource (Button.TextColorProperty, "AccentColor");
 			footerLayout.Children.Add (seeActivitiesButton);
 
+			var deviceMenuButton = new Button { HorizontalOptions = LayoutOptions.Center };
+			RegisterName (nameScope, "DeviceMenuButton", deviceMenuButton);
+			deviceMenuButton.Clicked += DeviceMenuButton_Clicked;
+			deviceMenuButton.Style = FindStaticResource<Style> ("TransparentButtonStyle");
+			SetMarkupBinding (deviceMenuButton, Button.TextProperty, new TranslateExtension { Key = "DeviceListMenuViewStringTitle" });
+			deviceMenuButton.SetDynamicResource (Button.TextColorProperty, "AccentColor");
+			footerLayout.Children.Add (deviceMenuButton);
+
 			contentGrid.Children.Add (footerLayout);
 			container.Children.Add (contentGrid);
 
@@ -300,6 +309,7 @@ namespace Jalvoria.Core.Views.Devices
 			this.DisconnectButton = disconnectButton;
 			this.SyncNowDisabledButton = syncNowDisabledButton;
 			this.CloseSmallButton = closeSmallButton;
+			this.DeviceMenuButton = deviceMenuButton;
 
 			scrollView.Content = container;
 			modalTemplate.Body = scrollView;
