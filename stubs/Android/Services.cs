@@ -104,8 +104,25 @@ namespace Android.Gms.Auth.Api.SignIn
                 : new Android.Gms.Tasks.Task(new GoogleSignInAccount(email), null);
         }
 
-        private static readonly Dictionary<string, HashSet<string>> Granted = new Dictionary<string, HashSet<string>>();
-        private static GoogleSignInAccount _lastSignedIn;
+        /// <summary>Play Services keeps the sign-in and the grants between the app's starts: here in
+        /// google-signin.json in the phone's folder ($JALVORIA_SETTINGS_DIR).</summary>
+        private static readonly string StorePath = System.IO.Path.Combine(
+            string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
+                ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "jalvoria-settings")
+                : System.Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"),
+            "google-signin.json");
+
+        private sealed class SignInStore
+        {
+            public string Account { get; set; }
+            public Dictionary<string, HashSet<string>> Granted { get; set; } = new Dictionary<string, HashSet<string>>();
+        }
+
+        private static readonly SignInStore Saved = System.IO.File.Exists(StorePath)
+            ? System.Text.Json.JsonSerializer.Deserialize<SignInStore>(System.IO.File.ReadAllText(StorePath))
+            : new SignInStore();
+        private static readonly Dictionary<string, HashSet<string>> Granted = Saved.Granted;
+        private static GoogleSignInAccount _lastSignedIn = Saved.Account == null ? null : new GoogleSignInAccount(Saved.Account);
 
         /// <summary>The account that last signed in on this phone, or null.</summary>
         public static GoogleSignInAccount GetLastSignedInAccount(Context context)
@@ -140,6 +157,9 @@ namespace Android.Gms.Auth.Api.SignIn
                     Granted[email] = types = new HashSet<string>();
                 }
                 types.UnionWith(dataTypes.Select(type => type.Name));
+                Saved.Account = email;
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(StorePath));
+                System.IO.File.WriteAllText(StorePath, System.Text.Json.JsonSerializer.Serialize(Saved));
             }
             _lastSignedIn = new GoogleSignInAccount(email);
             activity.PerformActivityResult(requestCode, Result.Ok, new Intent().PutExtra(AccountExtra, email));

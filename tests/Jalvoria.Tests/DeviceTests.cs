@@ -141,7 +141,7 @@ namespace Jalvoria.Tests
             phone.WaitFor("DeviceViewConnectedTitle");
 
             File.WriteAllText(_fitFile, "[" + WeightReading + "]");
-            phone.Relaunch("JALVORIA_GOOGLEFIT_FILE=" + _fitFile, "JALVORIA_GOOGLE_ACCOUNT=ana@example.com");
+            phone.Relaunch("JALVORIA_GOOGLEFIT_FILE=" + _fitFile);
 
             Assert.Contains("(TodayFeedView)", phone.Screen);
             phone.WaitUntil(() => Readings(phone).Count > 0);
