@@ -1,6 +1,6 @@
 // Stands in for the app's back end: the device routes under /api/v1/devices (api.md §2.6): the
-// device catalogue of seed.json (Apple Health, Google Fit) with each user's added and connected
-// devices, the stored DeviceConnected record, and the syncs, whose readings become tracker
+// device catalogue of seed.json (Apple Health, Google Fit; also listed by the tracker catalogue) with
+// each user's added and connected devices, the stored DeviceConnected record, and the syncs, whose readings become tracker
 // readings (weight, steps, water, heart rate, ...) while each metric's synced date moves on.
 using System.Globalization;
 using System.Text.Json.Nodes;
@@ -11,6 +11,7 @@ namespace JalvoriaApi
     {
         const string AppleHealthId = "DEDF6074-95EF-4C5F-B23E-BA6819439992";
         const string GoogleFitId = "AB5FC525-8078-4FDD-BE96-058FFCEA9A3F";
+        const string DevicesCategoryId = "4f17d300-d943-497b-b9e0-b468084a82b4";
 
         /// <summary>UserHealthData list, the tracker its readings go to, the DeviceConnected synced-date field.</summary>
         static readonly (string List, string TrackerId, string SyncedField)[] Metrics =
@@ -60,6 +61,19 @@ namespace JalvoriaApi
             group.MapPost("/userdata/sync/healthkit", (Delegate)((HttpContext ctx) => Sync(ctx, AppleHealthId)));
             group.MapPost("/userdata/sync/googlefit", (Delegate)((HttpContext ctx) => Sync(ctx, GoogleFitId)));
             group.MapGet("/userdata/device/sync-running/{deviceId}", (HttpContext ctx, string deviceId) => Api.Boolean(Connection(ctx.Auth().User, deviceId).Bool("syncRunning")));
+        }
+
+        /// <summary>The devices as the tracker catalogue lists them (in its search and its Devices
+        /// category): by their device id, with their logo, enabled when the user has added them.</summary>
+        public static IEnumerable<JsonObject> InCatalogue(ApiStore store, ApiUser user, string categoryId, string keywords)
+        {
+            return store.List("devices")
+                        .Where(d => (categoryId.Length == 0 || categoryId == DevicesCategoryId) && (keywords.Length == 0 || d.Str("name").Contains(keywords, StringComparison.OrdinalIgnoreCase)))
+                        .Select(d => new JsonObject
+                        {
+                            ["id"] = d.Str("id"), ["name"] = d.Str("name"), ["icon"] = string.Empty, ["deviceLogo"] = d.Str("logoUrl"),
+                            ["enabled"] = user.AddedDevices.Contains(d.Str("id")), ["isDevice"] = true
+                        });
         }
 
         static JsonObject ForUser(ApiUser user, JsonObject device)

@@ -221,7 +221,7 @@ namespace JalvoriaApi
                            {
                                ["id"] = t.Str("id"), ["name"] = t.Str("name"), ["icon"] = t.Str("icon"), ["deviceLogo"] = t.Str("deviceLogo"),
                                ["enabled"] = user.ActiveTrackers.Contains(t.Str("id")), ["isDevice"] = t.Bool("isDevice")
-                           }).ToList();
+                           }).Concat(RoutesDevices.InCatalogue(store, user, category, keywords)).ToList();
         }
 
         static List<JsonObject> ActiveCategories(HttpContext ctx, ApiStore store)

@@ -133,6 +133,21 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void V06_AFoundDeviceIsAddedAndRemovedFromTheTrackerList()
+        {
+            using var phone = Home.Open();
+            phone.Tap("button: ButtonAddTracker");
+
+            phone.Type("search \"Search\"", "google");
+            phone.Tap("row: Google Fit");
+            phone.WaitUntil(() => phone.User().AddedDevices.Contains(GoogleFitId));
+
+            phone.Tap("row: Google Fit");
+            phone.WaitUntil(() => !phone.User().AddedDevices.Contains(GoogleFitId));
+            Assert.NotEqual(1, phone.User().DeviceConnections[GoogleFitId].Int("status"));
+        }
+
+        [Fact]
         public void V07_TheNextStartSyncsWhatGoogleFitHoldsInTheBackground()
         {
             using var phone = OpenDevicesFromHomeMenu(string.Empty);
