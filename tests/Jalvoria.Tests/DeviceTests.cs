@@ -163,6 +163,35 @@ namespace Jalvoria.Tests
             Assert.Equal("72.5", Assert.Single(Readings(phone)).Str("value"));
         }
 
+        [Fact]
+        public void V05_V06_ADeviceTheBackEndNoLongerKnowsIsNotAdded()
+        {
+            static void Forget(Phone phone)
+            {
+                var devices = (JsonArray)phone.Store.Catalogue["devices"];
+                devices.Remove(devices.OfType<JsonObject>().First(d => d.Str("id") == GoogleFitId));
+            }
+
+            using (var phone = OpenDevicesFromHomeMenu(string.Empty))
+            {
+                phone.Tap("button: DeviceListMenuViewStringTitle");
+                Forget(phone);
+                phone.Tap("Google Fit");
+                phone.Do(string.Empty);
+                Assert.Empty(phone.User().AddedDevices);
+            }
+
+            using (var phone = Home.Open())
+            {
+                phone.Tap("button: ButtonAddTracker");
+                phone.Type("search \"Search\"", "google");
+                Forget(phone);
+                phone.Tap("row: Google Fit");
+                phone.Do(string.Empty);
+                Assert.Empty(phone.User().AddedDevices);
+            }
+        }
+
         public void Dispose()
         {
             File.Delete(_fitFile);
