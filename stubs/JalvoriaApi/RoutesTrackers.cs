@@ -210,6 +210,7 @@ namespace JalvoriaApi
             return trackers.Where(t => ids.Contains(t.Str("categoryId"))).ToList();
         }
 
+        /// <summary>The catalogue's rows: trackers (a tracker a device feeds is still added as a tracker), then the devices.</summary>
         static List<JsonObject> Search(HttpContext ctx, ApiStore store)
         {
             var user = ctx.Auth().User;
@@ -220,7 +221,7 @@ namespace JalvoriaApi
                            .Select(t => new JsonObject
                            {
                                ["id"] = t.Str("id"), ["name"] = t.Str("name"), ["icon"] = t.Str("icon"), ["deviceLogo"] = t.Str("deviceLogo"),
-                               ["enabled"] = user.ActiveTrackers.Contains(t.Str("id")), ["isDevice"] = t.Bool("isDevice")
+                               ["enabled"] = user.ActiveTrackers.Contains(t.Str("id")), ["isDevice"] = false
                            }).Concat(RoutesDevices.InCatalogue(store, user, category, keywords)).ToList();
         }
 

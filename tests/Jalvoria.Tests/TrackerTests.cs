@@ -163,12 +163,12 @@ namespace Jalvoria.Tests
             using var phone = Home.Open();
             phone.Tap("button: ButtonAddTracker");
 
-            var screen = phone.Type("search \"Search\"", "blood");
-            Assert.Contains("row: Blood pressure", screen);
-            Assert.Contains("row: Blood oxygen", screen);
+            // A tracker that a device feeds is found and added as a tracker too.
+            var screen = phone.Type("search \"Search\"", "heart");
+            Assert.Contains("row: Average heart rate", screen);
             Assert.DoesNotContain("row: Weight", screen);
-            phone.Tap("row: Blood oxygen");
-            Assert.Contains("cc99082e-9d43-433b-a593-faf6dc8afa83", phone.User().ActiveTrackers);
+            phone.Tap("row: Average heart rate");
+            Assert.Contains("d82991de-3fb6-48e1-931c-86178368a660", phone.User().ActiveTrackers);
         }
 
         [Fact]
