@@ -197,6 +197,32 @@ namespace JalvoriaApi
 
         #endregion
 
+        /// <summary>A page for the signed-in user; the sign-in page for anyone else.</summary>
+        internal static IResult ForUser(HttpContext ctx, ApiStore store, Func<ApiUser, IResult> page)
+        {
+            return WebUser(ctx, store) is ApiUser user ? page(user) : Denied();
+        }
+
+        internal static string Field(string name, string label, string value, string kind = "text")
+        {
+            return $"<label for=\"{name}\">{Enc(label)}</label><input type=\"{kind}\" id=\"{name}\" name=\"{name}\" value=\"{Enc(value)}\">";
+        }
+
+        internal static string Area(string name, string label, string value)
+        {
+            return $"<label for=\"{name}\">{Enc(label)}</label><textarea id=\"{name}\" name=\"{name}\">{Enc(value)}</textarea>";
+        }
+
+        internal static string Check(string name, string label, bool on)
+        {
+            return $"<label for=\"{name}\">{Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
+        }
+
+        internal static string Link(string href, string text)
+        {
+            return $"<p><a href=\"{Enc(href)}\">{Enc(text)}</a></p>";
+        }
+
         internal static IResult Denied()
         {
             return Page("Sign in", "<p>Please sign in to the app again.</p>", 401);

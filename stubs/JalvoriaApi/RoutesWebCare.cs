@@ -9,6 +9,7 @@
 // user. Each page is for the user the cookies name (RoutesWeb.WebUser).
 using System.Text;
 using System.Text.Json.Nodes;
+using static JalvoriaApi.RoutesWeb;
 
 namespace JalvoriaApi
 {
@@ -26,27 +27,22 @@ namespace JalvoriaApi
 
         public static void MapWebCareRoutes(this WebApplication app)
         {
-            app.MapGet("/health-record", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => HealthRecord(ctx, store, user)));
-            app.MapGet("/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => Filters(ctx, user, null)));
+            app.MapGet("/health-record", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => HealthRecord(ctx, store, user)));
+            app.MapGet("/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Filters(ctx, user, null)));
             app.MapPost("/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => SaveFilters(ctx, store, user)));
-            app.MapGet("/Mobile/Profile/AddContributor.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => ContributorForm(new JsonObject(), null)));
+            app.MapGet("/Mobile/Profile/AddContributor.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => ContributorForm(new JsonObject(), null)));
             app.MapPost("/Mobile/Profile/AddContributor.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => AddContributor(ctx, store, user)));
-            app.MapGet("/Mobile/Profile/AddSubAccount.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SubAccountForm(new JsonObject(), null)));
+            app.MapGet("/Mobile/Profile/AddSubAccount.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => SubAccountForm(new JsonObject(), null)));
             app.MapPost("/Mobile/Profile/AddSubAccount.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => AddSubAccount(ctx, store, user)));
-            app.MapGet("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? ShareForm(view, null) : NotFound()));
+            app.MapGet("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => OwnView(ctx, user) is JsonObject view ? ShareForm(view, null) : NotFound()));
             app.MapPost("/Mobile/HealthRecord/ShareView.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => Share(ctx, store, user)));
-            app.MapGet("/Mobile/HealthRecord/ExportToPDF.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => OwnView(ctx, user) is JsonObject view ? Record(store, user, view, string.Empty) : NotFound()));
-            app.MapGet("/Mobile/Profile/Contributor.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => Carers(ctx, store, user)));
-            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => Web(ctx, store, user => SharedList(ctx, store, user)));
+            app.MapGet("/Mobile/HealthRecord/ExportToPDF.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => OwnView(ctx, user) is JsonObject view ? Record(store, user, view, string.Empty) : NotFound()));
+            app.MapGet("/Mobile/Profile/Contributor.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Carers(ctx, store, user)));
+            app.MapGet("/Mobile/Viewer/SharedView.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => SharedList(ctx, store, user)));
             app.MapGet("/Mobile/Viewer/SharedHealthRecord.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Record(store, owner, view, ViewerLinks(view))));
             app.MapGet("/Mobile/Viewer/SharedChart.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Readings(store, owner, view)));
             app.MapGet("/Mobile/Viewer/SharedDocument.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Entries(store, owner, view, Documents, "filevault", "Documents")));
             app.MapGet("/Mobile/Viewer/SharedNote.aspx", (HttpContext ctx, ApiStore store) => Shared(ctx, store, (owner, view) => Entries(store, owner, view, Notes, "journal", "Notes")));
-        }
-
-        static IResult Web(HttpContext ctx, ApiStore store, Func<ApiUser, IResult> page)
-        {
-            return RoutesWeb.WebUser(ctx, store) is ApiUser user ? page(user) : RoutesWeb.Denied();
         }
 
         static async Task<IResult> WebAsync(HttpContext ctx, ApiStore store, Func<ApiUser, Task<IResult>> page)
@@ -58,14 +54,6 @@ namespace JalvoriaApi
         {
             return RoutesWeb.Page("Not found", "<p>The view was not found.</p>", 404);
         }
-
-        static string Link(string href, string text) => $"<p><a href=\"{RoutesWeb.Enc(href)}\">{RoutesWeb.Enc(text)}</a></p>";
-
-        static string Field(string name, string label, string value, string type = "text") =>
-            $"<label for=\"{name}\">{RoutesWeb.Enc(label)}</label><input type=\"{type}\" id=\"{name}\" name=\"{name}\" value=\"{RoutesWeb.Enc(value)}\">";
-
-        static string Check(string name, string label, bool on) =>
-            $"<label for=\"{name}\">{RoutesWeb.Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
 
         /// <summary>Where the website sends a list with nothing on it: the blank page, with the asking page's name.</summary>
         static IResult Empty(HttpContext ctx)
@@ -352,7 +340,7 @@ namespace JalvoriaApi
         /// <summary>A viewer page of a view another user shares with the user.</summary>
         static IResult Shared(HttpContext ctx, ApiStore store, Func<ApiUser, JsonObject, IResult> page)
         {
-            return Web(ctx, store, user =>
+            return ForUser(ctx, store, user =>
             {
                 var (view, owner) = RoutesHealthRecord.FindView(store, user, ctx.Query("ViewId"));
                 return view == null || owner == user ? NotFound() : page(owner, view);

@@ -8,6 +8,7 @@
 using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
+using static JalvoriaApi.RoutesWeb;
 using System.Text.RegularExpressions;
 
 namespace JalvoriaApi
@@ -65,11 +66,6 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/Charts/MyCharts.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyCharts(ctx, store, user)));
             app.MapGet("/Mobile/MyHealthTimelineMobile.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Timeline(store, user)));
             app.MapGet("/Mobile/Insights/MyCondition.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyCondition(ctx, store, user)));
-        }
-
-        static IResult ForUser(HttpContext ctx, ApiStore store, Func<ApiUser, IResult> page)
-        {
-            return RoutesWeb.WebUser(ctx, store) is ApiUser user ? page(user) : Denied();
         }
 
         #region Lab tests
@@ -301,16 +297,6 @@ namespace JalvoriaApi
         static IResult NotFound(string what)
         {
             return RoutesWeb.Page(what, $"<p>{what} not found.</p>", 404);
-        }
-
-        static IResult Denied()
-        {
-            return RoutesWeb.Page("Sign in", "<p>Please sign in to the app again.</p>", 401);
-        }
-
-        static string Enc(string text)
-        {
-            return System.Net.WebUtility.HtmlEncode(text ?? string.Empty);
         }
     }
 }

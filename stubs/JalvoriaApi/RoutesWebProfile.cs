@@ -4,9 +4,9 @@
 // their discussions, the news and the powered-by page. Plain HTML forms and links; what is posted is
 // stored for the page's user (RoutesWeb.WebUser): details in Profile, settings in Settings, messages
 // and friends in the user's lists, members and posts in the community of the catalogue.
-using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
+using static JalvoriaApi.RoutesWeb;
 
 namespace JalvoriaApi
 {
@@ -17,36 +17,31 @@ namespace JalvoriaApi
 
         public static void MapWebProfileRoutes(this WebApplication app)
         {
-            app.MapGet("/Mobile/Profile/EditProfile.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => EditProfile(user, string.Empty)));
+            app.MapGet("/Mobile/Profile/EditProfile.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => EditProfile(user, string.Empty)));
             app.MapPost("/Mobile/Profile/EditProfile.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, SaveProfile));
-            app.MapGet("/Mobile/Profile/EditPassword.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => EditPassword(string.Empty)));
+            app.MapGet("/Mobile/Profile/EditPassword.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => EditPassword(string.Empty)));
             app.MapPost("/Mobile/Profile/EditPassword.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, SavePassword));
-            app.MapGet("/Mobile/Profile/EmailSetting.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => EmailSetting(user, string.Empty)));
+            app.MapGet("/Mobile/Profile/EmailSetting.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => EmailSetting(user, string.Empty)));
             app.MapPost("/Mobile/Profile/EmailSetting.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, SaveEmailSetting));
-            app.MapGet("/Mobile/Profile/ManagePrivacySettings.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => PrivacySetting(user, string.Empty)));
+            app.MapGet("/Mobile/Profile/ManagePrivacySettings.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => PrivacySetting(user, string.Empty)));
             app.MapPost("/Mobile/Profile/ManagePrivacySettings.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, SavePrivacySetting));
-            app.MapGet("/Mobile/Profile/PrivacyCompliance.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => PrivacyCompliance()));
-            app.MapGet("/Mobile/Profile/ManageMyData.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => Page("My data", Link("/Pages/ManageDownloadData.aspx", "Download my data"))));
+            app.MapGet("/Mobile/Profile/PrivacyCompliance.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => PrivacyCompliance()));
+            app.MapGet("/Mobile/Profile/ManageMyData.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Page("My data", Link("/Pages/ManageDownloadData.aspx", "Download my data"))));
             app.MapGet("/Pages/ManageDownloadData.aspx", (HttpContext ctx, ApiStore store) => RoutesWeb.WebUser(ctx, store) is ApiUser user ? Results.Json(new { user.Username, user.Email, user.Profile, user.Records }, Api.Json) : RoutesWeb.Denied());
-            app.MapGet("/Mobile/Profile/ManageDeleteAccount.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => DeleteAccount(string.Empty)));
+            app.MapGet("/Mobile/Profile/ManageDeleteAccount.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => DeleteAccount(string.Empty)));
             app.MapPost("/Mobile/Profile/ManageDeleteAccount.aspx", (Delegate)DeleteAccountPosted);
             app.MapGet("/Membership/UserAccountDeleteConfirmation.aspx", () => Page("Account deleted", "<p>Your account and its data were deleted.</p>"));
-            app.MapGet("/Mobile/Profile/Inbox.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => Inbox(ctx, store, user, string.Empty)));
+            app.MapGet("/Mobile/Profile/Inbox.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Inbox(ctx, store, user, string.Empty)));
             app.MapPost("/Mobile/Profile/Inbox.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, SendMessage));
-            app.MapGet("/Mobile/Profile/Friends.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => Friends(ctx, store, user)));
+            app.MapGet("/Mobile/Profile/Friends.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Friends(ctx, store, user)));
             app.MapPost("/Mobile/Profile/Friends.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, RequestFriend));
-            app.MapGet("/mobile/profile/{username}", (HttpContext ctx, ApiStore store, string username) => For(ctx, store, user => Member(store, user, store.FindUser(username))));
-            app.MapGet("/Mobile/SocialNetworking/CommunitiesMobile.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => Communities(store, user, ctx.Query("Tab") == "2")));
-            app.MapGet("/Mobile/SocialNetworking/JoinANewCommunity.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => JoinCommunity(store, user)));
-            app.MapGet("/Mobile/SocialNetworking/DiscussionMobile.aspx", (HttpContext ctx, ApiStore store) => For(ctx, store, user => Discussion(store, user, ctx.Query("GroupId"), string.Empty)));
+            app.MapGet("/mobile/profile/{username}", (HttpContext ctx, ApiStore store, string username) => ForUser(ctx, store, user => Member(store, user, store.FindUser(username))));
+            app.MapGet("/Mobile/SocialNetworking/CommunitiesMobile.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Communities(store, user, ctx.Query("Tab") == "2")));
+            app.MapGet("/Mobile/SocialNetworking/JoinANewCommunity.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => JoinCommunity(store, user)));
+            app.MapGet("/Mobile/SocialNetworking/DiscussionMobile.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Discussion(store, user, ctx.Query("GroupId"), string.Empty)));
             app.MapPost("/Mobile/SocialNetworking/DiscussionMobile.aspx", (HttpContext ctx, ApiStore store) => Posted(ctx, store, PostInDiscussion));
             app.MapGet("/app/news/", (ApiStore store) => Page("News", string.Concat(store.List("news").Select(n => $"<h2>{Enc(n.Str("title"))}</h2><p>{Enc(n.Str("summary"))}</p>"))));
             app.MapGet("/powered-by-jalvoria/", (ApiStore store) => Page("Powered by", $"<p>{Enc(store.AppSettings.Str("poweredByText"))}</p>"));
-        }
-
-        static IResult For(HttpContext ctx, ApiStore store, Func<ApiUser, IResult> page)
-        {
-            return RoutesWeb.WebUser(ctx, store) is ApiUser user ? page(user) : RoutesWeb.Denied();
         }
 
         static async Task<IResult> Posted(HttpContext ctx, ApiStore store, Func<HttpContext, ApiStore, ApiUser, IFormCollection, IResult> save)
@@ -414,36 +409,6 @@ namespace JalvoriaApi
         static string Form(string fields, string button, string action = "")
         {
             return $"<form method=\"post\" action=\"{Enc(action)}\">{fields}<input type=\"submit\" value=\"{Enc(button)}\"></form>";
-        }
-
-        static string Field(string name, string label, string value, string kind = "text")
-        {
-            return $"<label for=\"{name}\">{Enc(label)}</label><input type=\"{kind}\" id=\"{name}\" name=\"{name}\" value=\"{Enc(value)}\">";
-        }
-
-        static string Area(string name, string label, string value)
-        {
-            return $"<label for=\"{name}\">{Enc(label)}</label><textarea id=\"{name}\" name=\"{name}\">{Enc(value)}</textarea>";
-        }
-
-        static string Check(string name, string label, bool on)
-        {
-            return $"<label for=\"{name}\">{Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
-        }
-
-        static string Link(string href, string text)
-        {
-            return $"<p><a href=\"{Enc(href)}\">{Enc(text)}</a></p>";
-        }
-
-        static IResult Page(string title, string body, int status = 200)
-        {
-            return RoutesWeb.Page(title, body, status);
-        }
-
-        static string Enc(string text)
-        {
-            return WebUtility.HtmlEncode(text ?? string.Empty);
         }
 
         #endregion
