@@ -8,9 +8,13 @@ namespace Jalvoria.Tests
     /// <summary>Jobs L01-L07: the lab tests.</summary>
     public class LabTestTests
     {
-        static Phone OpenLabResults()
+        static Phone OpenLabResults(string tracked = null)
         {
             var phone = Home.Open();
+            if (tracked != null)
+            {
+                phone.User().EnabledLabTests.Add(tracked);
+            }
             phone.Tap("button: NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
             phone.Tap("row: NavigationStringLabResults");
@@ -52,11 +56,7 @@ namespace Jalvoria.Tests
         /// <summary>My lab results with total cholesterol tracked (as L03 switches it on).</summary>
         static Phone OpenLabResultsTracking()
         {
-            var phone = Home.Open();
-            phone.User().EnabledLabTests.Add("lab-cholesterol");
-            phone.Tap("button: NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
-            phone.Tap("row: NavigationStringLabResults");
+            var phone = OpenLabResults("lab-cholesterol");
             phone.WaitFor("web link: Record TC");
             return phone;
         }

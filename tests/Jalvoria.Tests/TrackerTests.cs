@@ -72,6 +72,17 @@ namespace Jalvoria.Tests
             return phone.WaitFor("web field");
         }
 
+        /// <summary>Records a weight of 72.5 kg and opens the Weight tile's menu.</summary>
+        static void RecordAWeightAndOpenItsMenu(Phone phone)
+        {
+            OpenEntry(phone, "Body measurements", "Weight");
+            phone.Type("web field \"Reading kg\"", "72.5");
+            phone.Tap("button: ButtonSave");
+            phone.WaitFor("(TrackerView)");
+            phone.Tap("tap: Weight");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+        }
+
         static List<JsonObject> Readings(Phone phone) => phone.User().List(RoutesTrackers.Readings);
 
         [Fact]
@@ -136,12 +147,7 @@ namespace Jalvoria.Tests
         public void T11_EditAndDeleteAPastEntryFromTheHistory()
         {
             using var phone = Home.Open();
-            OpenEntry(phone, "Body measurements", "Weight");
-            phone.Type("web field \"Reading kg\"", "72.5");
-            phone.Tap("button: ButtonSave");
-            phone.WaitFor("(TrackerView)");
-            phone.Tap("tap: Weight");
-            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            RecordAWeightAndOpenItsMenu(phone);
             phone.Tap("StringHistory");
 
             phone.Tap("web link: " + DateTime.Today.ToString("yyyy-MM-dd") + " 72.5 kg");
@@ -175,12 +181,7 @@ namespace Jalvoria.Tests
         public void T12_T13_SetAGoalAndSeeTheReadingsOnTheChart()
         {
             using var phone = Home.Open();
-            OpenEntry(phone, "Body measurements", "Weight");
-            phone.Type("web field \"Reading kg\"", "72.5");
-            phone.Tap("button: ButtonSave");
-            phone.WaitFor("(TrackerView)");
-            phone.Tap("tap: Weight");
-            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            RecordAWeightAndOpenItsMenu(phone);
 
             phone.Tap("StringGoals");
             Assert.Contains("The target is required.", phone.Tap("web button: Save goal"));
