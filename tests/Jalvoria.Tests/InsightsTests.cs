@@ -69,6 +69,24 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void I05_AnEmptyPanelWithTabsLogsItsFirstEntryThroughItsNoDataPage()
+        {
+            using var phone = Home.Open();
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/Charts/WeightChart.aspx");
+            Assert.Contains("No entries yet.", phone.WaitFor("web link: Log an entry"));
+
+            phone.Tap("web link: Log an entry");
+            phone.WaitFor("(NoDataView)");
+            Assert.Contains("NoDataViewStringWeightPanelDescription1", phone.Screen);
+            phone.Tap("button: ButtonUpdateWeightTracker");
+            phone.WaitFor("web field");
+            phone.Type("web field \"Reading kg\"", "70.5");
+            phone.Tap("button: ButtonSave");
+            phone.WaitUntil(() => phone.User().List(RoutesTrackers.Readings).Count == 1);
+            Assert.Equal("70.5", Assert.Single(phone.User().List(RoutesTrackers.Readings)).Str("value"));
+        }
+
+        [Fact]
         public void I06_ASinglePanelShowsItsRecordsAndLogsFromThem()
         {
             using var phone = Home.Open();
@@ -81,6 +99,20 @@ namespace Jalvoria.Tests
             Assert.Contains("(MyHealthView)", phone.Screen);
             phone.Tap("web link: Log symptoms");
             Assert.Contains("(TrackerEntryView)", phone.WaitFor("(TrackerEntryView)"));
+        }
+
+        [Fact]
+        public void I06_AnEmptySinglePanelOpensItsAddFormThroughItsNoDataPage()
+        {
+            using var phone = Home.Open();
+            phone.Do("link https://app.studyportal.example/studyapp/Pages/MyCharts.aspx");
+            phone.WaitFor("web link: Allergies");
+            phone.Tap("web link: Allergies");
+
+            phone.Tap("web link: Add");
+            Assert.Contains("NoDataViewStringAllergiesPanelDescription1", phone.WaitFor("(NoDataView)"));
+            phone.Tap("button: ButtonAddAllergy");
+            Assert.Contains("web field \"Allergy name\"", phone.WaitFor("(AddAllergyView)"));
         }
 
         [Fact]

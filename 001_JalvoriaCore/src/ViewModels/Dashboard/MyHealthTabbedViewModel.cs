@@ -13,6 +13,7 @@ namespace Jalvoria.Core.ViewModels.Dashboard
     using Jalvoria.Core.Services.HealthRecord;
     using Jalvoria.Core.ViewModels.Trackers;
     using Jalvoria.Core.ViewModels.Users;
+    using Jalvoria.Core.ViewModels.Utility;
     using Jalvoria.Core.Resx;
     using System;
     using System.Linq;
@@ -384,6 +385,9 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                     }
 
                     param.Cancel = true;
+                    // The panel is a modal: its no-data page opens in the app's pages, where its button's screens open too.
+                    await NavigationService.RemoveModalAsync();
+                    await NavigationService.NavigateToAsync<NoDataViewModel>(noRecordDataItem);
                 }
                 else if (param.Url.ToLower().Contains("Pages/AllergyTrackerEntry.aspx".ToLower())) //Allergy
                 {

@@ -6,6 +6,7 @@ using Jalvoria.Core.ViewModels.Insights;
 using Jalvoria.Core.ViewModels.LabTests;
 using Jalvoria.Core.ViewModels.Trackers;
 using Jalvoria.Core.ViewModels.Trends;
+using Jalvoria.Core.ViewModels.Utility;
 using Jalvoria.Core.Services.HealthRecord;
 using System;
 using System.Threading.Tasks;
@@ -219,6 +220,9 @@ namespace Jalvoria.Core.ViewModels.Dashboard
                         model.PageType = typeof(AddAppointmentViewModel);
                     }
                     param.Cancel = true;
+                    // The panel is a modal: its no-data page opens in the app's pages, where its button's screens open too.
+                    await NavigationService.RemoveModalAsync();
+                    await NavigationService.NavigateToAsync<NoDataViewModel>(model);
                 }
                 else if (param.Url.ToLower().Contains("Pages/LabTestEntry.aspx".ToLower()))
                 {
