@@ -42,6 +42,12 @@ namespace Plugin.Settings
 
         public static ISettings Current => _current.Value;
 
+        /// <summary>
+        /// For the launcher's `sleep MINUTES`: the times the app noted from <paramref name="since"/> on
+        /// (on going to the background) are moved that much back, as if the phone had stayed away so long.
+        /// </summary>
+        public static void StayedAway(DateTime since, TimeSpan time) => ((FileSettings)Current).MoveBack(since, time);
+
         private static string SettingsFilePath()
         {
             var folder = Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR");
@@ -108,6 +114,22 @@ namespace Plugin.Settings
                 {
                     Save();
                 }
+            }
+        }
+
+        internal void MoveBack(DateTime since, TimeSpan time)
+        {
+            lock (_lock)
+            {
+                foreach (var key in new List<string>(_values.Keys))
+                {
+                    if (DateTime.TryParseExact(_values[key], "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var noted)
+                        && noted.ToUniversalTime() >= since && noted.ToUniversalTime() <= DateTime.UtcNow)
+                    {
+                        _values[key] = (noted - time).ToString("o", CultureInfo.InvariantCulture);
+                    }
+                }
+                Save();
             }
         }
 

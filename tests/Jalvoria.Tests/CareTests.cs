@@ -181,7 +181,7 @@ namespace Jalvoria.Tests
         }
 
         /// <summary>The circle of care's managed accounts with a sub-account of the participant's, its options open.</summary>
-        static Phone WithASubAccount()
+        internal static Phone WithASubAccount()
         {
             var phone = CircleOfCare();
             RoutesUsers.CreateSubAccount(phone.Store, phone.Store.FindUser(Participant), new JsonObject { ["username"] = "sam.junior" });

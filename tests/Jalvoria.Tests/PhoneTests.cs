@@ -136,6 +136,19 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void O14_BackAfterHalfAnHourAwayInASubAccountTheCarerModeReminderIsShown()
+        {
+            using var phone = CareTests.WithASubAccount();
+            phone.Tap("StringSwitchAccount");
+            phone.Do("answer StringYes");
+
+            phone.Do("sleep 29");
+            Assert.DoesNotContain("(CarerModeView)", phone.Do("resume"));
+            phone.Do("sleep 31");
+            Assert.Contains("(CarerModeView) (modal)", phone.Do("resume"));
+        }
+
+        [Fact]
         public void O09_BackOnARootPageGoesHome()
         {
             using var phone = ReminderTests.AtHome();
