@@ -151,27 +151,13 @@ namespace JalvoriaApi
             foreach (var field in form.Fields)
             {
                 var value = field.Kind == "date" ? record.Date(field.Name)?.ToString("yyyy-MM-dd") ?? string.Empty : record.Str(field.Name);
-                html.Append($"<label for=\"{field.Name}\">{Enc(field.Label)}</label>");
-                switch (field.Kind)
+                html.Append(field.Kind switch
                 {
-                    case "area":
-                        html.Append($"<textarea id=\"{field.Name}\" name=\"{field.Name}\">{Enc(value)}</textarea>");
-                        break;
-                    case "check":
-                        html.Append($"<input type=\"checkbox\" id=\"{field.Name}\" name=\"{field.Name}\" value=\"true\"{(record.Bool(field.Name) ? " checked" : string.Empty)}>");
-                        break;
-                    case "pick":
-                        html.Append($"<select id=\"{field.Name}\" name=\"{field.Name}\"><option value=\"\"></option>");
-                        foreach (var item in store.List(field.Catalogue))
-                        {
-                            html.Append($"<option value=\"{Enc(item.Str("id"))}\"{(item.Str("id") == value ? " selected" : string.Empty)}>{Enc(item.Str("name"))}</option>");
-                        }
-                        html.Append("</select>");
-                        break;
-                    default:
-                        html.Append($"<input type=\"{field.Kind}\" id=\"{field.Name}\" name=\"{field.Name}\" value=\"{Enc(value)}\">");
-                        break;
-                }
+                    "area" => Area(field.Name, field.Label, value),
+                    "check" => Check(field.Name, field.Label, record.Bool(field.Name)),
+                    "pick" => Choice(field.Name, field.Label, value, store.List(field.Catalogue).Select(item => (item.Str("id"), item.Str("name")))),
+                    _ => Field(field.Name, field.Label, value, field.Kind),
+                });
             }
             return Page(form.Title, html.Append("</form>").ToString());
         }
@@ -216,6 +202,13 @@ namespace JalvoriaApi
         internal static string Check(string name, string label, bool on)
         {
             return $"<label for=\"{name}\">{Enc(label)}</label><input type=\"checkbox\" id=\"{name}\" name=\"{name}\" value=\"true\"{(on ? " checked" : string.Empty)}>";
+        }
+
+        /// <summary>A labelled choice: an empty option, then the options (id, text), the value's selected.</summary>
+        internal static string Choice(string name, string label, string value, IEnumerable<(string Id, string Text)> options)
+        {
+            return $"<label for=\"{name}\">{Enc(label)}</label><select id=\"{name}\" name=\"{name}\"><option value=\"\"></option>"
+                + string.Concat(options.Select(o => $"<option value=\"{Enc(o.Id)}\"{(o.Id == value ? " selected" : string.Empty)}>{Enc(o.Text)}</option>")) + "</select>";
         }
 
         internal static string Link(string href, string text)

@@ -192,24 +192,12 @@ namespace JalvoriaApi
                     html.Append($"<input type=\"hidden\" name=\"{field.Name}\" value=\"{Enc(value)}\">");
                     continue;
                 }
-                html.Append($"<label for=\"{field.Name}\">{Enc(field.Label)}</label>");
-                switch (field.Kind)
+                html.Append(field.Kind switch
                 {
-                    case "area":
-                        html.Append($"<textarea id=\"{field.Name}\" name=\"{field.Name}\">{Enc(value)}</textarea>");
-                        break;
-                    case "pick":
-                        html.Append($"<select id=\"{field.Name}\" name=\"{field.Name}\"><option value=\"\"></option>");
-                        foreach (var (id, text) in field.Options)
-                        {
-                            html.Append($"<option value=\"{Enc(id)}\"{(id == value ? " selected" : string.Empty)}>{Enc(text)}</option>");
-                        }
-                        html.Append("</select>");
-                        break;
-                    default:
-                        html.Append($"<input type=\"{field.Kind}\" id=\"{field.Name}\" name=\"{field.Name}\" value=\"{Enc(value)}\">");
-                        break;
-                }
+                    "area" => Area(field.Name, field.Label, value),
+                    "pick" => Choice(field.Name, field.Label, value, field.Options),
+                    _ => RoutesWeb.Field(field.Name, field.Label, value, field.Kind),
+                });
             }
             html.Append("</form><a href=\"/Tracker/uploadtrackerimage.html\">Add a photo</a>");
             foreach (var url in values["imageUrl"].Split(',', StringSplitOptions.RemoveEmptyEntries))
