@@ -147,7 +147,7 @@ namespace JalvoriaApi
 
         static IResult Form(ApiStore store, WebForm form, JsonObject record, string error)
         {
-            var html = new StringBuilder(error.Length > 0 ? $"<p class=\"error\">{Enc(error)}</p>" : string.Empty).Append("<form method=\"post\" action=\"\">");
+            var html = new StringBuilder(Error(error)).Append("<form method=\"post\" action=\"\">");
             foreach (var field in form.Fields)
             {
                 var value = field.Kind == "date" ? record.Date(field.Name)?.ToString("yyyy-MM-dd") ?? string.Empty : record.Str(field.Name);
@@ -209,6 +209,12 @@ namespace JalvoriaApi
         {
             return $"<label for=\"{name}\">{Enc(label)}</label><select id=\"{name}\" name=\"{name}\"><option value=\"\"></option>"
                 + string.Concat(options.Select(o => $"<option value=\"{Enc(o.Id)}\"{(o.Id == value ? " selected" : string.Empty)}>{Enc(o.Text)}</option>")) + "</select>";
+        }
+
+        /// <summary>The error a form is shown again with, above it; nothing when there is none.</summary>
+        internal static string Error(string error)
+        {
+            return string.IsNullOrEmpty(error) ? string.Empty : $"<p class=\"error\">{Enc(error)}</p>";
         }
 
         internal static string Link(string href, string text)

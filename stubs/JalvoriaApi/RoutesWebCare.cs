@@ -62,8 +62,6 @@ namespace JalvoriaApi
             return Results.Redirect("/Mobile/BlankWebView.aspx" + (name.Length > 0 ? "?PageName=" + Uri.EscapeDataString(name) : string.Empty));
         }
 
-        static string Error(string error) => error == null ? string.Empty : $"<p class=\"error\">{RoutesWeb.Enc(error)}</p>";
-
         static JsonObject OwnView(HttpContext ctx, ApiUser user)
         {
             var id = ctx.Query("FilterId").Length > 0 ? ctx.Query("FilterId") : ctx.Query("ViewId");

@@ -109,7 +109,7 @@ namespace JalvoriaApi
 
         static IResult EntryForm(JsonObject test, JsonObject entry, string error)
         {
-            var html = new StringBuilder(error.Length > 0 ? $"<p class=\"error\">{Enc(error)}</p>" : string.Empty)
+            var html = new StringBuilder(Error(error))
                 .Append($"<h1>{Enc(test.Str("fullName"))}</h1><p>Reference {Enc(test.Str("referenceValue"))} {Enc(test.Str("unit"))}</p><form method=\"post\" action=\"\">")
                 .Append($"<label for=\"recordDate\">Date</label><input type=\"date\" id=\"recordDate\" name=\"recordDate\" value=\"{entry.Date("recordDate"):yyyy-MM-dd}\">")
                 .Append($"<label for=\"value\">Result ({Enc(test.Str("unit"))})</label><input type=\"number\" id=\"value\" name=\"value\" value=\"{Enc(entry.Str("value"))}\">")

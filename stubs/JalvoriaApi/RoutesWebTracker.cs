@@ -180,7 +180,7 @@ namespace JalvoriaApi
 
         static IResult Form(JsonObject tracker, List<Field> fields, Dictionary<string, string> values, int step, int steps, string kind, string error, string result)
         {
-            var html = new StringBuilder(error.Length > 0 ? $"<p class=\"error\">{Enc(error)}</p>" : string.Empty)
+            var html = new StringBuilder(Error(error))
                 .Append($"<p>{Enc(tracker.Str("name"))}: step {step} of {steps}</p><form method=\"post\" action=\"\">")
                 .Append($"<input type=\"hidden\" name=\"step\" value=\"{step}\"><input type=\"hidden\" name=\"imageUrl\" value=\"{Enc(values["imageUrl"])}\">");
             for (int i = 0; i < fields.Count; i++)
