@@ -41,20 +41,6 @@ namespace Jalvoria.Core
             GAHelper.LogData();
         }
 
-        protected override void OnBindingContextChanged()
-        {
-            base.OnBindingContextChanged();
-
-            if (BindingContext != null)
-            {
-                OnViewModelSet();
-            }
-        }
-
-        protected virtual void OnViewModelSet()
-        {
-        }
-
         public void Entry_Focused(Object sender, EventArgs e)
         {
             ((Entry)sender).Style = (Style)Application.Current.Resources["EntryFocusStyle"];

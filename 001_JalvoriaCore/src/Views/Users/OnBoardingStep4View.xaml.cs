@@ -26,11 +26,6 @@ namespace Jalvoria.Core.Views.Users
 			NavigationPage.SetHasNavigationBar(this, false);
 		}
 
-		protected override void OnViewModelSet()
-		{
-			base.OnViewModelSet();
-		}
-
 		private void AgePickerArrow_Tapped(object sender, System.EventArgs e)
 		{
 			AgePicker.Focus();
