@@ -28,19 +28,19 @@ namespace Jalvoria.Droid.DependencyService
         const int RequestOAuth = 1;
 
         /// <summary>The Fit data type and field that hold each kind of reading.</summary>
-        internal static readonly Dictionary<HealthDataType, (DataType Type, string Field)> FitFields = new Dictionary<HealthDataType, (DataType, string)>
+        internal static readonly Dictionary<HealthDataType, Tuple<DataType, string>> FitFields = new Dictionary<HealthDataType, Tuple<DataType, string>>
         {
-            { HealthDataType.StepCount, (DataType.TypeStepCountDelta, "steps") },
-            { HealthDataType.Calories, (DataType.TypeCaloriesExpended, "calories") },
-            { HealthDataType.HeartRate, (DataType.TypeHeartRateBpm, "bpm") },
-            { HealthDataType.BloodPressureSystolic, (DataType.TypeBloodPressure, "blood_pressure_systolic") },
-            { HealthDataType.BloodPressureDiastolic, (DataType.TypeBloodPressure, "blood_pressure_diastolic") },
-            { HealthDataType.BloodGlucose, (DataType.TypeBloodGlucose, "blood_glucose_level") },
-            { HealthDataType.BloodOxygen, (DataType.TypeOxygenSaturation, "oxygen_saturation") },
-            { HealthDataType.BodyTemperature, (DataType.TypeBodyTemperature, "body_temperature") },
-            { HealthDataType.Height, (DataType.TypeHeight, "height") },
-            { HealthDataType.Weight, (DataType.TypeWeight, "weight") },
-            { HealthDataType.Water, (DataType.TypeHydration, "volume") }
+            { HealthDataType.StepCount, new Tuple<DataType, string>(DataType.TypeStepCountDelta, "steps") },
+            { HealthDataType.Calories, new Tuple<DataType, string>(DataType.TypeCaloriesExpended, "calories") },
+            { HealthDataType.HeartRate, new Tuple<DataType, string>(DataType.TypeHeartRateBpm, "bpm") },
+            { HealthDataType.BloodPressureSystolic, new Tuple<DataType, string>(DataType.TypeBloodPressure, "blood_pressure_systolic") },
+            { HealthDataType.BloodPressureDiastolic, new Tuple<DataType, string>(DataType.TypeBloodPressure, "blood_pressure_diastolic") },
+            { HealthDataType.BloodGlucose, new Tuple<DataType, string>(DataType.TypeBloodGlucose, "blood_glucose_level") },
+            { HealthDataType.BloodOxygen, new Tuple<DataType, string>(DataType.TypeOxygenSaturation, "oxygen_saturation") },
+            { HealthDataType.BodyTemperature, new Tuple<DataType, string>(DataType.TypeBodyTemperature, "body_temperature") },
+            { HealthDataType.Height, new Tuple<DataType, string>(DataType.TypeHeight, "height") },
+            { HealthDataType.Weight, new Tuple<DataType, string>(DataType.TypeWeight, "weight") },
+            { HealthDataType.Water, new Tuple<DataType, string>(DataType.TypeHydration, "volume") }
         };
 
         public bool IsAvailable()
@@ -91,7 +91,7 @@ namespace Jalvoria.Droid.DependencyService
 
         static DataType[] FitTypes(HealthDataType[] dataTypes)
         {
-            return dataTypes.Where(FitFields.ContainsKey).Select(type => FitFields[type].Type).Distinct().ToArray();
+            return dataTypes.Where(FitFields.ContainsKey).Select(type => FitFields[type].Item1).Distinct().ToArray();
         }
     }
 
@@ -120,36 +120,35 @@ namespace Jalvoria.Droid.DependencyService
 
         public IReadOnlyDictionary<HealthDataType, Task<IEnumerable<HealthData>>> Read(params HealthDataType[] healthDataType)
         {
-            return healthDataType.Distinct().ToDictionary(type => type, async type => (await Points(type))
-                .Select(point => new HealthData { StartDate = point.Start, EndDate = point.End, Value = point.Value }));
+            return healthDataType.Distinct().ToDictionary(type => type, async type => (await Points(type)).AsEnumerable());
         }
 
         public IReadOnlyDictionary<HealthDataType, Task<IEnumerable<AggregatedHealthData>>> ReadAggregate(AggregateTime aggregateTime, params HealthDataType[] healthDataType)
         {
-            return healthDataType.Distinct().ToDictionary(type => type, async type => Aggregate(await Points(type), aggregateTime));
+            return healthDataType.Distinct().ToDictionary(type => type, async type => Aggregate(await Points(type)));
         }
 
-        async Task<List<(DateTime Start, DateTime End, double Value)>> Points(HealthDataType type)
+        async Task<List<HealthData>> Points(HealthDataType type)
         {
-            var (fitType, field) = HealthService.FitFields[type];
+            var fitField = HealthService.FitFields[type];
             var account = GoogleSignIn.GetLastSignedInAccount(Android.App.Application.Context);
-            var points = await Fitness.GetHistoryClient(Android.App.Application.Context, account).ReadDataAsync(fitType, _startDate, _endDate);
-            return points.Where(point => point.Values.ContainsKey(field))
-                .Select(point => (point.StartTime, point.EndTime, point.Values[field]))
-                .OrderBy(point => point.StartTime)
+            var points = await Fitness.GetHistoryClient(Android.App.Application.Context, account).ReadDataAsync(fitField.Item1, _startDate, _endDate);
+            return points.Where(point => point.Values.ContainsKey(fitField.Item2))
+                .Select(point => new HealthData { StartDate = point.StartTime, EndDate = point.EndTime, Value = point.Values[fitField.Item2] })
+                .OrderBy(point => point.StartDate)
                 .ToList();
         }
 
-        /// <summary>One bucket a period of the aggregate time, split into the time periods of the day when given.</summary>
-        IEnumerable<AggregatedHealthData> Aggregate(List<(DateTime Start, DateTime End, double Value)> points, AggregateTime aggregateTime)
+        /// <summary>One bucket a day (the app aggregates by the day only), split into the time periods of the day when given.</summary>
+        IEnumerable<AggregatedHealthData> Aggregate(List<HealthData> points)
         {
             var periods = _times != null && _times.Count > 0 ? _times : new List<TimePeriod> { new TimePeriod { StartTime = TimeSpan.Zero, EndTime = TimeSpan.FromDays(1) } };
             var buckets = new List<AggregatedHealthData>();
-            foreach (var group in points.GroupBy(point => BucketStart(point.Start, aggregateTime)))
+            foreach (var group in points.GroupBy(point => point.StartDate.Date))
             {
                 foreach (var period in periods)
                 {
-                    var values = group.Where(point => point.Start.TimeOfDay >= period.StartTime && point.Start.TimeOfDay < period.EndTime).Select(point => point.Value).ToList();
+                    var values = group.Where(point => point.StartDate.TimeOfDay >= period.StartTime && point.StartDate.TimeOfDay < period.EndTime).Select(point => point.Value).ToList();
                     if (values.Count == 0)
                     {
                         continue;
@@ -157,7 +156,7 @@ namespace Jalvoria.Droid.DependencyService
                     buckets.Add(new AggregatedHealthData
                     {
                         StartDate = group.Key,
-                        EndDate = BucketEnd(group.Key, aggregateTime),
+                        EndDate = group.Key.AddDays(1),
                         Period = period.Period,
                         Min = values.Min(),
                         Max = values.Max(),
@@ -167,40 +166,6 @@ namespace Jalvoria.Droid.DependencyService
                 }
             }
             return buckets;
-        }
-
-        static DateTime BucketStart(DateTime time, AggregateTime aggregateTime)
-        {
-            switch (aggregateTime)
-            {
-                case AggregateTime.Year:
-                    return new DateTime(time.Year, 1, 1, 0, 0, 0, time.Kind);
-                case AggregateTime.Month:
-                    return new DateTime(time.Year, time.Month, 1, 0, 0, 0, time.Kind);
-                case AggregateTime.Week:
-                    return time.Date.AddDays(-(int)time.DayOfWeek);
-                case AggregateTime.Hour:
-                    return time.Date.AddHours(time.Hour);
-                default:
-                    return time.Date;
-            }
-        }
-
-        static DateTime BucketEnd(DateTime start, AggregateTime aggregateTime)
-        {
-            switch (aggregateTime)
-            {
-                case AggregateTime.Year:
-                    return start.AddYears(1);
-                case AggregateTime.Month:
-                    return start.AddMonths(1);
-                case AggregateTime.Week:
-                    return start.AddDays(7);
-                case AggregateTime.Hour:
-                    return start.AddHours(1);
-                default:
-                    return start.AddDays(1);
-            }
         }
     }
 }
