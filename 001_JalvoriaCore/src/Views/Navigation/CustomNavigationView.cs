@@ -8,10 +8,6 @@ namespace Jalvoria.Core.Views.Navigation
     /// </summary>
     public class CustomNavigationView : NavigationPage
     {
-        public CustomNavigationView()
-        {
-        }
-
         public CustomNavigationView(Page root) : base(root)
         {
         }
