@@ -18,7 +18,6 @@ namespace Jalvoria.Core.Views.Users
             this.InitializeComponent();            
 
             _viewModel = this.BindingContext as TokenLoginViewModel;
-            ViewModel = _viewModel;
             _viewModel.PropertyChanged += _viewModel_PropertyChanged;
 
             NavigationPage.SetHasNavigationBar(this, false);
