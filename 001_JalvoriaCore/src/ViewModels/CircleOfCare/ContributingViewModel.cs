@@ -107,7 +107,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
         }
 
         /// <summary>
-        /// The website page that loads the cookies of the account switched to (its Navigated goes home).
+        /// Gets or sets the cookies loading source.
         /// </summary>
         public string CookiesLoadingSource
         {

@@ -1,6 +1,6 @@
 /*
- * Tells whoever listens (the root view) that a menu entry was picked; the root view opens its menu
- * when the entry points at it.
+ * Holds the SampleSelected event, to which the root view subscribes (it opens its menu for an entry
+ * that points at it); nothing in the app raises it.
  */
 using System;
 
