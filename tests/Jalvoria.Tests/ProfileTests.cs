@@ -44,14 +44,19 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void P12_ThePlanIsTheFreeOne()
+        public void P12_ThePlanScreenShowsTheCurrentPlanAndComparesThePlans()
         {
-            using var phone = More();
+            using var phone = new Phone();
+            phone.User().PlanId = "premium";
+            phone.GoHome();
+            phone.Tap("button: NavigationStringMore");
 
-            var screen = phone.Tap("The free plan");
+            var screen = phone.Tap("No limits");
 
+            // The current plan, then each plan the back end offers: name, price, description.
             Assert.Contains("(UserAccountPlanView)", screen);
-            Assert.Contains("Free", screen);
+            var labels = screen.Split('\n').Where(l => l.Contains("] label: ")).Select(l => l.Substring(l.IndexOf("label: ") + 7).TrimEnd()).ToList();
+            Assert.Equal(new[] { "Premium", "No limits", "Free", "0.00", "The free plan", "Premium", "4.99", "No limits" }, labels.Skip(1).Take(8));
         }
 
         /// <summary>Opens the privacy centre from the More menu and follows its link to the page.</summary>

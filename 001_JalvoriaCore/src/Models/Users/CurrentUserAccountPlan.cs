@@ -1,9 +1,8 @@
 namespace Jalvoria.Core.Models.Users
 {
-    /// <summary>
-    /// Returned by UserService.GetCurrentUserAccountPlan, which nothing in the app calls; no member is read.
-    /// </summary>
     public class CurrentUserAccountPlan
     {
+        public string Name { get; set; }
+        public string Description { get; set; }
     }
 }

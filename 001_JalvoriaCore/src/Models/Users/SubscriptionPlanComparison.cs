@@ -1,9 +1,9 @@
+using System.Collections.Generic;
+
 namespace Jalvoria.Core.Models.Users
 {
-    /// <summary>
-    /// Returned by UserService.GetSubscriptionPlansComparison, which nothing in the app calls; no member is read.
-    /// </summary>
     public class SubscriptionPlanComparison
     {
+        public List<UserAccountPlan> Plans { get; set; }
     }
 }

@@ -2,6 +2,9 @@ namespace Jalvoria.Core.Models.Users
 {
     public class UserAccountPlan
     {
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public decimal Price { get; set; }
         public int TrackerLimit { get; set; }
         public int ConditionLimit { get; set; }
         public int LabTestLimit { get; set; }
