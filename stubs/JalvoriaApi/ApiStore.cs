@@ -62,7 +62,6 @@ namespace JalvoriaApi
         public HashSet<string> DeletedNotifications { get; set; } = new HashSet<string>();
         public List<JsonObject> DisabledNotifications { get; set; } = new List<JsonObject>();
         public Dictionary<string, JsonObject> Settings { get; set; } = new Dictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
-        public List<JsonObject> Subscriptions { get; set; } = new List<JsonObject>();
         public HashSet<string> ActiveTrackers { get; set; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public HashSet<string> EnabledLabTests { get; set; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public HashSet<string> AddedDevices { get; set; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);

@@ -60,7 +60,6 @@ namespace JalvoriaApi
             user.MapGet("/subscription/subscription-downgrade-data", DowngradeData);
             user.MapPost("/subscription/process-subscription-downgrade", ProcessDowngrade);
             user.MapGet("/subscription/check-feature-availability", CheckFeatureAvailability);
-            user.MapPost("/subscription/process-subscription", (Delegate)SaveSubscription);
         }
 
         #region Registration and recovery
@@ -646,14 +645,6 @@ namespace JalvoriaApi
             var max = limit.Length == 0 ? 0 : plan.Int(limit);
             var count = ids.Count(id => !id.Equals(ignore, StringComparison.OrdinalIgnoreCase)) + adding;
             return Api.Boolean(max <= 0 || count <= max);
-        }
-
-        static async Task<IResult> SaveSubscription(HttpContext ctx)
-        {
-            var body = await Api.BodyObject(ctx.Request);
-            body["recordDate"] = DateTime.UtcNow;
-            ctx.Auth().User.Subscriptions.Add(body);
-            return Results.Json(Api.Success("The subscription request was recorded; no payment was taken."), Api.Json);
         }
 
         #endregion
