@@ -59,12 +59,14 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void A08_TheAboutUsHubOpens()
+        public void A08_TheAboutUsHubListsNoEntriesInThisFlavour()
         {
-            // Its entries are made for the TORMETO app identifier alone; this flavour's list is empty.
+            // Its entries are made for the TORMETO app identifier alone: here the hub opens with an empty list.
             using var phone = Open("AboutUsMenuViewModel");
 
-            Assert.Contains("TORMETOAboutUsMenuViewTitle (AboutUsMenuView)", phone.Screen);
+            Assert.Contains("(AboutUsMenuView)", phone.Screen);
+            Assert.DoesNotContain("row:", phone.Screen);
+            Assert.DoesNotContain("TORMETONavigation", phone.Screen);
         }
 
         [Fact]
