@@ -14,6 +14,8 @@ namespace JalvoriaApi
         public string Id { get; set; } = string.Empty;
         public string Name { get; set; } = string.Empty;
         public string Description { get; set; } = string.Empty;
+        /// <summary>How to reach the study team (the website's study contact page).</summary>
+        public string Contact { get; set; } = string.Empty;
         public string AppId { get; set; } = string.Empty;
         public string AppName { get; set; } = string.Empty;
         /// <summary>When it has passed, participants get participation_ended at login.</summary>

@@ -64,6 +64,10 @@ namespace JalvoriaApi
             app.MapGet("/Mobile/BlankWebView.aspx", () => Page("Jalvoria", string.Empty));
             app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
             app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
+            app.MapGet("/Mobile/Consent/StudyParticipation.aspx", (ApiStore store) => Consent(store, "/Mobile/Consent/StudyParticipation.aspx"));
+            app.MapGet("/Mobile/Study/About.aspx", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Page(s.Name, $"<h1>{Enc(s.Name)}</h1><p>{Enc(s.Description)}</p>")));
+            app.MapGet("/Mobile/Study/Contact.aspx", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Page("Contact the study team", $"<h1>{Enc(s.Name)}</h1><p>{Enc(s.Contact)}</p>")));
+            app.MapGet("/", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Help(store, s)));
             app.MapGet("/today", (HttpContext ctx, ApiStore store) => WebUser(ctx, store) is ApiUser user ? Today(store, user) : Denied());
             app.MapWebCareRoutes();
         }
@@ -171,6 +175,19 @@ namespace JalvoriaApi
         {
             var consent = store.Consents.FirstOrDefault(c => c.Str("consentUrl").EndsWith(path, StringComparison.OrdinalIgnoreCase)) ?? store.Consents.FirstOrDefault(c => c.Bool("isJalvoriaConsent"));
             return consent == null ? Page(path, "<p>Not found.</p>", 404) : Page(consent.Str("title"), $"<h1>{Enc(consent.Str("title"))}</h1><p>{Enc(consent.Str("description"))}</p>");
+        }
+
+        /// <summary>A page of the study of the page's user (a participant's own study), else of the current study.</summary>
+        static IResult StudyPage(HttpContext ctx, ApiStore store, Func<Study, IResult> page)
+        {
+            return page(store.StudyOf(WebUser(ctx, store)) ?? store.Study);
+        }
+
+        /// <summary>The help site's page (GlobalSetting.HelpWebsiteUrl): whom to ask, and the app settings' custom links.</summary>
+        static IResult Help(ApiStore store, Study study)
+        {
+            var links = (store.AppSettings["customLinks"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(l => Link(l.Str("url"), l.Str("text")));
+            return Page("Help", $"<h1>Help with {Enc(study.AppName)}</h1><p>Questions about {Enc(study.Name)}? {Enc(study.Contact)}</p>" + string.Concat(links));
         }
 
         /// <summary>The Today feed: the user's records of every type, newest first.</summary>

@@ -92,7 +92,7 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(PartnerHomepageView)", screen);
             Assert.Contains("label: Spring check-in", screen);
-            Assert.Contains("tap: About the study", screen);
+            Assert.Contains("web text: Jalvoria Wellbeing Study A twelve-month study", phone.Tap("tap: About the study"));
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace Jalvoria.Tests
             Assert.Contains("(MoreMenuView)", screen);
             Assert.Contains("NavigationStringMyProfile", screen);
             Assert.Contains("Free | The free plan", screen);
-            Assert.Contains("tap: Contact the study team", screen);
+            Assert.Contains("web text: Jalvoria Wellbeing Study Write to the study team at", phone.TapItem("Contact the study team"));
         }
 
         [Fact]

@@ -230,7 +230,7 @@ namespace Jalvoria.Tests
         [InlineData("NavigationStringNews", "(NewsView)", "The study's first year")]
         [InlineData("NavigationStringTermsOfUse", "(TermsAppView)", "/Mobile/TandC.aspx")]
         [InlineData("NavigationStringPrivacyPolicy", "(PrivacyPolicyAppView)", "/Mobile/PrivacyPolicy.aspx")]
-        [InlineData("NavigationStringHelp", "(HelpView)", "web: http")]
+        [InlineData("NavigationStringHelp", "(HelpView)", "web text: Help with Jalvoria Study Questions about Jalvoria Wellbeing Study? Write to the study team")]
         [InlineData("NavigationStringDisclaimer", "(DisclaimerView)", "DisclaimerView")]
         public void MoreMenuItemOpensItsPage(string item, string view, string address)
         {

@@ -75,11 +75,12 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.LogIn();
+            phone.AcceptConsent();
 
-            var screen = phone.Tap("Jalvoria terms of use");
+            var screen = phone.Tap("Taking part in the study");
 
-            Assert.Contains("(TermsOfUseView) (modal)", screen);
-            Assert.Contains("web: https://app.portal.example/Mobile/TandC.aspx", screen);
+            Assert.Contains("(CustomLinksView) (modal)", screen);
+            Assert.Contains("web text: Taking part in the study I agree to take part in the Jalvoria Wellbeing Study", screen);
         }
 
         [Fact]

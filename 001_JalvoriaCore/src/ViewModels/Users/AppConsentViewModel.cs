@@ -206,6 +206,7 @@ namespace Jalvoria.Core.ViewModels.Users
                     AppId = appConsent.AppId,
                     IsRequired = appConsent.IsRequired,
                     IsTitleVisible = appConsent.Title == string.Empty ? false : true,
+                    ConsentUrl = appConsent.ConsentUrl,
                     IsDescriptionVisible = appConsent.Description == string.Empty ? false : true
                 });
                 if (appConsent.IsRequired)
