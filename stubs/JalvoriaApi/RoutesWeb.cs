@@ -4,8 +4,10 @@
 // address names; posting them (the app's submitWebViewForm()) stores into the same user data the REST
 // routes read and answers "success", or the form again with the first field's error. The cookies the
 // app sets (CustomWebView.SetAuthCookies) say whose data it is: Pow (the website token) or Token (the
-// API token) with SubAccountUsername / ContributorUsername, as the REST headers do. The pages that
-// only show something (the cookie loader, terms, privacy, the Today feed) show it from the store.
+// API token) with SubAccountUsername / ContributorUsername, as the REST headers do. The basics form
+// (Basics.aspx) edits the user's own details the same way. The pages that only show something (the
+// cookie loader, terms, privacy and the study's consent, the study's about and contact pages, the
+// help site's page, the Today feed) show it from the store.
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -49,6 +51,11 @@ namespace JalvoriaApi
             new WebForm("FileVault", "filevault", "Document", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("file", "File", "file"), Notes),
             new WebForm("Journal", "journal", "Journal entry", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("notes", "Entry", "area", Required: true))
         };
+
+        /// <summary>The personal basics (/Mobile/HealthRecord/Basics.aspx): the user's own details, kept in the user's Profile.</summary>
+        public static readonly WebForm Basics = new WebForm("Basics", "profile", "Basics", new WebField("firstName", "First name", Required: true), new WebField("lastName", "Last name"),
+            new WebField("dateOfBirth", "Date of birth", "date"), new WebField("gender", "Gender"), new WebField("bloodGroup", "Blood group"), new WebField("isDonor", "Organ donor", "check"),
+            new WebField("contactNo", "Contact number"));
     }
 
     public static class RoutesWeb
@@ -61,6 +68,8 @@ namespace JalvoriaApi
                 app.MapGet(path, (HttpContext ctx, ApiStore store) => Show(ctx, store, form));
                 app.MapPost(path, (HttpContext ctx, ApiStore store) => Post(ctx, store, form));
             }
+            app.MapGet("/Mobile/HealthRecord/Basics.aspx", (HttpContext ctx, ApiStore store) => Show(ctx, store, WebForms.Basics));
+            app.MapPost("/Mobile/HealthRecord/Basics.aspx", (HttpContext ctx, ApiStore store) => Post(ctx, store, WebForms.Basics));
             app.MapGet("/Mobile/BlankWebView.aspx", () => Page("Jalvoria", string.Empty));
             app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
             app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
@@ -96,7 +105,7 @@ namespace JalvoriaApi
                 return Denied();
             }
             var id = ctx.Query(form.Page + "Id");
-            var record = id.Length == 0 ? new JsonObject() : user.List(form.Type).FirstOrDefault(r => r.Str("id") == id);
+            var record = form == WebForms.Basics ? user.Profile : id.Length == 0 ? new JsonObject() : user.List(form.Type).FirstOrDefault(r => r.Str("id") == id);
             return record == null ? Page(form.Title, "<p>The record was not found.</p>", 404) : Form(store, form, record, string.Empty);
         }
 
@@ -144,6 +153,14 @@ namespace JalvoriaApi
             if (missing != null)
             {
                 return Form(store, form, record, $"{missing.Label} is required.");
+            }
+            if (form == WebForms.Basics)
+            {
+                foreach (var field in form.Fields)
+                {
+                    user.Profile[field.Name] = field.Kind != "date" ? record[field.Name]?.DeepClone() : Api.ParseDate(record.Str(field.Name)) is DateTime date ? Api.IsoDate(date) : null;
+                }
+                return Results.Text("success", "text/plain");
             }
             RoutesWebPhone.SetReminder(user, form, RecordTypes.Save(store, user, form.Type, record));
             return Results.Text("success", "text/plain");

@@ -260,16 +260,21 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void H08_TheHubsBasicsRowOpensPersonalBasics()
+        public void H08_TheHubsBasicsRowOpensPersonalBasicsWhichKeepWhatIsSaved()
         {
             using var phone = Home();
             phone.Tap("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
 
             var screen = phone.Tap("row: NavigationStringBasics");
-
             Assert.Contains("(BasicsView)", screen);
-            Assert.Contains("/Mobile/HealthRecord/Basics.aspx", screen);
+            Assert.Contains("web field \"Blood group\": A+", screen);
+            phone.Type("web field \"Blood group\"", "O-");
+            Assert.Contains("(ManageHealthRecordView)", phone.Tap("ButtonSave"));
+            screen = phone.Tap("row: NavigationStringBasics");
+
+            Assert.Equal("O-", phone.Store.FindUser("participant-4821").Profile.Str("bloodGroup"));
+            Assert.Contains("web field \"Blood group\": O-", screen);
         }
     }
 }
