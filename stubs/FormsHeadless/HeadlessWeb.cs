@@ -2,7 +2,7 @@
 // loads the WebView's source over HTTP with the phone's cookies (the view's own joined to them), raising Navigating and Navigated, keeps the history
 // for GoBack and Reload, shows the page's text, its first form, and its links on the screen, and answers
 // EvaluateJavaScriptAsync: "submitWebViewForm();" posts the form and gives back the reply; a call of a function the page's
-// script declares (function name(...)) posts the form with script=name and argument=its argument, shows the page that
+// script declares (function name(...)), also as the app calls it in the page's Angular zone (window.x.zone.run(() => {window.x.name(...);})), posts the form with script=name and argument=its argument, shows the page that
 // comes back and gives the value its <meta name="script-result"> holds (else the reply).
 // Tapping a file input asks the renderer's file chooser (HeadlessPlatform.ShowFileChooser) for the file.
 using System;
@@ -455,7 +455,7 @@ namespace FormsHeadless
         /// A function the page declares runs on the website (see the top); any other script gives an empty string.</summary>
         private static async Task<string> Evaluate(WebView web, Page page, string script)
         {
-            var call = Regex.Match(script ?? "", @"^\s*(\w+)\((.*)\);?\s*$", RegexOptions.Singleline);
+            var call = Regex.Match(script ?? "", @"^\s*(?:window\.\w+\.zone\.run\(\(\) => \{\s*window\.\w+\.)?(\w+)\((.*?)\);?(?:\s*\}\);?)?\s*$", RegexOptions.Singleline);
             if (call.Success && page.Functions.Contains(call.Groups[1].Value) && page.Action != null)
             {
                 var argument = call.Groups[2].Value.Trim().Trim('\'', '"').Replace("\\'", "'").Replace("\\\\", "\\");

@@ -9,6 +9,9 @@ namespace JalvoriaApi
 {
     public static class RoutesHealthRecord
     {
+        /// <summary>The id the website gives the default view (every record, no saved view) in its links.</summary>
+        internal const string DefaultViewId = "00000000-0000-0000-0000-000000000000";
+
         /// <summary>TimelineFilter Show* flag for each record type.</summary>
         static readonly Dictionary<string, string> TimelineFlags = new Dictionary<string, string>
         {
@@ -59,7 +62,8 @@ namespace JalvoriaApi
             group.MapDelete("/views/{viewId}", (HttpContext ctx, string viewId) => { ctx.Auth().User.Views.RemoveAll(v => v.Str("id") == viewId); return Results.Ok(); });
             group.MapGet("/viewssharedwithme/all", (HttpContext ctx, ApiStore store) => store.Users.Where(u => u != ctx.Auth().User).SelectMany(u => u.Views).Where(v => SharedWith(v, ctx.Auth().User)).ToList());
             group.MapGet("/views-simple/all", (HttpContext ctx) => ctx.Auth().User.Views.Select(Simple).ToList());
-            group.MapGet("/views-simple/{viewId}", (HttpContext ctx, ApiStore store, string viewId) => FindView(store, ctx.Auth().User, viewId).View is JsonObject v ? Results.Json(Simple(v), Api.Json) : Api.Error(101, "The view was not found."));
+            group.MapGet("/views-simple/{viewId}", (HttpContext ctx, ApiStore store, string viewId) => viewId == DefaultViewId ? Results.Json(Simple(new JsonObject { ["id"] = viewId, ["viewName"] = "Default View" }), Api.Json)
+                : FindView(store, ctx.Auth().User, viewId).View is JsonObject v ? Results.Json(Simple(v), Api.Json) : Api.Error(101, "The view was not found."));
         }
 
         static HashSet<string> IdList(string text)

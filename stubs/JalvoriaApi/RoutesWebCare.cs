@@ -2,8 +2,9 @@
 // and the viewer that the app opens in CustomWebView (api.md §4). The Today feed's cards are links
 // (/pwa/{add,view,update}/{type}/{id}[/{entryId}]) that the app opens natively; the PWA health record
 // (/health-record?ViewId=) shows the sections a view's options choose, with links to the user's other
-// views (/pwa/ion-select-change?ViewId=) and to its filter page, which saves the
-// chosen sections and dates into the view (or a new named view) and sends the app back to the record.
+// views (/pwa/ion-select-change?ViewId=) and to its filter page (the default view's too), which saves the
+// chosen sections and dates into the view (or a new named view) and sends the app back to the record;
+// its script's setSelectedViewFunction (the app's view selector) shows the view it names.
 // The carer invitation, sub-account and share forms store through the same helpers as the REST routes;
 // the viewer pages show the records, readings, documents and journal notes of a view shared with the
 // user. Each page is for the user the cookies name (RoutesWeb.WebUser).
@@ -27,7 +28,9 @@ namespace JalvoriaApi
 
         public static void MapWebCareRoutes(this WebApplication app)
         {
-            app.MapGet("/health-record", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => HealthRecord(ctx, store, user)));
+            app.MapGet("/health-record", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => HealthRecord(store, user, ctx.Query("ViewId"))));
+            app.MapPost("/health-record", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, async user =>
+                HealthRecord(store, user, (await ctx.Request.ReadFormAsync()) is var form && form["script"] == "setSelectedViewFunction" ? form["argument"].ToString() : ctx.Query("ViewId"))));
             app.MapGet("/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => Filters(ctx, user, null)));
             app.MapPost("/MonoX/Mobile/HealthRecord/HealthRecordFilters.aspx", (HttpContext ctx, ApiStore store) => WebAsync(ctx, store, user => SaveFilters(ctx, store, user)));
             app.MapGet("/Mobile/Profile/AddContributor.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => ContributorForm(new JsonObject(), null)));
@@ -109,17 +112,20 @@ namespace JalvoriaApi
             return Api.ParseDate(value ?? string.Empty);
         }
 
-        /// <summary>The PWA record: the user's own view (or one shared with them), else the default view of everything.</summary>
-        static IResult HealthRecord(HttpContext ctx, ApiStore store, ApiUser user)
+        /// <summary>The app's view selector runs the page's setSelectedViewFunction(viewId) (the WebView posts it back).</summary>
+        const string SelectView = "<form method=\"post\" action=\"\"></form><script>function setSelectedViewFunction(viewId) { }</script>";
+
+        /// <summary>The PWA record: the user's own view (or one shared with them), else the default view of everything;
+        /// the user's own, the default too, link to their filter page.</summary>
+        static IResult HealthRecord(ApiStore store, ApiUser user, string viewId)
         {
-            var viewId = ctx.Query("ViewId");
-            var views = string.Concat(user.Views.Select(v => Link($"/pwa/ion-select-change?ViewId={v.Str("id")}", "Show " + v.Str("viewName"))));
-            if (viewId.Length == 0)
+            var views = string.Concat(user.Views.Select(v => Link($"/pwa/ion-select-change?ViewId={v.Str("id")}", "Show " + v.Str("viewName")))) + SelectView;
+            if (viewId.Length == 0 || viewId == RoutesHealthRecord.DefaultViewId)
             {
-                return Record(store, user, null, views);
+                return Record(store, user, null, Link($"/pwa/healthrecord/filters?ViewId={RoutesHealthRecord.DefaultViewId}", "Filter this record") + views);
             }
             var (view, owner) = RoutesHealthRecord.FindView(store, user, viewId);
-            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") + views : string.Empty);
+            return view == null ? NotFound() : Record(store, owner, view, owner == user ? Link($"/pwa/healthrecord/filters?ViewId={viewId}", "Filter this record") + views : SelectView);
         }
 
         static IResult Record(ApiStore store, ApiUser owner, JsonObject view, string links)
@@ -135,9 +141,15 @@ namespace JalvoriaApi
             return RoutesWeb.Page(view?.Str("viewName") ?? "Health record", html.Append(links).ToString());
         }
 
+        /// <summary>The view a filter page is for: none (a new view) for the default view.</summary>
+        static string FilteredViewId(HttpContext ctx)
+        {
+            return ctx.Query("ViewId") == RoutesHealthRecord.DefaultViewId ? string.Empty : ctx.Query("ViewId");
+        }
+
         static IResult Filters(HttpContext ctx, ApiUser user, string error)
         {
-            var viewId = ctx.Query("ViewId");
+            var viewId = FilteredViewId(ctx);
             var view = user.Views.FirstOrDefault(v => v.Str("id") == viewId);
             if (viewId.Length > 0 && view == null)
             {
@@ -162,7 +174,7 @@ namespace JalvoriaApi
         static async Task<IResult> SaveFilters(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var posted = await ctx.Request.ReadFormAsync();
-            var viewId = ctx.Query("ViewId");
+            var viewId = FilteredViewId(ctx);
             var view = user.Views.FirstOrDefault(v => v.Str("id") == viewId);
             if (viewId.Length > 0 && view == null)
             {

@@ -191,10 +191,12 @@ namespace Jalvoria.Tests
         public void H05_SwitchingToASavedViewShowsIt()
         {
             using var phone = Home();
-            phone.Store.Users.Find(u => u.Username == "participant-4821").Views.Add(
-                new System.Text.Json.Nodes.JsonObject { ["id"] = "view-gp", ["viewName"] = "For my GP" });
+            var user = phone.Store.FindUser("participant-4821");
+            user.List("conditions").Add(new JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
+            user.List("medicines").Add(new JsonObject { ["id"] = "med-1", ["medicineName"] = "Salbutamol" });
+            RoutesHealthRecord.NewView(phone.Store, user, new JsonObject { ["viewName"] = "For my GP", ["viewOptions"] = new JsonArray(new JsonObject { ["type"] = 8, ["value"] = "true" }) });
             phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading2");
+            Assert.Contains("Salbutamol", phone.Tap("HeathRecordHomeViewSubHeading2"));
 
             var screen = phone.Tap("tap: ");
 
@@ -202,6 +204,8 @@ namespace Jalvoria.Tests
             screen = phone.Tap("For my GP");
             Assert.Contains("(HealthRecordDetailView)", screen);
             Assert.Contains("field \"\": For my GP", screen);
+            Assert.Contains("web text: For my GP Conditions Asthma", screen);
+            Assert.DoesNotContain("Salbutamol", screen);
         }
 
         /// <summary>The record of the participant's saved view "For my GP" (a condition and a medicine recorded).</summary>
@@ -240,22 +244,21 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void H06_SaveTheFilteredRecordAsANewView()
+        public void H06_SaveTheFilteredDefaultViewAsTheFirstView()
         {
-            var (phone, view) = SavedViewRecord();
-            using var _ = phone;
+            using var phone = Home();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading2");
             phone.Tap("web link: Filter this record");
 
-            phone.Type("web field \"View name\"", "");
             Assert.Contains("View name is required.", phone.Tap("web button: Apply"));
             phone.Type("web field \"View name\"", "Since January");
             phone.Do("date " + phone.Find("web field \"From\"") + " 2026-01-01");
-            phone.Do("toggle " + phone.Find("web checkbox \"Save as a new view\""));
             var screen = phone.Tap("web button: Apply");
 
-            var saved = Assert.Single(phone.Store.FindUser("participant-4821").Views, v => v.Str("viewName") == "Since January");
+            var saved = Assert.Single(phone.Store.FindUser("participant-4821").Views);
+            Assert.Equal("Since January", saved.Str("viewName"));
             Assert.Contains(saved["viewOptions"].AsArray(), o => o["type"].GetValue<int>() == 21);
-            Assert.Equal("For my GP", view.Str("viewName"));
             Assert.Contains("field \"\": Since January", screen);
         }
 
