@@ -240,9 +240,9 @@ namespace FormsHeadless
         }
 
         /// <summary>Requests the address and follows redirects (a Navigating for each when navigationEvent is
-        /// given), sending and keeping the cookies of the address as the app knows it (before mapping) in the phone's store.
+        /// given; with redirectsOnly, for the redirects only, as Android hands a script's form post itself to no WebViewClient), sending and keeping the cookies of the address as the app knows it (before mapping) in the phone's store.
         /// Url is null when the app canceled; Body is null when no reply came.</summary>
-        private static async Task<(Uri Url, int Status, string Body)> Fetch(WebView web, Page page, Uri address, HttpMethod method, HttpContent content, WebNavigationEvent? navigationEvent)
+        private static async Task<(Uri Url, int Status, string Body)> Fetch(WebView web, Page page, Uri address, HttpMethod method, HttpContent content, WebNavigationEvent? navigationEvent, bool redirectsOnly = false)
         {
             if (Property(web, "Cookies", typeof(CookieContainer))?.GetValue(web) is CookieContainer own)
             {
@@ -251,7 +251,7 @@ namespace FormsHeadless
             var cookies = Jar;
             for (int hop = 0; hop < 10; hop++)
             {
-                if (navigationEvent != null && !Navigating(web, address, navigationEvent.Value))
+                if (navigationEvent != null && (!redirectsOnly || hop > 0) && !Navigating(web, address, navigationEvent.Value))
                 {
                     return (null, 0, null);
                 }
@@ -475,7 +475,7 @@ namespace FormsHeadless
             {
                 return "";
             }
-            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), null)).Body ?? "";
+            var reply = (await Fetch(web, page, page.Action, HttpMethod.Post, Body(page, null), WebNavigationEvent.NewPage, true)).Body ?? "";
             if (reply.Contains("<form", StringComparison.OrdinalIgnoreCase))
             {
                 Parse(page, page.Url, reply);

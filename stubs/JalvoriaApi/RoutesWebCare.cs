@@ -227,6 +227,7 @@ namespace JalvoriaApi
             return RoutesWeb.Page("Invite a carer", html.Append("</form>").ToString());
         }
 
+        /// <summary>Invites the carer and sends the app to the manage-carers page (which it closes the form on).</summary>
         static async Task<IResult> AddContributor(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var form = await ctx.Request.ReadFormAsync();
@@ -243,7 +244,7 @@ namespace JalvoriaApi
             }
             return RoutesUsers.Invite(store, user, posted.Str("email"), permissions, posted.Str("description")) == null
                 ? ContributorForm(posted, "No one with that e-mail or username can be invited.")
-                : Results.Text("success", "text/plain");
+                : Results.Redirect("/Pages/ManageContributors.aspx");
         }
 
         /// <summary>My carers and the answer each gave to the invitation.</summary>

@@ -130,12 +130,12 @@ namespace Jalvoria.Tests
             Assert.Contains("/Mobile/Profile/AddContributor.aspx", screen);
             phone.Type("web field \"E-mail or username\"", "jamie.lee@mail.example");
             phone.Do("toggle " + phone.Find("web checkbox \"healthRecord\""));
-            phone.Tap("ButtonSave");
+            screen = phone.Tap("ButtonSave");
 
             var link = Link(phone, Participant, "jamie.lee");
             Assert.Equal(2, link.InvitationStatus);
             Assert.True(link.Permissions["healthRecordPermission"].GetValue<bool>());
-            Assert.Contains("row: jamie.lee", phone.Do("back"));
+            Assert.Contains("row: jamie.lee", screen);
         }
 
         [Fact]
