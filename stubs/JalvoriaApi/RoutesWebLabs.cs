@@ -4,7 +4,7 @@
 // /Mobile/MyHealthTimelineMobile.aspx, /Mobile/Insights/MyCondition.aspx). Everything shown is
 // computed from what the user has stored: lab results (records "labtests"), tracker readings
 // (RoutesTrackers.Readings) and health records. The result form declares the app's scripts actionSave
-// and actionDelete, which the WebView posts back with the form.
+// and actionDelete, which the WebView posts back with the form; the page they leave is the test's history.
 using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -117,7 +117,8 @@ namespace JalvoriaApi
             return RoutesWeb.Page(test.Str("name"), html.Append("</form>").ToString());
         }
 
-        /// <summary>Saves the posted result (a number is required) or deletes the entry; answers "success".</summary>
+        /// <summary>Saves the posted result (a number is required) or deletes the entry; answers "success", a script's
+        /// with the test's history (where the website goes after it).</summary>
         static async Task<IResult> PostEntry(HttpContext ctx, ApiStore store, ApiUser user)
         {
             var posted = await ctx.Request.ReadFormAsync();
@@ -131,7 +132,7 @@ namespace JalvoriaApi
             if (posted["script"] == "actionDelete")
             {
                 user.List(LabResults).Remove(entry);
-                return Results.Text("success", "text/plain");
+                return History(user, test, "success");
             }
             var text = posted["value"].ToString().Trim();
             var date = Api.ParseDate(posted["recordDate"].ToString()) ?? DateTime.Now;
@@ -141,20 +142,21 @@ namespace JalvoriaApi
                 return EntryForm(test, shown, text.Length == 0 ? "Result is required." : "Result must be a number.");
             }
             RecordTypes.Save(store, user, LabResults, new JsonObject { ["id"] = entryId, ["labTestId"] = test.Str("id"), ["recordDate"] = Api.IsoDate(date), ["value"] = value });
-            return Results.Text("success", "text/plain");
+            return posted["script"] == "actionSave" ? History(user, test, "success") : Results.Text("success", "text/plain");
         }
 
-        /// <summary>The test's results, newest first, each a link to its edit form.</summary>
         static IResult LabTestHistory(HttpContext ctx, ApiStore store, ApiUser user)
         {
-            if (store.Item("labTests", ctx.Query("LabTestId")) is not JsonObject test)
-            {
-                return NotFound("Lab test");
-            }
+            return store.Item("labTests", ctx.Query("LabTestId")) is JsonObject test ? History(user, test, string.Empty) : NotFound("Lab test");
+        }
+
+        /// <summary>The test's results, newest first, each a link to its edit form; result: the value of the script that led here.</summary>
+        static IResult History(ApiUser user, JsonObject test, string result)
+        {
             var id = Uri.EscapeDataString(test.Str("id"));
             var links = ResultsOf(user, test.Str("id")).Select(r =>
                 $"<a href=\"LabTestEntry.aspx?ShowHistory=false&amp;LabTestId={id}&amp;EntryId={Uri.EscapeDataString(r.Str("id"))}\">{r.Date("recordDate"):yyyy-MM-dd} {Enc(r.Str("value"))} {Enc(test.Str("unit"))}</a>");
-            return RoutesWeb.Page(test.Str("name"), $"<h1>{Enc(test.Str("fullName"))}</h1>" + (links.Any() ? string.Concat(links) : "<p>No results yet.</p>"));
+            return RoutesWebTracker.Html(test.Str("name"), $"<h1>{Enc(test.Str("fullName"))}</h1>" + (links.Any() ? string.Concat(links) : "<p>No results yet.</p>"), result);
         }
 
         static IResult LabTestChart(HttpContext ctx, ApiStore store, ApiUser user)

@@ -215,7 +215,7 @@ namespace JalvoriaApi
         }
 
         /// <summary>A page answering a script function: its value in the script-result meta.</summary>
-        static IResult Html(string title, string body, string result)
+        internal static IResult Html(string title, string body, string result)
         {
             return Results.Content($"<!DOCTYPE html><html><head><title>{Enc(title)}</title><meta name=\"script-result\" content=\"{Enc(result)}\"></head><body>{body}</body></html>",
                 "text/html; charset=utf-8", Encoding.UTF8);

@@ -101,16 +101,13 @@ namespace Jalvoria.Tests
             phone.WaitFor("web field \"Result (mmol/L)\": 5.6");
             phone.Type("web field \"Result (mmol/L)\"", "5.9");
             phone.Tap("button: ButtonSave");
-            phone.WaitUntil(() => phone.User().List("labtests").Any(r => r.Str("value") == "5.9"));
+            Assert.DoesNotContain("web field", phone.WaitFor("web link: 2026-11-01 5.9 mmol/L"));
             Assert.Equal(11, phone.User().List("labtests").Single(r => r.Str("value") == "5.9").Date("recordDate")?.Month);
 
-            phone.Do("back");
-            phone.Tap("StringHistory");
-            phone.WaitFor("web link: 2026-12-01");
             phone.Tap("web link: 2026-12-01");
             phone.WaitFor("web field");
             phone.Do("tap " + (phone.Find("label: Jalvoria") + 1));
-            phone.WaitUntil(() => phone.User().List("labtests").Count == 1);
+            Assert.DoesNotContain("4.8 mmol/L", phone.WaitFor("web link: 2026-11-01 5.9 mmol/L"));
             Assert.DoesNotContain(phone.User().List("labtests"), r => r.Str("value") == "4.8");
 
             phone.Do("back");
