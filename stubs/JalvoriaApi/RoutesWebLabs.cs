@@ -1,6 +1,6 @@
 // Stands in for the app's website: the lab-test pages (/Mobile/Tracker/LabTestsList.aspx,
 // LabTestEntry.aspx, LabTestHistory.aspx, LabTestChart.aspx) and the insight and chart pages
-// (/Mobile/MyHealth.aspx, /Mobile/Trends/{X}Trends.aspx, /Mobile/Charts/MyCharts.aspx,
+// (/Mobile/MyHealth.aspx, /Mobile/Trends/{X}Trends.aspx, /Pages/Charts/{X}Chart.aspx, /Mobile/Charts/MyCharts.aspx,
 // /Mobile/MyHealthTimelineMobile.aspx, /Mobile/Insights/MyCondition.aspx). Everything shown is
 // computed from what the user has stored: lab results (records "labtests"), tracker readings
 // (RoutesTrackers.Readings) and health records. The result form declares the app's scripts actionSave
@@ -60,6 +60,7 @@ namespace JalvoriaApi
             foreach (var trend in Trends.Keys)
             {
                 app.MapGet($"/Mobile/Trends/{trend}Trends.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => RoutesWeb.Page(trend, Chart(Readings(store, user, trend)))));
+                app.MapGet($"/Pages/Charts/{Trends[trend].ChartPage}.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => RoutesWeb.Page(trend, Chart(Readings(store, user, trend)))));
             }
             app.MapGet("/Mobile/MyHealthMenu.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyHealthMenu(store, user)));
             app.MapGet("/Mobile/MyHealth.aspx", (HttpContext ctx, ApiStore store) => ForUser(ctx, store, user => MyHealth(ctx, store, user)));

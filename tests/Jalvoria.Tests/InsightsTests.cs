@@ -66,6 +66,7 @@ namespace Jalvoria.Tests
             }
             phone.Do("link https://app.studyportal.example/studyapp/Pages/Charts/WeightChart.aspx");
             Assert.Contains("2 entries. Latest: 71 kg on 2026-12-01. Lowest 71, highest 72.5, average 71.75.", phone.WaitFor("web text"));
+            Assert.Contains("web: https://app.portal.example/Pages/Charts/WeightChart.aspx\nweb text: 2 entries. Latest: 71 kg", phone.Tap("web link: See the chart"));
         }
 
         [Fact]
