@@ -320,7 +320,7 @@ namespace JalvoriaApi
                 };
                 if (latest != null)
                 {
-                    tile["startDate"] = readings[0].Str("recordDate");
+                    tile["startDate"] = latest.Str("recordDate");
                     tile["lastUpdatedByUser"] = latest.Str("recordDate");
                 }
                 tiles.Add(tile);

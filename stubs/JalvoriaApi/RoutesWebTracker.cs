@@ -29,6 +29,12 @@ namespace JalvoriaApi
             ["Treatment"] = ("medicines", "AddMedicine", "Medicines")
         };
 
+        /// <summary>The entry page the app opens for a tracker (TrackerEntryViewModel), by tracker id; any other's is TrackerEntry.aspx.</summary>
+        static readonly Dictionary<string, string> EntryPages = new()
+        {
+            ["1"] = "Allergy", ["2"] = "Symptom", ["b7ae49ac-dd5a-4f67-8d53-95e28531b73c"] = "Symptom", ["3"] = "SideEffect", ["4"] = "Condition", ["5"] = "Treatment"
+        };
+
         public static void MapWebTrackerRoutes(this WebApplication app)
         {
             foreach (var kind in Kinds.Keys.Append(string.Empty))
@@ -225,7 +231,7 @@ namespace JalvoriaApi
 
         #region Pages that show
 
-        /// <summary>The tracker's entries, newest first: in the history each opens its entry form (the page a saved or deleted entry shows).</summary>
+        /// <summary>The tracker's entries, newest first: in the history each opens the tracker's entry form (the page a saved or deleted entry shows).</summary>
         static IResult Readings(ApiStore store, ApiUser user, string trackerId, bool links, string result = "")
         {
             var tracker = store.Item("trackers", trackerId);
@@ -240,7 +246,7 @@ namespace JalvoriaApi
             foreach (var (id, date, text) in entries.OrderByDescending(e => e.Date))
             {
                 var line = $"{date:yyyy-MM-dd} {text}";
-                html.Append(links ? $"<a href=\"/Mobile/Tracker/TrackerEntry.aspx?ShowHistory=false&amp;TrackerId={Enc(trackerId)}&amp;EntryId={Enc(id)}\">{Enc(line)}</a>" : $"<p>{Enc(line)}</p>");
+                html.Append(links ? $"<a href=\"/Mobile/Tracker/{EntryPages.GetValueOrDefault(trackerId)}TrackerEntry.aspx?ShowHistory=false&amp;TrackerId={Enc(trackerId)}&amp;EntryId={Enc(id)}\">{Enc(line)}</a>" : $"<p>{Enc(line)}</p>");
             }
             return Html(tracker.Str("name"), html.ToString(), result);
         }

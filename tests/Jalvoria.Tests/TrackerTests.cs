@@ -86,9 +86,10 @@ namespace Jalvoria.Tests
         static List<JsonObject> Readings(Phone phone) => phone.User().List(RoutesTrackers.Readings);
 
         [Fact]
-        public void T07_RecordAnEntryAfterTheFormAsksForTheReading()
+        public void T07_T01_RecordAnEntryAfterTheFormAsksForTheReadingAndItsTileShowsIt()
         {
             using var phone = Home.Open();
+            RoutesTrackers.AddReading(phone.User(), "608b30ec-e137-431f-8280-b9afd0ba0444", new DateTime(2026, 1, 5), "70", "kg", "user");
             OpenEntry(phone, "Body measurements", "Weight");
 
             var screen = phone.Tap("button: ButtonSave");
@@ -99,8 +100,8 @@ namespace Jalvoria.Tests
             phone.Do($"date {phone.Find("web field \"Date\"")} 2026-12-17");
             phone.Tap("button: ButtonSave");
 
-            Assert.Contains("tap: Weight | 72.5", phone.WaitFor("(TrackerView)"));
-            var reading = Assert.Single(Readings(phone));
+            Assert.Contains("tap: Weight | 72.5 | 72.5 | 72.5 | kg | 72.5 | 17 Dec 26 (", phone.WaitFor("(TrackerView)"));
+            var reading = Readings(phone).Single(r => r.Str("value") == "72.5");
             Assert.Equal(("72.5", "kg", "2026-12-17"), (reading.Str("value"), reading.Str("unit"), reading.Str("recordDate").Substring(0, 10)));
         }
 
@@ -212,7 +213,7 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void T15_AddTheAllergyToRateWhileLogging()
+        public void T15_T11_AddTheAllergyToRateWhileLoggingThenReopenTheRatingFromTheHistory()
         {
             using var phone = Home.Open();
             OpenEntry(phone, "Health record", "Allergy severity");
@@ -230,6 +231,11 @@ namespace Jalvoria.Tests
             var allergy = Assert.Single(phone.User().List("allergies"));
             var reading = Assert.Single(Readings(phone));
             Assert.Equal((allergy.Str("id"), "3"), (reading.Str("recordId"), reading.Str("value")));
+            phone.Tap("tap: Allergy severity");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            phone.Tap("StringHistory");
+            phone.Tap("web link: " + DateTime.Today.ToString("yyyy-MM-dd") + " 3");
+            Assert.Contains("web choice \"allergy\": Peanuts", phone.WaitFor("web choice"));
         }
 
         [Fact]
