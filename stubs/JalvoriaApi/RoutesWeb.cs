@@ -4,8 +4,10 @@
 // address names; posting them (the app's submitWebViewForm()) stores into the same user data the REST
 // routes read and answers "success", or the form again with the first field's error. The cookies the
 // app sets (CustomWebView.SetAuthCookies) say whose data it is: Pow (the website token) or Token (the
-// API token) with SubAccountUsername / ContributorUsername, as the REST headers do. The pages that
-// only show something (the cookie loader, terms, privacy, the Today feed) show it from the store.
+// API token) with SubAccountUsername / ContributorUsername, as the REST headers do. The basics form
+// (Basics.aspx) edits the user's own details the same way. The pages that only show something (the
+// cookie loader, terms, privacy and the study's consent, the study's about and contact pages, the
+// help site's page, the Today feed) show it from the store.
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -49,6 +51,11 @@ namespace JalvoriaApi
             new WebForm("FileVault", "filevault", "Document", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("file", "File", "file"), Notes),
             new WebForm("Journal", "journal", "Journal entry", new WebField("title", "Title", Required: true), new WebField("recordDate", "Date", "date"), new WebField("notes", "Entry", "area", Required: true))
         };
+
+        /// <summary>The personal basics (/Mobile/HealthRecord/Basics.aspx): the user's own details, kept in the user's Profile.</summary>
+        public static readonly WebForm Basics = new WebForm("Basics", "profile", "Basics", new WebField("firstName", "First name", Required: true), new WebField("lastName", "Last name"),
+            new WebField("dateOfBirth", "Date of birth", "date"), new WebField("gender", "Gender"), new WebField("bloodGroup", "Blood group"), new WebField("isDonor", "Organ donor", "check"),
+            new WebField("contactNo", "Contact number"));
     }
 
     public static class RoutesWeb
@@ -61,9 +68,15 @@ namespace JalvoriaApi
                 app.MapGet(path, (HttpContext ctx, ApiStore store) => Show(ctx, store, form));
                 app.MapPost(path, (HttpContext ctx, ApiStore store) => Post(ctx, store, form));
             }
+            app.MapGet("/Mobile/HealthRecord/Basics.aspx", (HttpContext ctx, ApiStore store) => Show(ctx, store, WebForms.Basics));
+            app.MapPost("/Mobile/HealthRecord/Basics.aspx", (HttpContext ctx, ApiStore store) => Post(ctx, store, WebForms.Basics));
             app.MapGet("/Mobile/BlankWebView.aspx", () => Page("Jalvoria", string.Empty));
             app.MapGet("/Mobile/TandC.aspx", (ApiStore store) => Consent(store, "/TandC.aspx"));
             app.MapGet("/Mobile/PrivacyPolicy.aspx", (ApiStore store) => Consent(store, "/PrivacyPolicy.aspx"));
+            app.MapGet("/Mobile/Consent/StudyParticipation.aspx", (ApiStore store) => Consent(store, "/Mobile/Consent/StudyParticipation.aspx"));
+            app.MapGet("/Mobile/Study/About.aspx", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Page(s.Name, $"<h1>{Enc(s.Name)}</h1><p>{Enc(s.Description)}</p>")));
+            app.MapGet("/Mobile/Study/Contact.aspx", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Page("Contact the study team", $"<h1>{Enc(s.Name)}</h1><p>{Enc(s.Contact)}</p>")));
+            app.MapGet("/", (HttpContext ctx, ApiStore store) => StudyPage(ctx, store, s => Help(store, s)));
             app.MapGet("/today", (HttpContext ctx, ApiStore store) => WebUser(ctx, store) is ApiUser user ? Today(store, user) : Denied());
             app.MapWebCareRoutes();
         }
@@ -92,7 +105,7 @@ namespace JalvoriaApi
                 return Denied();
             }
             var id = ctx.Query(form.Page + "Id");
-            var record = id.Length == 0 ? new JsonObject() : user.List(form.Type).FirstOrDefault(r => r.Str("id") == id);
+            var record = form == WebForms.Basics ? user.Profile : id.Length == 0 ? new JsonObject() : user.List(form.Type).FirstOrDefault(r => r.Str("id") == id);
             return record == null ? Page(form.Title, "<p>The record was not found.</p>", 404) : Form(store, form, record, string.Empty);
         }
 
@@ -141,6 +154,14 @@ namespace JalvoriaApi
             {
                 return Form(store, form, record, $"{missing.Label} is required.");
             }
+            if (form == WebForms.Basics)
+            {
+                foreach (var field in form.Fields)
+                {
+                    user.Profile[field.Name] = field.Kind != "date" ? record[field.Name]?.DeepClone() : Api.ParseDate(record.Str(field.Name)) is DateTime date ? Api.IsoDate(date) : null;
+                }
+                return Results.Text("success", "text/plain");
+            }
             RoutesWebPhone.SetReminder(user, form, RecordTypes.Save(store, user, form.Type, record));
             return Results.Text("success", "text/plain");
         }
@@ -171,6 +192,19 @@ namespace JalvoriaApi
         {
             var consent = store.Consents.FirstOrDefault(c => c.Str("consentUrl").EndsWith(path, StringComparison.OrdinalIgnoreCase)) ?? store.Consents.FirstOrDefault(c => c.Bool("isJalvoriaConsent"));
             return consent == null ? Page(path, "<p>Not found.</p>", 404) : Page(consent.Str("title"), $"<h1>{Enc(consent.Str("title"))}</h1><p>{Enc(consent.Str("description"))}</p>");
+        }
+
+        /// <summary>A page of the study of the page's user (a participant's own study), else of the current study.</summary>
+        static IResult StudyPage(HttpContext ctx, ApiStore store, Func<Study, IResult> page)
+        {
+            return page(store.StudyOf(WebUser(ctx, store)) ?? store.Study);
+        }
+
+        /// <summary>The help site's page (GlobalSetting.HelpWebsiteUrl): whom to ask, and the app settings' custom links.</summary>
+        static IResult Help(ApiStore store, Study study)
+        {
+            var links = (store.AppSettings["customLinks"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(l => Link(l.Str("url"), l.Str("text")));
+            return Page("Help", $"<h1>Help with {Enc(study.AppName)}</h1><p>Questions about {Enc(study.Name)}? {Enc(study.Contact)}</p>" + string.Concat(links));
         }
 
         /// <summary>The Today feed: the user's records of every type, newest first.</summary>

@@ -92,7 +92,7 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(PartnerHomepageView)", screen);
             Assert.Contains("label: Spring check-in", screen);
-            Assert.Contains("tap: About the study", screen);
+            Assert.Contains("web text: Jalvoria Wellbeing Study A twelve-month study", phone.Tap("tap: About the study"));
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace Jalvoria.Tests
             Assert.Contains("(MoreMenuView)", screen);
             Assert.Contains("NavigationStringMyProfile", screen);
             Assert.Contains("Free | The free plan", screen);
-            Assert.Contains("tap: Contact the study team", screen);
+            Assert.Contains("web text: Jalvoria Wellbeing Study Write to the study team at", phone.TapItem("Contact the study team"));
         }
 
         [Fact]
@@ -191,10 +191,12 @@ namespace Jalvoria.Tests
         public void H05_SwitchingToASavedViewShowsIt()
         {
             using var phone = Home();
-            phone.Store.Users.Find(u => u.Username == "participant-4821").Views.Add(
-                new System.Text.Json.Nodes.JsonObject { ["id"] = "view-gp", ["viewName"] = "For my GP" });
+            var user = phone.Store.FindUser("participant-4821");
+            user.List("conditions").Add(new JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
+            user.List("medicines").Add(new JsonObject { ["id"] = "med-1", ["medicineName"] = "Salbutamol" });
+            RoutesHealthRecord.NewView(phone.Store, user, new JsonObject { ["viewName"] = "For my GP", ["viewOptions"] = new JsonArray(new JsonObject { ["type"] = 8, ["value"] = "true" }) });
             phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading2");
+            Assert.Contains("Salbutamol", phone.Tap("HeathRecordHomeViewSubHeading2"));
 
             var screen = phone.Tap("tap: ");
 
@@ -202,6 +204,8 @@ namespace Jalvoria.Tests
             screen = phone.Tap("For my GP");
             Assert.Contains("(HealthRecordDetailView)", screen);
             Assert.Contains("field \"\": For my GP", screen);
+            Assert.Contains("web text: For my GP Conditions Asthma", screen);
+            Assert.DoesNotContain("Salbutamol", screen);
         }
 
         /// <summary>The record of the participant's saved view "For my GP" (a condition and a medicine recorded).</summary>
@@ -240,36 +244,40 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void H06_SaveTheFilteredRecordAsANewView()
+        public void H06_SaveTheFilteredDefaultViewAsTheFirstView()
         {
-            var (phone, view) = SavedViewRecord();
-            using var _ = phone;
+            using var phone = Home();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading2");
             phone.Tap("web link: Filter this record");
 
-            phone.Type("web field \"View name\"", "");
             Assert.Contains("View name is required.", phone.Tap("web button: Apply"));
             phone.Type("web field \"View name\"", "Since January");
             phone.Do("date " + phone.Find("web field \"From\"") + " 2026-01-01");
-            phone.Do("toggle " + phone.Find("web checkbox \"Save as a new view\""));
             var screen = phone.Tap("web button: Apply");
 
-            var saved = Assert.Single(phone.Store.FindUser("participant-4821").Views, v => v.Str("viewName") == "Since January");
+            var saved = Assert.Single(phone.Store.FindUser("participant-4821").Views);
+            Assert.Equal("Since January", saved.Str("viewName"));
             Assert.Contains(saved["viewOptions"].AsArray(), o => o["type"].GetValue<int>() == 21);
-            Assert.Equal("For my GP", view.Str("viewName"));
             Assert.Contains("field \"\": Since January", screen);
         }
 
         [Fact]
-        public void H08_TheHubsBasicsRowOpensPersonalBasics()
+        public void H08_TheHubsBasicsRowOpensPersonalBasicsWhichKeepWhatIsSaved()
         {
             using var phone = Home();
             phone.Tap("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
 
             var screen = phone.Tap("row: NavigationStringBasics");
-
             Assert.Contains("(BasicsView)", screen);
-            Assert.Contains("/Mobile/HealthRecord/Basics.aspx", screen);
+            Assert.Contains("web field \"Blood group\": A+", screen);
+            phone.Type("web field \"Blood group\"", "O-");
+            Assert.Contains("(ManageHealthRecordView)", phone.Tap("ButtonSave"));
+            screen = phone.Tap("row: NavigationStringBasics");
+
+            Assert.Equal("O-", phone.Store.FindUser("participant-4821").Profile.Str("bloodGroup"));
+            Assert.Contains("web field \"Blood group\": O-", screen);
         }
     }
 }
