@@ -134,13 +134,10 @@ namespace Android.App
 
         public IWindowManager WindowManager => Window.WindowManager;
 
-        public int ThemeResId { get; private set; }
-
         public bool IsFinishing { get; private set; }
 
         public virtual void SetTheme(int resid)
         {
-            ThemeResId = resid;
         }
 
         #region Lifecycle the app overrides

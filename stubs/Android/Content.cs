@@ -628,11 +628,6 @@ namespace Android.OS
             return _values.TryGetValue(key, out var value) ? value as string : null;
         }
 
-        public void PutBoolean(string key, bool value)
-        {
-            _values[key] = value;
-        }
-
         public bool GetBoolean(string key)
         {
             return _values.TryGetValue(key, out var value) && value is bool flag && flag;

@@ -1,7 +1,7 @@
 // Stands in for Android's alarm and notification services and pending intents (Android.App). They
 // keep what the app gives them, for the launcher to play the OS: AlarmManager.Scheduled lists the
-// alarms and Fire/FireDue deliver their pending intents; NotificationManager.Posted lists the
-// notifications shown (with the notification permission only) and Tap/TapAction send their intents, as the
+// alarms and Fire delivers their pending intents; NotificationManager.Posted lists the
+// notifications shown (with the notification permission only) and Tap sends their intents, as the
 // notification shade does.
 using System;
 using System.Collections.Generic;
@@ -173,13 +173,12 @@ namespace Android.App
 
     public sealed class ScheduledAlarm
     {
-        internal ScheduledAlarm(AlarmType type, long triggerAtMillis, long intervalMillis, bool repeating, bool exact, PendingIntent operation)
+        internal ScheduledAlarm(AlarmType type, long triggerAtMillis, long intervalMillis, bool repeating, PendingIntent operation)
         {
             Type = type;
             TriggerAtMillis = triggerAtMillis;
             IntervalMillis = intervalMillis;
             Repeating = repeating;
-            Exact = exact;
             Operation = operation;
         }
 
@@ -191,8 +190,6 @@ namespace Android.App
         public long IntervalMillis { get; }
 
         public bool Repeating { get; }
-
-        public bool Exact { get; }
 
         public PendingIntent Operation { get; }
 
@@ -235,27 +232,27 @@ namespace Android.App
 
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, false, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, operation));
         }
 
         public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, false, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, operation));
         }
 
         /// <summary>Removes every alarm whose pending intent is the same request as operation.</summary>
@@ -315,12 +312,6 @@ namespace Android.App
             alarm.Operation.Send();
             return true;
         }
-
-        /// <summary>Fires, soonest first, every alarm whose time has come; returns how many were sent.</summary>
-        public static int FireDue()
-        {
-            return Scheduled.Where(alarm => alarm.TriggerAtMillis <= alarm.Now).Count(Fire);
-        }
     }
 
     #endregion
@@ -371,22 +362,16 @@ namespace Android.App
 
         public NotificationVisibility LockscreenVisibility { get; set; }
 
-        public bool ShouldVibrate { get; private set; }
-
-        public bool ShouldShowLights { get; private set; }
-
         public Android.Net.Uri Sound { get; private set; }
 
         public Android.Media.AudioAttributes AudioAttributes { get; private set; }
 
         public void EnableVibration(bool vibration)
         {
-            ShouldVibrate = vibration;
         }
 
         public void EnableLights(bool lights)
         {
-            ShouldShowLights = lights;
         }
 
         public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes)
@@ -449,21 +434,18 @@ namespace Android.App
         }
     }
 
-    /// <summary>A notification shown in the shade: its id, the notification and when it was posted.</summary>
+    /// <summary>A notification shown in the shade: its id and the notification.</summary>
     public sealed class StatusBarNotification
     {
         internal StatusBarNotification(int id, Notification notification)
         {
             Id = id;
             Notification = notification;
-            PostTime = Java.Lang.JavaSystem.CurrentTimeMillis();
         }
 
         public int Id { get; }
 
         public Notification Notification { get; }
-
-        public long PostTime { get; }
 
         public override string ToString()
         {
@@ -472,11 +454,10 @@ namespace Android.App
         }
     }
 
-    /// <summary>The notification service: the channels created and the notifications shown.</summary>
+    /// <summary>The notification service: the notifications shown.</summary>
     public class NotificationManager : Java.Lang.Object
     {
         private static readonly List<StatusBarNotification> Shown = new List<StatusBarNotification>();
-        private static readonly List<NotificationChannel> CreatedChannels = new List<NotificationChannel>();
 
         internal static readonly NotificationManager Instance = new NotificationManager();
 
@@ -496,38 +477,13 @@ namespace Android.App
             }
         }
 
-        public static IReadOnlyList<NotificationChannel> Channels
-        {
-            get
-            {
-                lock (CreatedChannels)
-                {
-                    return CreatedChannels.ToArray();
-                }
-            }
-        }
-
         public static NotificationManager FromContext(Context context)
         {
             return (NotificationManager)context.GetSystemService(Context.NotificationService);
         }
 
-        /// <summary>Creating a channel again changes only its name and description.</summary>
         public void CreateNotificationChannel(NotificationChannel channel)
         {
-            lock (CreatedChannels)
-            {
-                var existing = CreatedChannels.FirstOrDefault(created => created.Id == channel.Id);
-                if (existing == null)
-                {
-                    CreatedChannels.Add(channel);
-                }
-                else
-                {
-                    existing.Name = channel.Name;
-                    existing.Description = channel.Description;
-                }
-            }
         }
 
         /// <summary>Shows the notification, when the app holds the notification permission (Android 13); one shown
@@ -578,17 +534,6 @@ namespace Android.App
                 Instance.Cancel(id);
             }
             return Send(shown.Notification.ContentIntent);
-        }
-
-        /// <summary>The person taps the notification's action button at that index (0 first).</summary>
-        public static bool TapAction(int id, int actionIndex)
-        {
-            var shown = Posted.FirstOrDefault(posted => posted.Id == id);
-            if (shown == null || actionIndex < 0 || actionIndex >= shown.Notification.Actions.Count)
-            {
-                return false;
-            }
-            return Send(shown.Notification.Actions[actionIndex].ActionIntent);
         }
 
         private static bool Send(PendingIntent intent)

@@ -1,6 +1,6 @@
 // Stands in for Android.Views and Android.Widget as far as MainActivity's window handling goes: the
-// window keeps its flags, bar colours and soft input mode; the decor view holds the content frame
-// (android.R.id.content); views keep their layout parameters, padding and listeners. Nothing is drawn.
+// window keeps its flags; the decor view holds the content frame (android.R.id.content); views keep
+// their layout parameters and listeners. Nothing is drawn.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
@@ -60,12 +60,6 @@ namespace Android.Views
 
         public WindowManagerFlags Flags { get; private set; }
 
-        public Color StatusBarColor { get; private set; }
-
-        public Color NavigationBarColor { get; private set; }
-
-        public SoftInput SoftInputMode { get; private set; }
-
         /// <summary>Whether the app's views stay clear of the system bars (true unless the app draws edge to edge).</summary>
         public bool DecorFitsSystemWindows { get; internal set; } = true;
 
@@ -91,17 +85,14 @@ namespace Android.Views
 
         public void SetStatusBarColor(Color color)
         {
-            StatusBarColor = color;
         }
 
         public void SetNavigationBarColor(Color color)
         {
-            NavigationBarColor = color;
         }
 
         public void SetSoftInputMode(SoftInput mode)
         {
-            SoftInputMode = mode;
         }
 
         private sealed class DefaultWindowManager : IWindowManager
@@ -151,14 +142,6 @@ namespace Android.Views
 
         public Color BackgroundColor { get; private set; }
 
-        public int PaddingLeft { get; private set; }
-
-        public int PaddingTop { get; private set; }
-
-        public int PaddingRight { get; private set; }
-
-        public int PaddingBottom { get; private set; }
-
         internal AndroidX.Core.View.IOnApplyWindowInsetsListener InsetsListener { get; set; }
 
         public void SetBackgroundColor(Color color)
@@ -168,10 +151,6 @@ namespace Android.Views
 
         public void SetPadding(int left, int top, int right, int bottom)
         {
-            PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
-            PaddingBottom = bottom;
         }
 
         public T FindViewById<T>(int id)

@@ -104,11 +104,6 @@ namespace JalvoriaApi
             return new string(chars);
         }
 
-        public static JsonNode ToNode(object value)
-        {
-            return JsonSerializer.SerializeToNode(value, Json);
-        }
-
         #endregion
 
         #region JSON object access

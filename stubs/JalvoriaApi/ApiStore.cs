@@ -159,8 +159,6 @@ namespace JalvoriaApi
         /// <summary>While true, answers carry x-maintenance-mode: true and apistatus reports it.</summary>
         public bool MaintenanceMode { get; set; }
         public string MaintenanceMessage { get; set; } = "The service is being updated. Please try again shortly.";
-        /// <summary>Once set (TouchSettings), answers carry x-settings-update so the app reloads its settings.</summary>
-        public DateTime? SettingsUpdated { get; private set; }
 
         public Dictionary<string, (string Username, DateTime Expiry)> AccessTokens { get; } = new Dictionary<string, (string, DateTime)>();
         public Dictionary<string, string> RefreshTokens { get; } = new Dictionary<string, string>();
@@ -174,11 +172,6 @@ namespace JalvoriaApi
         /// <summary>The notifications each device has scheduled, by "username|deviceId": notification id to device id.</summary>
         public Dictionary<string, Dictionary<string, int>> DeviceNotifications { get; } = new Dictionary<string, Dictionary<string, int>>();
         readonly Dictionary<string, int> _notificationNumbers = new Dictionary<string, int>();
-
-        public void TouchSettings()
-        {
-            SettingsUpdated = DateTime.UtcNow;
-        }
 
         #region Users
 

@@ -1,7 +1,7 @@
 // Stands in for the app's back end: builds and starts the web application on a loopback port, with
 // the pipeline every route shares: one request at a time, the bearer token resolved to a user and
 // the x-subaccountusername / x-contributorusername headers to the user the call is about, the
-// x-maintenance-mode and x-settings-update headers, and the escaping of "ErrorDescription" in
+// x-maintenance-mode header, and the escaping of "ErrorDescription" in
 // successful answers (the client takes any body holding that text for an error).
 using System.Text;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -81,10 +81,6 @@ namespace JalvoriaApi
                 var path = ctx.Request.Path.Value ?? string.Empty;
                 var isStatus = path.StartsWith("/api/v1/utility/", StringComparison.OrdinalIgnoreCase);
                 ctx.Response.Headers["x-maintenance-mode"] = store.MaintenanceMode && !isStatus ? "true" : "false";
-                if (store.SettingsUpdated.HasValue)
-                {
-                    ctx.Response.Headers["x-settings-update"] = store.SettingsUpdated.Value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'");
-                }
                 ResolveSession(ctx, store);
 
                 var original = ctx.Response.Body;
