@@ -263,15 +263,16 @@ namespace Android.App
 
         public bool ShouldShowRequestPermissionRationale(string permission)
         {
-            // Asked only after the person has turned a permission down; here every request is granted.
+            // Asked only after the person has turned a permission down; here every request they see is granted.
             return false;
         }
 
-        /// <summary>The person grants the permissions; the answer comes through OnRequestPermissionsResult on the main thread.</summary>
+        /// <summary>The person grants the permissions the app's manifest declares; Android refuses any other
+        /// without asking. The answer comes through OnRequestPermissionsResult on the main thread.</summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
-            Grant(permissions);
-            var results = permissions.Select(permission => Permission.Granted).ToArray();
+            Grant(permissions.Where(PackageManager.Declares));
+            var results = permissions.Select(permission => PackageManager.Declares(permission) ? Permission.Granted : Permission.Denied).ToArray();
             Device.BeginInvokeOnMainThread(() => OnRequestPermissionsResult(requestCode, permissions, results));
         }
 

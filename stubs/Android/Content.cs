@@ -1,6 +1,7 @@
 // Stands in for Android.Content, Android.Content.PM, Android.Content.Res and Android.OS: contexts,
 // intents and bundles that keep their actions, data, flags and extras; the package manager, which
-// plays the app's manifest (the activity, receiver and service attributes on the app's types); the
+// plays the app's manifest (the activity, receiver and service attributes on the app's types, and the
+// permissions its AndroidManifest.xml, packaged in the app's assembly, declares); the
 // shared resources (display metrics, configuration, colours read from the app's packaged
 // values/*.xml); Build.VERSION.SdkInt = 33 (Android 13).
 using System;
@@ -107,10 +108,15 @@ namespace Android.Content
 
         /// <summary>
         /// Delivers the intent to the receiver it names, or to each receiver of the app whose intent
-        /// filter lists its action: a new receiver, OnReceive with the app's context.
+        /// filter lists its action: a new receiver, OnReceive with the app's context. BOOT_COMPLETED
+        /// reaches the app only when its manifest declares RECEIVE_BOOT_COMPLETED.
         /// </summary>
         public virtual void SendBroadcast(Intent intent)
         {
+            if (intent.Action == Intent.ActionBootCompleted && !PackageManager.Declares("android.permission.RECEIVE_BOOT_COMPLETED"))
+            {
+                return;
+            }
             foreach (var type in PackageManager.ReceiversFor(intent))
             {
                 var receiver = (BroadcastReceiver)Activator.CreateInstance(type);
@@ -446,6 +452,23 @@ namespace Android.Content.PM
         private static IEnumerable<Type> AppTypes()
         {
             return AppAssemblies().SelectMany(assembly => assembly.GetTypes()).Where(type => !type.IsAbstract);
+        }
+
+        /// <summary>Whether the app's manifest declares the permission (uses-permission).</summary>
+        internal static bool Declares(string permission)
+        {
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            foreach (var assembly in AppAssemblies())
+            {
+                using (var stream = assembly.GetManifestResourceStream("AndroidManifest.xml"))
+                {
+                    if (stream != null && XDocument.Load(stream).Root.Elements("uses-permission").Any(used => (string)used.Attribute(android + "name") == permission))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         internal static IEnumerable<Type> ReceiversFor(Intent intent)
