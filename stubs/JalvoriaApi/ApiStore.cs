@@ -2,7 +2,8 @@
 // the users (each with their own health records, views, consents, reminders and settings), the
 // contributor links between users, the issued tokens, the catalogues and master data, and the logs
 // (feedback, notification stats). Requests are served one at a time (Gate), so the routes change
-// the store without further locking; tests read it between calls.
+// the store without further locking; tests read it between calls. Given a file, the store starts
+// from it when it exists and writes itself there after each request, so it is kept between starts.
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -111,6 +112,7 @@ namespace JalvoriaApi
 
     public sealed class ApiStore
     {
+        /// <summary>What seed.json holds; a store's own file holds the rest of the store too.</summary>
         sealed class Seed
         {
             public Study Study { get; set; } = new Study();
@@ -123,13 +125,30 @@ namespace JalvoriaApi
             public List<JsonObject> Plans { get; set; } = new List<JsonObject>();
             public JsonObject Catalogue { get; set; } = new JsonObject();
             public List<Study> Studies { get; set; } = new List<Study>();
+            public bool MaintenanceMode { get; set; }
+            public Dictionary<string, (string Username, DateTime Expiry)> AccessTokens { get; set; } = new Dictionary<string, (string, DateTime)>();
+            public Dictionary<string, string> RefreshTokens { get; set; } = new Dictionary<string, string>();
+            public Dictionary<string, string> WebsiteTokens { get; set; } = new Dictionary<string, string>();
+            public Dictionary<string, string> ReservedUsernames { get; set; } = new Dictionary<string, string>();
+            public List<JsonObject> Feedback { get; set; } = new List<JsonObject>();
+            public List<JsonObject> NotificationStats { get; set; } = new List<JsonObject>();
+            public Dictionary<string, byte[]> Files { get; set; } = new Dictionary<string, byte[]>();
+            public Dictionary<string, Dictionary<string, int>> DeviceNotifications { get; set; } = new Dictionary<string, Dictionary<string, int>>();
+            public Dictionary<string, int> NotificationNumbers { get; set; } = new Dictionary<string, int>();
         }
+
+        /// <summary>The store's file: the seed's options, with the token entries' fields.</summary>
+        static readonly JsonSerializerOptions StoreJson = new JsonSerializerOptions(Api.Json) { IncludeFields = true };
+
+        readonly string _storePath;
 
         public static readonly TimeSpan AccessTokenLifetime = TimeSpan.FromDays(30);
 
-        public ApiStore(string seedPath)
+        public ApiStore(string seedPath, string storePath = null)
         {
-            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedPath), Api.Json);
+            _storePath = storePath;
+            var kept = storePath != null && File.Exists(storePath);
+            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(kept ? storePath : seedPath), StoreJson);
             Study = seed.Study;
             Users = seed.Users;
             Contributors = seed.Contributors;
@@ -140,6 +159,34 @@ namespace JalvoriaApi
             Plans = seed.Plans;
             Catalogue = seed.Catalogue;
             Studies = seed.Studies;
+            MaintenanceMode = seed.MaintenanceMode;
+            AccessTokens = seed.AccessTokens;
+            RefreshTokens = seed.RefreshTokens;
+            WebsiteTokens = seed.WebsiteTokens;
+            ReservedUsernames = new Dictionary<string, string>(seed.ReservedUsernames, StringComparer.OrdinalIgnoreCase);
+            Feedback = seed.Feedback;
+            NotificationStats = seed.NotificationStats;
+            Files = seed.Files;
+            DeviceNotifications = seed.DeviceNotifications;
+            _notificationNumbers = seed.NotificationNumbers;
+        }
+
+        /// <summary>Writes the store to its file, when it keeps one.</summary>
+        public void Save()
+        {
+            if (_storePath == null)
+            {
+                return;
+            }
+            var seed = new Seed
+            {
+                Study = Study, Users = Users, Contributors = Contributors, Consents = Consents, AppSettings = AppSettings, AppInitSettings = AppInitSettings,
+                PartnerHomepage = PartnerHomepage, Plans = Plans, Catalogue = Catalogue, Studies = Studies, MaintenanceMode = MaintenanceMode,
+                AccessTokens = AccessTokens, RefreshTokens = RefreshTokens, WebsiteTokens = WebsiteTokens, ReservedUsernames = ReservedUsernames,
+                Feedback = Feedback, NotificationStats = NotificationStats, Files = Files, DeviceNotifications = DeviceNotifications,
+                NotificationNumbers = _notificationNumbers
+            };
+            File.WriteAllText(_storePath, JsonSerializer.Serialize(seed, StoreJson));
         }
 
         public SemaphoreSlim Gate { get; } = new SemaphoreSlim(1, 1);
@@ -160,18 +207,18 @@ namespace JalvoriaApi
         public bool MaintenanceMode { get; set; }
         public string MaintenanceMessage { get; set; } = "The service is being updated. Please try again shortly.";
 
-        public Dictionary<string, (string Username, DateTime Expiry)> AccessTokens { get; } = new Dictionary<string, (string, DateTime)>();
-        public Dictionary<string, string> RefreshTokens { get; } = new Dictionary<string, string>();
-        public Dictionary<string, string> WebsiteTokens { get; } = new Dictionary<string, string>();
+        public Dictionary<string, (string Username, DateTime Expiry)> AccessTokens { get; }
+        public Dictionary<string, string> RefreshTokens { get; }
+        public Dictionary<string, string> WebsiteTokens { get; }
         /// <summary>Usernames reserved by checkandreserveusername, with the e-mail they were reserved for.</summary>
-        public Dictionary<string, string> ReservedUsernames { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public List<JsonObject> Feedback { get; } = new List<JsonObject>();
-        public List<JsonObject> NotificationStats { get; } = new List<JsonObject>();
+        public Dictionary<string, string> ReservedUsernames { get; }
+        public List<JsonObject> Feedback { get; }
+        public List<JsonObject> NotificationStats { get; }
         /// <summary>Uploaded files (tracker images) by id, served under /api/v1/trackers/files/{id}.</summary>
-        public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>();
+        public Dictionary<string, byte[]> Files { get; }
         /// <summary>The notifications each device has scheduled, by "username|deviceId": notification id to device id.</summary>
-        public Dictionary<string, Dictionary<string, int>> DeviceNotifications { get; } = new Dictionary<string, Dictionary<string, int>>();
-        readonly Dictionary<string, int> _notificationNumbers = new Dictionary<string, int>();
+        public Dictionary<string, Dictionary<string, int>> DeviceNotifications { get; }
+        readonly Dictionary<string, int> _notificationNumbers;
 
         #region Users
 

@@ -1,8 +1,8 @@
 // Stands in for the app's back end: builds and starts the web application on a loopback port, with
 // the pipeline every route shares: one request at a time, the bearer token resolved to a user and
 // the x-subaccountusername / x-contributorusername headers to the user the call is about, the
-// x-maintenance-mode header, and the escaping of "ErrorDescription" in
-// successful answers (the client takes any body holding that text for an error).
+// x-maintenance-mode header, the escaping of "ErrorDescription" in successful answers (the client
+// takes any body holding that text for an error), and the store written to its file after each request.
 using System.Text;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -24,12 +24,12 @@ namespace JalvoriaApi
 
         /// <summary>
         /// Starts the back end on 127.0.0.1:port (0 = a free port) with a store seeded from
-        /// seedPath (default: seed.json beside the assembly). The store is also in app.Services
-        /// (ApiStore); the bound address in BaseAddress and app.Urls.
+        /// seedPath (default: seed.json beside the assembly), or kept in storePath when given. The
+        /// store is also in app.Services (ApiStore); the bound address in BaseAddress and app.Urls.
         /// </summary>
-        public static async Task<WebApplication> StartAsync(int port = 0, string seedPath = null)
+        public static async Task<WebApplication> StartAsync(int port = 0, string seedPath = null, string storePath = null)
         {
-            var store = new ApiStore(seedPath ?? DefaultSeedPath);
+            var store = new ApiStore(seedPath ?? DefaultSeedPath, storePath);
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
                 ApplicationName = typeof(JalvoriaApiServer).Assembly.GetName().Name,
@@ -94,6 +94,7 @@ namespace JalvoriaApi
                 {
                     ctx.Response.Body = original;
                 }
+                store.Save();
                 var bytes = buffer.ToArray();
                 if (ctx.Response.StatusCode < 300 && bytes.Length > 0)
                 {

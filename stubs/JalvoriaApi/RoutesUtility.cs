@@ -1,7 +1,8 @@
 // Stands in for the app's back end: the utility routes under /api/v1/utility (api.md §2.4). The
 // app reports each of its errors to sendfeedback, so the feedback is kept (and printed) as a debug
 // log, readable at GET /api/v1/utility/feedback. apistatus reports the store's maintenance switch,
-// which tests turn on through ApiStore.MaintenanceMode.
+// which PUT /api/v1/utility/maintenance/on (or off) turns on or off while the app runs (the launcher's
+// `maintenance on|off`).
 namespace JalvoriaApi
 {
     public static class RoutesUtility
@@ -20,6 +21,11 @@ namespace JalvoriaApi
             });
             group.MapGet("/feedback", (ApiStore store) => store.Feedback);
             group.MapGet("/ping", () => new { utcTime = DateTime.UtcNow });
+            group.MapPut("/maintenance/{mode}", (ApiStore store, string mode) =>
+            {
+                store.MaintenanceMode = mode == "on";
+                return Api.Success(store.MaintenanceMode ? "Maintenance is on." : "Maintenance is off.");
+            });
             group.MapGet("/apistatus", (ApiStore store) => new { maintenanceMode = store.MaintenanceMode, message = store.MaintenanceMode ? store.MaintenanceMessage : string.Empty });
         }
     }
