@@ -241,6 +241,8 @@ namespace Android.Content
         public ComponentName Component =>
             ComponentType == null ? null : new ComponentName(PackageManager.AppPackageName, ComponentType.FullName);
 
+        internal IEnumerable<string> Categories => _categories;
+
         /// <summary>A copy of the extras, or null when there are none.</summary>
         public Bundle Extras => _extras.Size == 0 ? null : new Bundle(_extras);
 

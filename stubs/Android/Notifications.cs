@@ -1,11 +1,14 @@
 // Stands in for Android's alarm and notification services and pending intents (Android.App). They
 // keep what the app gives them, for the launcher to play the OS: AlarmManager.Scheduled lists the
-// alarms and Fire delivers their pending intents; NotificationManager.Posted lists the
-// notifications shown (with the notification permission only) and Tap sends their intents, as the
-// notification shade does.
+// alarms and Fire delivers their pending intents; the alarms are kept while the phone runs, whether the
+// app runs or not (alarms.json in the phone's folder, $JALVORIA_SETTINGS_DIR), until the phone restarts;
+// NotificationManager.Posted lists the notifications shown (with the notification permission only) and Tap
+// sends their intents, as the notification shade does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Android.Content;
 using Android.Runtime;
 
@@ -75,7 +78,7 @@ namespace Android.App
             return Get(PendingIntentKind.Service, requestCode, intent, flags);
         }
 
-        private static PendingIntent Get(PendingIntentKind kind, int requestCode, Intent intent, PendingIntentFlags flags)
+        internal static PendingIntent Get(PendingIntentKind kind, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             lock (Live)
             {
@@ -210,7 +213,13 @@ namespace Android.App
         /// <summary>The shortest period of a repeating alarm; a shorter one repeats after a minute.</summary>
         private const long MinimumIntervalMillis = 60000;
 
-        private static readonly List<ScheduledAlarm> Alarms = new List<ScheduledAlarm>();
+        private static readonly string StorePath = Path.Combine(
+            string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
+                ? Path.Combine(Path.GetTempPath(), "jalvoria-settings")
+                : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"),
+            "alarms.json");
+
+        private static readonly List<ScheduledAlarm> Alarms = Load();
 
         internal static readonly AlarmManager Instance = new AlarmManager();
 
@@ -261,6 +270,7 @@ namespace Android.App
             lock (Alarms)
             {
                 Alarms.RemoveAll(alarm => alarm.Operation.Matches(operation));
+                Save();
             }
         }
 
@@ -275,6 +285,7 @@ namespace Android.App
             {
                 Alarms.RemoveAll(set => set.Operation.Matches(alarm.Operation));
                 Alarms.Add(alarm);
+                Save();
             }
         }
 
@@ -304,6 +315,7 @@ namespace Android.App
                 {
                     Alarms.Remove(alarm);
                 }
+                Save();
             }
             if (alarm.Operation.IsCancelled)
             {
@@ -311,6 +323,73 @@ namespace Android.App
             }
             alarm.Operation.Send();
             return true;
+        }
+
+        /// <summary>The phone restarts: Android keeps no alarm across a restart.</summary>
+        public static void Restart()
+        {
+            lock (Alarms)
+            {
+                Alarms.Clear();
+                Save();
+            }
+        }
+
+        /// <summary>An alarm as kept in alarms.json: its time and its pending intent's request and intent.</summary>
+        private sealed class Saved
+        {
+            public AlarmType Type { get; set; }
+            public long TriggerAtMillis { get; set; }
+            public long IntervalMillis { get; set; }
+            public bool Repeating { get; set; }
+            public PendingIntentKind Kind { get; set; }
+            public int RequestCode { get; set; }
+            public PendingIntentFlags Flags { get; set; }
+            public string Action { get; set; }
+            public string Data { get; set; }
+            public string Component { get; set; }
+            public ActivityFlags IntentFlags { get; set; }
+            public List<string> Categories { get; set; }
+            public Dictionary<string, string> Extras { get; set; }
+        }
+
+        private static void Save()
+        {
+            var saved = Alarms.Select(alarm => new Saved
+            {
+                Type = alarm.Type, TriggerAtMillis = alarm.TriggerAtMillis, IntervalMillis = alarm.IntervalMillis, Repeating = alarm.Repeating,
+                Kind = alarm.Operation.Kind, RequestCode = alarm.Operation.RequestCode, Flags = alarm.Operation.Flags,
+                Action = alarm.Operation.Intent.Action, Data = alarm.Operation.Intent.Data?.ToString(),
+                Component = alarm.Operation.Intent.ComponentType?.AssemblyQualifiedName, IntentFlags = alarm.Operation.Intent.Flags,
+                Categories = alarm.Operation.Intent.Categories.ToList(),
+                Extras = alarm.Operation.Intent.Extras?.KeySet().ToDictionary(key => key, key => alarm.Operation.Intent.GetStringExtra(key)) ?? new Dictionary<string, string>()
+            });
+            Directory.CreateDirectory(Path.GetDirectoryName(StorePath));
+            File.WriteAllText(StorePath, JsonSerializer.Serialize(saved));
+        }
+
+        private static List<ScheduledAlarm> Load()
+        {
+            if (!File.Exists(StorePath))
+            {
+                return new List<ScheduledAlarm>();
+            }
+            return JsonSerializer.Deserialize<List<Saved>>(File.ReadAllText(StorePath)).Select(saved =>
+            {
+                var intent = new Intent(saved.Action)
+                {
+                    Data = saved.Data == null ? null : Android.Net.Uri.Parse(saved.Data),
+                    ComponentType = saved.Component == null ? null : System.Type.GetType(saved.Component),
+                    Flags = saved.IntentFlags
+                };
+                saved.Categories.ForEach(category => intent.AddCategory(category));
+                foreach (var extra in saved.Extras)
+                {
+                    intent.PutExtra(extra.Key, extra.Value);
+                }
+                var operation = PendingIntent.Get(saved.Kind, saved.RequestCode, intent, saved.Flags);
+                return new ScheduledAlarm(saved.Type, saved.TriggerAtMillis, saved.IntervalMillis, saved.Repeating, operation);
+            }).ToList();
         }
     }
 

@@ -53,8 +53,32 @@ namespace FormsHeadless
             public readonly HashSet<string> Functions = new HashSet<string>();
         }
 
-        /// <summary>The phone's one cookie store (Android's CookieManager): each WebView's own cookies join it before a request.</summary>
-        private static readonly CookieContainer Jar = new CookieContainer();
+        /// <summary>The phone's one cookie store (Android's CookieManager): each WebView's own cookies join it before a request.
+        /// As Android's, it is kept between the app's starts: in cookies.json in the phone's folder ($JALVORIA_SETTINGS_DIR).</summary>
+        private static readonly CookieContainer Jar = LoadCookies();
+
+        private static string CookieFile => Path.Combine(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
+            ? Path.Combine(Path.GetTempPath(), "jalvoria-settings") : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"), "cookies.json");
+
+        private static CookieContainer LoadCookies()
+        {
+            var jar = new CookieContainer();
+            foreach (var c in File.Exists(CookieFile) ? System.Text.Json.JsonSerializer.Deserialize<string[][]>(File.ReadAllText(CookieFile)) : new string[0][])
+            {
+                jar.Add(new Cookie(c[0], c[1], c[2], c[3]) { Expires = DateTime.Parse(c[4], null, System.Globalization.DateTimeStyles.RoundtripKind) });
+            }
+            return jar;
+        }
+
+        private static void SaveCookies()
+        {
+            lock (Jar)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(CookieFile));
+                File.WriteAllText(CookieFile, System.Text.Json.JsonSerializer.Serialize(Jar.GetAllCookies().Where(c => !c.Expired)
+                    .Select(c => new[] { c.Name, c.Value, c.Path, c.Domain, c.Expires.ToString("o") })));
+            }
+        }
 
         private static readonly ConditionalWeakTable<WebView, Page> Pages = new ConditionalWeakTable<WebView, Page>();
 
@@ -247,6 +271,7 @@ namespace FormsHeadless
             if (Property(web, "Cookies", typeof(CookieContainer))?.GetValue(web) is CookieContainer own)
             {
                 Jar.Add(own.GetAllCookies());
+                SaveCookies();
             }
             var cookies = Jar;
             for (int hop = 0; hop < 10; hop++)
@@ -269,6 +294,7 @@ namespace FormsHeadless
                             try
                             {
                                 cookies.SetCookies(address, setCookie);
+                                SaveCookies();
                             }
                             catch (CookieException)
                             {
