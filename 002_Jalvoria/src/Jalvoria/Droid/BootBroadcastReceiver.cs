@@ -130,6 +130,51 @@ namespace Jalvoria.Droid
                             break;
                         case NotificationTypes.UserConditionReminder:
                             break;
+                        case NotificationTypes.NoConditionAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionAddedReminder);
+                            break;
+                        case NotificationTypes.NoConditionSeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionSeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoConditionRelatedTrackerUpdated:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionRelatedTrackerUpdatedReminder);
+                            break;
+                        case NotificationTypes.NoTreatmentAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoTreatmentAddedReminder);
+                            break;
+                        case NotificationTypes.NoTreatmentEffectivenessAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoTreatmentEffectivenessAddedReminder);
+                            break;
+                        case NotificationTypes.NoAllergyAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoAllergyAddedReminder);
+                            break;
+                        case NotificationTypes.NoAllergySeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoAllergySeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoSymptomAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSymptomAddedReminder);
+                            break;
+                        case NotificationTypes.NoSymptomSeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSymptomSeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoSideEffectAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSideEffectAddedReminder);
+                            break;
+                        case NotificationTypes.AppointmentConfirmation:
+                            resultIntent.SetAction(Core.Helpers.Settings.AppointmentConfirmationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
+                            break;
+                        case NotificationTypes.AppointmentConditionAssociation:
+                            resultIntent.SetAction(Core.Helpers.Settings.AppointmentConditionAssociationReminder);
+                            break;
+                        case NotificationTypes.ProcedureConfirmation:
+                            resultIntent.SetAction(Core.Helpers.Settings.ProcedureConfirmationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
+                            break;
+                        case NotificationTypes.ProcedureConditionAssociation:
+                            resultIntent.SetAction(Core.Helpers.Settings.ProcedureConditionAssociationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
+                            break;
                     }
 
                     stackBuilder.AddNextIntent(resultIntent);

@@ -632,16 +632,16 @@ namespace Jalvoria.Droid
                 Settings.LocalNotificationDetailPage = Settings.NoSideEffectAddedReminder;
 
             else if (intent.Action.Contains(Settings.AppointmentConfirmationReminder))
-                Settings.LocalNotificationDetailPage = Settings.AppointmentConfirmationReminder;
+                Settings.LocalNotificationDetailPage = $"{Settings.AppointmentConfirmationReminder}?{intent.GetStringExtra("recordId") ?? string.Empty}?";
 
             else if (intent.Action.Contains(Settings.AppointmentConditionAssociationReminder))
                 Settings.LocalNotificationDetailPage = Settings.AppointmentConditionAssociationReminder;
 
             else if (intent.Action.Contains(Settings.ProcedureConfirmationReminder))
-                Settings.LocalNotificationDetailPage = Settings.ProcedureConfirmationReminder;
+                Settings.LocalNotificationDetailPage = $"{Settings.ProcedureConfirmationReminder}?{intent.GetStringExtra("recordId") ?? string.Empty}?";
 
             else if (intent.Action.Contains(Settings.ProcedureConditionAssociationReminder))
-                Settings.LocalNotificationDetailPage = Settings.ProcedureConditionAssociationReminder;
+                Settings.LocalNotificationDetailPage = $"{Settings.ProcedureConditionAssociationReminder}?{intent.GetStringExtra("recordId") ?? string.Empty}?";
 
             else if (intent.Action == "Take")
             {
