@@ -38,17 +38,21 @@ namespace Xamarin.Forms
         [Obsolete("Context is obsolete as of version 2.5. Please use a local context instead.")]
         public static Context Context { get; private set; }
 
-        /// <summary>Sets up the headless platform once, with the activity's assembly for the DependencyService.</summary>
-        public static void Init(global::Android.App.Activity activity, Bundle bundle)
+        /// <summary>Sets up the headless platform once, its DependencyService scanning the loaded assemblies as Forms
+        /// does (a receiver may call it with the application's context); an activity's call makes its WebView renderers.</summary>
+        public static void Init(Context activity, Bundle bundle)
         {
 #pragma warning disable CS0618
             Context = activity;
 #pragma warning restore CS0618
             if (!IsInitialized)
             {
-                HeadlessPlatform.Init(activity.GetType().Assembly);
-                Platform.Android.WebViewRenderer.Register(activity);
+                HeadlessPlatform.Init(AppDomain.CurrentDomain.GetAssemblies());
                 IsInitialized = true;
+            }
+            if (activity is global::Android.App.Activity current)
+            {
+                Platform.Android.WebViewRenderer.Register(current);
             }
         }
     }

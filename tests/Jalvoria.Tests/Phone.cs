@@ -11,9 +11,10 @@ using Microsoft.AspNetCore.Builder;
 namespace Jalvoria.Tests
 {
     /// <summary>
-    /// The app as a person runs it: the back end's stand-in in this process on a free loopback port,
-    /// and the launcher (stubs/AndroidHost) in its own process, with a new phone's settings folder,
-    /// driven line by line as from the keyboard.
+    /// The app as a person runs it: the back end's stand-in in this process on a free loopback port
+    /// (or, with ownBackEnd, the one the launcher starts, as from the README), and the launcher
+    /// (stubs/AndroidHost) in its own process, with a new phone's settings folder, driven line by line
+    /// as from the keyboard.
     /// </summary>
     public sealed class Phone : IDisposable
     {
@@ -24,10 +25,13 @@ namespace Jalvoria.Tests
         public ApiStore Store { get; }
         public string Screen { get; private set; }
 
-        public Phone(IDictionary<string, string> environment = null)
+        public Phone(IDictionary<string, string> environment = null, bool ownBackEnd = false)
         {
-            Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
-            Store = JalvoriaApiServer.StoreOf(Api);
+            if (!ownBackEnd)
+            {
+                Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
+                Store = JalvoriaApiServer.StoreOf(Api);
+            }
             Launch(environment);
         }
 
@@ -42,8 +46,11 @@ namespace Jalvoria.Tests
                 UseShellExecute = false,
             };
             start.ArgumentList.Add(typeof(AndroidHost.Program).Assembly.Location);
-            start.ArgumentList.Add("--api");
-            start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
+            if (Api != null)
+            {
+                start.ArgumentList.Add("--api");
+                start.ArgumentList.Add(System.Linq.Enumerable.First(Api.Urls).TrimEnd('/'));
+            }
             start.Environment["JALVORIA_SETTINGS_DIR"] = _settings;
             foreach (var variable in environment ?? new Dictionary<string, string>())
             {
@@ -139,8 +146,8 @@ namespace Jalvoria.Tests
             catch (InvalidOperationException)
             {
             }
-            Api.StopAsync().GetAwaiter().GetResult();
-            Api.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            Api?.StopAsync().GetAwaiter().GetResult();
+            Api?.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Directory.Delete(_settings, true);
         }
 

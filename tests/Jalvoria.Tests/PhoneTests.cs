@@ -75,13 +75,16 @@ namespace Jalvoria.Tests
         [Fact]
         public void O07_AfterARebootTheRemindersAreScheduledAgain()
         {
-            using var phone = ReminderTests.AtHome();
-            phone.User().ReminderSettings.Add(ReminderTests.DailyReminder());
+            using var phone = ReminderTests.AtHome(u => u.ReminderSettings.Add(ReminderTests.DailyReminder()));
+            phone.User().ReminderSettings[0]["times"] = "08:00:00";
 
-            phone.Do("boot");
-            phone.WaitUntil(() => phone.Do("alarms").Contains("19:00 every 1.00:00:00"));
+            // The restart clears the phone's alarms and the boot receiver runs before the app is opened.
+            Assert.Contains("(no page)", phone.Do("boot"));
+            phone.WaitUntil(() => phone.Do("alarms").Contains("08:00 every 1.00:00:00"));
 
-            Assert.Contains("19:00 every 1.00:00:00", phone.Screen);
+            Assert.Contains("08:00 every 1.00:00:00", phone.Screen);
+            Assert.DoesNotContain("19:00", phone.Screen);
+            Assert.Contains("TrackerViewStringTitle", phone.Do("resume"));
         }
 
         [Fact]

@@ -156,17 +156,19 @@ namespace Jalvoria.Tests
         [Fact]
         public void N10_TappingANudgeOpensTheFormItAsksFor()
         {
-            using var phone = AtHome(u => u.Notifications.Add(new JsonObject
-            {
-                ["id"] = "nudge-1", ["notificationType"] = 27, ["title"] = "Add your condition", ["description"] = "Which condition is this medicine for?",
-                ["interval"] = 1, ["intervalUnit"] = 1, ["repeat"] = true, ["notificationDateTime"] = "2024-01-01T10:00:00", ["repeatUntilDate"] = "2099-12-31T00:00:00",
-                ["recordId"] = string.Empty
-            }));
+            using var phone = new Phone();
+            var procedure = RecordTypes.Save(phone.Store, phone.User(), "procedures", new JsonObject { ["procedureName"] = "Knee scan" });
+            phone.GoHome();
+            Assert.Contains("back end: 200", phone.Do("nudge 18 " + procedure.Str("id")));
+            phone.Tap("NavigationStringMore");
+            phone.TapItem("NavigationStringResetReminders");
+            phone.Do("answer StringSetReminders");
             phone.Do("fire 1");
 
             var screen = phone.Do("tap-notification 1");
 
-            Assert.Contains("(AddConditionView)", screen);
+            Assert.Contains("(AddProcedureView)", screen);
+            Assert.Contains("Knee scan", screen);
         }
 
         [Fact]

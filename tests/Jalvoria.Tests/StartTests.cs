@@ -158,11 +158,11 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.GoHome();
-            phone.Store.MaintenanceMode = true;
+            phone.Do("maintenance on");
 
             Assert.Contains("(MaintenanceView)", phone.Tap("NavigationStringMore"));
 
-            phone.Store.MaintenanceMode = false;
+            phone.Do("maintenance off");
             Assert.Contains("TrackerViewStringTitle", phone.Tap("ButtonRetry"));
         }
 
@@ -374,5 +374,30 @@ namespace Jalvoria.Tests
         }
 
         #endregion
+
+        [Fact]
+        public void ASecondStartKeepsTheBackEndsStoreAndThePhonesAlarmsAndCookies()
+        {
+            using var phone = new Phone(ownBackEnd: true);
+            phone.GoHome();
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringMedicines");
+            phone.Tap("button: ");
+            phone.Type("web field \"Medicine name\"", "Aspirin");
+            phone.Type("web field \"Reminder time\"", "08:30");
+            phone.Tap("ButtonSave");
+            phone.WaitUntil(() => phone.Do("alarms").Contains(" 08:30"));
+
+            // Offline the app reaches no back end, while the phone still holds the reminder's alarm.
+            Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
+            Assert.Contains(" 08:30", phone.Do("alarms"));
+
+            Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
+            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringMedicines");
+            Assert.Contains("web field \"Medicine name\": Aspirin", phone.Tap("Aspirin"));
+        }
     }
 }

@@ -36,6 +36,13 @@ namespace Jalvoria.Droid
                 {
                     var notificationIntent = new Intent(context, typeof(MainActivity));
                     context.StartService(notificationIntent);
+                    if (Xamarin.Forms.Application.Current == null)
+                    {
+                        // After a restart no App has run in this process: build what ResetAll resolves, as App.InitApp does.
+                        Forms.Init(context, null);
+                        Core.GlobalSetting.Instance.BaseEndpoint = Core.Helpers.Settings.UrlBase;
+                        Core.ViewModels.Base.ViewModelLocator.RegisterDependencies(Core.Helpers.Settings.UseMocks);
+                    }
                     Task.Run(async () =>
                     {
                         await Core.LocalReminder.ResetAll();
