@@ -1,11 +1,14 @@
 // Stands in for Android's alarm and notification services and pending intents (Android.App). They
 // keep what the app gives them, for the launcher to play the OS: AlarmManager.Scheduled lists the
-// alarms and Fire/FireDue deliver their pending intents; NotificationManager.Posted lists the
-// notifications shown (with the notification permission only) and Tap/TapAction send their intents, as the
-// notification shade does.
+// alarms and Fire delivers their pending intents; the alarms are kept while the phone runs, whether the
+// app runs or not (alarms.json in the phone's folder, $JALVORIA_SETTINGS_DIR), until the phone restarts;
+// NotificationManager.Posted lists the notifications shown (with the notification permission only) and Tap
+// sends their intents, as the notification shade does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Android.Content;
 using Android.Runtime;
 
@@ -75,7 +78,7 @@ namespace Android.App
             return Get(PendingIntentKind.Service, requestCode, intent, flags);
         }
 
-        private static PendingIntent Get(PendingIntentKind kind, int requestCode, Intent intent, PendingIntentFlags flags)
+        internal static PendingIntent Get(PendingIntentKind kind, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             lock (Live)
             {
@@ -173,13 +176,12 @@ namespace Android.App
 
     public sealed class ScheduledAlarm
     {
-        internal ScheduledAlarm(AlarmType type, long triggerAtMillis, long intervalMillis, bool repeating, bool exact, PendingIntent operation)
+        internal ScheduledAlarm(AlarmType type, long triggerAtMillis, long intervalMillis, bool repeating, PendingIntent operation)
         {
             Type = type;
             TriggerAtMillis = triggerAtMillis;
             IntervalMillis = intervalMillis;
             Repeating = repeating;
-            Exact = exact;
             Operation = operation;
         }
 
@@ -191,8 +193,6 @@ namespace Android.App
         public long IntervalMillis { get; }
 
         public bool Repeating { get; }
-
-        public bool Exact { get; }
 
         public PendingIntent Operation { get; }
 
@@ -213,7 +213,13 @@ namespace Android.App
         /// <summary>The shortest period of a repeating alarm; a shorter one repeats after a minute.</summary>
         private const long MinimumIntervalMillis = 60000;
 
-        private static readonly List<ScheduledAlarm> Alarms = new List<ScheduledAlarm>();
+        private static readonly string StorePath = Path.Combine(
+            string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
+                ? Path.Combine(Path.GetTempPath(), "jalvoria-settings")
+                : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"),
+            "alarms.json");
+
+        private static readonly List<ScheduledAlarm> Alarms = Load();
 
         internal static readonly AlarmManager Instance = new AlarmManager();
 
@@ -235,27 +241,27 @@ namespace Android.App
 
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, false, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, 0, false, operation));
         }
 
         public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, true, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, operation));
         }
 
         public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
-            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, false, operation));
+            Add(new ScheduledAlarm(type, triggerAtMillis, intervalMillis, true, operation));
         }
 
         /// <summary>Removes every alarm whose pending intent is the same request as operation.</summary>
@@ -264,6 +270,7 @@ namespace Android.App
             lock (Alarms)
             {
                 Alarms.RemoveAll(alarm => alarm.Operation.Matches(operation));
+                Save();
             }
         }
 
@@ -278,6 +285,7 @@ namespace Android.App
             {
                 Alarms.RemoveAll(set => set.Operation.Matches(alarm.Operation));
                 Alarms.Add(alarm);
+                Save();
             }
         }
 
@@ -307,6 +315,7 @@ namespace Android.App
                 {
                     Alarms.Remove(alarm);
                 }
+                Save();
             }
             if (alarm.Operation.IsCancelled)
             {
@@ -316,10 +325,71 @@ namespace Android.App
             return true;
         }
 
-        /// <summary>Fires, soonest first, every alarm whose time has come; returns how many were sent.</summary>
-        public static int FireDue()
+        /// <summary>The phone restarts: Android keeps no alarm across a restart.</summary>
+        public static void Restart()
         {
-            return Scheduled.Where(alarm => alarm.TriggerAtMillis <= alarm.Now).Count(Fire);
+            lock (Alarms)
+            {
+                Alarms.Clear();
+                Save();
+            }
+        }
+
+        /// <summary>An alarm as kept in alarms.json: its time and its pending intent's request and intent.</summary>
+        private sealed class Saved
+        {
+            public AlarmType Type { get; set; }
+            public long TriggerAtMillis { get; set; }
+            public long IntervalMillis { get; set; }
+            public bool Repeating { get; set; }
+            public PendingIntentKind Kind { get; set; }
+            public int RequestCode { get; set; }
+            public PendingIntentFlags Flags { get; set; }
+            public string Action { get; set; }
+            public string Data { get; set; }
+            public string Component { get; set; }
+            public ActivityFlags IntentFlags { get; set; }
+            public List<string> Categories { get; set; }
+            public Dictionary<string, string> Extras { get; set; }
+        }
+
+        private static void Save()
+        {
+            var saved = Alarms.Select(alarm => new Saved
+            {
+                Type = alarm.Type, TriggerAtMillis = alarm.TriggerAtMillis, IntervalMillis = alarm.IntervalMillis, Repeating = alarm.Repeating,
+                Kind = alarm.Operation.Kind, RequestCode = alarm.Operation.RequestCode, Flags = alarm.Operation.Flags,
+                Action = alarm.Operation.Intent.Action, Data = alarm.Operation.Intent.Data?.ToString(),
+                Component = alarm.Operation.Intent.ComponentType?.AssemblyQualifiedName, IntentFlags = alarm.Operation.Intent.Flags,
+                Categories = alarm.Operation.Intent.Categories.ToList(),
+                Extras = alarm.Operation.Intent.Extras?.KeySet().ToDictionary(key => key, key => alarm.Operation.Intent.GetStringExtra(key)) ?? new Dictionary<string, string>()
+            });
+            Directory.CreateDirectory(Path.GetDirectoryName(StorePath));
+            File.WriteAllText(StorePath, JsonSerializer.Serialize(saved));
+        }
+
+        private static List<ScheduledAlarm> Load()
+        {
+            if (!File.Exists(StorePath))
+            {
+                return new List<ScheduledAlarm>();
+            }
+            return JsonSerializer.Deserialize<List<Saved>>(File.ReadAllText(StorePath)).Select(saved =>
+            {
+                var intent = new Intent(saved.Action)
+                {
+                    Data = saved.Data == null ? null : Android.Net.Uri.Parse(saved.Data),
+                    ComponentType = saved.Component == null ? null : System.Type.GetType(saved.Component),
+                    Flags = saved.IntentFlags
+                };
+                saved.Categories.ForEach(category => intent.AddCategory(category));
+                foreach (var extra in saved.Extras)
+                {
+                    intent.PutExtra(extra.Key, extra.Value);
+                }
+                var operation = PendingIntent.Get(saved.Kind, saved.RequestCode, intent, saved.Flags);
+                return new ScheduledAlarm(saved.Type, saved.TriggerAtMillis, saved.IntervalMillis, saved.Repeating, operation);
+            }).ToList();
         }
     }
 
@@ -371,22 +441,16 @@ namespace Android.App
 
         public NotificationVisibility LockscreenVisibility { get; set; }
 
-        public bool ShouldVibrate { get; private set; }
-
-        public bool ShouldShowLights { get; private set; }
-
         public Android.Net.Uri Sound { get; private set; }
 
         public Android.Media.AudioAttributes AudioAttributes { get; private set; }
 
         public void EnableVibration(bool vibration)
         {
-            ShouldVibrate = vibration;
         }
 
         public void EnableLights(bool lights)
         {
-            ShouldShowLights = lights;
         }
 
         public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes)
@@ -449,21 +513,18 @@ namespace Android.App
         }
     }
 
-    /// <summary>A notification shown in the shade: its id, the notification and when it was posted.</summary>
+    /// <summary>A notification shown in the shade: its id and the notification.</summary>
     public sealed class StatusBarNotification
     {
         internal StatusBarNotification(int id, Notification notification)
         {
             Id = id;
             Notification = notification;
-            PostTime = Java.Lang.JavaSystem.CurrentTimeMillis();
         }
 
         public int Id { get; }
 
         public Notification Notification { get; }
-
-        public long PostTime { get; }
 
         public override string ToString()
         {
@@ -472,11 +533,10 @@ namespace Android.App
         }
     }
 
-    /// <summary>The notification service: the channels created and the notifications shown.</summary>
+    /// <summary>The notification service: the notifications shown.</summary>
     public class NotificationManager : Java.Lang.Object
     {
         private static readonly List<StatusBarNotification> Shown = new List<StatusBarNotification>();
-        private static readonly List<NotificationChannel> CreatedChannels = new List<NotificationChannel>();
 
         internal static readonly NotificationManager Instance = new NotificationManager();
 
@@ -496,38 +556,13 @@ namespace Android.App
             }
         }
 
-        public static IReadOnlyList<NotificationChannel> Channels
-        {
-            get
-            {
-                lock (CreatedChannels)
-                {
-                    return CreatedChannels.ToArray();
-                }
-            }
-        }
-
         public static NotificationManager FromContext(Context context)
         {
             return (NotificationManager)context.GetSystemService(Context.NotificationService);
         }
 
-        /// <summary>Creating a channel again changes only its name and description.</summary>
         public void CreateNotificationChannel(NotificationChannel channel)
         {
-            lock (CreatedChannels)
-            {
-                var existing = CreatedChannels.FirstOrDefault(created => created.Id == channel.Id);
-                if (existing == null)
-                {
-                    CreatedChannels.Add(channel);
-                }
-                else
-                {
-                    existing.Name = channel.Name;
-                    existing.Description = channel.Description;
-                }
-            }
         }
 
         /// <summary>Shows the notification, when the app holds the notification permission (Android 13); one shown
@@ -578,17 +613,6 @@ namespace Android.App
                 Instance.Cancel(id);
             }
             return Send(shown.Notification.ContentIntent);
-        }
-
-        /// <summary>The person taps the notification's action button at that index (0 first).</summary>
-        public static bool TapAction(int id, int actionIndex)
-        {
-            var shown = Posted.FirstOrDefault(posted => posted.Id == id);
-            if (shown == null || actionIndex < 0 || actionIndex >= shown.Notification.Actions.Count)
-            {
-                return false;
-            }
-            return Send(shown.Notification.Actions[actionIndex].ActionIntent);
         }
 
         private static bool Send(PendingIntent intent)

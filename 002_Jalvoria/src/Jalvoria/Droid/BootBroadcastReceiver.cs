@@ -36,6 +36,13 @@ namespace Jalvoria.Droid
                 {
                     var notificationIntent = new Intent(context, typeof(MainActivity));
                     context.StartService(notificationIntent);
+                    if (Xamarin.Forms.Application.Current == null)
+                    {
+                        // After a restart no App has run in this process: build what ResetAll resolves, as App.InitApp does.
+                        Forms.Init(context, null);
+                        Core.GlobalSetting.Instance.BaseEndpoint = Core.Helpers.Settings.UrlBase;
+                        Core.ViewModels.Base.ViewModelLocator.RegisterDependencies(Core.Helpers.Settings.UseMocks);
+                    }
                     Task.Run(async () =>
                     {
                         await Core.LocalReminder.ResetAll();
@@ -129,6 +136,51 @@ namespace Jalvoria.Droid
                             resultIntent.PutExtras(bundleLabtest);
                             break;
                         case NotificationTypes.UserConditionReminder:
+                            break;
+                        case NotificationTypes.NoConditionAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionAddedReminder);
+                            break;
+                        case NotificationTypes.NoConditionSeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionSeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoConditionRelatedTrackerUpdated:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoConditionRelatedTrackerUpdatedReminder);
+                            break;
+                        case NotificationTypes.NoTreatmentAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoTreatmentAddedReminder);
+                            break;
+                        case NotificationTypes.NoTreatmentEffectivenessAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoTreatmentEffectivenessAddedReminder);
+                            break;
+                        case NotificationTypes.NoAllergyAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoAllergyAddedReminder);
+                            break;
+                        case NotificationTypes.NoAllergySeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoAllergySeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoSymptomAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSymptomAddedReminder);
+                            break;
+                        case NotificationTypes.NoSymptomSeverityAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSymptomSeverityAddedReminder);
+                            break;
+                        case NotificationTypes.NoSideEffectAdded:
+                            resultIntent.SetAction(Core.Helpers.Settings.NoSideEffectAddedReminder);
+                            break;
+                        case NotificationTypes.AppointmentConfirmation:
+                            resultIntent.SetAction(Core.Helpers.Settings.AppointmentConfirmationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
+                            break;
+                        case NotificationTypes.AppointmentConditionAssociation:
+                            resultIntent.SetAction(Core.Helpers.Settings.AppointmentConditionAssociationReminder);
+                            break;
+                        case NotificationTypes.ProcedureConfirmation:
+                            resultIntent.SetAction(Core.Helpers.Settings.ProcedureConfirmationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
+                            break;
+                        case NotificationTypes.ProcedureConditionAssociation:
+                            resultIntent.SetAction(Core.Helpers.Settings.ProcedureConditionAssociationReminder);
+                            resultIntent.PutExtra("recordId", notification.RecordId);
                             break;
                     }
 
