@@ -81,7 +81,7 @@ namespace Jalvoria.Core
         private string _androidClientSecret = Settings.GlobalSettingsAndroidClientSecret;
         public double AppVersion = 1;
         public AppIdentifiers AppIdentifier = AppIdentifiers.StudyApp;
-        private string _playStoreUrl = @"https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID";
+        private string _playStoreUrl = @"https://play.google.com/store/apps/details?id=com.jalvoria.droid";
         private string _appStoreUrl = @"https://apps.apple.com/gb/app/researchapp-join-a-study/idYOUR_APP_STORE_ID";
 
         private string _baseEndpoint;

@@ -24,6 +24,10 @@ namespace Jalvoria.Tests
         public ApiStore Store { get; }
         public string Screen { get; private set; }
 
+        /// <summary>What the app and the phone wrote to the log (the launcher's standard error), as logcat keeps it.</summary>
+        public string Log { get { lock (_log) return _log.ToString(); } }
+        readonly StringBuilder _log = new StringBuilder();
+
         public Phone(IDictionary<string, string> environment = null)
         {
             Api = JalvoriaApiServer.StartAsync().GetAwaiter().GetResult();
@@ -50,7 +54,7 @@ namespace Jalvoria.Tests
                 start.Environment[variable.Key] = variable.Value;
             }
             _process = Process.Start(start);
-            _process.ErrorDataReceived += (s, e) => { };
+            _process.ErrorDataReceived += (s, e) => { lock (_log) _log.AppendLine(e.Data); };
             _process.BeginErrorReadLine();
             return Screen = ReadScreen();
         }

@@ -173,6 +173,9 @@ namespace Jalvoria.Tests
             phone.GoHome();
 
             Assert.Contains("(UpdateAppView)", phone.Relaunch("JALVORIA_STORE_VERSION=99.0"));
+            phone.Tap("button: ButtonUpdate");
+            phone.WaitUntil(() => phone.Log.Contains("Launcher opens"));
+            Assert.Contains("Launcher opens https://play.google.com/store/apps/details?id=com.jalvoria.droid" + Environment.NewLine, phone.Log);
             Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
         }
 
