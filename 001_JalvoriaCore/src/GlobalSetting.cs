@@ -186,11 +186,11 @@ namespace Jalvoria.Core
                 switch (Xamarin.Forms.Device.RuntimePlatform)
                 {
                     case Xamarin.Forms.Device.iOS:
-                        return (int)Models.Platform.Ios;
+                        return (int)AppPlatformTypes.IOS;
                     case Xamarin.Forms.Device.Android:
-                        return (int)Models.Platform.Android;
+                        return (int)AppPlatformTypes.Android;
                     default:
-                        return (int)Models.Platform.Android;
+                        return (int)AppPlatformTypes.Android;
                 }
             }
         }

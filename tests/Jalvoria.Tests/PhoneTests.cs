@@ -56,10 +56,10 @@ namespace Jalvoria.Tests
         {
             using var phone = ReminderTests.AtHome();
 
-            var hub = phone.Do("hub");
+            var tags = phone.Do("hub").Split('\n').Single(l => l.Contains("userloggedin")).Split(": ", 2)[1].Split(", ");
 
-            Assert.Contains("participant-4821", hub);
-            Assert.Contains("userloggedin", hub);
+            Assert.Contains("participant-4821", tags);
+            Assert.Contains("android", tags);
         }
 
         [Fact]
