@@ -331,7 +331,7 @@ namespace Jalvoria.Core
             else if (query.Contains("/profile/".ToLower()))
             {
                 IsReferralLink = true;
-                string username = query.ToLower().Replace("/profile/", string.Empty)
+                string username = query.Substring(query.IndexOf("/profile/") + "/profile/".Length)
                                         .Replace("\\", string.Empty)
                                         .Replace("/", string.Empty)
                                         .Replace("/", string.Empty);

@@ -28,9 +28,10 @@ namespace Jalvoria.Tests
         {
             using var phone = ReminderTests.AtHome();
 
-            var screen = phone.Do("link https://app.studyportal.example/studyapp/Pages/ManageEmailSettings.aspx");
+            var screen = phone.Do("link https://app.studyportal.example/studyapp/profile/alex.morgan");
 
-            Assert.Contains("(EmailSettingView) (modal)", screen);
+            Assert.Contains("(MyProfileView) (modal)", screen);
+            Assert.Contains("web text: Alex Morgan", screen);
         }
 
         [Fact]
