@@ -131,6 +131,10 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(CustomLinksView)", screen);
             Assert.Contains("/Mobile/Study/About.aspx", screen);
+
+            screen = phone.Tap("label (tap): ");
+            Assert.Contains("(MoreMenuView)", screen);
+            Assert.Contains("tap: About the study", screen);
         }
 
         [Fact]

@@ -170,6 +170,15 @@ namespace Jalvoria.Core.Controls
 				_clicked = true;
 
 				var navigationService = ViewModelLocator.Resolve<INavigationService>();
+
+				if (navigationService.CurrentModalPageViewModel == BindingContext)
+				{
+					await navigationService.RemoveModalAsync();
+				}
+				else
+				{
+					await navigationService.RemoveCurrentFromBackStackAsync();
+				}
 			}
 			catch (Exception ex)
 			{
