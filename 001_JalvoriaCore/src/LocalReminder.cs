@@ -64,6 +64,10 @@ namespace Jalvoria.Core
             #region Reminder
 
             DependencyService.Get<ILocalNotificationService>().CancelAllNotifications();
+            foreach (var notificationId in await reminderService.GetDeviceNotificationIds() ?? new List<NotificationId>())
+            {
+                CancelLocalNotification(notificationId.DeviceNotificationId);
+            }
             await reminderService.DeleteAllDeviceNotifications();
 
             #endregion

@@ -64,14 +64,18 @@ namespace Jalvoria.Tests
         [Fact]
         public void N03_ResetRemindersSchedulesWhatTheBackEndHolds()
         {
-            using var phone = AtHome();
-            phone.User().ReminderSettings.Add(DailyReminder());
+            using var phone = AtHome(u => u.ReminderSettings.Add(DailyReminder()));
+            var morning = DailyReminder("rs-morning");
+            morning["times"] = "07:00:00";
+            phone.User().ReminderSettings[0] = morning;
 
             phone.Tap("NavigationStringMore");
             phone.TapItem("NavigationStringResetReminders");
             phone.Do("answer StringSetReminders");
 
-            Assert.Contains("19:00 every 1.00:00:00", phone.Do("alarms"));
+            var alarms = phone.Do("alarms");
+            Assert.Contains("07:00 every 1.00:00:00", alarms);
+            Assert.DoesNotContain("19:00", alarms);
             Assert.Single(phone.Store.DeviceNotifications.Values.Single());
         }
 

@@ -100,12 +100,13 @@ namespace Jalvoria.Tests
         [Fact]
         public void S14_LogOutFromTheMoreMenu()
         {
-            using var phone = new Phone();
-            phone.GoHome();
+            using var phone = ReminderTests.AtHome(u => u.ReminderSettings.Add(ReminderTests.DailyReminder()));
             phone.Tap("NavigationStringMore");
 
             var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
             Assert.Contains("(TokenLoginView)", phone.Do("tap " + logout.Substring(1, logout.IndexOf(']') - 1)));
+            Assert.Contains("(none)", phone.Do("alarms"));
+            Assert.Empty(phone.Store.DeviceNotifications.Values.Single());
             Assert.Contains("(TokenLoginView)", phone.Relaunch());
         }
 

@@ -173,8 +173,8 @@ namespace Jalvoria.Core.ViewModels.Users
         {
             if (navigationData is string && (string)navigationData == Consts.Logout)
             {
-                LoginHelper.Logout();
                 await LocalReminder.DeleteAll();/*Delete all the local reminders on logout*/
+                LoginHelper.Logout();
             }
             /*Read the username and password from the user registration error if UserRegistrationError instance is passed as navigation data*/
             if (navigationData is UserRegistrationError)

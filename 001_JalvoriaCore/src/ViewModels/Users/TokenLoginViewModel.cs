@@ -4,7 +4,7 @@
  * and LoginHelper.SignIn authorises that username with the study ID, which also checks the consents
  * and starts the main navigation. The token is kept in GlobalSetting.UserLoginToken before SignIn
  * runs, so the study welcome screen can tell a new login from the one it was last closed for.
- * Opened with Consts.Logout it first signs the current user out and deletes the local reminders.
+ * Opened with Consts.Logout it first deletes the local reminders and signs the current user out.
  * A failed login shows the message for the error code LoginHelper reports.
  */
 using Jalvoria.Core.Helpers;
@@ -99,8 +99,8 @@ namespace Jalvoria.Core.ViewModels.Users
         {
             if (navigationData is string && (string)navigationData == Consts.Logout)
             {
-                LoginHelper.Logout();
                 await LocalReminder.DeleteAll();
+                LoginHelper.Logout();
             }
 
             LoaderPageSource = _loaderPageUrl + "?dc=true&token=" + Guid.NewGuid().ToString();
