@@ -239,20 +239,35 @@ namespace Jalvoria.Tests
             File.WriteAllBytes(Path.Combine(media, "scale.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
             using var phone = Home.Open(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
             OpenEntry(phone, "Body measurements", "Weight");
+            phone.Type("web field \"Reading kg\"", "72.5");
 
+            AddPhoto(phone, "(TrackerEntryView)");
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, Assert.Single(phone.Store.Files.Values));
+            phone.Tap("button: ButtonSave");
+            phone.WaitFor("(TrackerView)");
+
+            // The saved entry, opened from History (a modal above the entry page), loses its photo and gets another.
+            phone.Tap("tap: Weight");
+            phone.Do("tap " + (phone.Find("button: StringNew") + 1));
+            phone.Tap("StringHistory");
+            phone.Tap("web link: " + DateTime.Today.ToString("yyyy-MM-dd") + " 72.5 kg");
+            Assert.Contains("(DeleteTrackerImageView)", phone.Tap("web link: Photo"));
+            phone.Do("tap " + (phone.Find("button: ButtonCancel") - 1));
+            Assert.DoesNotContain("web link: Photo", phone.WaitFor("(TrackerHistoryView)"));
+            Assert.Empty(phone.Store.Files);
+            AddPhoto(phone, "(TrackerHistoryView)");
+        }
+
+        /// <summary>Adds the gallery's photo from the entry form open in the view given; the form shows it.</summary>
+        static void AddPhoto(Phone phone, string view)
+        {
             Assert.Contains("(UploadTrackerImageView)", phone.Tap("web link: Add a photo"));
             phone.Tap("StringChooseAPhoto");
             phone.Do("answer " + phone.Screen.Split('\n').First(l => l.Contains("StringGallery")).Split(':')[0].Replace("answer", "").Trim());
             Thread.Sleep(1000);
             phone.Do(string.Empty);
             phone.Tap("button: ButtonSave");
-            Assert.Contains("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
-            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, Assert.Single(phone.Store.Files.Values));
-
-            Assert.Contains("(DeleteTrackerImageView)", phone.Tap("web link: Photo"));
-            phone.Do("tap " + (phone.Find("button: ButtonCancel") - 1));
-            Assert.DoesNotContain("web link: Photo", phone.WaitFor("(TrackerEntryView)"));
-            Assert.Empty(phone.Store.Files);
+            Assert.Contains("web link: Photo", phone.WaitFor(view));
         }
 
         [Fact]

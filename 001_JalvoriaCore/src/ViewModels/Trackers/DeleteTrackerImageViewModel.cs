@@ -66,13 +66,13 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 await _trackerService.DeleteTrackerImage(TrackerImageUrl.TrimEnd(new char[] { ',' }));
                 var trackerEntryPage = NavigationService.FindViewModelFromModalBackStack<TrackerEntryViewModel>() as TrackerEntryViewModel;
                 var trackerHistoryPage = NavigationService.FindViewModelFromModalBackStack<TrackerHistoryViewModel>() as TrackerHistoryViewModel;
-                if (trackerEntryPage != null)
-                {
-                    trackerEntryPage.JsActionDeleteTrackerImageCommand.Execute(TrackerImageUrl);
-                }
-                else if (trackerHistoryPage != null)
+                if (trackerHistoryPage != null)
                 {
                     trackerHistoryPage.JsActionHistoryDeleteTrackerImageCommand.Execute(TrackerImageUrl);
+                }
+                else if (trackerEntryPage != null)
+                {
+                    trackerEntryPage.JsActionDeleteTrackerImageCommand.Execute(TrackerImageUrl);
                 }
                 await ShowSuccess();
                 await NavigationService.RemoveModalAsync();

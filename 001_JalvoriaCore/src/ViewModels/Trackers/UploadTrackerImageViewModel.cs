@@ -178,13 +178,13 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 var entryViewModel = NavigationService.FindViewModelFromModalBackStack<TrackerEntryViewModel>() as TrackerEntryViewModel;
                 var historyViewModel = NavigationService.FindViewModelFromModalBackStack<TrackerHistoryViewModel>() as TrackerHistoryViewModel;
 
-                if (entryViewModel != null)
-                {
-                    entryViewModel.JsActionLoadTrackerImageCommand.Execute(url);
-                }
-                else if (historyViewModel != null)
+                if (historyViewModel != null)
                 {
                     historyViewModel.JsActionHistoryLoadTrackerImageCommand.Execute(url);
+                }
+                else if (entryViewModel != null)
+                {
+                    entryViewModel.JsActionLoadTrackerImageCommand.Execute(url);
                 }
 
                 await ShowSuccess();
