@@ -120,10 +120,10 @@ namespace Jalvoria.Tests
         [Fact]
         public void V05_TheDeviceListAddsAndRemovesASupportedDevice()
         {
-            using var phone = OpenDevicesFromHomeMenu(string.Empty);
+            using var phone = OpenDevices(string.Empty);
 
             var screen = phone.Tap("button: DeviceListMenuViewStringTitle");
-            Assert.Contains("(DeviceListMenuView)", screen);
+            Assert.Contains("(DeviceListMenuView) (modal)", screen);
             Assert.Contains("Apple Health", screen);
             phone.Tap("Google Fit");
             phone.WaitUntil(() => phone.User().AddedDevices.Contains(GoogleFitId));

@@ -53,7 +53,7 @@ namespace Jalvoria.Core.Views.Devices
             _viewModel.IsBusy = true;
             _viewModel.IsLoaded = false;
 
-            await NavigationService.NavigateToAsync<DeviceListMenuViewModel>();
+            await NavigationService.NavigateToModalAsync<DeviceListMenuViewModel>();
             
             _viewModel.IsBusy = false;
         }
