@@ -28,9 +28,10 @@ namespace Jalvoria.Tests
         {
             using var phone = ReminderTests.AtHome();
 
-            var screen = phone.Do("link https://app.studyportal.example/studyapp/Pages/ManageEmailSettings.aspx");
+            var screen = phone.Do("link https://app.studyportal.example/studyapp/profile/alex.morgan");
 
-            Assert.Contains("(EmailSettingView) (modal)", screen);
+            Assert.Contains("(MyProfileView) (modal)", screen);
+            Assert.Contains("web text: Alex Morgan", screen);
         }
 
         [Fact]
@@ -56,10 +57,10 @@ namespace Jalvoria.Tests
         {
             using var phone = ReminderTests.AtHome();
 
-            var hub = phone.Do("hub");
+            var tags = phone.Do("hub").Split('\n').Single(l => l.Contains("userloggedin")).Split(": ", 2)[1].Split(", ");
 
-            Assert.Contains("participant-4821", hub);
-            Assert.Contains("userloggedin", hub);
+            Assert.Contains("participant-4821", tags);
+            Assert.Contains("android", tags);
         }
 
         [Fact]

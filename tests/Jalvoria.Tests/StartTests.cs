@@ -101,12 +101,13 @@ namespace Jalvoria.Tests
         [Fact]
         public void S14_LogOutFromTheMoreMenu()
         {
-            using var phone = new Phone();
-            phone.GoHome();
+            using var phone = ReminderTests.AtHome(u => u.ReminderSettings.Add(ReminderTests.DailyReminder()));
             phone.Tap("NavigationStringMore");
 
             var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
             Assert.Contains("(TokenLoginView)", phone.Do("tap " + logout.Substring(1, logout.IndexOf(']') - 1)));
+            Assert.Contains("(none)", phone.Do("alarms"));
+            Assert.Empty(phone.Store.DeviceNotifications.Values.Single());
             Assert.Contains("(TokenLoginView)", phone.Relaunch());
         }
 
@@ -174,6 +175,9 @@ namespace Jalvoria.Tests
             phone.GoHome();
 
             Assert.Contains("(UpdateAppView)", phone.Relaunch("JALVORIA_STORE_VERSION=99.0"));
+            phone.Tap("button: ButtonUpdate");
+            phone.WaitUntil(() => phone.Log.Contains("Launcher opens"));
+            Assert.Contains("Launcher opens https://play.google.com/store/apps/details?id=com.jalvoria.droid" + Environment.NewLine, phone.Log);
             Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
         }
 
