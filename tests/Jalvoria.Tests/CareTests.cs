@@ -9,17 +9,13 @@ namespace Jalvoria.Tests
     public class CareTests
     {
         const string Participant = "participant-4821";
-        const string CircleOfCareLink = "link https://app.studyportal.example/studyapp/Pages/ManageSubAccounts.aspx";
 
-        /// <summary>Logs in, passes the consents and the welcome, and opens the circle of care home
-        /// (the deep link opens it with the accounts I contribute to on top; back shows the home).</summary>
+        /// <summary>Logs in, passes the consents and the welcome, and opens the circle of care home from the burger menu.</summary>
         static Phone CircleOfCare()
         {
             var phone = new Phone();
             phone.GoHome();
-            phone.Do(CircleOfCareLink);
-            phone.Do("back");
-            Assert.Contains("(CircleOfCareHomeView)", phone.Screen);
+            Assert.Contains("(CircleOfCareHomeView)", phone.Menu("NavigationStringCareCircle"));
             return phone;
         }
 
@@ -209,7 +205,7 @@ namespace Jalvoria.Tests
 
             phone.Tap("StringSwitchAccount");
 
-            Assert.Contains("TrackerViewStringTitle", phone.Do("answer StringYes"));
+            Assert.Contains("(TodayFeedView)", phone.Do("answer StringYes"));
             Assert.Contains("\"id_sub_username\": \"sam.junior\"", System.IO.File.ReadAllText(phone.SettingsFile));
         }
 
@@ -226,7 +222,7 @@ namespace Jalvoria.Tests
             Assert.Contains("\"id_sub_username\": \"alex.morgan\"", System.IO.File.ReadAllText(phone.SettingsFile));
 
             phone.Tap("ButtonExitCarerMode");
-            Assert.Contains("TrackerViewStringTitle", phone.Do("answer StringYes"));
+            Assert.Contains("(TodayFeedView)", phone.Do("answer StringYes"));
             Assert.Contains("\"id_sub_username\": \"\"", System.IO.File.ReadAllText(phone.SettingsFile));
         }
 

@@ -27,21 +27,20 @@ namespace Jalvoria.Tests
             {
                 environment["JALVORIA_GOOGLE_ACCOUNT"] = account;
             }
-            var phone = Home.Open(environment);
+            var phone = Home.Trackers(environment);
             phone.Tap("button: ButtonAddTracker");
             phone.Tap("StringAppsAndDevices");
             return phone;
         }
 
-        /// <summary>The phone with Today as home and the legacy home menu in the footer's third slot, open on its Apps and devices entry.</summary>
+        /// <summary>The phone with the legacy home menu in the footer's third slot, open on its Apps and devices entry.</summary>
         Phone OpenDevicesFromHomeMenu(string readings)
         {
             File.WriteAllText(_fitFile, "[" + readings + "]");
             var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_GOOGLEFIT_FILE"] = _fitFile, ["JALVORIA_GOOGLE_ACCOUNT"] = "ana@example.com" });
-            phone.Store.AppSettings["footerMenuHomePage"] = "33";
             phone.Store.AppSettings["footerMenuThirdOption"] = "26";
             phone.GoHome();
-            phone.Do("tap " + (phone.Find("button: NavigationStringMore") - 1));
+            phone.Do("tap " + (phone.Find("button: NavigationTabMore") - 1));
             phone.Do("tap " + (phone.Find("NavigationStringAppsAndDevices") - 1));
             return phone;
         }
@@ -108,7 +107,7 @@ namespace Jalvoria.Tests
             }
 
             File.Delete(_fitFile);
-            using (var phone = Home.Open())
+            using (var phone = Home.Trackers())
             {
                 phone.Tap("button: ButtonAddTracker");
                 var screen = phone.Tap("StringAppsAndDevices");
@@ -135,7 +134,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void V06_AFoundDeviceIsAddedAndRemovedFromTheTrackerList()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             phone.Tap("button: ButtonAddTracker");
 
             phone.Type("search \"Search\"", "google");
@@ -150,7 +149,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void V07_TheNextStartSyncsWhatGoogleFitHoldsInTheBackground()
         {
-            using var phone = OpenDevicesFromHomeMenu(string.Empty);
+            using var phone = OpenDevices(string.Empty);
             phone.Tap("button: ButtonConnect");
             phone.Tap("button: ButtonConnect");
             phone.WaitFor("DeviceViewConnectedTitle");
@@ -181,7 +180,7 @@ namespace Jalvoria.Tests
                 Assert.Empty(phone.User().AddedDevices);
             }
 
-            using (var phone = Home.Open())
+            using (var phone = Home.Trackers())
             {
                 phone.Tap("button: ButtonAddTracker");
                 phone.Type("search \"Search\"", "google");

@@ -83,7 +83,7 @@ namespace Jalvoria.Tests
         {
             using var phone = Open("WelcomeStarterViewModel");
 
-            Assert.Contains("TrackerViewStringTitle", phone.Screen);
+            Assert.Contains("(TodayFeedView)", phone.Screen);
             Assert.Contains("\"id_is_User_switched\": \"false\"", File.ReadAllText(phone.SettingsFile));
         }
 

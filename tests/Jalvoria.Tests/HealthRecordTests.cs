@@ -13,12 +13,11 @@ namespace Jalvoria.Tests
         const string Username = "participant-4821";
 
 
-        /// <summary>Logs in, passes the consent and opens a record type's list from the health-record hub.</summary>
+        /// <summary>Logs in, passes the consent and opens a record type's list from the footer's build-health-record page.</summary>
         static string OpenList(Phone phone, string row)
         {
             phone.GoHome();
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             return phone.Tap(row);
         }
 

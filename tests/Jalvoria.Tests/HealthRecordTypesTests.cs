@@ -26,8 +26,7 @@ namespace Jalvoria.Tests
         static string OpenList(Phone phone, string row)
         {
             phone.GoHome();
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             return phone.Tap(row);
         }
 

@@ -17,28 +17,18 @@ namespace Jalvoria.Tests
             return phone;
         }
 
-
-        /// <summary>The footer's four slots as the back end gives them: Today, health record, partner homepage, burger.</summary>
-        static Phone HomeWithFooter() => Home(s =>
-        {
-            s.AppSettings["footerMenuHomePage"] = "33";
-            s.AppSettings["footerMenuSecondOption"] = "3";
-            s.AppSettings["footerMenuThirdOption"] = "13";
-            s.AppSettings["footerMenuForthOption"] = "11";
-        });
-
         [Fact]
-        public void D01_TheTodayFeedIsHomeWhenTheFooterNamesIt()
+        public void D01_TheTodayFeedIsHomeAndTheFooterHoldsTheSeedsSlots()
         {
-            using var phone = HomeWithFooter();
+            using var phone = Home();
 
             Assert.Contains("(TodayFeedView)", phone.Screen);
             Assert.Contains("web: https://pwa.portal.example/today", phone.Screen);
+            Assert.Matches(@"button: NavigationStringHome\n\[\d+\] button: NavigationStringBuildHealthRecord\n\[\d+\] button: NavigationStringTrackers\n\[\d+\] button: NavigationTabMore$", phone.Screen.TrimEnd());
         }
 
         static Phone TodayWithACondition() => Home(s =>
         {
-            s.AppSettings["footerMenuHomePage"] = "33";
             s.FindUser("participant-4821").List("conditions").Add(new System.Text.Json.Nodes.JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
         });
 
@@ -85,7 +75,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void D06_TheFooterOpensThePartnerHomepageFromTheBackEnd()
         {
-            using var phone = HomeWithFooter();
+            using var phone = Home(s => s.AppSettings["footerMenuThirdOption"] = "13");
             phone.Store.PartnerHomepage["bannerTitle"] = "Spring check-in";
 
             var screen = phone.Tap("NavigationStringDashboard");
@@ -98,7 +88,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void P11_TheFourthSlotOpensTheBurgerMenuWithItsCustomLink()
         {
-            using var phone = HomeWithFooter();
+            using var phone = Home();
 
             var screen = phone.Tap("NavigationTabMore");
 
@@ -113,7 +103,7 @@ namespace Jalvoria.Tests
         {
             using var phone = Home();
 
-            var screen = phone.Tap("NavigationStringMore");
+            var screen = phone.Menu("NavigationStringMore");
 
             Assert.Contains("(MoreMenuView)", screen);
             Assert.Contains("NavigationStringMyProfile", screen);
@@ -125,7 +115,7 @@ namespace Jalvoria.Tests
         public void D07_ACustomLinkOpensItsPageInTheWebView()
         {
             using var phone = Home();
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
 
             var screen = phone.TapItem("About the study");
 
@@ -175,7 +165,7 @@ namespace Jalvoria.Tests
         {
             using var phone = Home();
 
-            var screen = phone.Tap("NavigationStringHealthRecord");
+            var screen = phone.Menu("NavigationStringHealthRecord");
             Assert.Contains("(HealthRecordHomeView)", screen);
 
             screen = phone.Tap("HeathRecordHomeViewSubHeading1");
@@ -193,7 +183,7 @@ namespace Jalvoria.Tests
             using var phone = Home();
             phone.Store.Users.Find(u => u.Username == "participant-4821").Views.Add(
                 new System.Text.Json.Nodes.JsonObject { ["id"] = "view-gp", ["viewName"] = "For my GP" });
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Menu("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading2");
 
             var screen = phone.Tap("tap: ");
@@ -212,7 +202,7 @@ namespace Jalvoria.Tests
             user.List("conditions").Add(new JsonObject { ["id"] = "cond-1", ["conditionName"] = "Asthma" });
             user.List("medicines").Add(new JsonObject { ["id"] = "med-1", ["medicineName"] = "Salbutamol" });
             var view = RoutesHealthRecord.NewView(phone.Store, user, new JsonObject { ["viewName"] = "For my GP" });
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Menu("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading2");
             phone.Tap("web link: Show For my GP");
             return (phone, view);
@@ -263,7 +253,7 @@ namespace Jalvoria.Tests
         public void H08_TheHubsBasicsRowOpensPersonalBasics()
         {
             using var phone = Home();
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Menu("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
 
             var screen = phone.Tap("row: NavigationStringBasics");

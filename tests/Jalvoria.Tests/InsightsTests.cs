@@ -123,7 +123,7 @@ namespace Jalvoria.Tests
             AddRecord(phone, "symptoms", new JsonObject { ["symptomName"] = "Wheezing", ["startDate"] = "2026-10-02T00:00:00", ["userConditionId"] = condition.Str("id") });
             AddReading(phone, "weight", "72.5");
 
-            phone.Tap("button: NavigationStringTimeline");
+            phone.Menu("NavigationStringTimeline");
             var screen = phone.WaitFor("web text");
             Assert.Contains("2026-12-01 Weight 72.5 kg", screen);
             Assert.True(screen.IndexOf("Wheezing") < screen.IndexOf("Asthma"), screen);

@@ -15,8 +15,7 @@ namespace Jalvoria.Tests
             {
                 phone.User().EnabledLabTests.Add(tracked);
             }
-            phone.Tap("button: NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("button: NavigationStringBuildHealthRecord");
             phone.Tap("row: NavigationStringLabResults");
             return phone;
         }

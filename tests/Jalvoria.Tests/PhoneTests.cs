@@ -88,12 +88,12 @@ namespace Jalvoria.Tests
         public void O08_TappingAPushOpensTheAppAndCountsTheTap()
         {
             using var phone = ReminderTests.AtHome();
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("NavigationStringBuildHealthRecord");
             phone.Do("push Your results are in|0||bm-7");
 
             var screen = phone.Do("tap-notification 1");
 
-            Assert.Contains("== TrackerViewStringTitle", screen);
+            Assert.Contains("(TodayFeedView)", screen);
             Assert.Contains(phone.Store.NotificationStats, s => s.Str("broadcastMessageId") == "bm-7");
         }
 
@@ -152,9 +152,9 @@ namespace Jalvoria.Tests
         public void O09_BackOnARootPageGoesHome()
         {
             using var phone = ReminderTests.AtHome();
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Tap("NavigationStringBuildHealthRecord");
 
-            Assert.Contains("== TrackerViewStringTitle", phone.Do("back"));
+            Assert.Contains("(TodayFeedView)", phone.Do("back"));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Jalvoria.Tests
         {
             var phone = new Phone();
             phone.GoHome();
-            phone.Tap("button: NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             Assert.Contains("(MoreMenuView)", phone.Screen);
             return phone;
         }
@@ -68,7 +68,7 @@ namespace Jalvoria.Tests
             File.WriteAllBytes(Path.Combine(media, "me.png"), new byte[] { 137, 80, 78, 71, 1, 2, 3 });
             using var phone = new Phone(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
             phone.GoHome();
-            phone.Tap("button: NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             Open(phone, "NavigationStringEditProfile");
             phone.Tap("LabelChangePhoto");
             Assert.Contains("(UploadProfilePhotoView)", phone.Tap("label (tap)"));

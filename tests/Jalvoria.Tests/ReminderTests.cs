@@ -30,7 +30,7 @@ namespace Jalvoria.Tests
 
         static string OpenMyReminders(Phone phone)
         {
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             return phone.TapItem("NavigationStringMyReminders");
         }
 
@@ -67,7 +67,7 @@ namespace Jalvoria.Tests
             using var phone = AtHome();
             phone.User().ReminderSettings.Add(DailyReminder());
 
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             phone.TapItem("NavigationStringResetReminders");
             phone.Do("answer StringSetReminders");
 
@@ -98,8 +98,7 @@ namespace Jalvoria.Tests
         public void N05_N08_AReminderTimeInARecordsFormIsScheduled(string job, string row, string name, string[] dates)
         {
             using var phone = AtHome();
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             phone.Tap(row);
             phone.Tap("button: ");
             var day = DateTime.Today.AddDays(3).ToString("yyyy-MM-dd");
@@ -129,8 +128,7 @@ namespace Jalvoria.Tests
             phone.User().ReminderSettings.Add(reminder);
             phone.GoHome();
             Assert.Contains(" 08:30", phone.Do("alarms"));
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             phone.Tap("NavigationStringMedicines");
             phone.Tap("Aspirin");
 

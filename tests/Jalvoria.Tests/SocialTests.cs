@@ -33,7 +33,7 @@ namespace Jalvoria.Tests
         {
             var phone = new Phone();
             phone.GoHome();
-            phone.Tap("button: NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             return phone;
         }
 

@@ -93,8 +93,8 @@ namespace Jalvoria.Tests
             Assert.Contains("A twelve-month study of day-to-day wellbeing", phone.Screen);
             var screen = phone.Tap("ButtonContinue");
 
-            Assert.Contains("TrackerViewStringTitle", screen);
-            Assert.Contains("button: NavigationStringMore", screen);
+            Assert.Contains("(TodayFeedView)", screen);
+            Assert.Contains("button: NavigationTabMore", screen);
         }
 
         [Fact]
@@ -102,7 +102,7 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone();
             phone.GoHome();
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
 
             var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
             Assert.Contains("(TokenLoginView)", phone.Do("tap " + logout.Substring(1, logout.IndexOf(']') - 1)));
@@ -115,7 +115,7 @@ namespace Jalvoria.Tests
             using var phone = new Phone();
             phone.GoHome();
 
-            Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
+            Assert.Contains("(TodayFeedView)", phone.Relaunch());
 
             phone.Store.AccessTokens.Clear();
             phone.Store.RefreshTokens.Clear();
@@ -133,7 +133,7 @@ namespace Jalvoria.Tests
             phone.Store.AppSettings["moreMenuItemLogout"] = false;
             phone.GoHome();
 
-            var screen = phone.Tap("NavigationStringMore");
+            var screen = phone.Menu("NavigationStringMore");
 
             Assert.Contains("NavigationStringMyProfile", screen);
             Assert.DoesNotContain("NavigationStringLogout", screen);
@@ -160,10 +160,10 @@ namespace Jalvoria.Tests
             phone.GoHome();
             phone.Store.MaintenanceMode = true;
 
-            Assert.Contains("(MaintenanceView)", phone.Tap("NavigationStringMore"));
+            Assert.Contains("(MaintenanceView)", phone.Menu("NavigationStringMore"));
 
             phone.Store.MaintenanceMode = false;
-            Assert.Contains("TrackerViewStringTitle", phone.Tap("ButtonRetry"));
+            Assert.Contains("(TodayFeedView)", phone.Tap("ButtonRetry"));
         }
 
         [Fact]
@@ -249,7 +249,7 @@ namespace Jalvoria.Tests
             phone.Do("pick 3 2");
             var screen = phone.Tap("ButtonDone");
 
-            Assert.Contains("TrackerViewStringTitle", screen);
+            Assert.Contains("(TodayFeedView)", screen);
             var profile = phone.User().Profile;
             Assert.True(phone.User().OnBoardingCompleted);
             Assert.Equal("Sasha", (string)profile["firstName"]);

@@ -19,6 +19,21 @@ namespace Jalvoria.Tests
             return phone;
         }
 
+        /// <summary>Goes home and opens the trackers from the footer's third slot.</summary>
+        public static Phone Trackers(IDictionary<string, string> environment = null)
+        {
+            var phone = Open(environment);
+            phone.Tap("button: NavigationStringTrackers");
+            return phone;
+        }
+
+        /// <summary>Opens the burger menu (the footer's fourth slot) and taps its item.</summary>
+        public static string Menu(this Phone phone, string item)
+        {
+            phone.Tap("NavigationTabMore");
+            return phone.TapItem(item);
+        }
+
         public static ApiUser User(this Phone phone) => phone.Store.Users.Find(u => u.Username == "participant-4821");
 
         /// <summary>Looks at the screen again until it shows the text, as a person waits for it.</summary>
@@ -44,7 +59,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T04_T06_AddATrackerFromTheCatalogueShowsItAsATile()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
 
             Assert.Contains("(NoDataView)", phone.Screen);
             phone.Tap("button: ButtonAddTracker");
@@ -88,7 +103,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T07_RecordAnEntryAfterTheFormAsksForTheReading()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Body measurements", "Weight");
 
             var screen = phone.Tap("button: ButtonSave");
@@ -107,7 +122,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T07_T08_AMultiStepEntrySavedAsADraftThenFinishedOrDiscarded()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Activity", "Exercise session");
             Assert.Contains("step 1 of 3", phone.Screen);
             string Next() => phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") + 2));
@@ -146,7 +161,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T11_EditAndDeleteAPastEntryFromTheHistory()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             RecordAWeightAndOpenItsMenu(phone);
             phone.Tap("StringHistory");
 
@@ -166,7 +181,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T05_SearchTheCatalogueAndAddAFoundTracker()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             phone.Tap("button: ButtonAddTracker");
 
             // A tracker that a device feeds is found and added as a tracker too.
@@ -180,7 +195,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T12_T13_SetAGoalAndSeeTheReadingsOnTheChart()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             RecordAWeightAndOpenItsMenu(phone);
 
             phone.Tap("StringGoals");
@@ -196,7 +211,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T14_SetAReminderForATracker()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Body measurements", "Weight");
             phone.Do("tap " + (phone.Find("button: StringNew") + 1));
             phone.Tap("StringReminder |");
@@ -214,7 +229,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T15_AddTheAllergyToRateWhileLogging()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Health record", "Allergy severity");
 
             Assert.Contains("(AddAllergyView)", phone.Tap("web link: Add new"));
@@ -237,7 +252,7 @@ namespace Jalvoria.Tests
         {
             var media = Directory.CreateTempSubdirectory("jalvoria-media").FullName;
             File.WriteAllBytes(Path.Combine(media, "scale.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
-            using var phone = Home.Open(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
+            using var phone = Home.Trackers(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
             OpenEntry(phone, "Body measurements", "Weight");
 
             Assert.Contains("(UploadTrackerImageView)", phone.Tap("web link: Add a photo"));
@@ -258,15 +273,13 @@ namespace Jalvoria.Tests
         [Fact]
         public void T02_T03_SearchAndFilterMyTrackersAndSwitchToWideTiles()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             phone.Tap("button: ButtonAddTracker");
             phone.Tap("Body measurements");
             phone.Tap("row: Weight");
             phone.Do("back");
             phone.Tap("Wellbeing");
-            phone.Tap("Women's health");
-            phone.Tap("row: ");
-            phone.Do("back");
+            phone.Tap("row: Sleep");
             phone.Do("back");
             phone.Do("back");
             Assert.Contains("tap: Weight", phone.Screen);
