@@ -237,8 +237,8 @@ namespace FormsHeadless
         }
 
         /// <summary>A renderer's work after each burst of main-thread work: Disappearing for pages that went; for
-        /// what is shown, platform-enabling (pages, the page on top's elements), loading WebViews and asking lists
-        /// for more; then a layout and Appearing for pages that came.</summary>
+        /// what is shown, platform-enabling (pages, the page on top's elements) and asking lists for more; then a
+        /// layout and Appearing for pages that came; then loading the WebViews.</summary>
         private static bool Frame()
         {
             if (_app == null)
@@ -254,9 +254,10 @@ namespace FormsHeadless
             {
                 ((IVisualElementController)page).IsPlatformEnabled = true;
             }
+            var walker = new Walker(frame: true);
             if (pages.Count > 0)
             {
-                new Walker(frame: true).WalkPage(pages.Last());
+                walker.WalkPage(pages.Last());
             }
             foreach (var page in came)
             {
@@ -266,6 +267,8 @@ namespace FormsHeadless
                 }
                 page.SendAppearing();
             }
+            // Android raises Appearing within the push, before the page's WebViews load (a page sets their cookies in OnAppearing).
+            walker.Loads.ForEach(web => HeadlessWeb.Show(web, null, true));
             return gone.Count + came.Count > 0;
         }
 

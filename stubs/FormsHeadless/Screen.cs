@@ -197,7 +197,7 @@ namespace FormsHeadless
     }
 
     /// <summary>Walks what is shown in reading order, as the renderers would draw it. In a frame it also
-    /// platform-enables what it meets, loads WebViews (hidden ones too) and asks item lists for more.</summary>
+    /// platform-enables what it meets, gathers the WebViews to load (hidden ones too) and asks item lists for more.</summary>
     internal sealed class Walker
     {
         /// <summary>The rows a CollectionView shows (views from its item template, kept while their item stays).</summary>
@@ -217,6 +217,9 @@ namespace FormsHeadless
         private View _root;
         public readonly List<Item> Items = new List<Item>();
         public readonly StringBuilder Text = new StringBuilder();
+
+        /// <summary>In a frame, the WebViews met (hidden ones too), which load once the new pages' Appearing is sent.</summary>
+        public readonly List<WebView> Loads = new List<WebView>();
 
         public Walker(bool frame)
         {
@@ -271,9 +274,9 @@ namespace FormsHeadless
                 ((IVisualElementController)visual).IsPlatformEnabled = true;
                 if (!visual.IsVisible)
                 {
-                    foreach (var web in _frame ? Descendants(element).OfType<WebView>() : Enumerable.Empty<WebView>())
+                    if (_frame)
                     {
-                        HeadlessWeb.Show(web, null, true);
+                        Loads.AddRange(Descendants(element).OfType<WebView>());
                     }
                     return;
                 }
@@ -338,8 +341,11 @@ namespace FormsHeadless
                         Line("(busy)");
                     }
                     return;
+                case WebView web when _frame:
+                    Loads.Add(web);
+                    return;
                 case WebView web:
-                    HeadlessWeb.Show(web, this, _frame);
+                    HeadlessWeb.Show(web, this, false);
                     return;
                 case ListView list:
                     ListRows(list);

@@ -113,9 +113,14 @@ namespace Jalvoria.Tests
         public void S15_StaySignedInUntilTheBackEndDropsTheSession()
         {
             using var phone = new Phone();
+            // Home without a web page: after the restart, the form is the first page the WebView loads.
+            phone.Store.AppSettings["footerMenuHomePage"] = "2";
             phone.GoHome();
 
-            Assert.Contains("(TodayFeedView)", phone.Relaunch());
+            Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
+            phone.Tap("NavigationStringBuildHealthRecord");
+            phone.Tap("NavigationStringAllergies");
+            Assert.Contains("web field \"Allergy name\"", phone.Tap("button: ButtonAddAllergy"));
 
             phone.Store.AccessTokens.Clear();
             phone.Store.RefreshTokens.Clear();
