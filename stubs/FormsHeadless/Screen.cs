@@ -276,7 +276,7 @@ namespace FormsHeadless
                 {
                     if (_frame)
                     {
-                        Loads.AddRange(Descendants(element).OfType<WebView>());
+                        Loads.AddRange(new[] { element }.Concat(Descendants(element)).OfType<WebView>());
                     }
                     return;
                 }

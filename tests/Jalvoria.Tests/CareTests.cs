@@ -199,7 +199,7 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
-        public void C09_SwitchIntoASubAccount()
+        public void C09_C11_SwitchIntoASubAccountAndBackFromTheCircleOfCare()
         {
             using var phone = WithASubAccount();
 
@@ -207,6 +207,11 @@ namespace Jalvoria.Tests
 
             Assert.Contains("(TodayFeedView)", phone.Do("answer StringYes"));
             Assert.Contains("\"id_sub_username\": \"sam.junior\"", System.IO.File.ReadAllText(phone.SettingsFile));
+
+            phone.Menu("NavigationStringCareCircle");
+            phone.Tap("CircleOfCareHomeViewSwitchToMainAccountHeading");
+            Assert.Contains("(TodayFeedView)", phone.Do("answer StringYes"));
+            Assert.Contains("\"id_sub_username\": \"\"", System.IO.File.ReadAllText(phone.SettingsFile));
         }
 
         [Fact]
