@@ -7,7 +7,7 @@ namespace Jalvoria.Tests
     public class JournalTests
     {
         [Fact]
-        public void H53_H54_H55_WriteAJournalEntryThenReadAndEditItFromTheList()
+        public void H53_H54_H55_WriteAJournalEntryThenReadEditAndDeleteItFromTheList()
         {
             using var phone = Home.Open();
             phone.Do("link https://app.studyportal.example/studyapp/Pages/HealthRecord/Journal.aspx");
@@ -28,6 +28,13 @@ namespace Jalvoria.Tests
             phone.Tap("button: ButtonSave");
             Assert.Contains("(JournalListView)", phone.WaitFor("| Great day |"));
             Assert.Equal("Great day", Assert.Single(phone.User().List("journal")).Str("title"));
+
+            phone.Tap("| Great day |");
+            var delete = phone.Find("button: ButtonCancel") - 1;
+            Assert.Contains($"[{delete}] button: ", phone.Screen);
+            phone.Do("tap " + delete);
+            Assert.Contains("NoDataViewStringJournalHeading", phone.Do("answer StringYes"));
+            Assert.Empty(phone.User().List("journal"));
         }
     }
 }

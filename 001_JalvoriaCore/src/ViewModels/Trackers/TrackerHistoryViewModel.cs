@@ -551,6 +551,15 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 ShowStepsButton = true;
             }
 
+            // An entry opened here is the web view's own source, which is handed to no Navigating (only the page's own
+            // navigations are): its delete and save follow the back end's canEdit here, as Navigating does for a linked entry.
+            if (IsEditingView)
+            {
+                var data = await _trackerService.GetTrackerEntry(TrackerId, GenericHelper.GetQueryStringParam(TrackerHistoryUrl, "EntryId"));
+                ShowDelete = data.CanEdit;
+                ShowSave = ShowSave && data.CanEdit;
+            }
+
             await base.InitializeAsync(navigationData);
         }
 
