@@ -30,7 +30,7 @@ namespace Jalvoria.Tests
 
         static string OpenMyReminders(Phone phone)
         {
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             return phone.TapItem("NavigationStringMyReminders");
         }
 
@@ -69,7 +69,7 @@ namespace Jalvoria.Tests
             morning["times"] = "07:00:00";
             phone.User().ReminderSettings[0] = morning;
 
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             phone.TapItem("NavigationStringResetReminders");
             phone.Do("answer StringSetReminders");
 
@@ -102,8 +102,7 @@ namespace Jalvoria.Tests
         public void N05_N08_AReminderTimeInARecordsFormIsScheduled(string job, string row, string name, string[] dates)
         {
             using var phone = AtHome();
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             phone.Tap(row);
             phone.Tap("button: ");
             var day = DateTime.Today.AddDays(3).ToString("yyyy-MM-dd");
@@ -133,8 +132,7 @@ namespace Jalvoria.Tests
             phone.User().ReminderSettings.Add(reminder);
             phone.GoHome();
             Assert.Contains(" 08:30", phone.Do("alarms"));
-            phone.Tap("NavigationStringHealthRecord");
-            phone.Tap("HeathRecordHomeViewSubHeading1");
+            phone.Tap("NavigationStringBuildHealthRecord");
             phone.Tap("NavigationStringMedicines");
             phone.Tap("Aspirin");
 
@@ -164,7 +162,7 @@ namespace Jalvoria.Tests
             var procedure = RecordTypes.Save(phone.Store, phone.User(), "procedures", new JsonObject { ["procedureName"] = "Knee scan" });
             phone.GoHome();
             Assert.Contains("back end: 200", phone.Do("nudge 18 " + procedure.Str("id")));
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
             phone.TapItem("NavigationStringResetReminders");
             phone.Do("answer StringSetReminders");
             phone.Do("fire 1");

@@ -94,15 +94,15 @@ namespace Jalvoria.Tests
             Assert.Contains("A twelve-month study of day-to-day wellbeing", phone.Screen);
             var screen = phone.Tap("ButtonContinue");
 
-            Assert.Contains("TrackerViewStringTitle", screen);
-            Assert.Contains("button: NavigationStringMore", screen);
+            Assert.Contains("(TodayFeedView)", screen);
+            Assert.Contains("button: NavigationTabMore", screen);
         }
 
         [Fact]
         public void S14_LogOutFromTheMoreMenu()
         {
             using var phone = ReminderTests.AtHome(u => u.ReminderSettings.Add(ReminderTests.DailyReminder()));
-            phone.Tap("NavigationStringMore");
+            phone.Menu("NavigationStringMore");
 
             var logout = phone.Screen.Split('\n').First(l => l.Contains("] tap:") && l.EndsWith("NavigationStringLogout"));
             Assert.Contains("(TokenLoginView)", phone.Do("tap " + logout.Substring(1, logout.IndexOf(']') - 1)));
@@ -115,9 +115,14 @@ namespace Jalvoria.Tests
         public void S15_StaySignedInUntilTheBackEndDropsTheSession()
         {
             using var phone = new Phone();
+            // Home without a web page: after the restart, the form is the first page the WebView loads.
+            phone.Store.AppSettings["footerMenuHomePage"] = "2";
             phone.GoHome();
 
             Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
+            phone.Tap("NavigationStringBuildHealthRecord");
+            phone.Tap("NavigationStringAllergies");
+            Assert.Contains("web field \"Allergy name\"", phone.Tap("button: ButtonAddAllergy"));
 
             phone.Store.AccessTokens.Clear();
             phone.Store.RefreshTokens.Clear();
@@ -135,7 +140,7 @@ namespace Jalvoria.Tests
             phone.Store.AppSettings["moreMenuItemLogout"] = false;
             phone.GoHome();
 
-            var screen = phone.Tap("NavigationStringMore");
+            var screen = phone.Menu("NavigationStringMore");
 
             Assert.Contains("NavigationStringMyProfile", screen);
             Assert.DoesNotContain("NavigationStringLogout", screen);
@@ -162,10 +167,10 @@ namespace Jalvoria.Tests
             phone.GoHome();
             phone.Do("maintenance on");
 
-            Assert.Contains("(MaintenanceView)", phone.Tap("NavigationStringMore"));
+            Assert.Contains("(MaintenanceView)", phone.Menu("NavigationStringMore"));
 
             phone.Do("maintenance off");
-            Assert.Contains("TrackerViewStringTitle", phone.Tap("ButtonRetry"));
+            Assert.Contains("(TodayFeedView)", phone.Tap("ButtonRetry"));
         }
 
         [Fact]
@@ -254,7 +259,7 @@ namespace Jalvoria.Tests
             phone.Do("pick 3 2");
             var screen = phone.Tap("ButtonDone");
 
-            Assert.Contains("TrackerViewStringTitle", screen);
+            Assert.Contains("(TodayFeedView)", screen);
             var profile = phone.User().Profile;
             Assert.True(phone.User().OnBoardingCompleted);
             Assert.Equal("Sasha", (string)profile["firstName"]);
@@ -385,7 +390,7 @@ namespace Jalvoria.Tests
         {
             using var phone = new Phone(ownBackEnd: true);
             phone.GoHome();
-            phone.Tap("NavigationStringHealthRecord");
+            phone.Menu("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
             phone.Tap("NavigationStringMedicines");
             phone.Tap("button: ");
@@ -398,8 +403,8 @@ namespace Jalvoria.Tests
             Assert.Contains("(NotConnectedView)", phone.Relaunch("JALVORIA_NETWORK=none"));
             Assert.Contains(" 08:30", phone.Do("alarms"));
 
-            Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
-            phone.Tap("NavigationStringHealthRecord");
+            Assert.Contains("(TodayFeedView)", phone.Relaunch());
+            phone.Menu("NavigationStringHealthRecord");
             phone.Tap("HeathRecordHomeViewSubHeading1");
             phone.Tap("NavigationStringMedicines");
             Assert.Contains("web field \"Medicine name\": Aspirin", phone.Tap("Aspirin"));

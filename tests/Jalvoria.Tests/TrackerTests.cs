@@ -19,6 +19,21 @@ namespace Jalvoria.Tests
             return phone;
         }
 
+        /// <summary>Goes home and opens the trackers from the footer's third slot.</summary>
+        public static Phone Trackers(IDictionary<string, string> environment = null)
+        {
+            var phone = Open(environment);
+            phone.Tap("button: NavigationStringTrackers");
+            return phone;
+        }
+
+        /// <summary>Opens the burger menu (the footer's fourth slot) and taps its item.</summary>
+        public static string Menu(this Phone phone, string item)
+        {
+            phone.Tap("NavigationTabMore");
+            return phone.TapItem(item);
+        }
+
         public static ApiUser User(this Phone phone) => phone.Store.Users.Find(u => u.Username == "participant-4821");
 
         /// <summary>Looks at the screen again until it shows the text, as a person waits for it.</summary>
@@ -44,7 +59,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T04_T06_AddATrackerFromTheCatalogueShowsItAsATile()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
 
             Assert.Contains("(NoDataView)", phone.Screen);
             phone.Tap("button: ButtonAddTracker");
@@ -88,7 +103,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T07_T01_RecordAnEntryAfterTheFormAsksForTheReadingAndItsTileShowsIt()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             RoutesTrackers.AddReading(phone.User(), "608b30ec-e137-431f-8280-b9afd0ba0444", new DateTime(2026, 1, 5), "70", "kg", "user");
             OpenEntry(phone, "Body measurements", "Weight");
 
@@ -108,7 +123,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T07_T08_AMultiStepEntrySavedAsADraftThenFinishedOrDiscarded()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Activity", "Exercise session");
             Assert.Contains("step 1 of 3", phone.Screen);
             string Next() => phone.Do("tap " + (phone.Find("button: ButtonSaveDraft") + 2));
@@ -147,7 +162,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T11_EditAndDeleteAPastEntryFromTheHistory()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             RecordAWeightAndOpenItsMenu(phone);
             phone.Tap("StringHistory");
 
@@ -167,7 +182,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T05_SearchTheCatalogueAndAddAFoundTracker()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             phone.Tap("button: ButtonAddTracker");
 
             // A tracker that a device feeds is found and added as a tracker too.
@@ -181,7 +196,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T12_T13_SetAGoalAndSeeTheReadingsOnTheChart()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             RecordAWeightAndOpenItsMenu(phone);
 
             phone.Tap("StringGoals");
@@ -197,7 +212,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T14_SetAReminderForATracker()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Body measurements", "Weight");
             phone.Do("tap " + (phone.Find("button: StringNew") + 1));
             phone.Tap("StringReminder |");
@@ -215,7 +230,7 @@ namespace Jalvoria.Tests
         [Fact]
         public void T15_T11_AddTheAllergyToRateWhileLoggingThenReopenTheRatingFromTheHistory()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             OpenEntry(phone, "Health record", "Allergy severity");
 
             Assert.Contains("(AddAllergyView)", phone.Tap("web link: Add new"));
@@ -243,7 +258,7 @@ namespace Jalvoria.Tests
         {
             var media = Directory.CreateTempSubdirectory("jalvoria-media").FullName;
             File.WriteAllBytes(Path.Combine(media, "scale.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
-            using var phone = Home.Open(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
+            using var phone = Home.Trackers(new Dictionary<string, string> { ["JALVORIA_MEDIA_DIR"] = media });
             OpenEntry(phone, "Body measurements", "Weight");
             phone.Type("web field \"Reading kg\"", "72.5");
 
@@ -279,15 +294,13 @@ namespace Jalvoria.Tests
         [Fact]
         public void T02_T03_SearchAndFilterMyTrackersAndSwitchToWideTiles()
         {
-            using var phone = Home.Open();
+            using var phone = Home.Trackers();
             phone.Tap("button: ButtonAddTracker");
             phone.Tap("Body measurements");
             phone.Tap("row: Weight");
             phone.Do("back");
             phone.Tap("Wellbeing");
-            phone.Tap("Women's health");
-            phone.Tap("row: ");
-            phone.Do("back");
+            phone.Tap("row: Sleep");
             phone.Do("back");
             phone.Do("back");
             Assert.Contains("tap: Weight", phone.Screen);
