@@ -119,6 +119,11 @@ namespace Jalvoria.Tests
             phone.Store.AppSettings["footerMenuHomePage"] = "2";
             phone.GoHome();
 
+            // The access and website tokens have expired: the restart refreshes them, and the form's page loads with
+            // the new ones (the WebView still keeps the old ones in its cookies).
+            phone.Store.AccessTokens.Clear();
+            phone.Store.WebsiteTokens.Clear();
+            ExpireTheToken(phone);
             Assert.Contains("TrackerViewStringTitle", phone.Relaunch());
             phone.Tap("NavigationStringBuildHealthRecord");
             phone.Tap("NavigationStringAllergies");
@@ -126,11 +131,16 @@ namespace Jalvoria.Tests
 
             phone.Store.AccessTokens.Clear();
             phone.Store.RefreshTokens.Clear();
+            ExpireTheToken(phone);
+            phone.Relaunch();
+            Assert.Contains("(TokenLoginView)", phone.Do("alarms"));
+        }
+
+        static void ExpireTheToken(Phone phone)
+        {
             var settings = File.ReadAllText(phone.SettingsFile);
             var expiry = Regex.Match(settings, "\"token_expiry\": *\"([^\"]+)\"").Groups[1].Value;
             File.WriteAllText(phone.SettingsFile, settings.Replace(expiry, DateTime.UtcNow.AddMinutes(-1).ToString("o")));
-            phone.Relaunch();
-            Assert.Contains("(TokenLoginView)", phone.Do("alarms"));
         }
 
         [Fact]
