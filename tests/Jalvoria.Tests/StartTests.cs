@@ -396,7 +396,7 @@ namespace Jalvoria.Tests
         #endregion
 
         [Fact]
-        public void ASecondStartKeepsTheBackEndsStoreAndThePhonesAlarmsAndCookies()
+        public void ASecondStartKeepsTheBackEndsStoreAndThePhonesAlarms()
         {
             using var phone = new Phone(ownBackEnd: true);
             phone.GoHome();
