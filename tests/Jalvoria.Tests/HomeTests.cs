@@ -120,7 +120,7 @@ namespace Jalvoria.Tests
             var screen = phone.TapItem("About the study");
 
             Assert.Contains("(CustomLinksView)", screen);
-            Assert.Contains("/Mobile/Study/About.aspx", screen);
+            Assert.Contains("web text: Jalvoria Wellbeing Study A twelve-month study", screen);
 
             screen = phone.Tap("label (tap): ");
             Assert.Contains("(MoreMenuView)", screen);
