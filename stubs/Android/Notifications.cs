@@ -213,11 +213,7 @@ namespace Android.App
         /// <summary>The shortest period of a repeating alarm; a shorter one repeats after a minute.</summary>
         private const long MinimumIntervalMillis = 60000;
 
-        private static readonly string StorePath = Path.Combine(
-            string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
-                ? Path.Combine(Path.GetTempPath(), "jalvoria-settings")
-                : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"),
-            "alarms.json");
+        private static readonly string StorePath = Path.Combine(FormsHeadless.HeadlessPlatform.PhoneFolder, "alarms.json");
 
         private static readonly List<ScheduledAlarm> Alarms = Load();
 

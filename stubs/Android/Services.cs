@@ -106,11 +106,7 @@ namespace Android.Gms.Auth.Api.SignIn
 
         /// <summary>Play Services keeps the sign-in and the grants between the app's starts: here in
         /// google-signin.json in the phone's folder ($JALVORIA_SETTINGS_DIR).</summary>
-        private static readonly string StorePath = System.IO.Path.Combine(
-            string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
-                ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "jalvoria-settings")
-                : System.Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"),
-            "google-signin.json");
+        private static readonly string StorePath = System.IO.Path.Combine(FormsHeadless.HeadlessPlatform.PhoneFolder, "google-signin.json");
 
         private sealed class SignInStore
         {

@@ -28,6 +28,11 @@ namespace FormsHeadless
         /// Forms' stream loading send a mapped host's requests to that scheme, host and port.</summary>
         public static IDictionary<string, Uri> HostMap { get; } = new ConcurrentDictionary<string, Uri>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>The phone's folder for the app ($JALVORIA_SETTINGS_DIR, default jalvoria-settings in the temp folder):
+        /// what the phone keeps for the app between its starts.</summary>
+        public static string PhoneFolder => string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
+            ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "jalvoria-settings") : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR");
+
         public static TimeSpan DefaultIdleTimeout { get; set; } = TimeSpan.FromSeconds(15);
 
         /// <summary>Exceptions that reached the main loop (on a phone, a crash).</summary>

@@ -57,8 +57,7 @@ namespace FormsHeadless
         /// As Android's, it is kept between the app's starts: in cookies.json in the phone's folder ($JALVORIA_SETTINGS_DIR).</summary>
         private static readonly CookieContainer Jar = LoadCookies();
 
-        private static string CookieFile => Path.Combine(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"))
-            ? Path.Combine(Path.GetTempPath(), "jalvoria-settings") : Environment.GetEnvironmentVariable("JALVORIA_SETTINGS_DIR"), "cookies.json");
+        private static string CookieFile => Path.Combine(HeadlessPlatform.PhoneFolder, "cookies.json");
 
         private static CookieContainer LoadCookies()
         {
@@ -289,17 +288,20 @@ namespace FormsHeadless
                 {
                     using (var response = await Http.SendAsync(request))
                     {
-                        foreach (var setCookie in response.Headers.TryGetValues("Set-Cookie", out var values) ? values : Enumerable.Empty<string>())
+                        if (response.Headers.TryGetValues("Set-Cookie", out var values))
                         {
-                            try
+                            foreach (var setCookie in values)
                             {
-                                cookies.SetCookies(address, setCookie);
-                                SaveCookies();
+                                try
+                                {
+                                    cookies.SetCookies(address, setCookie);
+                                }
+                                catch (CookieException)
+                                {
+                                    // A browser ignores a cookie it cannot take.
+                                }
                             }
-                            catch (CookieException)
-                            {
-                                // A browser ignores a cookie it cannot take.
-                            }
+                            SaveCookies();
                         }
                         int status = (int)response.StatusCode;
                         if (status < 300 || status >= 400 || response.Headers.Location == null)
