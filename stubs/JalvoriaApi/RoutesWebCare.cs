@@ -367,7 +367,7 @@ namespace JalvoriaApi
         static IResult Readings(ApiStore store, ApiUser owner, JsonObject view)
         {
             var readings = Shows(view, Trackers) ? owner.List(RoutesTrackers.Readings).Where(r => !r.Bool("draft")).OrderByDescending(r => r.Date("recordDate")).ToList() : new List<JsonObject>();
-            var html = readings.Select(r => $"<p>{RoutesWeb.Enc(store.Item("trackers", r.Str("trackerId"))?.Str("title") ?? "Tracker")}: {RoutesWeb.Enc(r.Str("value"))} {RoutesWeb.Enc(r.Str("unit"))} ({r.Date("recordDate"):yyyy-MM-dd})</p>");
+            var html = readings.Select(r => $"<p>{RoutesWeb.Enc(store.Item("trackers", r.Str("trackerId"))?.Str("name"))}: {RoutesWeb.Enc(r.Str("value"))} {RoutesWeb.Enc(r.Str("unit"))} ({r.Date("recordDate"):yyyy-MM-dd})</p>");
             return RoutesWeb.Page("Charts", readings.Count == 0 ? "<p>No readings shared.</p>" : string.Concat(html));
         }
 

@@ -388,7 +388,7 @@ namespace Jalvoria.Tests
             Assert.Contains("letter.pdf", phone.Tap("web link: Documents"));
             Assert.Contains("(SharedDocumentView)", phone.Screen);
             phone.Do("back");
-            Assert.Contains(": 3", phone.Tap("web link: Charts"));
+            Assert.Contains("How am I doing: 3", phone.Tap("web link: Charts"));
             Assert.Contains("(SharedChartView)", phone.Screen);
         }
 
