@@ -1,6 +1,6 @@
 // Stands in for the app's back end: the tracker routes under /api/v1/trackers (api.md §2.12): the
 // tracker catalogue of seed.json by category with each user's active trackers overlaid, category
-// counts (with the app's My trackers and Devices entries), the tiles built from the user's stored
+// counts (of every category when no parent is named, with the app's My trackers and Devices entries), the tiles built from the user's stored
 // readings (how-am-I-doing entries, device syncs, website entries), tracker info and entries, and
 // tracker images. Readings are kept with the user's records under "trackerentries".
 using System.Globalization;
@@ -252,7 +252,8 @@ namespace JalvoriaApi
                     subCategoriesCount = categories.Count(c => c.Str("parentCategoryId") == id)
                 };
             }
-            var counts = categories.Where(c => c.Str("parentCategoryId") == ctx.Query("parentCategoryId")).Select(c => Count(c.Str("id"))).ToList();
+            var parent = ctx.Query("parentCategoryId");
+            var counts = categories.Where(c => parent.Length == 0 || c.Str("parentCategoryId") == parent).Select(c => Count(c.Str("id"))).ToList();
             counts.Add(Count(MyTrackersCategoryId));
             counts.Add(Count(DevicesCategoryId));
             return counts;

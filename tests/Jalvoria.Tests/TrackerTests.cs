@@ -75,6 +75,19 @@ namespace Jalvoria.Tests
             Assert.Contains("Weight | StringNoData", screen);
         }
 
+        [Fact]
+        public void T04_ATrackerAddedFromASubCategoryCountsInItsMenu()
+        {
+            using var phone = Home.Trackers();
+            phone.Tap("button: ButtonAddTracker");
+
+            Assert.Contains("(TrackerSubCategoryMenuView)", phone.Tap("Life stages"));
+            phone.Tap("Women's health");
+            phone.Tap("row: Period");
+
+            Assert.Contains("Women's health | 1/1", phone.Do("back"));
+        }
+
         /// <summary>Adds a tracker from the catalogue (from the empty tracker page) and opens its tile's entry form.</summary>
         static string OpenEntry(Phone phone, string category, string tracker)
         {
