@@ -55,7 +55,7 @@ namespace JalvoriaApi
         /// <summary>The personal basics (/Mobile/HealthRecord/Basics.aspx): the user's own details, kept in the user's Profile.</summary>
         public static readonly WebForm Basics = new WebForm("Basics", "profile", "Basics", new WebField("firstName", "First name", Required: true), new WebField("lastName", "Last name"),
             new WebField("dateOfBirth", "Date of birth", "date"), new WebField("gender", "Gender"), new WebField("bloodGroup", "Blood group"), new WebField("isDonor", "Organ donor", "check"),
-            new WebField("contactNo", "Contact number"));
+            new WebField("contactNo", "Contact number"), new WebField("height", "Height", "number"), new WebField("weight", "Weight", "number"));
     }
 
     public static class RoutesWeb
@@ -131,7 +131,7 @@ namespace JalvoriaApi
                         record[field.Name] = value.Length > 0;
                         break;
                     case "number":
-                        record[field.Name] = int.TryParse(value, out var number) ? number : 0;
+                        record[field.Name] = double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var number) ? number : 0;
                         break;
                     case "file":
                         if (posted.Files.GetFile(field.Name) is IFormFile file && file.Length > 0)
@@ -210,7 +210,7 @@ namespace JalvoriaApi
         /// <summary>The Today feed: the user's records of every type, newest first.</summary>
         static IResult Today(ApiStore store, ApiUser user)
         {
-            var entries = RecordTypes.All.SelectMany(t => user.List(t.Key).Select(r => RecordTypes.TimelineEntry(store, t, r)))
+            var entries = RecordTypes.All.SelectMany(t => user.List(t.Key).Where(r => !r.Bool("disabled")).Select(r => RecordTypes.TimelineEntry(store, t, r)))
                                          .OrderByDescending(e => e.Date("recordDate")).Take(20);
             return Page("Today", string.Concat(entries.Select(e => $"<p>{Enc(e.Str("title"))} {Enc(e.Str("subTitle"))}</p>")) + RoutesWebCare.TodayCards(store, user));
         }

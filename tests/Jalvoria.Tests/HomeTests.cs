@@ -266,11 +266,14 @@ namespace Jalvoria.Tests
             var screen = phone.Tap("row: NavigationStringBasics");
             Assert.Contains("(BasicsView)", screen);
             Assert.Contains("web field \"Blood group\": A+", screen);
+            Assert.Contains("web field \"Height\": 168", screen);
             phone.Type("web field \"Blood group\"", "O-");
+            phone.Type("web field \"Weight\"", "63.5");
             Assert.Contains("(ManageHealthRecordView)", phone.Tap("ButtonSave"));
             screen = phone.Tap("row: NavigationStringBasics");
 
             Assert.Equal("O-", phone.Store.FindUser("participant-4821").Profile.Str("bloodGroup"));
+            Assert.Equal("63.5", phone.Store.FindUser("participant-4821").Profile.Str("weight"));
             Assert.Contains("web field \"Blood group\": O-", screen);
         }
     }
