@@ -207,6 +207,8 @@ namespace JalvoriaApi
         /// <summary>While true, answers carry x-maintenance-mode: true and apistatus reports it.</summary>
         public bool MaintenanceMode { get; set; }
         public string MaintenanceMessage { get; set; } = "The service is being updated. Please try again shortly.";
+        /// <summary>The header (x-logout or x-unlinked-user) that the next successful reply to each user carries, by username.</summary>
+        public Dictionary<string, string> SessionEnds { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public Dictionary<string, (string Username, DateTime Expiry)> AccessTokens { get; }
         public Dictionary<string, string> RefreshTokens { get; }

@@ -1,8 +1,9 @@
 // Stands in for the app's back end: builds and starts the web application on a loopback port, with
 // the pipeline every route shares: one request at a time, the bearer token resolved to a user and
 // the x-subaccountusername / x-contributorusername headers to the user the call is about, the
-// x-maintenance-mode header, the escaping of "ErrorDescription" in successful answers (the client
-// takes any body holding that text for an error), and the store written to its file after each request.
+// x-maintenance-mode header, the header that ends a user's session (ApiStore.SessionEnds), the
+// escaping of "ErrorDescription" in successful answers (the client takes any body holding that text
+// for an error), and the store written to its file after each request.
 using System.Text;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -82,6 +83,8 @@ namespace JalvoriaApi
                 var isStatus = path.StartsWith("/api/v1/utility/", StringComparison.OrdinalIgnoreCase);
                 ctx.Response.Headers["x-maintenance-mode"] = store.MaintenanceMode && !isStatus ? "true" : "false";
                 ResolveSession(ctx, store);
+                var caller = ctx.Auth()?.Caller?.Username ?? string.Empty;
+                store.SessionEnds.TryGetValue(caller, out var sessionEnd);
 
                 var original = ctx.Response.Body;
                 using var buffer = new MemoryStream();
@@ -93,6 +96,11 @@ namespace JalvoriaApi
                 finally
                 {
                     ctx.Response.Body = original;
+                }
+                if (sessionEnd != null && ctx.Response.StatusCode < 300)
+                {
+                    ctx.Response.Headers[sessionEnd] = "true";
+                    store.SessionEnds.Remove(caller);
                 }
                 store.Save();
                 var bytes = buffer.ToArray();

@@ -136,6 +136,21 @@ namespace Jalvoria.Tests
             Assert.Contains("(TokenLoginView)", phone.Do("alarms"));
         }
 
+        [Fact]
+        public void S15_TheBackEndEndsTheSessionOrUnlinksTheUser()
+        {
+            using var phone = new Phone();
+            phone.GoHome();
+
+            phone.Do("session logout");
+            Assert.Contains("(TokenLoginView)", phone.Menu("NavigationStringMore"));
+            Assert.Contains("(TokenLoginView)", phone.Relaunch());
+
+            phone.LogIn();
+            phone.Do("session unlink");
+            Assert.Contains("(TokenLoginView)", phone.Menu("NavigationStringMore"));
+        }
+
         static void ExpireTheToken(Phone phone)
         {
             var settings = File.ReadAllText(phone.SettingsFile);
