@@ -264,7 +264,10 @@ namespace Jalvoria.Core
             {
                 var id = customLinkIds[i];
                 var cLink = settings.Find(x => x.Id == id);
-                customLinkList.Add(cLink);
+                if (cLink != null)
+                {
+                    customLinkList.Add(cLink);
+                }
             }
             if (customLinkList.Count > 0)
             {
@@ -325,7 +328,7 @@ namespace Jalvoria.Core
                 else
                 {
                     tempPage = (PrimaryNavigation)(Settings.FooterMenuForthOption);
-                    cmsUrl = Settings.FooterMenuThirdCustomOptionPageUrl;
+                    cmsUrl = Settings.FooterMenuForthCustomOptionPageUrl;
                 }
 
                 Type footerPage = GetNavigationPage(tempPage);
