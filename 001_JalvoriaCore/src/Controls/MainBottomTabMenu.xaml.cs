@@ -430,6 +430,7 @@ namespace Jalvoria.Core.Controls
                 }
                 catch (Exception ex)
                 {
+                    isClicked = false;
                     await EventLogHelper.LogEvent("MainBottomTabMenu - Navigating", ex.ToString(), EventLogSeverity.Error);
                 }
             }
