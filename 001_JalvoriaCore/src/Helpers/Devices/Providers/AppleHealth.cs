@@ -126,10 +126,13 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
 				catch (Exception ex)
 				{
 					await EventLogHelper.LogEvent("UserHealthDataSyncHelper - SyncHealthKitData", ex.ToString(), EventLogSeverity.Error);
-					deviceConnected.SyncRunning = false;
-					deviceConnected.SyncEndDate = DateTime.UtcNow;
-					deviceConnected.SyncLastUpdate = DateTime.UtcNow;
-					await this._deviceService.SaveDeviceConnected(deviceConnected);
+					if (deviceConnected != null)
+					{
+						deviceConnected.SyncRunning = false;
+						deviceConnected.SyncEndDate = DateTime.UtcNow;
+						deviceConnected.SyncLastUpdate = DateTime.UtcNow;
+						await this._deviceService.SaveDeviceConnected(deviceConnected);
+					}
 				}
 				finally
 				{
