@@ -161,13 +161,13 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
         public virtual async Task<DeviceConnectedStatus> GetDeviceStatus()
         {
             DeviceConnected result = await GetDeviceConncted();
-            return result.Status;
+            return result?.Status ?? DeviceConnectedStatus.Disconnected;
         }
 
         public virtual async Task<bool> IsSynced()
         {
             DeviceConnected result = await GetDeviceConncted();
-            return result.IsSynced;
+            return result?.IsSynced ?? false;
         }
 
         /// <summary>
