@@ -146,7 +146,7 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
                     deviceConnected = await GetDeviceConncted();
                     // All four conditions must hold. Otherwise nothing is read, and the finally
                     // block resets the local flags.
-                    if (!deviceConnected.SyncRunning && deviceConnected.Status == DeviceConnectedStatus.Connected && Settings.IsGoogleFitPermissionsGiven && Settings.IsGoogleFitInstalled)
+                    if (deviceConnected != null && !deviceConnected.SyncRunning && deviceConnected.Status == DeviceConnectedStatus.Connected && Settings.IsGoogleFitPermissionsGiven && Settings.IsGoogleFitInstalled)
                     {
                         // Marks the record as running on the server before any reading, so other
                         // callers see the sync in progress.
@@ -201,9 +201,9 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
 
                         List<BloodPressureData> bloodPressureData = new List<BloodPressureData>();
                         // Pairs readings by index: the i-th systolic with the i-th diastolic,
-                        // dated by the systolic entry. The diastolic list must have at least as
-                        // many entries, or the index throws and the catch block ends the sync.
-                        for (int i = 0; i < userHealthData.BloodPressureSystolic.Count; i++)
+                        // dated by the systolic entry. Pairing stops at the end of the shorter
+                        // list.
+                        for (int i = 0; i < userHealthData.BloodPressureSystolic.Count && i < userHealthData.BloodPressureDiastolic.Count; i++)
                         {
                             BloodPressureData bpData = new BloodPressureData();
 
@@ -307,10 +307,13 @@ namespace Jalvoria.Core.Helpers.Devices.Providers
                     await EventLogHelper.LogEvent("UserHealthDataSyncHelper - SyncGoogleFitData", exp.ToString(), EventLogSeverity.Error);
                     // Ends the sync on the record even after a failure, so the server does not
                     // keep it marked as running.
-                    deviceConnected.SyncRunning = false;
-                    deviceConnected.SyncEndDate = DateTime.UtcNow;
-                    deviceConnected.SyncLastUpdate = DateTime.UtcNow;
-                    await _deviceService.SaveDeviceConnected(deviceConnected);
+                    if (deviceConnected != null)
+                    {
+                        deviceConnected.SyncRunning = false;
+                        deviceConnected.SyncEndDate = DateTime.UtcNow;
+                        deviceConnected.SyncLastUpdate = DateTime.UtcNow;
+                        await _deviceService.SaveDeviceConnected(deviceConnected);
+                    }
                 }
                 finally
                 {
