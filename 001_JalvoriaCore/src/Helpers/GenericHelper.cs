@@ -18,13 +18,14 @@ namespace Jalvoria.Core.Helpers
         {
             var value = string.Empty;
             // Each match captures a name and a value that follow ? or &, and the value stops at &,
-            // = or #. Both parts are unescaped, and ToDictionary throws when a name repeats, as in
-            // "?a=1&a=2".
+            // = or #. Both parts are unescaped, and when a name repeats, as in "?a=1&a=2", the
+            // first value is kept.
             var parameters = Regex.Matches(uri, @"[\?&](([^&=]+)=([^&=#]*))")
             .Cast<Match>()
+            .GroupBy(m => Uri.UnescapeDataString(m.Groups[2].Value))
             .ToDictionary(
-                m => Uri.UnescapeDataString(m.Groups[2].Value),
-                m => Uri.UnescapeDataString(m.Groups[3].Value)
+                g => g.Key,
+                g => Uri.UnescapeDataString(g.First().Groups[3].Value)
             );
             // The exact name is tried first, then its lowercase form: key "Id" finds "?id=5", but
             // key "id" does not find "?Id=5". A miss returns an empty string.
