@@ -296,7 +296,8 @@ namespace Jalvoria.Core.Helpers
 
         /// <summary>
         /// Finds an identifier by testing each display name, in list order, for a case-sensitive
-        /// ordinal substring match with name. It returns the key of the first match, or
+        /// ordinal substring match with name. It returns the key of a display name equal to name
+        /// if there is one, otherwise the key of the first match, or
         /// string.Empty when nothing matches. Because the test is a substring test, partial input
         /// works: "Zimb" appears only in Zimbabwe, so that entry's key is returned, while
         /// "zimbabwe" in lower case matches nothing and returns string.Empty. A null name makes
@@ -307,7 +308,13 @@ namespace Jalvoria.Core.Helpers
             // The dictionary is built once here. Where is lazy, so no value is tested yet: the
             // query is run in full by Count below and then run again by First over the same
             // dictionary instance.
-            var result = LocalData.CounttriesList().Where(x => x.Value.Contains(name));
+            var countries = LocalData.CounttriesList();
+            var result = countries.Where(x => x.Value.Contains(name));
+            var exact = countries.FirstOrDefault(x => x.Value == name);
+            if (exact.Key != null)
+            {
+                return exact.Key;
+            }
 
             // Count enumerates the query to the end, so the whole table is scanned even when an
             // early entry already matched. A count of zero means name occurs in no display value.
