@@ -528,6 +528,11 @@ namespace Jalvoria.Core.Helpers.Menu
                     {
                         var itemdetails = item.Split('|');
 
+                        if (itemdetails.Length < 3)
+                        {
+                            continue;
+                        }
+
                         var title = itemdetails[0];
                         var url = itemdetails[1];
                         var icon = itemdetails[2];
