@@ -29,7 +29,7 @@ namespace Jalvoria.Core.Helpers
 		/// </summary>
 		public bool IsLastStep => Steps.Length == 0 || Steps.Length == CurrentStep;
 		public bool HasNextStep => Steps.Length > CurrentStep;
-		public bool HasPreviousStep => Steps.Length > 1;
+		public bool HasPreviousStep => CurrentStep > 1;
 
 		public OnBoardingProcess()
 		{
