@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Jalvoria.Core.Models.Generic
 {
-	public class UIHRDataGroup : List<UIHRDataItem>
+	public class UIHRDataGroup : List<UIHRDataItem>, INotifyPropertyChanged
 	{
 		private bool _expanded;
 
