@@ -15,7 +15,8 @@ namespace Jalvoria.Core.Renderers
 
         public string Placeholder
         {
-            get; set;
+            get => (string)GetValue(EnterTextProperty);
+            set => SetValue(EnterTextProperty, value);
         }
 
         public static BindableProperty IsBirthDateProperty =
