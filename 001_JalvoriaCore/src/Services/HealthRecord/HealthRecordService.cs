@@ -307,7 +307,8 @@ namespace Jalvoria.Core.Services.HealthRecord
 
             if (!string.IsNullOrWhiteSpace(selectedConditionIds))
             {
-                uriBuilder.Query = $"{"selectedConditionIds="}{selectedConditionIds.Trim()}";
+                var existingQuery = uriBuilder.Query.TrimStart('?');
+                uriBuilder.Query = $"{existingQuery}{(existingQuery.Length > 0 ? "&" : "")}{"selectedConditionIds="}{selectedConditionIds.Trim()}";
             }
 
             var uri = uriBuilder.ToString();
@@ -416,7 +417,8 @@ namespace Jalvoria.Core.Services.HealthRecord
 
             if (!string.IsNullOrWhiteSpace(cateogryIds))
             {
-                uriBuilder.Query = $"{"selectedCategoryIds="}{cateogryIds.Trim()}";
+                var existingQuery = uriBuilder.Query.TrimStart('?');
+                uriBuilder.Query = $"{existingQuery}{(existingQuery.Length > 0 ? "&" : "")}{"selectedCategoryIds="}{cateogryIds.Trim()}";
             }
 
             var uri = uriBuilder.ToString();
