@@ -266,10 +266,6 @@ namespace Jalvoria.Core.Services
 				{
 					mainPage.Detail.Navigation.RemovePage(mainPage.Detail.Navigation.NavigationStack[mainPage.Detail.Navigation.NavigationStack.Count - 2]);
 				}
-				else
-				{
-					mainPage.Detail.Navigation.RemovePage(mainPage.Detail.Navigation.NavigationStack[mainPage.Detail.Navigation.NavigationStack.Count - 1]);
-				}
 			}
 			else if (Xamarin.Forms.Application.Current.MainPage is CustomNavigationView)
 			{
@@ -371,7 +367,7 @@ namespace Jalvoria.Core.Services
 				}
 			}
 
-			return viewModel;
+			return null;
 		}
 
 		public ViewModelBase FindViewModelFromModalBackStack<TViewModel>() where TViewModel : ViewModelBase
@@ -396,7 +392,7 @@ namespace Jalvoria.Core.Services
 			}
 
 
-			return viewModel;
+			return null;
 		}
 
 		public Task NavigateToModalAsync<TViewModel>() where TViewModel : ViewModelBase => InternalNavigateToModalAsync(typeof(TViewModel), null);
