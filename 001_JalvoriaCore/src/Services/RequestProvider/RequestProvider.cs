@@ -12,6 +12,7 @@ using Jalvoria.Core.Views.Utility;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using Polly;
 using Xamarin.Essentials;
@@ -79,9 +80,12 @@ namespace Jalvoria.Core.Services.RequestProvider
 
                 if (serialized.Contains("ErrorDescription"))
                 {
-                    _hasError = true;
-                    dynamic errorResponse = JsonConvert.DeserializeObject<dynamic>(serialized, _serializerSettings);
-                    _error = JsonConvert.DeserializeObject<CustomError>(errorResponse.Error.ToString(), _serializerSettings);
+                    var errorObject = (JsonConvert.DeserializeObject<JToken>(serialized, _serializerSettings) as JObject)?["Error"] as JObject;
+                    if (errorObject != null)
+                    {
+                        _hasError = true;
+                        _error = JsonConvert.DeserializeObject<CustomError>(errorObject.ToString(), _serializerSettings);
+                    }
                 }
                 if (_hasError == false)
                 {
@@ -131,6 +135,8 @@ namespace Jalvoria.Core.Services.RequestProvider
                 }
                 catch (Exception)
                 {
+                    _hasError = true;
+                    throw;
                 }
 
                 if (serialized.Contains("ErrorDescription"))
@@ -186,6 +192,8 @@ namespace Jalvoria.Core.Services.RequestProvider
                 }
                 catch (Exception)
                 {
+                    _hasError = true;
+                    throw;
                 }
 
                 if (serialized.Contains("ErrorDescription"))
@@ -360,11 +368,14 @@ namespace Jalvoria.Core.Services.RequestProvider
             {
                 var httpClient = CreateHttpClient();
 
+                _hasError = false;
+                _error = new CustomError();
 
                 await AddAuthenticationCredentials(httpClient, requestType);
                 AddDefaultHeaderParameter(httpClient);
 
-                await QueryServiceWithRetryPolicy(() => httpClient.DeleteAsync(uri));
+                var response = await QueryServiceWithRetryPolicy(() => httpClient.DeleteAsync(uri));
+                await HandleResponse(response);
             }
             catch (Exception e)
             {
@@ -471,9 +482,14 @@ namespace Jalvoria.Core.Services.RequestProvider
                 _hasError = true;
                 _error = new CustomError();
 
+                TokenError tokenError = null;
                 if (response.StatusCode == HttpStatusCode.Forbidden || response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    var tokenError = await Task.Run(() => JsonConvert.DeserializeObject<TokenError>(serialized, _serializerSettings));
+                    tokenError = await Task.Run(() => JsonConvert.DeserializeObject<TokenError>(serialized, _serializerSettings));
+                }
+
+                if (tokenError != null)
+                {
 
 
                     switch (tokenError.Error)
