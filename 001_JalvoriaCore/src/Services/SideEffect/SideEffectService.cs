@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using Jalvoria.Core.Models;
@@ -73,15 +74,15 @@ namespace Jalvoria.Core.Services.SideEffect
 
             if (fromDate != null && fromDate != DateTime.MinValue && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), fromDate.Value, toDate.Value);
+                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), WebUtility.UrlEncode(fromDate.Value.ToString(CultureInfo.InvariantCulture)), WebUtility.UrlEncode(toDate.Value.ToString(CultureInfo.InvariantCulture)));
             }
             else if (fromDate != null && fromDate != DateTime.MinValue && toDate == null)
             {
-                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), fromDate.Value, DateTime.Now);
+                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), WebUtility.UrlEncode(fromDate.Value.ToString(CultureInfo.InvariantCulture)), WebUtility.UrlEncode(DateTime.Now.ToString(CultureInfo.InvariantCulture)));
             }
             else if (fromDate == null && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), new DateTime(1900, 01, 01), toDate.Value);
+                builder.Query = string.Format("userMedicineId={0}&fromDate={1}&toDate={2}", userMedicineId.Trim(), WebUtility.UrlEncode(new DateTime(1900, 01, 01).ToString(CultureInfo.InvariantCulture)), WebUtility.UrlEncode(toDate.Value.ToString(CultureInfo.InvariantCulture)));
             }
 
             string uri = builder.ToString();
