@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using Jalvoria.Core.Models;
@@ -78,15 +79,15 @@ namespace Jalvoria.Core.Services.Symptom
 
             if (fromDate != null && fromDate != DateTime.MinValue && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), fromDate.Value, toDate.Value);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), fromDate.Value, toDate.Value);
             }
             else if (fromDate != null && fromDate != DateTime.MinValue && toDate == null)
             {
-                builder.Query = string.Format("userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), fromDate.Value, DateTime.Now);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), fromDate.Value, DateTime.Now);
             }
             else if (fromDate == null && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), new DateTime(1900, 01, 01), toDate.Value);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "userConditionId={0}&fromDate={1}&toDate={2}", userConditionId.Trim(), new DateTime(1900, 01, 01), toDate.Value);
             }
 
             string uri = builder.ToString();
@@ -110,15 +111,15 @@ namespace Jalvoria.Core.Services.Symptom
 
             if (fromDate != null && fromDate != DateTime.MinValue && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("fromDate={0}&toDate={1}", fromDate.Value, toDate.Value);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "fromDate={0}&toDate={1}", fromDate.Value, toDate.Value);
             }
             else if (fromDate != null && fromDate != DateTime.MinValue && toDate == null)
             {
-                builder.Query = string.Format("fromDate={0}&toDate={1}", fromDate.Value, DateTime.Now);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "fromDate={0}&toDate={1}", fromDate.Value, DateTime.Now);
             }
             else if (fromDate == null && toDate != null && toDate != DateTime.MinValue)
             {
-                builder.Query = string.Format("fromDate={0}&toDate={1}", new DateTime(1900, 01, 01), toDate.Value);
+                builder.Query = string.Format(CultureInfo.InvariantCulture, "fromDate={0}&toDate={1}", new DateTime(1900, 01, 01), toDate.Value);
             }
 
             string uri = builder.ToString();
