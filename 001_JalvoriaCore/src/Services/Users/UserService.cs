@@ -45,6 +45,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
@@ -65,6 +66,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
@@ -84,6 +86,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
@@ -104,6 +107,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
@@ -124,6 +128,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
@@ -144,6 +149,7 @@ namespace Jalvoria.Core.Services.Users
             }
             catch (Exception)
             {
+                HasError = true;
 
             }
             return result;
