@@ -257,6 +257,12 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
         private async Task SwitcBackToMainUser()
         {
+            var previousSubUsername = Settings.SubUsername;
+            var previousUserType = Settings.UserType;
+            var previousIsContributorProfile = Settings.IsContributorProfile;
+            var previousTokenExpiry = Settings.WebsiteAuthTokenExpiry;
+            var previousAddSubAccount = Settings.SubAccountPermissionAddSubAccount;
+            var previousIsUserSwitched = Settings.IsUserSwitched;
             try
             {
                 var password = string.Empty;
@@ -282,6 +288,14 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
             catch (Exception ex)
             {
+                Settings.SubUsername = previousSubUsername;
+                Settings.UserType = previousUserType;
+                Settings.IsContributorProfile = previousIsContributorProfile;
+                Settings.WebsiteAuthTokenExpiry = previousTokenExpiry;
+                Settings.SubAccountPermissionAddSubAccount = previousAddSubAccount;
+                Settings.IsUserSwitched = previousIsUserSwitched;
+                UIDataDefinition.InitializeUIData();
+                IsBusy = false;
                 await EventLogHelper.LogEvent("CarerModeViewModel - SwitcBackToMainUser", ex.ToString(), EventLogSeverity.Error);
             }
         }
