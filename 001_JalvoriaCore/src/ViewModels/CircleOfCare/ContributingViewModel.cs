@@ -308,6 +308,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent(nameof(ContributingViewModel) + " - AcceptInvite", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -337,12 +338,18 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent(nameof(ContributingViewModel) + " - DeclineInvite", ex.ToString(), EventLogSeverity.Error);
             }
         }
 
         private async Task SwitchContributing(ContributorUser contributorUser)
         {
+            var previousSubUsername = Settings.SubUsername;
+            var previousUserType = Settings.UserType;
+            var previousTokenExpiry = Settings.WebsiteAuthTokenExpiry;
+            var previousIsContributorProfile = Settings.IsContributorProfile;
+            var previousIsUserSwitched = Settings.IsUserSwitched;
             try
             {
                 IsBusy = true;
@@ -379,6 +386,12 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             }
             catch (Exception ex)
             {
+                Settings.SubUsername = previousSubUsername;
+                Settings.UserType = previousUserType;
+                Settings.WebsiteAuthTokenExpiry = previousTokenExpiry;
+                Settings.IsContributorProfile = previousIsContributorProfile;
+                Settings.IsUserSwitched = previousIsUserSwitched;
+                IsBusy = false;
                 await EventLogHelper.LogEvent(nameof(ContributingViewModel) + " - SwitchContributing", ex.ToString(), EventLogSeverity.Error);
             }
         }
