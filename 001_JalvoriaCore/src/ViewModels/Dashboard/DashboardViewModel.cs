@@ -114,6 +114,8 @@ namespace Jalvoria.Core.ViewModels.Dashboard
             }
             catch (System.Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("DashboardViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
         }
