@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using JalvoriaApi;
 using Xunit;
 
@@ -81,6 +82,13 @@ namespace Jalvoria.Tests
             phone.Tap("button: ButtonConnect");
             phone.WaitFor("DeviceViewConnectedTitle");
             Assert.Empty(Readings(phone));
+            // The status checks stop while the device list covers the page, and start again when it closes.
+            Thread.Sleep(6000);
+            phone.Do(string.Empty);
+            phone.Tap("button: DeviceListMenuViewStringTitle");
+            Thread.Sleep(6000);
+            phone.Do(string.Empty);
+            phone.Do("back");
 
             File.WriteAllText(_fitFile, "[" + WeightReading + "]");
             phone.Tap("button: ButtonSyncNow");

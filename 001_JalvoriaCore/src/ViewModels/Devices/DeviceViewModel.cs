@@ -45,6 +45,7 @@ namespace Jalvoria.Core.ViewModels.Devices
 
         private DeviceProviderBase DeviceProvider { get; set; }
         private bool InPage { get; set; }
+        private bool _isPolling;
 
         public FileImageSource LogoSource
         {
@@ -234,7 +235,7 @@ namespace Jalvoria.Core.ViewModels.Devices
             DeviceProvider = DeviceHelper.GetDefaultDeviceProvider();
             LogoSource = DeviceProvider.Logo;
 
-            MessagingCenter.Subscribe<DeviceView>(this, "OnAppearing", (sender) => InPage = true);
+            MessagingCenter.Subscribe<DeviceView>(this, "OnAppearing", (sender) => { InPage = true; UpdateSyncState(); });
             MessagingCenter.Subscribe<DeviceView>(this, "OnDisAppearing", (sender) => InPage = false);
         }
         #endregion
@@ -317,6 +318,7 @@ namespace Jalvoria.Core.ViewModels.Devices
         // Connect
         private async Task Connect()
         {
+            if (IsClicked) return;
             try
             {
                 if (!IsClicked)
@@ -364,6 +366,7 @@ namespace Jalvoria.Core.ViewModels.Devices
         // Sync now
         private async Task SyncNow()
         {
+            if (IsClicked) return;
             try
             {
                 if (!IsClicked)
@@ -390,6 +393,7 @@ namespace Jalvoria.Core.ViewModels.Devices
         // Disconnect
         private async Task Disconnect()
         {
+            if (IsClicked) return;
             try
             {
                 if (!IsClicked)
@@ -417,6 +421,7 @@ namespace Jalvoria.Core.ViewModels.Devices
         // Cancel
         private async Task Cancel()
         {
+            if (IsClicked) return;
             try
             {
                 if (!IsClicked)
@@ -501,12 +506,12 @@ namespace Jalvoria.Core.ViewModels.Devices
         // Starts polling the device status
         private void UpdateSyncState()
         {
+            if (_isPolling) return;
+            _isPolling = true;
             Device.StartTimer(new TimeSpan(0, 0, 5), () =>
             {
-                if (InPage)
-                    MessagingCenter.Unsubscribe<DeviceView>(this, "OnAppearing");
-                else
-                    MessagingCenter.Unsubscribe<DeviceView>(this, "OnDisAppearing");
+                if (!InPage)
+                    _isPolling = false;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await UpdateDeviceStatus();
