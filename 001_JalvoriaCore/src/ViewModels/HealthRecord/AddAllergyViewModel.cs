@@ -225,6 +225,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AllergiesListViewModel - NavigateAllergyEditView", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
         public ICommand SaveCommand
@@ -274,6 +276,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AllergiesListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -309,16 +313,23 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
                     IsClicked = true;
                     IsBusy = true;
-                    string incomingResult = await EvaluateJavascript("submitWebViewForm();");
-                    IsSaved = incomingResult;
-
-                    if (incomingResult.Contains("success"))
+                    try
                     {
-                        await ShowSuccess();
-                        if (_navigationAction == "AddTracker")
-                            await NavigateToAddTracker();
-                        else
-                            await NavigateToListing();
+                        string incomingResult = await EvaluateJavascript("submitWebViewForm();");
+                        IsSaved = incomingResult;
+
+                        if (incomingResult.Contains("success"))
+                        {
+                            await ShowSuccess();
+                            if (_navigationAction == "AddTracker")
+                                await NavigateToAddTracker();
+                            else
+                                await NavigateToListing();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        await EventLogHelper.LogEvent("AddAllergyViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
                     }
 
                     IsClicked = false;
