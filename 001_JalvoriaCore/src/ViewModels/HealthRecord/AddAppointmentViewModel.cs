@@ -203,6 +203,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AppointmentsListViewModel - NavigateAppointmentEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
         public ICommand SaveCommand
@@ -246,6 +248,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AppointmentsListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -287,6 +291,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 // Registers a handler on the application object so that when App sends
                 // "OnAppointmentUpdated", every local reminder is rebuilt through
                 // LocalReminder.UpdateAll.
+                MessagingCenter.Unsubscribe<App>(Application.Current, "OnAppointmentUpdated");
                 MessagingCenter.Subscribe<App>(Application.Current, "OnAppointmentUpdated", async (sender) =>
                 {
                     await LocalReminder.UpdateAll();
