@@ -217,6 +217,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("ConditionsListViewModel - NavigateConditionEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -264,6 +266,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AllergiesListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -292,25 +296,34 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             {
                 return new Command(async () =>
                 {
-                    if (IsClicked)
-                        return;
-
-                    IsClicked = true;
-                    IsBusy = true;
-                    string incomingResult = await EvaluateJavascript("submitWebViewForm();");
-                    IsSaved = incomingResult;
-
-                    if (incomingResult.Contains("success"))
+                    try
                     {
-                        await ShowSuccess();
-                        if (_navigationAction == "AddTracker")
-                            await NavigateToAddTracker();
-                        else
-                            await NavigateToListing();
-                    }
+                        if (IsClicked)
+                            return;
 
-                    IsClicked = false;
-                    IsBusy = false;
+                        IsClicked = true;
+                        IsBusy = true;
+                        string incomingResult = await EvaluateJavascript("submitWebViewForm();");
+                        IsSaved = incomingResult;
+
+                        if (incomingResult.Contains("success"))
+                        {
+                            await ShowSuccess();
+                            if (_navigationAction == "AddTracker")
+                                await NavigateToAddTracker();
+                            else
+                                await NavigateToListing();
+                        }
+
+                        IsClicked = false;
+                        IsBusy = false;
+                    }
+                    catch (Exception ex)
+                    {
+                        await EventLogHelper.LogEvent("AddConditionViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+                        IsClicked = false;
+                        IsBusy = false;
+                    }
                 });
             }
         }
