@@ -203,6 +203,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("familyHistoryListViewModel - NavigateFamilyHistoryEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -243,6 +245,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("familyHistoryListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -256,7 +260,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
 
         /// <summary>
-        /// Runs the same submit flow as SaveCommand but has no try/catch of its own.
+        /// Runs the same submit flow as SaveCommand.
         /// </summary>
         public ICommand EvalJS =>
             new Command(async () =>
@@ -270,12 +274,19 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
                 IsBusy = true;
 
-                string saveResponse = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = saveResponse;
-                if (saveResponse.Contains("success"))
+                try
                 {
-                    await ShowSuccess();
-                    await NavigateToListing();
+                    string saveResponse = await EvaluateJavascript("submitWebViewForm();");
+                    IsSaved = saveResponse;
+                    if (saveResponse.Contains("success"))
+                    {
+                        await ShowSuccess();
+                        await NavigateToListing();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await EventLogHelper.LogEvent("AddFamilyHistoryViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
                 }
                 IsClicked = false;
 
