@@ -185,6 +185,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("FileVaultListViewModel - NavigateFileVaultEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -226,6 +228,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("FileVaultListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -239,30 +243,39 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
 
         /// <summary>
-        /// Runs the same submit-and-close flow as SaveCommand, without a try/catch.
+        /// Runs the same submit-and-close flow as SaveCommand.
         /// </summary>
         public ICommand EvalJS =>
             new Command(async () =>
             {
-                if (IsClicked)
+                try
                 {
-                    return;
+                    if (IsClicked)
+                    {
+                        return;
+                    }
+
+                    IsClicked = true;
+
+                    IsBusy = true;
+
+                    string saveResponse = await EvaluateJavascript("submitWebViewForm();");
+                    IsSaved = saveResponse;
+                    if (saveResponse.Contains("success"))
+                    {
+                        await ShowSuccess();
+                        await NavigateToListing();
+                    }
+                    IsClicked = false;
+
+                    IsBusy = false;
                 }
-
-                IsClicked = true;
-
-                IsBusy = true;
-
-                string saveResponse = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = saveResponse;
-                if (saveResponse.Contains("success"))
+                catch (Exception ex)
                 {
-                    await ShowSuccess();
-                    await NavigateToListing();
+                    await EventLogHelper.LogEvent("AddFileVaultViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+                    IsClicked = false;
+                    IsBusy = false;
                 }
-                IsClicked = false;
-
-                IsBusy = false;
             });
 
 
