@@ -197,6 +197,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AddImmunisationViewModel - NavigateImmunisationEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -239,6 +241,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AllergiesListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -252,7 +256,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
 
         /// <summary>
-        /// The same submit flow as SaveCommand, but with no try/catch around it.
+        /// The same submit flow as SaveCommand.
         /// </summary>
         public ICommand EvalJS =>
             new Command(async () =>
@@ -266,12 +270,19 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
                 IsBusy = true;
 
-                string saveResponse = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = saveResponse;
-                if (saveResponse.Contains("success"))
+                try
                 {
-                    await ShowSuccess();
-                    await NavigateToListing("true");
+                    string saveResponse = await EvaluateJavascript("submitWebViewForm();");
+                    IsSaved = saveResponse;
+                    if (saveResponse.Contains("success"))
+                    {
+                        await ShowSuccess();
+                        await NavigateToListing("true");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await EventLogHelper.LogEvent("AddImmunisationViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
                 }
                 IsClicked = false;
 
@@ -294,6 +305,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             {
                 // Registers the App instance for the "OnImmunisationUpdated" message. Each time
                 // that message is sent, every local reminder is rebuilt.
+                MessagingCenter.Unsubscribe<App>((App)Application.Current, "OnImmunisationUpdated");
                 MessagingCenter.Subscribe<App>((App)Application.Current, "OnImmunisationUpdated", async (App sender) =>
                 {
                     await LocalReminder.UpdateAll();
