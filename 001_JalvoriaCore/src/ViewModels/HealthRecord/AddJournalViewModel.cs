@@ -159,6 +159,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception exp)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("JournalsListViewModel - NavigateJournalEditView", exp.ToString(), EventLogSeverity.Error);
             }
         }
@@ -190,6 +192,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception exp)
             {
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("JournalsListViewModel - SaveRecordCommand", exp.ToString(), EventLogSeverity.Error);
             }
 
@@ -201,7 +205,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
         /// <summary>
         /// Runs the same submit, success and navigate flow as SaveRecordCommand, but directly
-        /// inside the command, with no try/catch around it.
+        /// inside the command.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -210,16 +214,25 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             IsClicked = true;
             IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = result;
-            if (result.Contains("success"))
+            try
             {
-                await ShowSuccess();
-                await NavigateToListing();
-            }
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = result;
+                if (result.Contains("success"))
+                {
+                    await ShowSuccess();
+                    await NavigateToListing();
+                }
 
-            IsClicked = false;
-            IsBusy = false;
+                IsClicked = false;
+                IsBusy = false;
+            }
+            catch (Exception exp)
+            {
+                IsClicked = false;
+                IsBusy = false;
+                await EventLogHelper.LogEvent("AddJournalViewModel - EvalJS", exp.ToString(), EventLogSeverity.Error);
+            }
         });
 
         #endregion
