@@ -170,6 +170,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception exp)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("AddMedicineViewModel - NavigateMedicineEditView", exp.ToString(), EventLogSeverity.Error);
             }
         }
@@ -208,6 +210,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception exp)
             {
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("AddMedicineViewModel - SaveRecordCommand", exp.ToString(), EventLogSeverity.Error);
             }
 
@@ -221,8 +225,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
         }
         /// <summary>
-        /// Repeats the save flow of SaveRecordCommand, including the AddTracker branch, without a
-        /// try/catch around it.
+        /// Repeats the save flow of SaveRecordCommand, including the AddTracker branch.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -231,16 +234,23 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             IsClicked = true;
             IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = result;
-            if (result.Contains("success"))
+            try
             {
-                await ShowSuccess();
-                if (NavigationAction == "AddTracker")
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = result;
+                if (result.Contains("success"))
                 {
-                    await NavigateToAddTracker();
+                    await ShowSuccess();
+                    if (NavigationAction == "AddTracker")
+                    {
+                        await NavigateToAddTracker();
+                    }
+                    else { await NavigateToListing("true"); }
                 }
-                else { await NavigateToListing("true"); }
+            }
+            catch (Exception exp)
+            {
+                await EventLogHelper.LogEvent("AddMedicineViewModel - EvalJS", exp.ToString(), EventLogSeverity.Error);
             }
 
             IsClicked = false;
@@ -270,6 +280,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             {
                 // Registers a handler for App's OnMedicineUpdated message that rebuilds every
                 // local reminder whenever that message is sent.
+                MessagingCenter.Unsubscribe<App>(Xamarin.Forms.Application.Current, "OnMedicineUpdated");
                 MessagingCenter.Subscribe<App>(Xamarin.Forms.Application.Current, "OnMedicineUpdated", async (sender) =>
                 {
                     await LocalReminder.UpdateAll();
