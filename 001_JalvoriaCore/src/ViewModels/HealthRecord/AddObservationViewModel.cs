@@ -156,6 +156,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception exp)
             {
                 await EventLogHelper.LogEvent("ObservationsListViewModel - NavigateObservationEditView", exp.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -187,6 +189,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception exp)
             {
                 await EventLogHelper.LogEvent("ObservationsListViewModel - SaveRecordCommand", exp.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
 
         }
@@ -196,7 +200,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             await _navigationService.RemoveModalAsync();
         }
         /// <summary>
-        /// Repeats the SaveRecordCommand flow inline, without a try/catch around it.
+        /// Repeats the SaveRecordCommand flow inline.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -205,12 +209,19 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             IsClicked = true;
             IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = result;
-            if (result.Contains("success"))
+            try
             {
-                await ShowSuccess();
-                await NavigateToListing();
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = result;
+                if (result.Contains("success"))
+                {
+                    await ShowSuccess();
+                    await NavigateToListing();
+                }
+            }
+            catch (Exception exp)
+            {
+                await EventLogHelper.LogEvent("ObservationsListViewModel - EvalJS", exp.ToString(), EventLogSeverity.Error);
             }
 
             IsClicked = false;
