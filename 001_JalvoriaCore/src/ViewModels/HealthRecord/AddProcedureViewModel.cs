@@ -154,6 +154,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("ProceduresListViewModel - DeleteRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -189,6 +191,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("ProceduresListViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -200,7 +204,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
 
         /// <summary>
-        /// Follows the same submit flow as SaveRecordCommand but without the try/catch around it.
+        /// Follows the same submit flow as SaveRecordCommand.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -210,13 +214,20 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             IsClicked = true;
             IsBusy = true;
 
-            string isSaved = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = isSaved;
-
-            if (isSaved.Contains("success"))
+            try
             {
-                await ShowSuccess();
-                await NavigateToListing("true");
+                string isSaved = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = isSaved;
+
+                if (isSaved.Contains("success"))
+                {
+                    await ShowSuccess();
+                    await NavigateToListing("true");
+                }
+            }
+            catch (Exception ex)
+            {
+                await EventLogHelper.LogEvent("AddProcedureViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
             }
 
             IsClicked = false;
@@ -239,6 +250,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                 // Registers a handler on the App that runs LocalReminder.UpdateAll whenever the
                 // "OnProcedureUpdated" message is sent. This method only subscribes; it does not
                 // send the message.
+                MessagingCenter.Unsubscribe<App>((App)Application.Current, "OnProcedureUpdated");
                 MessagingCenter.Subscribe<App>((App)Application.Current, "OnProcedureUpdated", async (sender) =>
                 {
                     await LocalReminder.UpdateAll();
