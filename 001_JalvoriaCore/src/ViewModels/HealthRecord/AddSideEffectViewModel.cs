@@ -158,6 +158,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("AddSideEffectViewModel - DeleteRecordCommand", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -200,6 +202,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("AddSideEffectViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -212,8 +216,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
 
         /// <summary>
-        /// Follows the same submit flow as SaveRecordCommand but has no try/catch, so an exception
-        /// from the script call is not logged here.
+        /// Follows the same submit flow as SaveRecordCommand, logging any exception and resetting
+        /// the flags.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -223,21 +227,28 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             IsClicked = true;
             IsBusy = true;
 
-            string isSaved = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = isSaved;
-
-            if (isSaved.Contains("success"))
+            try
             {
-                await ShowSuccess();
+                string isSaved = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = isSaved;
 
-                if (NavigationAction == "AddTracker")
+                if (isSaved.Contains("success"))
                 {
-                    await NavigateToAddTracker();
+                    await ShowSuccess();
+
+                    if (NavigationAction == "AddTracker")
+                    {
+                        await NavigateToAddTracker();
+                    }
+                    else
+                    {
+                        await NavigateToListing();
+                    }
                 }
-                else
-                {
-                    await NavigateToListing();
-                }
+            }
+            catch (Exception ex)
+            {
+                await EventLogHelper.LogEvent("AddSideEffectViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
             }
 
             IsClicked = false;
