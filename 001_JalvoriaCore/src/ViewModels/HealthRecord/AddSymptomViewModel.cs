@@ -173,6 +173,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AddSymptomViewModel - NavigateSymptomEditView", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
             }
         }
 
@@ -218,6 +220,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("AddSymptomViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -229,37 +233,46 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
 
         /// <summary>
-        /// Follows the same submit flow as SaveRecordCommand but has no try/catch. It treats both
+        /// Follows the same submit flow as SaveRecordCommand. It treats both
         /// tracker actions as close-only.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
-            if (IsClicked)
-                return;
-
-            IsClicked = true;
-            IsBusy = true;
-
-            string isSaved = await EvaluateJavascript("submitWebViewForm();");
-
-            IsSaved = isSaved;
-
-            if (isSaved.Contains("success"))
+            try
             {
-                await ShowSuccess();
+                if (IsClicked)
+                    return;
 
-                if (NavigationAction == "AddTracker" || NavigationAction == "AddCovid19Tracker")
+                IsClicked = true;
+                IsBusy = true;
+
+                string isSaved = await EvaluateJavascript("submitWebViewForm();");
+
+                IsSaved = isSaved;
+
+                if (isSaved.Contains("success"))
                 {
-                    await NavigateToAddTracker();
+                    await ShowSuccess();
+
+                    if (NavigationAction == "AddTracker" || NavigationAction == "AddCovid19Tracker")
+                    {
+                        await NavigateToAddTracker();
+                    }
+                    else
+                    {
+                        await NavigateToListing();
+                    }
                 }
-                else
-                {
-                    await NavigateToListing();
-                }
+
+                IsClicked = false;
+                IsBusy = false;
             }
-
-            IsClicked = false;
-            IsBusy = false;
+            catch (Exception ex)
+            {
+                await EventLogHelper.LogEvent("AddSymptomViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+                IsClicked = false;
+                IsBusy = false;
+            }
         });
 
         /// <summary>
