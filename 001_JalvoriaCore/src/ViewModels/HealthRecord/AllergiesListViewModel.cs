@@ -47,10 +47,10 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
 
         public ICommand RefreshCommand =>
-            _refreshCommand ?? new Command(async () => await ExecuteRefreshCommand(), () => { return CanExecuteRefreshCommand(); });
+            _refreshCommand ?? (_refreshCommand = new Command(async () => await ExecuteRefreshCommand(), () => { return CanExecuteRefreshCommand(); }));
 
         public ICommand LoadMoreCommand =>
-             _loadMoreCommand ?? new Command(async () => await ExecuteLoadMoreCommand(), () => { return CanExecuteLoadMoreCommand(); });
+             _loadMoreCommand ?? (_loadMoreCommand = new Command(async () => await ExecuteLoadMoreCommand(), () => { return CanExecuteLoadMoreCommand(); }));
 
         public ICommand NavigateToViewCommand
         {
