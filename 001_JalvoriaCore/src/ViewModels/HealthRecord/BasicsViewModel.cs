@@ -116,6 +116,8 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception e)
             {
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("BasicsViewModel - SaveRecordCommand", e.ToString(), EventLogSeverity.Error);
             }
         }
