@@ -248,6 +248,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ImmunisationsListViewModel - NavigateImmunisationEditView", e.ToString(), EventLogSeverity.Error); // Log event
             }
         }
@@ -262,6 +263,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ImmunisationsListViewModel - NavigateImmunisationAddView", e.ToString(), EventLogSeverity.Error); // Log event
             }
         }
