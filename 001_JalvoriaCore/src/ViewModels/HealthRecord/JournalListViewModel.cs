@@ -218,6 +218,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("JournalsListViewModel - NavigateJournalEditView", e.ToString(), EventLogSeverity.Error); // Log event
             }
         }
@@ -234,6 +235,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("JournalsListViewModel - NavigateJournalAddView", e.ToString(), EventLogSeverity.Error); // Log event
             }
         }
