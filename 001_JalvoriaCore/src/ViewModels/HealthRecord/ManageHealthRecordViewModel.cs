@@ -394,6 +394,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent("ManageHealthRecordViewModel - NavigateToView", ex.ToString(),
                     EventLogSeverity.Error);
             }
