@@ -286,6 +286,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (System.Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ProceduresListViewModel - NavigateProcedureEditView", e.ToString(), EventLogSeverity.Error);
             }
         }
@@ -302,6 +303,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (System.Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ProceduresListViewModel - NavigateProcedureAddView", e.ToString(), EventLogSeverity.Error);
             }
         }
