@@ -198,6 +198,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent("ShareHealthRecordOptionsViewModel - NavigateToView", ex.ToString(), EventLogSeverity.Error);
             }
 
@@ -222,6 +223,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent("ShareHealthRecordOptionsViewModel - CloseView", ex.ToString(), EventLogSeverity.Error);
             }
 
