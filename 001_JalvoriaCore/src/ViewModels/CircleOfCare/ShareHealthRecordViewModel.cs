@@ -93,12 +93,15 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
 
         private async Task ShareHealthRecord()
         {
+            if (IsClicked)
+            {
+                return;
+            }
+
+            IsClicked = true;
+
             try
             {
-                if (IsClicked)
-                {
-                    return;
-                }
 
                 //Check subscription is allowed to manage invites
                 var invitees = await EvaluateJavascript.Invoke("getInvitedPeople();");
