@@ -295,6 +295,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (System.Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("SideEffectsListViewModel - NavigateSideEffectEditView", e.ToString(), EventLogSeverity.Error);
             }
         }
@@ -312,6 +313,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (System.Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("SideEffectsListViewModel - NavigateSideEffectAddView", e.ToString(), EventLogSeverity.Error);
             }
         }
