@@ -309,6 +309,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("SymptomsListViewModel - NavigateSymptomEditView", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -325,6 +326,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("SymptomsListViewModel - NavigateSymptomAddView", ex.ToString(), EventLogSeverity.Error);
             }
         }
