@@ -440,6 +440,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("UserHealthViewModel - NavigateToFilterView", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -454,6 +455,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("UserHealthViewModel - SaveCurrentView", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -608,7 +610,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                                 _timelineFilter.ShowSymptoms = Convert.ToBoolean(option.Value);
                                 break;
                             case HealthRecordViewOptionType.ImmunisationBlock:
-                                _timelineFilter.ShowSymptoms = Convert.ToBoolean(option.Value);
+                                _timelineFilter.ShowImmunisations = Convert.ToBoolean(option.Value);
                                 break;
                             case HealthRecordViewOptionType.Condition:
                                 _selectedConditionIds += option.Value + ",";
@@ -773,7 +775,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                         var appointmentMonthAndDate = dtGroup.ToString("MMM", CultureInfo.InvariantCulture) + " " + dtGroup.Day.ToString();
                         var appointmentYear = dtGroup.Year.ToString();
                         var appointmentEvent = item.Title;
-                        var appointmentTitle = item.AppointmentDate.ToShortTimeString() + " " + item.AppointmentDate.ToString("tt") + " " + AppResources.StringAppointment;
+                        var appointmentTitle = item.AppointmentDate.ToShortTimeString() + " " + AppResources.StringAppointment;
                         var appointmentDescription = string.Empty;
                         if (item.ClinicName != string.Empty)
                         {
@@ -874,7 +876,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
                         var eventType = item.EventType == MedicalHistoryType.Procedure ? AppResources.StringProcedure : AppResources.StringObservation;
                         var eventTitle = item.Title;
                         var eventDescription = item.Description;
-                        if (eventDescription.Length > 15)
+                        if (eventDescription != null && eventDescription.Length > 15)
                         {
                             descriptionCounter = descriptionCounter + 50;
                         }
@@ -1048,7 +1050,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
 
                         var userSymptoms = await LoadSymptoms(item.Id, startDate, endDate, true);
 
-                        if (userSymptoms.Count > 1)
+                        if (userSymptoms.Count > 0)
                         {
                             _conditionsListHeight += _symHeaderHeight;
                         }
@@ -1643,6 +1645,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("UserHealthRecordViewModel - LoadTimeline", ex.ToString(), EventLogSeverity.Error);
             }
         }
