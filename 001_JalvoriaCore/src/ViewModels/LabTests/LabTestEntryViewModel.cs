@@ -182,14 +182,25 @@ namespace Jalvoria.Core.ViewModels.LabTests
 
                     IsClicked = true;
                     IsBusy = true;
-                    if ((await EvaluateNewJavascript("actionSave();")).Contains("success"))
+                    try
                     {
-                        await ShowSuccess();
-                        RefreshLabResultsOnBack();
-                        await NavigateToListing();
+                        var result = await EvaluateNewJavascript("actionSave();");
+                        if (result != null && result.Contains("success"))
+                        {
+                            await ShowSuccess();
+                            RefreshLabResultsOnBack();
+                            await NavigateToListing();
+                        }
                     }
-                    IsClicked = false;
-                    IsBusy = false;
+                    catch (Exception ex)
+                    {
+                        await Helpers.EventLogHelper.LogEvent("LabTestEntryViewModel - JsActionNewSave", ex.ToString(), Helpers.EventLogSeverity.Error);
+                    }
+                    finally
+                    {
+                        IsClicked = false;
+                        IsBusy = false;
+                    }
                 });
             }
         }
