@@ -150,6 +150,8 @@ namespace Jalvoria.Core.ViewModels.LabTests
             }
             catch (Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("LabTestViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
         }
