@@ -165,7 +165,7 @@ namespace Jalvoria.Core.ViewModels.Navigation
             bool lockHealthRecord = !Settings.ContributingPermissionHealthRecord && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
             bool lockTrackers = !Settings.ContributingPermissionTrackers && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
             bool lockMyHealth = !Settings.ContributingPermissionMyHealth && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
-            bool lockCharts = !Settings.ContributingPermissionMyHealth && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
+            bool lockCharts = !Settings.ContributingPermissionCharts && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
             bool lockConditions = !Settings.ContributingPermissionConditionInsights && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
             bool lockCommunities = !Settings.ContributingPermissionCommunities && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
             bool lockDevices = !Settings.ContributingPermissionTrackers && Settings.SubUsername != string.Empty && Settings.IsContributorProfile ? true : false;
@@ -250,8 +250,8 @@ namespace Jalvoria.Core.ViewModels.Navigation
                 BackgroundColor = "#536E7A",
                 ItemTitle1 = AppResources.NavigationStringAppsAndDevices,
                 ItemIcon1 = "\uEAEB",
-                ItemEnabled1 = lockHealthRecord ? false : true,
-                ItemTextColor1 = lockHealthRecord ? lockedTextColor : "#536E7A",
+                ItemEnabled1 = lockDevices ? false : true,
+                ItemTextColor1 = lockDevices ? lockedTextColor : "#536E7A",
                 ItemViewModel1 = typeof(Jalvoria.Core.ViewModels.Devices.DeviceViewModel),
                 IsSingle = true
             });
