@@ -159,6 +159,7 @@ namespace Jalvoria.Core.ViewModels.Navigation
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent("OptionsMenuViewModel - CloseView", ex.ToString(), Helpers.EventLogSeverity.Error);
             }
         }
