@@ -136,7 +136,7 @@ namespace Jalvoria.Core.ViewModels.Profile
                 }
 
               
-                // These resets are skipped if the script call throws, because the catch only logs.
+                // If the script call throws, the catch logs and resets these flags as well.
                 IsBusy = false;
                 IsClicked = false;
 
@@ -144,6 +144,8 @@ namespace Jalvoria.Core.ViewModels.Profile
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent($"{this.GetType().Name} - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
+                IsClicked = false;
             }
         }
 
@@ -196,7 +198,7 @@ namespace Jalvoria.Core.ViewModels.Profile
 
 
         /// <summary>
-        /// Unlike SaveCommand, this path has no try/catch and sends no message. On success it shows
+        /// Unlike SaveCommand, this path sends no message. On success it shows
         /// the success message and then moves to the listing.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
@@ -209,13 +211,20 @@ namespace Jalvoria.Core.ViewModels.Profile
             IsClicked = true;
             IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = result;
-            if (result.Contains("success"))
-            {              
-                await ShowSuccess();
+            try
+            {
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = result;
+                if (result.Contains("success"))
+                {              
+                    await ShowSuccess();
 
-                await NavigateToListing();
+                    await NavigateToListing();
+                }
+            }
+            catch (Exception ex)
+            {
+                await EventLogHelper.LogEvent($"{this.GetType().Name} - EvalJS", ex.ToString(), EventLogSeverity.Error);
             }
 
             IsClicked = false;
