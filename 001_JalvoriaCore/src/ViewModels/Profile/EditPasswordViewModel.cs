@@ -149,6 +149,8 @@ namespace Jalvoria.Core.ViewModels.Profile
             {
                 // An exception from the script or from the message is logged under this method's
                 // name and is not rethrown.
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent($"EditPasswordViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -165,8 +167,8 @@ namespace Jalvoria.Core.ViewModels.Profile
         }
 
         /// <summary>
-        /// Same guard, script and success sequence as SaveRecordCommand, but with no try/catch
-        /// around it, so a failing call is not logged here.
+        /// Same guard, script and success sequence as SaveRecordCommand, with a failing call
+        /// logged here.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -174,15 +176,24 @@ namespace Jalvoria.Core.ViewModels.Profile
             {
                 return;
             }
-            IsClicked = true;
-            IsBusy = true;
+            try
+            {
+                IsClicked = true;
+                IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = true;
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = true;
 
-            await ShowSuccess();
-            IsClicked = false;
-            IsBusy = false;
+                await ShowSuccess();
+                IsClicked = false;
+                IsBusy = false;
+            }
+            catch (Exception ex)
+            {
+                IsClicked = false;
+                IsBusy = false;
+                await EventLogHelper.LogEvent($"EditPasswordViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+            }
         });
 
         #endregion
