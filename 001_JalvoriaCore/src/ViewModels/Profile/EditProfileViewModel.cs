@@ -112,12 +112,13 @@ namespace Jalvoria.Core.ViewModels.Profile
                 IsBusy = true;
 
                 var result = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = true;
-                // The success message is shown for any script call that completes, before the
-                // reply is looked at.
-                await ShowSuccess();
-
-                var validSave = result.Contains("success");
+                var validSave = result != null && result.Contains("success");
+                // The success message is shown only when the reply reports success.
+                if (validSave)
+                {
+                    IsSaved = true;
+                    await ShowSuccess();
+                }
 
                 IsClicked = false;
                 IsBusy = false;
@@ -176,31 +177,41 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent($"EditProfileViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
         }
 
         /// <summary>
-        /// Same sequence as SaveRecordCommand but without its try/catch, so a failing script call
-        /// is not logged here.
+        /// Same sequence as SaveRecordCommand, with its own try/catch that logs a failing script
+        /// call and clears the flags.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
-            if (IsClicked)
+            try
             {
-                return;
+                if (IsClicked)
+                {
+                    return;
+                }
+                IsClicked = true;
+                IsBusy = true;
+
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = true;
+                await ShowSuccess();
+
+                var validSave = result.Contains("success");
+
+                IsClicked = false;
+                IsBusy = false;
             }
-            IsClicked = true;
-            IsBusy = true;
-
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = true;
-            await ShowSuccess();
-
-            var validSave = result.Contains("success");
-
-            IsClicked = false;
-            IsBusy = false;
+            catch (Exception ex)
+            {
+                IsClicked = false;
+                IsBusy = false;
+                await EventLogHelper.LogEvent($"EditProfileViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+            }
         });
 
         #endregion
