@@ -114,8 +114,14 @@ namespace Jalvoria.Core.ViewModels.Profile
                     param.Cancel = true;
                     IsLoaded = true;
                     IsClicked = true;
-                    await NavigateToView();
-                    IsClicked = false;
+                    try
+                    {
+                        await NavigateToView();
+                    }
+                    finally
+                    {
+                        IsClicked = false;
+                    }
                 }
 
                 // Unmatched links keep loading, and Navigated clears IsBusy when they finish.
@@ -175,6 +181,8 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent($"EmailSettingViewModel - SaveRecordCommand", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -186,8 +194,8 @@ namespace Jalvoria.Core.ViewModels.Profile
         }
 
         /// <summary>
-        /// Mirrors SaveRecordCommand but has no try/catch, so an exception from the script or the
-        /// message is not logged here.
+        /// Mirrors SaveRecordCommand, so an exception from the script or the message is logged
+        /// here and the flags are cleared.
         /// </summary>
         public ICommand EvalJS => new Command(async () =>
         {
@@ -198,12 +206,22 @@ namespace Jalvoria.Core.ViewModels.Profile
             IsClicked = true;
             IsBusy = true;
 
-            var result = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = true;
+            try
+            {
+                var result = await EvaluateJavascript("submitWebViewForm();");
+                IsSaved = true;
 
-            await ShowSuccess();
-            IsClicked = false;
-            IsBusy = false;
+                await ShowSuccess();
+            }
+            catch (Exception ex)
+            {
+                await EventLogHelper.LogEvent($"EmailSettingViewModel - EvalJS", ex.ToString(), EventLogSeverity.Error);
+            }
+            finally
+            {
+                IsClicked = false;
+                IsBusy = false;
+            }
         });
 
         /// <summary>
