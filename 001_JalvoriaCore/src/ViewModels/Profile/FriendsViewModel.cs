@@ -131,6 +131,8 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent($"FriendsViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
         }
