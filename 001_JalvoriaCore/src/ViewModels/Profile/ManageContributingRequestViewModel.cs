@@ -127,8 +127,17 @@ namespace Jalvoria.Core.ViewModels.Profile
                     {
                         // The status is set on the held record, and then the whole record is
                         // passed to UpdateContributor.
+                        var previousStatus = ContributorUserInfo.InvitationStatus;
                         ContributorUserInfo.InvitationStatus = ContributorInvitationType.Accepted;
-                        await _userService.UpdateContributor(ContributorUserInfo);
+                        try
+                        {
+                            await _userService.UpdateContributor(ContributorUserInfo);
+                        }
+                        catch
+                        {
+                            ContributorUserInfo.InvitationStatus = previousStatus;
+                            throw;
+                        }
                         int parentUserId = 0;
                         // Opens the profile switcher, passing 0 as the parent user id and true as
                         // the third navigation argument.
@@ -139,6 +148,7 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ManageContributingRequestViewModel - AcceptInvite", ex.ToString(), EventLogSeverity.Error);
             }
         }
@@ -159,8 +169,17 @@ namespace Jalvoria.Core.ViewModels.Profile
 				{
 					if (ContributorUserInfo != null)
 					{
+						var previousStatus = ContributorUserInfo.InvitationStatus;
 						ContributorUserInfo.InvitationStatus = ContributorInvitationType.Declined;
-						await _userService.UpdateContributor(ContributorUserInfo);
+						try
+						{
+							await _userService.UpdateContributor(ContributorUserInfo);
+						}
+						catch
+						{
+							ContributorUserInfo.InvitationStatus = previousStatus;
+							throw;
+						}
 						int parentUserId = 0;
 						await NavigationService.NavigateToAsyncByType(typeof(SwitchProfileViewModel), parentUserId, true);
 					}
@@ -169,6 +188,7 @@ namespace Jalvoria.Core.ViewModels.Profile
 			}
 			catch (Exception ex)
 			{
+				IsBusy = false;
 				await EventLogHelper.LogEvent("ManageContributingRequestViewModel - DeclineInvite", ex.ToString(), EventLogSeverity.Error);
 			}
 		}
