@@ -91,7 +91,7 @@ namespace Jalvoria.Core.ViewModels.Profile
 					await NavigationService.NavigateToModalAsync<EditProfileViewModel>();
 					IsClicked = false;
 				}
-				else if (newNavigationUrl.IndexOf("/profile/".ToLower()) >= 0 && (!newNavigationUrl.Contains(currentUserName.ToLower())))
+				else if (newNavigationUrl.IndexOf("/profile/".ToLower()) >= 0 && (!newNavigationUrl.Contains(currentUserName.ToLower())) && (_profileUrl == string.Empty || !newNavigationUrl.Contains(_profileUrl.ToLower())))
 				{
 					param.Cancel = true;
 					IsClicked = true;
