@@ -189,6 +189,7 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ProfileViewModel - SwitchContributing", e.ToString(), EventLogSeverity.Error);
             }
         }
@@ -231,6 +232,7 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("ProfileViewModel - SwitchUser", e.ToString(), EventLogSeverity.Error);
             }
         }
@@ -249,6 +251,10 @@ namespace Jalvoria.Core.ViewModels.Profile
                     {
                         await _userService.DeleteSubAccount(SubAccountListItem.GUID);
                     }
+                    else
+                    {
+                        return;
+                    }
                 }
                 else if (ContributorUserInfo != null && SwitchContributingAccount)
                 {
@@ -260,6 +266,10 @@ namespace Jalvoria.Core.ViewModels.Profile
                     {
                         ContributorUserInfo.Deleted = true;
                         await _userService.UpdateContributor(ContributorUserInfo);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
 
