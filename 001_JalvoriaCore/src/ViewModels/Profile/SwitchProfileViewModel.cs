@@ -629,7 +629,6 @@ namespace Jalvoria.Core.ViewModels.Profile
 
             try
             {
-                counter = 0;
                 foreach (SwitchProfile item in subUserAccountsList)
                 {
                     if (item.User != null)
