@@ -174,6 +174,8 @@ namespace Jalvoria.Core.ViewModels.Profile
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+
                 await EventLogHelper.LogEvent("UploadProfilePhotoViewModel - RemovePhoto",
                                                ex.ToString(),
                                                EventLogSeverity.Error);
@@ -229,6 +231,7 @@ namespace Jalvoria.Core.ViewModels.Profile
 
                 byte[] imgValue = null;
 
+                using (croppedImage)
                 using (var memoryStream = new MemoryStream())
                 {
                     croppedImage.CopyTo(memoryStream);
