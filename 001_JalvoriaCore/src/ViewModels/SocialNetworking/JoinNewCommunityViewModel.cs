@@ -169,6 +169,8 @@ namespace Jalvoria.Core.ViewModels.SocialNetworking
             }
             catch (Exception ex)
             {
+                IsClicked = false;
+                IsBusy = false;
                 await EventLogHelper.LogEvent("CommunitiesViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
         }
