@@ -119,7 +119,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 await _deviceService.AddDevice("AB5FC525-8078-4FDD-BE96-058FFCEA9A3F");
                 device = await _deviceService.GetDeviceConnected("AB5FC525-8078-4FDD-BE96-058FFCEA9A3F");
             }
-            if (!string.IsNullOrWhiteSpace(device.Id))
+            if (device != null && !string.IsNullOrWhiteSpace(device.Id))
             {
                 var deviceConnected = new DeviceConnected()
                 {
@@ -145,7 +145,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 IsConnected = true;
                 await LoadData();
                 HealthDataType[] permissionRequests = { HealthDataType.StepCount, HealthDataType.BodyTemperature, HealthDataType.HeartRate, HealthDataType.BloodOxygen, HealthDataType.BloodGlucose, HealthDataType.Calories, HealthDataType.BloodPressureDiastolic, HealthDataType.BloodPressureSystolic };
-                if (await healthService.RequestPermissionAsync(permissionRequests))
+                if (Settings.IsGoogleFitPermissionsGiven || await healthService.RequestPermissionAsync(permissionRequests))
                 {
                     Settings.IsGoogleFitPermissionsGiven = true;
                     Settings.IsGoogleFitInstalled = true;
@@ -157,7 +157,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         private async Task DisconnectGoogleFit()
         {
             var device = await _deviceService.GetDeviceConnected("AB5FC525-8078-4FDD-BE96-058FFCEA9A3F");
-            if (!string.IsNullOrWhiteSpace(device.Id))
+            if (device != null && !string.IsNullOrWhiteSpace(device.Id))
             {
                 var deviceConnected = new DeviceConnected()
                 {
@@ -205,6 +205,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         public async Task CheckStatus()
         {
             IsConnected = false;
+            LastSyncedDate = string.Empty;
             var device = await _deviceService.GetDeviceConnected("AB5FC525-8078-4FDD-BE96-058FFCEA9A3F");
             if (device != null && !string.IsNullOrWhiteSpace(device.Id))
             {
