@@ -1,3 +1,4 @@
+using Jalvoria.Core.Resx;
 using Jalvoria.Core.Services.Trackers;
 using Jalvoria.Core.ViewModels.Base;
 using System;
@@ -80,6 +81,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             catch (Exception e)
             {
                 await Helpers.EventLogHelper.LogEvent(nameof(DeleteTrackerImageViewModel) + " - " + nameof(DeleteTrackerImage), e.ToString(), Helpers.EventLogSeverity.Error);
+                await Application.Current.MainPage.DisplayAlert(AppResources.LabelOops, AppResources.ErrorGeneric, AppResources.ButtonOk);
             }
         }
         public async Task Cancel()
