@@ -99,6 +99,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent(nameof(DeviceActionViewModel) + " - " + nameof(Navigating), e.ToString(), EventLogSeverity.Error);
             }
         }
