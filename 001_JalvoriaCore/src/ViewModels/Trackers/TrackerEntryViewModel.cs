@@ -892,6 +892,10 @@ namespace Jalvoria.Core.ViewModels.Trackers
             {
                 await EventLogHelper.LogEvent("TrackerEntryViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
+            finally
+            {
+                IsBusy = false;
+            }
             IsClicked = false;
         }
 
