@@ -104,6 +104,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await EventLogHelper.LogEvent("TrackerFilterViewModel - LoadData", ex.ToString(), EventLogSeverity.Error);
             }
         }
