@@ -338,16 +338,17 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 if (answer)
                 {
                     string imageUrls = await EvaluateHistoryJavascript("getTrackerImageUrls();");
-                    imageUrls = imageUrls.TrimStart('"').TrimEnd(',');
-                    string[] imageIdsList = imageUrls.Split(',');
-                    foreach (string imageId in imageIdsList)
-                    {
-                        await _trackerService.DeleteTrackerImage(imageId);
-                    }
+                    imageUrls = imageUrls.Trim('"').TrimEnd(',');
+                    string[] imageIdsList = imageUrls.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     var result = await EvaluateHistoryJavascript("actionDelete();");
                     if (result.Contains("success"))
                     {                        
+                        foreach (string imageId in imageIdsList)
+                        {
+                            await _trackerService.DeleteTrackerImage(imageId);
+                        }
+
                         await ShowSuccess();
                         await RefreshTrackersOnBack();
 
@@ -535,7 +536,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             await InitializeData(navigationData);
             TrackerInfo = await _trackerService.GetTracker(TrackerId);
 
-            if (TodayNavArgs != null || (customDataType1 != null && customDataType1.Id != "4bc17d9b-c8e5-4e61-8b24-e6420163c1e4"))
+            if (TodayNavArgs != null || (customDataType1 != null && !string.IsNullOrWhiteSpace(customDataType1.Id) && customDataType1.Id != "4bc17d9b-c8e5-4e61-8b24-e6420163c1e4"))
             {
                 PageTitle = AppResources.StringEdit + " " + TrackerInfo.Name;
             }
@@ -569,9 +570,12 @@ namespace Jalvoria.Core.ViewModels.Trackers
             {
                 var modalPageViewModel = NavigationService.CurrentModalPageViewModel;
 
-                Step = 1;                               // Reset the step for form
-                PreviousButtonEnabled = false;
-                NextButtonEnabled = true;
+                if (!param.Url.Contains("/Tracker/uploadtrackerimage.html") && !param.Url.Contains("/Tracker/viewtrackerimageurl.html"))
+                {
+                    Step = 1;                               // Reset the step for form
+                    PreviousButtonEnabled = false;
+                    NextButtonEnabled = true;
+                }
                 IsBusy = true;
 
                 if (param.Url.Contains("/Mobile/Tracker/TrackerEntry.aspx")
