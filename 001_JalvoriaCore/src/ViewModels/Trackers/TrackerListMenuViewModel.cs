@@ -176,6 +176,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         protected override async void OnCultureChanged(CultureInfo culture)
         {
             IsBusy = true;
+            PaginationInfo.PageNumber = 0;
             await LoadData();
             IsBusy = false;
         }
@@ -248,6 +249,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
 
         public async Task ProcessTrackerSelection(UiDataItem selectedItem, bool saveDeviceChanges = false)
         {
+            bool? previousSelected = selectedItem?.Selected;
             try
             {
                 selectedItem.Selected = !selectedItem.Selected;
@@ -294,6 +296,11 @@ namespace Jalvoria.Core.ViewModels.Trackers
                                         WeightSyncedDate = dc.WeightSyncedDate
                                     });
                                 }
+                            }
+                            else
+                            {
+                                selectedItem.Selected = false;
+                                return;
                             }
                         }
                         else
@@ -382,6 +389,10 @@ namespace Jalvoria.Core.ViewModels.Trackers
             }
             catch (Exception ex)
             {
+                if (previousSelected.HasValue)
+                {
+                    selectedItem.Selected = previousSelected.Value;
+                }
                 await EventLogHelper.LogEvent("TrackerListMenuViewModel - ProcessTrackerSelection", ex.ToString(), EventLogSeverity.Error);
             }
         }
