@@ -69,6 +69,7 @@ namespace Jalvoria.Tests
             var screen = phone.Do("back");
 
             Assert.Contains("Body measurements | 1/5", screen);
+            Assert.Contains(" | StringAppsAndDevices | StringAppsAndDevicesDescription", screen);
             Assert.Contains("608b30ec-e137-431f-8280-b9afd0ba0444", phone.User().ActiveTrackers);
             screen = phone.Do("back");
             Assert.Contains("(TrackerView)", screen);

@@ -151,6 +151,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("TrackerMenuViewModel - LoadData", ex.ToString(), EventLogSeverity.Error);
+                IsBusy = false;
             }
         }
 
@@ -175,7 +176,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
                     {
                         item.Badge = count.UserActiveTrackersCount.ToString();
                     }
-                    else
+                    else if (item.Id != Consts.DevicesCategoryId)
                     {
                         item.Badge = count.UserActiveTrackersCount.ToString() + "/" + count.CategoryTrackersCount.ToString();
                     }
