@@ -186,7 +186,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
                     Name = trackerCategory.Name,
                     Description = trackerCategory.Description,
                     Icon = icons.GetIcon(trackerCategory.Icon),
-                    Badge = count.UserActiveTrackersCount.ToString() + "/" + count.CategoryTrackersCount.ToString(),
+                    Badge = trackerCategory.Id == Consts.MyTrackersCategoryId ? count.UserActiveTrackersCount.ToString() : count.UserActiveTrackersCount.ToString() + "/" + count.CategoryTrackersCount.ToString(),
                     PageType = count.SubCategoriesCount == 0 ? typeof(TrackerListMenuViewModel) : typeof(TrackerMenuViewModel)
                 });
             }
