@@ -181,11 +181,13 @@ namespace Jalvoria.Core.ViewModels.Trackers
                     {
                         await NavigateAddTrackerView();
                         _isAutoOpenAdd = false;
+                        IsBusy = false;
                         return;
                     }
 
                     await NavigationService.NavigateToAsync<NoDataViewModel>(noRecordNavParams);
                     await NavigationService.RemoveLastFromBackStackAsync();
+                    IsBusy = false;
                     return;
                 }
 
