@@ -193,6 +193,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
             catch (Exception ex)
             {
                 await EventLogHelper.LogEvent("UploadTrackerImageViewModel - SaveTrackerImage", ex.ToString(), EventLogSeverity.Error);
+                await Application.Current.MainPage.DisplayAlert(AppResources.LabelOops, AppResources.ErrorGeneric, AppResources.ButtonOk);
             }
         }
     }
