@@ -61,6 +61,7 @@ namespace Jalvoria.Core.ViewModels.Trends
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 await EventLogHelper.LogEvent("InsightsMenuViewModel - NavigateToView", ex.ToString(), EventLogSeverity.Error);
             }
         }
