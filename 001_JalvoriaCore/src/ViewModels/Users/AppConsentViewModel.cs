@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -19,6 +20,7 @@ namespace Jalvoria.Core.ViewModels.Users
         private bool _isConsentOnLogin;
         private bool _isConsentValid = true;
         private UserRegistrationData _userRegInfo;
+        private List<AppConsent> _loginConsentList;
         private string _appName = string.Empty;
         private string _requiredText = "(" + AppResources.StringRequired + ") ";
 
@@ -83,6 +85,7 @@ namespace Jalvoria.Core.ViewModels.Users
             {
                 IsConsentOnLogin = true;
                 var consentList = (List<AppConsent>)navigationData;
+                _loginConsentList = consentList;
                 await LoadData(consentList);
             }
             /*Retrieve the app name from global settings, if it is not available, retrieve it from the app consts*/
@@ -103,7 +106,7 @@ namespace Jalvoria.Core.ViewModels.Users
         protected override async void OnCultureChanged(CultureInfo culture)
         {
             IsBusy = true;
-            await LoadData(UserRegInfo.AppConsentList);
+            await LoadData(UserRegInfo != null ? UserRegInfo.AppConsentList : _loginConsentList);
             IsBusy = false;
         }
 
@@ -153,8 +156,9 @@ namespace Jalvoria.Core.ViewModels.Users
                     await NavigationService.NavigateToAsync<VerificationViewModel>(UserRegInfo);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await EventLogHelper.LogEvent("AppConsentViewModel - NavigateToNext", ex.ToString(), EventLogSeverity.Error);
             }
             IsBusy = false;
         }
@@ -196,16 +200,18 @@ namespace Jalvoria.Core.ViewModels.Users
             bool isConsentValid = false;
             foreach (AppConsent appConsent in appConsentList)
             {
-                appConsent.Title = appConsent.IsRequired ? _requiredText + appConsent.Title : appConsent.Title;
+                string title = appConsent.IsRequired ? _requiredText + appConsent.Title : appConsent.Title;
+                var previous = AppConsentList?.FirstOrDefault(c => c.Id == appConsent.Id);
                 tempList.Add(new AppConsent
                 {
                     Id = appConsent.Id,
-                    Title = appConsent.Title,
+                    Title = title,
+                    ConsentValue = previous != null && previous.ConsentValue,
                     Description = appConsent.Description,
                     SortOrder = appConsent.SortOrder,
                     AppId = appConsent.AppId,
                     IsRequired = appConsent.IsRequired,
-                    IsTitleVisible = appConsent.Title == string.Empty ? false : true,
+                    IsTitleVisible = title == string.Empty ? false : true,
                     ConsentUrl = appConsent.ConsentUrl,
                     IsDescriptionVisible = appConsent.Description == string.Empty ? false : true
                 });
