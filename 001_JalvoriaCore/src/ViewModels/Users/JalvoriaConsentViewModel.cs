@@ -109,8 +109,9 @@ namespace Jalvoria.Core.ViewModels.Users
                     await NavigationService.InitializeAsync();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await EventLogHelper.LogEvent("JalvoriaConsentViewModel - NavigateToNext", ex.ToString(), EventLogSeverity.Error);
             }
             IsBusy = false;
         }
