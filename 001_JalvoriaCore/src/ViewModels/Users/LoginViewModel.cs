@@ -208,7 +208,7 @@ namespace Jalvoria.Core.ViewModels.Users
                 IsClicked = true;
                 IsValid = true;
                 bool isValid = Validate();
-                var username = _userName.Value.Trim();
+                var username = _userName.Value?.Trim();
                 if (isValid)
                 {
                     bool signInResponse = await LoginHelper.SignIn(username, _password.Value.Trim(), string.Empty, false, isSignInDuringRegistration);
