@@ -272,6 +272,8 @@ namespace Jalvoria.Core.ViewModels.Users
                             await NavigateToVerificationView(registrationInfo); //navigate to Verification screen
                         }
                     }
+                    else
+                        await DialogService.ShowAlertAsync(AppResources.ErrorGeneric, AppResources.LabelOops, AppResources.LabelOk);
 
                 }
                 else IsValid = false;
@@ -352,7 +354,7 @@ namespace Jalvoria.Core.ViewModels.Users
                     }
                 }
                 else
-                    isValid = false;
+                    throw new InvalidOperationException("Username could not be checked.");
 
                 if (!isValid)
                     // Add random number
