@@ -169,14 +169,16 @@ namespace Jalvoria.Core.ViewModels.Users
             IsClicked = true;
 
             // IsClicked is cleared in finally, so after a failed resend the user can try again.
-            // Any exception is dropped without a message.
+            // Any exception is logged and the user sees a generic alert.
             try
             {
                 await _userService.ResendVerificationCode(UserRegInfo.UserInfo.Username);
                 await DialogService.ShowAlertAsync(AppResources.AlertVerificationCodeEmailMsg, AppResources.LabelConfirmation, AppResources.LabelOk);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await EventLogHelper.LogEvent("VerificationViewModel", ex.ToString(), EventLogSeverity.Error);
+                await DialogService.ShowAlertAsync(AppResources.ErrorGeneric, AppResources.LabelOops, AppResources.LabelOk);
             }
             finally
             {
@@ -225,8 +227,10 @@ namespace Jalvoria.Core.ViewModels.Users
                             loginModel.SignInDuringRegistrationCommand?.Execute(null);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    await EventLogHelper.LogEvent("VerificationViewModel", ex.ToString(), EventLogSeverity.Error);
+                    await DialogService.ShowAlertAsync(AppResources.ErrorGeneric, AppResources.LabelOops, AppResources.LabelOk);
                 }
             }
             else
