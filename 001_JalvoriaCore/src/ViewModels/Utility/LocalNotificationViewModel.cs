@@ -116,14 +116,14 @@ namespace Jalvoria.Core.ViewModels.Utility
 
                 
 
-                // MessageText only decides whether scheduling happens; the notification's title,
-                // description and summary come from the fixed strings below.
+                // MessageText decides whether scheduling happens and becomes the description; the
+                // notification's title and summary come from the fixed strings below.
                 if (!string.IsNullOrEmpty(MessageText))
                 {
                     // Any earlier notification with id 0 is cancelled before the new one is
                     // scheduled.
                     DependencyService.Get<ILocalNotificationService>().Cancel(0);
-                    string strMessage = "Neque porro quisquam est qui dolorem ipsum quia dolor sit amet, consectetur, adipisci velit...";
+                    string strMessage = MessageText;
                     string strTitle = "Paracetamol";
                     string strbody = "Medicine Reminder";
                     NotificationItem default_s1 = new NotificationItem();
