@@ -119,6 +119,8 @@ namespace Jalvoria.Core.ViewModels.Utility
             }
             catch (Exception e)
             {
+                IsBusy = false;
+                NoDataFound = true;
                 await EventLogHelper.LogEvent("MyNotificationsViewModel - LoadData", e.ToString(), EventLogSeverity.Error);
             }
         }
