@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Jalvoria.Core.ViewModels.Base;
 using System.Windows.Input;
 using Jalvoria.Core.Services;
+using Jalvoria.Core.Helpers;
 using System;
 using Plugin.Settings.Abstractions;
 using Xamarin.Essentials;
@@ -45,8 +46,9 @@ namespace Jalvoria.Core.ViewModels.Utility
 
                 await Launcher.OpenAsync(new Uri(storeUrlString));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await EventLogHelper.LogEvent("UpdateAppViewModel - OpenStoreUrl", ex.ToString(), EventLogSeverity.Error);
             }
         }
     }
