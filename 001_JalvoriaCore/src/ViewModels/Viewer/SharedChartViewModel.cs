@@ -10,6 +10,7 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.ViewModels.Base;
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -137,10 +138,10 @@ namespace Jalvoria.Core.ViewModels.Viewer
             {
                 string linkString = navigationData as string;
                 // For example, a link ending in /Pages/Viewer/ViewCharts.aspx?ViewId=42 becomes
-                // one ending in /Mobile/Viewer/SharedChart.aspx?ViewId=42. Replace is
-                // case-sensitive, and navigation data that is not a string leaves
+                // one ending in /Mobile/Viewer/SharedChart.aspx?ViewId=42. The match ignores
+                // case, and navigation data that is not a string leaves
                 // SharedChartSource empty.
-                SharedChartSource = linkString.Replace("/Pages/Viewer/ViewCharts.aspx?ViewId=", "/Mobile/Viewer/SharedChart.aspx?ViewId=");
+                SharedChartSource = Regex.Replace(linkString, Regex.Escape("/Pages/Viewer/ViewCharts.aspx?ViewId="), "/Mobile/Viewer/SharedChart.aspx?ViewId=", RegexOptions.IgnoreCase);
             }
             ViewTitle = AppResources.SharedChartViewTitle;
             await base.InitializeAsync(navigationData);
