@@ -406,6 +406,7 @@ namespace Jalvoria.Core.Views.About
 					else
 					{
 						page = null;
+						_viewModel.IsBusy = false;
 					}
 				}
 				
@@ -453,6 +454,7 @@ namespace Jalvoria.Core.Views.About
 			}
 			catch (Exception ex)
 			{
+				_viewModel.IsBusy = false;
 				await EventLogHelper.LogEvent($"CustomLinksView - {nameof(WebViewOnNavigating)}", ex.ToString(), EventLogSeverity.Error);
 			}
 		}
