@@ -26,7 +26,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
 
             NavigationPage.SetBackButtonTitle(this, "");
 
-            Xamarin.Forms.MessagingCenter.Subscribe((App)Xamarin.Forms.Application.Current, "HealthRecordSharingUpdated", async (App sender) =>
+            Xamarin.Forms.MessagingCenter.Subscribe(this, "HealthRecordSharingUpdated", async (App sender) =>
             {
                 await _viewModel.LoadDataAsync();
             });
@@ -63,6 +63,16 @@ namespace Jalvoria.Core.Views.CircleOfCare
             }
 
             base.OnAppearing();
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+
+            if (Parent == null)
+            {
+                Xamarin.Forms.MessagingCenter.Unsubscribe<App>(this, "HealthRecordSharingUpdated");
+            }
         }
 
         private void _viewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
