@@ -16,7 +16,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
 			_viewModel = BindingContext as MyContributorViewModel;
 			NavigationPage.SetBackButtonTitle(this, "");
 
-			MessagingCenter.Subscribe<App>(Application.Current, "OnContributorCreated", async (App sender) =>
+			MessagingCenter.Subscribe<App>(this, "OnContributorCreated", async (App sender) =>
 			{
 				await _viewModel.LoadDataAsync();
 				return;
@@ -47,6 +47,16 @@ namespace Jalvoria.Core.Views.CircleOfCare
 			}
 
 			base.OnAppearing();
+		}
+
+		protected override void OnParentSet()
+		{
+			base.OnParentSet();
+
+			if (Parent == null)
+			{
+				MessagingCenter.Unsubscribe<App>(this, "OnContributorCreated");
+			}
 		}
 
 		void InitializekEvent(System.Object sender, System.EventArgs e)
