@@ -6,7 +6,21 @@ namespace Jalvoria.Core.Views.Common
     {
         public static BindableProperty IsRunningProperty =
             BindableProperty.Create(nameof(IsRunning), typeof(bool), typeof(CustomActivityIndicator), false,
-                BindingMode.TwoWay);
+                BindingMode.TwoWay, propertyChanged: OnIsRunningChanged);
+
+        private static void OnIsRunningChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var indicator = (CustomActivityIndicator)bindable;
+
+            if ((bool)newValue)
+            {
+                indicator.Start();
+            }
+            else
+            {
+                indicator.Stop();
+            }
+        }
 
         public bool IsRunning
         {
@@ -14,15 +28,6 @@ namespace Jalvoria.Core.Views.Common
             set
             {
                 SetValue(IsRunningProperty, value);
-
-                if (value)
-                {
-                    Start();
-                }
-                else
-                {
-                    Stop();
-                }
             }
         }
 
