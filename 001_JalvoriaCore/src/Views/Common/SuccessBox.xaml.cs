@@ -60,7 +60,10 @@ namespace Jalvoria.Core.Views.Common
 
         private async Task RotateElement(VisualElement element, CancellationToken cancellation)
         {
-            await tick.ScaleTo(1, 500);
+            using (cancellation.Register(() => tick.AbortAnimation("ScaleTo")))
+            {
+                await tick.ScaleTo(1, 500);
+            }
         }
         #endregion
 
