@@ -1,6 +1,7 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Renderers;
 using Jalvoria.Core.Resx;
+using Jalvoria.Core.ViewModels.Base;
 using Jalvoria.Core.ViewModels.Trackers;
 using System;
 using UXDivers.Grial;
@@ -20,7 +21,10 @@ namespace Jalvoria.Core.Views.Common
         #region Constructor
         public UserReminder()
         {
+            _viewModel = ViewModelLocator.Resolve<TrackerReminderViewModel>();
             InitializeComponent();
+            BindingContext = _viewModel;
+            LoadReminderSetting();
         }
 
         #endregion
