@@ -71,6 +71,8 @@ namespace Jalvoria.Core.Views.Dashboard
             {
                 if (_viewModel.TabsLimit == 1)
                 {
+                    pageTabs.Tabs.RemoveAt(2);
+                    pageTabs.Tabs.RemoveAt(1);
                 }
                 else if (_viewModel.TabsLimit == 2)
                 {
