@@ -69,7 +69,17 @@ namespace Jalvoria.Core.Views.Devices
             }
             catch (Exception ex)
             {
+                newDeviceMenu = new ObservableRangeCollection<UIDataCategory>();
+                foreach (var uiDataCategory in _viewModel.DeviceMenu)
+                {
+                    if (uiDataCategory.GUID == selectedItem.GUID)
+                        uiDataCategory.Active = !selectedDeviceVisible;
+                    newDeviceMenu.Add(uiDataCategory);
+                }
+                _viewModel.DeviceMenu.ReplaceRange(newDeviceMenu);
+
                 await EventLogHelper.LogEvent(this.GetType().Name + " - " + nameof(DeviceMenuList_ItemSelected), ex.ToString(), EventLogSeverity.Error);
+                await DisplayAlert(Resx.AppResources.LabelOops, Resx.AppResources.ErrorGeneric, Resx.AppResources.ButtonOk);
             }
             ((ListView)sender).SelectedItem = null;
         }
