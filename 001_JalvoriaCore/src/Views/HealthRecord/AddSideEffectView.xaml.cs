@@ -61,6 +61,10 @@ namespace Jalvoria.Core.Views.HealthRecord
             {
                 _viewModel.DeleteCommand.Execute(null);
             }
+            else
+            {
+                _viewModel.IsBusy = false;
+            }
         }
     }
 }
