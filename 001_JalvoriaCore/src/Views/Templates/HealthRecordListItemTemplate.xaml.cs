@@ -13,6 +13,7 @@ namespace Jalvoria.Core.Views.Templates
     {
         private CustomDataType1 _viewModel;
         private bool _isClicked;
+        private TapGestureRecognizer _trackerIdTap;
 
         public static BindableProperty IsModalProperty =
             BindableProperty.Create(nameof(IsModal), typeof(bool), typeof(HealthRecordListItemTemplate), false,
@@ -33,15 +34,22 @@ namespace Jalvoria.Core.Views.Templates
         {
             base.OnBindingContextChanged();
 
+            if (_trackerIdTap != null)
+            {
+                _trackerIdTap.Tapped -= OnSeverityBlockClicked;
+                severityBlock.GestureRecognizers.Remove(_trackerIdTap);
+                _trackerIdTap = null;
+            }
+
             if (BindingContext != null)
             {
                 _viewModel = BindingContext as CustomDataType1;
 
                 if (!string.IsNullOrWhiteSpace(_viewModel.TrackerId))
                 {
-                    var trackerIdTap = new TapGestureRecognizer();
-                    trackerIdTap.Tapped += OnSeverityBlockClicked;
-                    severityBlock.GestureRecognizers.Add(trackerIdTap);
+                    _trackerIdTap = new TapGestureRecognizer();
+                    _trackerIdTap.Tapped += OnSeverityBlockClicked;
+                    severityBlock.GestureRecognizers.Add(_trackerIdTap);
                 }
             }
         }
