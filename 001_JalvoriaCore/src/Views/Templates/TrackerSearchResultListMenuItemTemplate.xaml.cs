@@ -44,6 +44,7 @@ namespace Jalvoria.Core.Views.Templates
             }
             catch (Exception ex)
             {
+                ((Switch)sender).IsToggled = false;
                 await EventLogHelper.LogEvent($"{nameof(TrackerSearchResultListMenuItemTemplate)} - HealthPanelSwitch_Toggled", ex.ToString(), EventLogSeverity.Error);
             }
         }
