@@ -231,6 +231,8 @@ namespace Jalvoria.Tests
             phone.Do("tap " + (phone.Find("button: StringNew") + 1));
             phone.Tap("StringReminder |");
             phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Do($"date {phone.Find("time: ")} 23:59");
+            Assert.Contains("time: 00:00", phone.Tap("button: StringAddReminderTime"));
             phone.Do($"date {phone.Find("date: ")} 2026-12-20");
             phone.Tap("button: ButtonSave");
 

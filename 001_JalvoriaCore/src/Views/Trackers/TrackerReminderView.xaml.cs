@@ -390,7 +390,7 @@ namespace Jalvoria.Core.Views.Trackers
                 else
                 {
                     dt = lastTimePicker.Time;
-                    AddTimePicker(dt.Add(DateTime.Now.Date.AddMinutes(1).TimeOfDay));
+                    AddTimePicker(TimeSpan.FromTicks(dt.Add(DateTime.Now.Date.AddMinutes(1).TimeOfDay).Ticks % TimeSpan.TicksPerDay));
                 }
 
             }
