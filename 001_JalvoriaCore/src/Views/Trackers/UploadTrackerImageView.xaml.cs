@@ -117,17 +117,14 @@ namespace Jalvoria.Core.Views.Trackers
 					if (photo != null)
 					{
 						isImageSelected = true;
+						_viewModel.Action = optionSelection;
+						using (var photoStream = photo.GetStream())
+							_imageStream = ReadToEnd(photoStream);
 						image.Source = ImageSource.FromStream(() =>
 						{
 							var streamPhoto = photo.GetStream();
-							_viewModel.Action = optionSelection;
-							_imageStream = ReadToEnd(streamPhoto);
 							return streamPhoto;
 						});
-					}
-					else
-					{
-						await DisplayAlert(AppResources.LabelNoCamera, AppResources.LabelCameraPermissionsError, AppResources.ButtonOk);
 					}
 				}
 				else if (optionSelection == _txtGallery)
@@ -145,17 +142,14 @@ namespace Jalvoria.Core.Views.Trackers
 					if (photo != null)
 					{
 						isImageSelected = true;
+						_viewModel.Action = optionSelection;
+						using (var photoStream = photo.GetStream())
+							_imageStream = ReadToEnd(photoStream);
 						image.Source = ImageSource.FromStream(() =>
 						 {
 							 var streamPhoto = photo.GetStream();
-							 _viewModel.Action = optionSelection;
-							 _imageStream = ReadToEnd(streamPhoto);
 							 return streamPhoto;
 						 });
-					}
-					else
-					{
-						await DisplayAlert(AppResources.LabelPhotosNotSupported, AppResources.LabelPhotosPermissionsError, AppResources.ButtonOk);
 					}
 				}
 			}
