@@ -46,7 +46,10 @@ namespace Jalvoria.Core.Views.Users
 
         private void Picker_Focused(object sender, FocusEventArgs e)
         {
-            GenderPickerArrow.FontFamily = string.Concat(GenderPickerArrow.FontFamily, "-Var");
+            if (GenderPickerArrow.FontFamily?.EndsWith("-Var") != true)
+            {
+                GenderPickerArrow.FontFamily = string.Concat(GenderPickerArrow.FontFamily, "-Var");
+            }
         }
 
 		private void InitializeComponent()
