@@ -77,6 +77,7 @@ namespace Jalvoria.Droid
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     notificationBuilder.SetChannelId(notification.NotificationChannelId);
+                }
 
                     switch (notification.NotificationType)
                     {
@@ -92,7 +93,7 @@ namespace Jalvoria.Droid
                             hackIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
                             TaskStackBuilder _hackBuilder = TaskStackBuilder.Create(Android.App.Application.Context);
                             _hackBuilder.AddNextIntent(hackIntent);
-                            PendingIntent hackPendingIntent = _hackBuilder.GetPendingIntent(notificationIdInt, (int)PendingIntentFlags.CancelCurrent);
+                            PendingIntent hackPendingIntent = _hackBuilder.GetPendingIntent(notificationIdInt, (int)(Build.VERSION.SdkInt >= BuildVersionCodes.S ? PendingIntentFlags.CancelCurrent | PendingIntentFlags.Immutable : PendingIntentFlags.CancelCurrent));
 
                             notificationBuilder.SetContentIntent(hackPendingIntent);
                             notificationBuilder.AddAction(Resource.Drawable.trackerbottom, notification.ButtonTitle1, hackPendingIntent);
@@ -189,7 +190,8 @@ namespace Jalvoria.Droid
                     // Create the PendingIntent with the back stack:            
                     var pendingIntentFlags = Build.VERSION.SdkInt >= BuildVersionCodes.S ? PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable : PendingIntentFlags.UpdateCurrent;
                     var resultPendingIntent = stackBuilder.GetPendingIntent(notificationIdInt, (int)pendingIntentFlags);
-                    notificationBuilder.SetContentIntent(resultPendingIntent);
+                    if (notification.NotificationType != NotificationTypes.MedicationTrackerReminder)
+                        notificationBuilder.SetContentIntent(resultPendingIntent);
 
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     {
@@ -201,7 +203,6 @@ namespace Jalvoria.Droid
                     var notificationManager = NotificationManagerCompat.From(global::Android.App.Application.Context);
                     var noti = notificationBuilder.Build();
                     notificationManager.Notify(notificationIdInt, noti);
-                }
             }
         }
 
