@@ -1,6 +1,6 @@
 /*
  * Signs the user in to Google through Xamarin.Auth's OAuth2 flow and returns the token.
- * GetOrNullAsync builds one shared authenticator, returns a cached token if there is one, and
+ * GetOrNullAsync builds a shared authenticator, returns a cached token if there is one, and
  * otherwise opens the sign-in UI and polls until the flow completes. OnAuthenticationCompleted
  * stores the token that the polling call returns.
  */
@@ -26,10 +26,11 @@ namespace Jalvoria.Droid.DependencyService
 
         public async Task<TokenResponse> GetOrNullAsync()
         {
-            // The authenticator is static and built only once, so the Completed handler is
-            // attached once even across many calls.
-            if (Auth == null)
+            // The authenticator is static and is rebuilt only after its flow has ended without a
+            // usable token, so each instance gets its Completed handler attached once.
+            if (Auth == null || (Auth.HasCompleted && !HasUsableToken()))
             {
+                Token = null;
                 var clientId = "YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com";
                 var clientSecret = "";
 
@@ -41,7 +42,7 @@ namespace Jalvoria.Droid.DependencyService
                 Auth.Completed += OnAuthenticationCompleted;
             }
 
-            if (Token != null)
+            if (HasUsableToken())
             {
                 return Token;
             }
@@ -74,15 +75,21 @@ namespace Jalvoria.Droid.DependencyService
                     TokenType = e.Account.Properties["token_type"],
                     Scope = e.Account.Properties["scope"],
                     ExpiresInSeconds = int.Parse(e.Account.Properties["expires_in"]),
-                    RefreshToken = e.Account.Properties["refresh_token"],
+                    RefreshToken = e.Account.Properties.TryGetValue("refresh_token", out var refreshToken) ? refreshToken : null,
+                    IssuedUtc = DateTime.UtcNow,
                 };
             }
+        }
+
+        private static bool HasUsableToken()
+        {
+            return Token != null && Token.IssuedUtc.AddSeconds(Token.ExpiresInSeconds ?? 0) > DateTime.UtcNow;
         }
 
         public static OAuth2Authenticator Auth;
 
         /// <summary>
-        /// Once set, later calls return this value without opening the sign-in page.
+        /// Until it expires, later calls return this value without opening the sign-in page.
         /// </summary>
         public static TokenResponse Token
         {
