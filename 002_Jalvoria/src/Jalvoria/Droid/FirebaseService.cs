@@ -90,7 +90,8 @@ namespace Jalvoria.Droid
                     Settings.CloudMessagingTagsRegistered = true;
                 }
                 catch (Exception e)
-                {                    
+                {
+                    Log.Error(Consts.DebugTag, "Error registering tags: " + e.Message);
                 }
             });
         }
@@ -167,7 +168,7 @@ namespace Jalvoria.Droid
 
             var notificationIdInt = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
             var color = global::Android.App.Application.Context.GetColor(Resource.Color.login_back);
-            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, pendingIntentFlags);
+            var pendingIntent = PendingIntent.GetActivity(this, notificationIdInt, intent, pendingIntentFlags);
 
             var notificationBuilder = new NotificationCompat.Builder(this, "JalvoriaNotificationsHighImportance")
                 .SetSmallIcon(Resource.Drawable.progressnotification)
