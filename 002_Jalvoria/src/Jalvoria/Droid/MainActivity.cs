@@ -506,12 +506,13 @@ namespace Jalvoria.Droid
 
         protected override void OnActivityResult(int requestCode, Android.App.Result resultCode, Android.Content.Intent intent)
         {
-            if (requestCode == FILECHOOSER_RESULTCODE)
+            if (requestCode == FILECHOOSER_RESULTCODE && UploadMessage != null)
             {
                 if (null == UploadMessage) return;
                 Java.Lang.Object result = intent == null || (int)resultCode != (int)Android.App.Result.Ok ? null : intent.Data;
                 UploadMessage.OnReceiveValue(result);
                 UploadMessage = null;
+                return;
 
             }
 
@@ -526,7 +527,10 @@ namespace Jalvoria.Droid
                 {
                     var account = (GoogleSignInAccount)task.Result;
                 }
-                Console.WriteLine("Sign In failed");
+                else
+                {
+                    Console.WriteLine("Sign In failed");
+                }
             }
         }
 
