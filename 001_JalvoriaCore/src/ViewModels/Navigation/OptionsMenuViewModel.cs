@@ -120,6 +120,10 @@ namespace Jalvoria.Core.ViewModels.Navigation
                 foreach (var item in items)
                 {
                     string[] app = item.Split('|');
+                    if (app.Length < 3)
+                    {
+                        continue;
+                    }
                     string name = app[0];
                     string url = app[1];
                     string icon = app[2];
