@@ -212,13 +212,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "appointments";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             var uri = uriBuilder.ToString();
@@ -239,13 +239,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "majorevents";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             var uri = uriBuilder.ToString();
@@ -266,13 +266,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "allergies";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             var uri = uriBuilder.ToString();
@@ -296,13 +296,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "conditions";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             if (!string.IsNullOrWhiteSpace(selectedConditionIds))
@@ -331,13 +331,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "medicines";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             var uri = uriBuilder.ToString();
@@ -360,13 +360,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "immunisations";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             var uri = uriBuilder.ToString();
@@ -406,13 +406,13 @@ namespace Jalvoria.Core.Services.HealthRecord
             uriBuilder.Path = GlobalSetting.Instance.HealthRecordEndpointBase + "/" + "LabResults";
             if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{toDate.Value}");
             } else if (fromDate != null && fromDate.HasValue && fromDate != DateTime.MinValue && toDate == null && !toDate.HasValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{fromDate.Value}{"&toDate="}{DateTime.Now}");
             }  else if (fromDate == null && !fromDate.HasValue && toDate != null && toDate.HasValue && toDate != DateTime.MinValue)
             {
-                uriBuilder.Query = $"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}";
+                uriBuilder.Query = FormattableString.Invariant($"{"fromDate="}{new DateTime(1900, 1, 1)}{"&toDate="}{toDate.Value}");
             }
 
             if (!string.IsNullOrWhiteSpace(cateogryIds))
