@@ -169,6 +169,12 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         
         private async Task SwitcBackToMainUser()
         {
+            var previousSubUsername = Settings.SubUsername;
+            var previousUserType = Settings.UserType;
+            var previousIsContributorProfile = Settings.IsContributorProfile;
+            var previousTokenExpiry = Settings.WebsiteAuthTokenExpiry;
+            var previousAddSubAccount = Settings.SubAccountPermissionAddSubAccount;
+            var previousIsUserSwitched = Settings.IsUserSwitched;
             try
             {
                 IsBusy = true;
@@ -192,6 +198,14 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             }            
             catch (Exception ex)
             {
+                Settings.SubUsername = previousSubUsername;
+                Settings.UserType = previousUserType;
+                Settings.IsContributorProfile = previousIsContributorProfile;
+                Settings.WebsiteAuthTokenExpiry = previousTokenExpiry;
+                Settings.SubAccountPermissionAddSubAccount = previousAddSubAccount;
+                Settings.IsUserSwitched = previousIsUserSwitched;
+                UIDataDefinition.InitializeUIData();
+                IsBusy = false;
                 await EventLogHelper.LogEvent("HealthRecordHomeViewModel - SwitcBackToMainUser", ex.ToString(), EventLogSeverity.Error);
             }
         }
