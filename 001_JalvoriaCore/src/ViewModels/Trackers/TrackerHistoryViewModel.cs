@@ -796,6 +796,10 @@ namespace Jalvoria.Core.ViewModels.Trackers
             {
                 await EventLogHelper.LogEvent("TrackerHistoryViewModel - Navigating", ex.ToString(), EventLogSeverity.Error);
             }
+            finally
+            {
+                IsBusy = false;
+            }
             IsClicked = false;
         }
 
