@@ -7,6 +7,7 @@
  * clears the busy state once a page finishes, and IsClicked is shared across these steps.
  */
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Jalvoria.Core.Helpers;
@@ -139,15 +140,15 @@ namespace Jalvoria.Core.ViewModels.Viewer
 
         /// <summary>
         /// For example, ".../Pages/Viewer/ViewNotes.aspx?ViewId=7" becomes
-        /// ".../Mobile/Viewer/SharedNote.aspx?ViewId=7". Replace matches the path exactly as
-        /// written, and navigation data that is not a string leaves the source empty.
+        /// ".../Mobile/Viewer/SharedNote.aspx?ViewId=7". The match ignores case, and
+        /// navigation data that is not a string leaves the source empty.
         /// </summary>
         public override async Task InitializeAsync(object navigationData)
         {
             IsBusy = true;
             if (navigationData is string source)
             {
-                SharedNoteSource = source.Replace("/Pages/Viewer/ViewNotes.aspx?ViewId=", "/Mobile/Viewer/SharedNote.aspx?ViewId=");
+                SharedNoteSource = Regex.Replace(source, Regex.Escape("/Pages/Viewer/ViewNotes.aspx?ViewId="), "/Mobile/Viewer/SharedNote.aspx?ViewId=", RegexOptions.IgnoreCase);
             }
             ViewTitle = AppResources.SharedNoteViewTitle;
             await base.InitializeAsync(navigationData);
