@@ -10,6 +10,7 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.ViewModels.Base;
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -138,8 +139,8 @@ namespace Jalvoria.Core.ViewModels.Viewer
                 string linkString = navigationData as string;
                 // For example, "/Pages/Viewer/ViewDocuments.aspx?ViewId=9" becomes
                 // "/Mobile/Viewer/SharedDocument.aspx?ViewId=9" with the rest of the link kept.
-                // The replacement is case-sensitive, and non-string data leaves the source empty.
-                SharedDocumentSource = linkString.Replace("/Pages/Viewer/ViewDocuments.aspx?ViewId=", "/Mobile/Viewer/SharedDocument.aspx?ViewId=");
+                // The match ignores case, and non-string data leaves the source empty.
+                SharedDocumentSource = Regex.Replace(linkString, Regex.Escape("/Pages/Viewer/ViewDocuments.aspx?ViewId="), "/Mobile/Viewer/SharedDocument.aspx?ViewId=", RegexOptions.IgnoreCase);
             }
             ViewTitle = AppResources.SharedDocumentViewTitle;
             await base.InitializeAsync(navigationData);
