@@ -10,6 +10,7 @@
 using Jalvoria.Core.Helpers;
 using Jalvoria.Core.ViewModels.Base;
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -138,9 +139,9 @@ namespace Jalvoria.Core.ViewModels.Viewer
             {
                 string linkString = navigationData as string;
                 // For example, a link ending in "/Pages/Viewer/View.aspx?ViewId=7" ends in
-                // "/Mobile/Viewer/SharedHealthRecord.aspx?ViewId=7" afterwards. Replace is
-                // case-sensitive, and non-string data leaves the source empty.
-                SharedHealthRecordSource = linkString.Replace("/Pages/Viewer/View.aspx?ViewId=", "/Mobile/Viewer/SharedHealthRecord.aspx?ViewId=");
+                // "/Mobile/Viewer/SharedHealthRecord.aspx?ViewId=7" afterwards. The match
+                // ignores case, and non-string data leaves the source empty.
+                SharedHealthRecordSource = Regex.Replace(linkString, Regex.Escape("/Pages/Viewer/View.aspx?ViewId="), "/Mobile/Viewer/SharedHealthRecord.aspx?ViewId=", RegexOptions.IgnoreCase);
             }
             // The title is set whether or not a link was supplied, and only then does base
             // initialization run with the same navigation data.
