@@ -30,6 +30,7 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
         {
             _userService = userService;
 
+            MessagingCenter.Unsubscribe<App>(Application.Current, "OnContributorUpdated");
             MessagingCenter.Subscribe<App>(Application.Current, "OnContributorUpdated", async (sender) =>
             {
                 await LoadDataAsync();
