@@ -31,6 +31,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
 					cookiesWebView.SetBinding(WebView.SourceProperty, nameof(viewModel.CookiesLoadingSource));
 				}
 			};
+			MessagingCenter.Unsubscribe<App>(Application.Current, "RefreshContributingViewData");
 			MessagingCenter.Subscribe<App>(Application.Current, "RefreshContributingViewData", async (App sender) => await viewModel.LoadDataAsync());
 		}
 
