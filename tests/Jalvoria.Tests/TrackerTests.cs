@@ -69,6 +69,7 @@ namespace Jalvoria.Tests
             var screen = phone.Do("back");
 
             Assert.Contains("Body measurements | 1/5", screen);
+            Assert.Contains(" | StringAppsAndDevices | StringAppsAndDevicesDescription", screen);
             Assert.Contains("608b30ec-e137-431f-8280-b9afd0ba0444", phone.User().ActiveTrackers);
             screen = phone.Do("back");
             Assert.Contains("(TrackerView)", screen);
@@ -230,6 +231,8 @@ namespace Jalvoria.Tests
             phone.Do("tap " + (phone.Find("button: StringNew") + 1));
             phone.Tap("StringReminder |");
             phone.Do("toggle " + phone.Find("switch: off"));
+            phone.Do($"date {phone.Find("time: ")} 23:59");
+            Assert.Contains("time: 00:00", phone.Tap("button: StringAddReminderTime"));
             phone.Do($"date {phone.Find("date: ")} 2026-12-20");
             phone.Tap("button: ButtonSave");
 
