@@ -1,6 +1,6 @@
 /*
- * The outer interface has no members of its own; the nested buh declares an async read of an OAuth
- * token response.
+ * The outer interface has no members of its own; the nested ITokenReader declares an async read of an
+ * OAuth token response.
  */
 using Google.Apis.Auth.OAuth2.Responses;
 using System.Threading.Tasks;
@@ -9,7 +9,7 @@ namespace Jalvoria.Core.Helpers
 {
     public interface IGoogleAccessTokenReader
     {
-        public interface buh
+        public interface ITokenReader
         {
             Task<TokenResponse> GetOrNullAsync();
         }

@@ -130,9 +130,9 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         }
 
         public ICommand EvalJS => new Command(async () => {
-            var js1 = await EvaluateJavascript("submitWebViewForm();");
-            IsSaved = js1;
-            if (js1.Contains("success"))
+            var result = await EvaluateJavascript("submitWebViewForm();");
+            IsSaved = result;
+            if (result.Contains("success"))
             {
                 await NavigateToListing();
             }

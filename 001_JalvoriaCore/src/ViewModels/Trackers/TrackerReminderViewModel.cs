@@ -272,8 +272,8 @@ namespace Jalvoria.Core.ViewModels.Trackers
                 }
                 else
                 {
-                    var result9 = await _localReminderService.SaveUserReminderSetting(remSetting);
-                    UserAppReminderSettingGId = result9.Id;
+                    var savedSetting = await _localReminderService.SaveUserReminderSetting(remSetting);
+                    UserAppReminderSettingGId = savedSetting.Id;
                 }
 
 

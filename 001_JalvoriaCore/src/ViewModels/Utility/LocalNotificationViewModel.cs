@@ -112,7 +112,7 @@ namespace Jalvoria.Core.ViewModels.Utility
                 var time = DateTimeUtility.ParseExact(SelectedTime.ToString()).ToString("HH:mm");
 
                 // The invariant culture makes the parse independent of the device's date settings.
-                var good = DateTime.ParseExact(dateSring + " " + time, "MM-dd-yyyy HH:mm", CultureInfo.InvariantCulture);
+                var notificationDateTime = DateTime.ParseExact(dateSring + " " + time, "MM-dd-yyyy HH:mm", CultureInfo.InvariantCulture);
 
                 
 
@@ -126,13 +126,13 @@ namespace Jalvoria.Core.ViewModels.Utility
                     string strMessage = MessageText;
                     string strTitle = "Paracetamol";
                     string strbody = "Medicine Reminder";
-                    NotificationItem default_s1 = new NotificationItem();
-                    default_s1.Title = (string)strTitle;
-                    default_s1.Description = (string)strMessage;
-                    default_s1.NotificationId = (long)0;
-                    default_s1.NotificationDateTime = good;
-                    default_s1.Summary = (string)strbody;
-                    DependencyService.Get<ILocalNotificationService>().ScheduleLocalNotification(default_s1);
+                    NotificationItem notification = new NotificationItem();
+                    notification.Title = (string)strTitle;
+                    notification.Description = (string)strMessage;
+                    notification.NotificationId = (long)0;
+                    notification.NotificationDateTime = notificationDateTime;
+                    notification.Summary = (string)strbody;
+                    DependencyService.Get<ILocalNotificationService>().ScheduleLocalNotification(notification);
                     // DisplayAlert is not awaited, so the method returns while the alert is still
                     // open.
                     Xamarin.Forms.Application.Current.MainPage.DisplayAlert("LocalNotificationDemo", "Notification details saved successfully ", "Ok");

@@ -12,10 +12,10 @@ namespace Jalvoria.Core.Views.CircleOfCare
 
 		private object LoadContributingItemTemplate()
 		{
-			return new pl { root = this }.LoadDataTemplate();
+			return new ContributingItemTemplate { root = this }.LoadDataTemplate();
 		}
 
-		private sealed partial class pl
+		private sealed partial class ContributingItemTemplate
 		{
 			internal ContributingView root;
 

@@ -10,10 +10,10 @@ namespace Jalvoria.Core.Views.CircleOfCare
     {
 		private object LoadSubAccountsHeaderTemplate()
 		{
-			return new pi().LoadDataTemplate();
+			return new SubAccountsHeaderTemplate().LoadDataTemplate();
 		}
 
-		private sealed partial class pi
+		private sealed partial class SubAccountsHeaderTemplate
 		{
 			internal object LoadDataTemplate()
 			{

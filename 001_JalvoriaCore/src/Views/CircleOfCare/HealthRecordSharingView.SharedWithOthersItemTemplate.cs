@@ -8,10 +8,10 @@ namespace Jalvoria.Core.Views.CircleOfCare
     {
         private object CreateSharedWithOthersItem()
         {
-            return new pr { root = this }.LoadDataTemplate();
+            return new SharedWithOthersItemTemplate { root = this }.LoadDataTemplate();
         }
 
-        private sealed partial class pr
+        private sealed partial class SharedWithOthersItemTemplate
         {
             internal HealthRecordSharingView root;
 

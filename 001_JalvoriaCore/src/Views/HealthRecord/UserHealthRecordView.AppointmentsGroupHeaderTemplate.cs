@@ -3,7 +3,7 @@ namespace Jalvoria.Core.Views.HealthRecord
 {
     public partial class UserHealthRecordView : BaseContentPage
     {
-        private sealed partial class nh
+        private sealed partial class AppointmentsGroupHeaderTemplate
         {
             internal UserHealthRecordView root;
 

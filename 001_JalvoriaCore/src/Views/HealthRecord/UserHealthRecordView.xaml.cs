@@ -15,7 +15,7 @@ namespace Jalvoria.Core.Views.HealthRecord
         public UserHealthRecordView()
         {
             InitializeComponent();
-            UpcomingAppointmentsListView.GroupHeaderTemplate = new DataTemplate(() => new nh { root = this }.LoadDataTemplate());
+            UpcomingAppointmentsListView.GroupHeaderTemplate = new DataTemplate(() => new AppointmentsGroupHeaderTemplate { root = this }.LoadDataTemplate());
             _viewModel = BindingContext as UserHealthRecordViewModel;
             NavigationPage.SetBackButtonTitle(this, "");
         }

@@ -337,8 +337,8 @@ namespace Jalvoria.Droid
         {
             try
             {
-                var JH = ContextCompat.CheckSelfPermission(this, Permissions);
-                if (JH != Android.Content.PM.Permission.Granted)
+                var permissionStatus = ContextCompat.CheckSelfPermission(this, Permissions);
+                if (permissionStatus != Android.Content.PM.Permission.Granted)
                 {
                     return false;
                 }
@@ -706,16 +706,16 @@ namespace Jalvoria.Droid
         // unless the view is a full-screen modal container.
         private sealed class InsetsApplier : Java.Lang.Object, AndroidX.Core.View.IOnApplyWindowInsetsListener
         {
-            private readonly MainActivity _a;
+            private readonly MainActivity _activity;
             private readonly bool _modalSystemBarsOnly;
             private readonly int _designTopPx;
             private readonly int _oneDpPx;
 
-            public InsetsApplier(MainActivity a, bool modalSystemBarsOnly)
+            public InsetsApplier(MainActivity activity, bool modalSystemBarsOnly)
             {
-                _a = a;
+                _activity = activity;
                 _modalSystemBarsOnly = modalSystemBarsOnly;
-                float density = a.Resources.DisplayMetrics.Density;
+                float density = activity.Resources.DisplayMetrics.Density;
                 _designTopPx = (int)Math.Round(16 * density);
                 _oneDpPx = (int)Math.Round(1 * density);
             }
@@ -737,10 +737,10 @@ namespace Jalvoria.Droid
                 v.SetPadding(systemBars.Left, top, systemBars.Right, bottom);
 
                 // Keep the decor-level status-bar scrim in sync with the device status bar height.
-                if (_a._statusOverlay?.LayoutParameters is FrameLayout.LayoutParams overlayParams && overlayParams.Height != systemBars.Top)
+                if (_activity._statusOverlay?.LayoutParameters is FrameLayout.LayoutParams overlayParams && overlayParams.Height != systemBars.Top)
                 {
                     overlayParams.Height = systemBars.Top;
-                    _a._statusOverlay.LayoutParameters = overlayParams;
+                    _activity._statusOverlay.LayoutParameters = overlayParams;
                 }
 
                 return insets;
@@ -749,11 +749,11 @@ namespace Jalvoria.Droid
 
         private sealed class ChildWatcher : Java.Lang.Object, ViewGroup.IOnHierarchyChangeListener
         {
-            private readonly MainActivity _a;
+            private readonly MainActivity _activity;
 
-            public ChildWatcher(MainActivity a) => _a = a;
+            public ChildWatcher(MainActivity activity) => _activity = activity;
 
-            public void OnChildViewAdded(View parent, View child) => _a.AttachInsetsToChild(child);
+            public void OnChildViewAdded(View parent, View child) => _activity.AttachInsetsToChild(child);
 
             public void OnChildViewRemoved(View parent, View child)
             {
