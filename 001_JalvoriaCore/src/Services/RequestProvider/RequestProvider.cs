@@ -477,8 +477,7 @@ namespace Jalvoria.Core.Services.RequestProvider
             if (!response.IsSuccessStatusCode)
             {
 
-                var failedResultJson = await response.Content.ReadAsStringAsync();
-                var serialized = failedResultJson;
+                var serialized = await response.Content.ReadAsStringAsync();
                 _hasError = true;
                 _error = new CustomError();
 

@@ -123,15 +123,12 @@ namespace Jalvoria.Core.ViewModels.Utility
                     // Any earlier notification with id 0 is cancelled before the new one is
                     // scheduled.
                     DependencyService.Get<ILocalNotificationService>().Cancel(0);
-                    string strMessage = MessageText;
-                    string strTitle = "Paracetamol";
-                    string strbody = "Medicine Reminder";
                     NotificationItem notification = new NotificationItem();
-                    notification.Title = (string)strTitle;
-                    notification.Description = (string)strMessage;
-                    notification.NotificationId = (long)0;
+                    notification.Title = "Paracetamol";
+                    notification.Description = MessageText;
+                    notification.NotificationId = 0;
                     notification.NotificationDateTime = notificationDateTime;
-                    notification.Summary = (string)strbody;
+                    notification.Summary = "Medicine Reminder";
                     DependencyService.Get<ILocalNotificationService>().ScheduleLocalNotification(notification);
                     // DisplayAlert is not awaited, so the method returns while the alert is still
                     // open.

@@ -34,8 +34,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
             headingLabel.SetBinding(Label.TextProperty,
                 ((IMarkupExtension<Binding>)new TranslateExtension { Key = "ContributingViewContributingHeading" }).ProvideValue(null));
             headingLabel.VerticalOptions = LayoutOptions.Center;
-            var headingFontSize = new OnIdiom<double> { Phone = 21d, Tablet = 25d };
-            headingLabel.FontSize = (double)headingFontSize;
+            headingLabel.FontSize = new OnIdiom<double> { Phone = 21d, Tablet = 25d };
             headerGrid.Children.Add(headingLabel);
 
             var descriptionLabel = new Label
@@ -50,8 +49,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
             descriptionLabel.SetBinding(Label.TextProperty,
                 ((IMarkupExtension<Binding>)new TranslateExtension { Key = "ContributingViewContributingDescription" }).ProvideValue(null));
             descriptionLabel.VerticalOptions = LayoutOptions.Center;
-            var descriptionFontSize = new OnIdiom<double> { Phone = 18d, Tablet = 22d };
-            descriptionLabel.FontSize = (double)descriptionFontSize;
+            descriptionLabel.FontSize = new OnIdiom<double> { Phone = 18d, Tablet = 22d };
             headerGrid.Children.Add(descriptionLabel);
 
             var carerImage = new CachedImage

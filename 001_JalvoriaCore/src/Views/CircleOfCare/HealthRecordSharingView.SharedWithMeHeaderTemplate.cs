@@ -39,7 +39,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
                 titleLabel.SetDynamicResource(VisualElement.StyleProperty, "LabelBoldStyle");
                 titleLabel.SetBinding(Label.TextProperty, Translate("HealthRecordSharingViewSharedWithMe"));
                 titleLabel.VerticalOptions = LayoutOptions.Center;
-                titleLabel.FontSize = (double)new OnIdiom<double> { Phone = 21, Tablet = 25 };
+                titleLabel.FontSize = new OnIdiom<double> { Phone = 21, Tablet = 25 };
                 grid.Children.Add(titleLabel);
 
                 var descriptionLabel = new Label
@@ -53,7 +53,7 @@ namespace Jalvoria.Core.Views.CircleOfCare
                 Grid.SetColumn(descriptionLabel, 0);
                 descriptionLabel.SetBinding(Label.TextProperty, Translate("HealthRecordSharingViewSharedWithMeDescription"));
                 descriptionLabel.VerticalOptions = LayoutOptions.Center;
-                descriptionLabel.FontSize = (double)new OnIdiom<double> { Phone = 18, Tablet = 22 };
+                descriptionLabel.FontSize = new OnIdiom<double> { Phone = 18, Tablet = 22 };
                 grid.Children.Add(descriptionLabel);
 
                 var image = new CachedImage
