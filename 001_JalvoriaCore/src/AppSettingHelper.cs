@@ -74,7 +74,7 @@ namespace Jalvoria.Core
                         {
                             Settings.FooterMenuHomeCustomPageUrl = cLink.Url;
                         }
-                        Settings.FooterMenuHomePage = 15;
+                        Settings.FooterMenuHomePage = (int)PrimaryNavigation.CustomLink;
                     }
 
                     if (int.TryParse(appSetting.FooterMenuSecondOption, out cmsMenuSecondOption))
@@ -91,7 +91,7 @@ namespace Jalvoria.Core
                             Settings.FooterMenuSecondOptionTitle = cLink.Text;
                             Settings.FooterMenuSecondOptionIcon = cLink.Icon;
                         }
-                        Settings.FooterMenuSecondOption = 15;
+                        Settings.FooterMenuSecondOption = (int)PrimaryNavigation.CustomLink;
                     }
 
                     if (int.TryParse(appSetting.FooterMenuThirdOption, out cmsMenuThirdOption))
@@ -107,7 +107,7 @@ namespace Jalvoria.Core
                             Settings.FooterMenuThirdOptionTitle = cLink.Text;
                             Settings.FooterMenuThirdOptionIcon = cLink.Icon;
                         }
-                        Settings.FooterMenuThirdOption = 15;
+                        Settings.FooterMenuThirdOption = (int)PrimaryNavigation.CustomLink;
                     }
 
                     if (int.TryParse(appSetting.FooterMenuForthOption, out cmsMenuForthOption))
@@ -123,7 +123,7 @@ namespace Jalvoria.Core
                             Settings.FooterMenuForthOptionTitle = cLink.Text;
                             Settings.FooterMenuForthOptionIcon = cLink.Icon;
                         }
-                        Settings.FooterMenuForthOption = 15;
+                        Settings.FooterMenuForthOption = (int)PrimaryNavigation.CustomLink;
                     }
 
                     Settings.BurgerMenuItemConditions = Convert.ToBoolean(appSetting.BurgerMenuItemConditions);

@@ -233,7 +233,7 @@ namespace Jalvoria.Core
                         // Code 115 marks the account as registered but unverified and opens
                         // verification with the typed credentials. Codes 114, 112, 122, 123 and
                         // 124 set the matching LoginErrorCode, and any other code changes nothing.
-                        if (_identityService.Error.ErrorCode == 115)
+                        if (_identityService.Error.ErrorCode == (int)ErrorCode.UserNotApproved)
                         {
                             Settings.RegistrationCompleted = true;
                             Settings.UserVerified = false;
@@ -243,19 +243,19 @@ namespace Jalvoria.Core
                             userRegistrationData.IsFromLoginScreen = true;
                             await _navigationService.NavigateToAsync<VerificationViewModel>(userRegistrationData);
                         }
-                        else if (_identityService.Error.ErrorCode == 114)
+                        else if (_identityService.Error.ErrorCode == (int)ErrorCode.UserLockedOut)
                         {
                             LoginErrorCode = ErrorCode.UserLockedOut;
                         }
-                        else if (_identityService.Error.ErrorCode == 112)
+                        else if (_identityService.Error.ErrorCode == (int)ErrorCode.UsernameNotFound)
                         {
                             LoginErrorCode = ErrorCode.UsernameNotFound;
                         }
-                        else if (_identityService.Error.ErrorCode == 122)
+                        else if (_identityService.Error.ErrorCode == (int)ErrorCode.InvalidStudyID)
                         {
                             LoginErrorCode = ErrorCode.InvalidStudyID;
                         }
-                        else if (_identityService.Error.ErrorCode == 123)
+                        else if (_identityService.Error.ErrorCode == (int)ErrorCode.StudyUsersLimitReached)
                         {
                             LoginErrorCode = ErrorCode.StudyUsersLimitReached;
                         }

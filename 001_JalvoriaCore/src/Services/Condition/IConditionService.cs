@@ -15,7 +15,7 @@ namespace Jalvoria.Core.Services.Condition
         /// pageSize is optional here and defaults to 20, unlike the sibling list methods, which
         /// require it.
         /// </summary>
-        Task<IEnumerable<CustomDataType1>> GetCustomUserCondition(string keywords, int pageNumber, int pageSize = 20);
+        Task<IEnumerable<CustomDataType1>> GetCustomUserCondition(string keywords, int pageNumber, int pageSize = GlobalSetting.PaginationSize);
 
         /// <summary>
         /// Get Public Data (Master Data)

@@ -122,7 +122,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var allergies = await _allergyService.GetCustomUserAllergies(string.Empty, PaginationInfo.PageNumber + 1, 20);
+                var allergies = await _allergyService.GetCustomUserAllergies(string.Empty, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _allergyService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

@@ -107,7 +107,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var appointments = await _appointmentService.GetCustomAppointmentsList(string.Empty, null, PaginationInfo.PageNumber + 1, 20);
+                var appointments = await _appointmentService.GetCustomAppointmentsList(string.Empty, null, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _appointmentService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

@@ -120,7 +120,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var conditions = await _conditionService.GetCustomUserCondition(string.Empty, PaginationInfo.PageNumber + 1, 20);
+                var conditions = await _conditionService.GetCustomUserCondition(string.Empty, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _conditionService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

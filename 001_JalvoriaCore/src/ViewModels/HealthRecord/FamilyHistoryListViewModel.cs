@@ -132,7 +132,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var familyHistory = await _familyHistoryService.GetCustomUserFamilyHistory(string.Empty, PaginationInfo.PageNumber + 1, 20);
+                var familyHistory = await _familyHistoryService.GetCustomUserFamilyHistory(string.Empty, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _familyHistoryService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

@@ -131,7 +131,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var filesList = await _fileVaultService.GetPagedCustomFilesList(string.Empty, PaginationInfo.PageNumber + 1, 20);
+                var filesList = await _fileVaultService.GetPagedCustomFilesList(string.Empty, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _fileVaultService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

@@ -141,7 +141,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var results = await _immunisationService.GetCustomUserImmunisations(string.Empty, PaginationInfo.PageNumber + 1, 20);
+                var results = await _immunisationService.GetCustomUserImmunisations(string.Empty, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _immunisationService.PaginationInfo;
                 if (PaginationInfo.RecordCount == 0)
                 {

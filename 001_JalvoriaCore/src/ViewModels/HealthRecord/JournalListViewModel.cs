@@ -131,7 +131,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var results = await _JournalService.GetCustomJournalList(string.Empty, JournalImportance.None, PaginationInfo.PageNumber + 1, 20);
+                var results = await _JournalService.GetCustomJournalList(string.Empty, JournalImportance.None, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _JournalService.PaginationInfo;
                 if (PaginationInfo.RecordCount == 0)
                 {

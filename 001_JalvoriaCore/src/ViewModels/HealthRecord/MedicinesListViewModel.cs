@@ -141,7 +141,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var medicines = await _medicinesService.GetCustomUserMedicines(string.Empty, HealthRecordRelatedTo.None, PaginationInfo.PageNumber + 1, 20);
+                var medicines = await _medicinesService.GetCustomUserMedicines(string.Empty, HealthRecordRelatedTo.None, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _medicinesService.PaginationInfo;
                 if (PaginationInfo.RecordCount == 0)
                 {

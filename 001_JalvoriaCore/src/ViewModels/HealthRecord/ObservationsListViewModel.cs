@@ -141,7 +141,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             try
             {
                 IEnumerable<CustomDataType1> observations = await _observationService.GetCustomUserObservations(string.Empty, PaginationInfo.PageNumber + 1,
-                     20);
+                     GlobalSetting.PaginationSize);
                 _paginationInfo = _observationService.PaginationInfo;
 
                 if (PaginationInfo.RecordCount == 0)

@@ -154,7 +154,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             try
             {
                 IEnumerable<CustomDataType1> procedures = await _procedureService.GetCustomUserProcedures(string.Empty, PaginationInfo.PageNumber + 1,
-                     20);
+                     GlobalSetting.PaginationSize);
                 _paginationInfo = _procedureService.PaginationInfo;
                 if (PaginationInfo.RecordCount == 0)
                 {

@@ -164,7 +164,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
             try
             {
                 IEnumerable<CustomDataType1> sideEffects = await _sideEffectsService.GetCustomUserSideEffects(string.Empty, PaginationInfo.PageNumber + 1,
-                     20);
+                     GlobalSetting.PaginationSize);
                 _paginationInfo = _sideEffectsService.PaginationInfo;
                 if (PaginationInfo.RecordCount == 0)
                 {

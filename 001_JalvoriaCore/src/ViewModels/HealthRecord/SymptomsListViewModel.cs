@@ -197,7 +197,7 @@ namespace Jalvoria.Core.ViewModels.HealthRecord
         {
             try
             {
-                var tempTrackers = await _symptomsService.GetCustomUserSymptoms(string.Empty, IsCovid19, HealthRecordRelatedTo.None, PaginationInfo.PageNumber + 1, 20);
+                var tempTrackers = await _symptomsService.GetCustomUserSymptoms(string.Empty, IsCovid19, HealthRecordRelatedTo.None, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 _paginationInfo = _symptomsService.PaginationInfo;
                                
                 if (PaginationInfo.RecordCount == 0)

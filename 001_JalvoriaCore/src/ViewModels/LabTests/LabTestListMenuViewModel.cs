@@ -227,7 +227,7 @@ namespace Jalvoria.Core.ViewModels.LabTests
             {
                 // Pages hold 20 items. Keywords and CategoryId are both passed every time, and
                 // whichever filter was not set is an empty string.
-                List<LabTest> labTestList = await _labTestService.GetLabTestsByCategory(Keywords, CategoryId, PaginationInfo.PageNumber + 1, 20);
+                List<LabTest> labTestList = await _labTestService.GetLabTestsByCategory(Keywords, CategoryId, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
                 // A null result leaves the list, the pagination and NoResultFound exactly as they
                 // were.
                 if (labTestList == null) { return; }

@@ -185,7 +185,7 @@ namespace Jalvoria.Core.ViewModels.Trackers
         {
             try
             {
-                List<Tracker> trackerList = await _trackerService.GetTrackerByCategory(Keywords, CategoryId, PaginationInfo.PageNumber + 1, 20);
+                List<Tracker> trackerList = await _trackerService.GetTrackerByCategory(Keywords, CategoryId, PaginationInfo.PageNumber + 1, GlobalSetting.PaginationSize);
 
                 if (trackerList == null)
                 {

@@ -181,12 +181,12 @@ namespace Jalvoria.Core.ViewModels.Users
             {
                 UserRegistrationError _userRegError = (UserRegistrationError)navigationData;
                 IsUserRegistrationError = true;
-                if (_userRegError.Error.ErrorCode == 105)
+                if (_userRegError.Error.ErrorCode == (int)ErrorCode.UsernameAlreadyExist)
                 {
                     UserRegistrationErrorMessage = AppResources.ErrorUsernameAlreadyRegistered;
                     UserName.Value = _userRegError.Username;
                 }
-                else if (_userRegError.Error.ErrorCode == 104)
+                else if (_userRegError.Error.ErrorCode == (int)ErrorCode.EmailAlreadyExist)
                 {
                     UserRegistrationErrorMessage = AppResources.ErrorEmailAlreadyRegistered;
                     UserName.Value = _userRegError.Email;

@@ -304,15 +304,15 @@ namespace Jalvoria.Core.ViewModels.Users
                 {
                     this.IsValid = false;
 
-                    if (_userService.Error.ErrorCode == 101)
+                    if (_userService.Error.ErrorCode == (int)ErrorCode.UserNotFound)
                     {
                         this._password.AddCustomError(AppResources.ErrorInvalidUserName);
                     }
-                    else if (_userService.Error.ErrorCode == 102)
+                    else if (_userService.Error.ErrorCode == (int)ErrorCode.InvalidPassworRecoveryCode)
                     {
                         this._passwordRecoveryCode.AddCustomError(AppResources.ErrorInvalidPasswordRecoveryCode);
                     }
-                    else if (_userService.Error.ErrorCode == 103)
+                    else if (_userService.Error.ErrorCode == (int)ErrorCode.ChangePasswordFailed)
                     {
                         this._password.AddCustomError(AppResources.ErrorChangePasswordFailed);
                     }
