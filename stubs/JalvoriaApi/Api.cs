@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the protocol pieces every route shares (api.md §1.4-1.6):
+// Stands in for the app's back end: the protocol pieces every route shares:
 // the JSON options, the PascalCase {"Error":{...}} envelope, the OAuth-style 401 body, the
 // x-paging-* headers, SuccessStatus, the lenient date parser and the camelCasing of posted JSON.
 using System.Globalization;

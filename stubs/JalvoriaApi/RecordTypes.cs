@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the health-record types a user keeps (the 12 of api.md §2.5
+// Stands in for the app's back end: the health-record types a user keeps (the 12 record types
 // plus lab-test results), how each is saved (id, owner, dates, names filled from the master data
 // in seed.json) and how a stored record becomes a CustomDataType1 list row or a timeline entry.
 // Records are kept as posted (the client's User* models, camelCased).

@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the device routes under /api/v1/devices (api.md §2.6): the
+// Stands in for the app's back end: the device routes under /api/v1/devices: the
 // device catalogue of seed.json (Apple Health, Google Fit; also listed by the tracker catalogue) with
 // each user's added and connected devices, the stored DeviceConnected record, and the syncs, whose readings become tracker
 // readings (weight, steps, water, heart rate, ...) while each metric's synced date moves on.

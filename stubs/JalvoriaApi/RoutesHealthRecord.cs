@@ -1,5 +1,5 @@
-// Stands in for the app's back end: the health-record routes under /api/v1/healthrecord (api.md
-// §2.7): counts and the timeline over the stored records, the section lists (appointments, major
+// Stands in for the app's back end: the health-record routes under /api/v1/healthrecord:
+// counts and the timeline over the stored records, the section lists (appointments, major
 // events, allergies, conditions, medicines, immunisations, family history, lab results) with their
 // date and id filters, the personal details of a record view, and the record views themselves
 // (create, clone, update, stop sharing, delete, and the views others share with the caller).

@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the identity routes (api.md §2.1, §1.7). POST /token takes the
+// Stands in for the app's back end: the identity routes. POST /token takes the
 // form grant_type=password&username&password (username, e-mail or participant token) or
 // grant_type=refresh_token&refresh_token, and answers a UserToken or a 401 OAuth error that
 // RequestProvider maps to a login error code. GET /api/v1/users/websiteaccesstoken gives the

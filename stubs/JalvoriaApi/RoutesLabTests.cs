@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the lab-test routes under /api/v1/labtests (api.md §2.9): the
+// Stands in for the app's back end: the lab-test routes under /api/v1/labtests: the
 // lab-test catalogue of seed.json by category, searched and paged, with the tests each user has
 // switched on (EnabledByUser) and their count. Results are health records of type "labtests"
 // (POST /api/v1/labtests/userdata, see RoutesRecords).

@@ -1,5 +1,4 @@
-// Stands in for the app's back end: the my-charts route (api.md §2.10): the chart categories of
-// seed.json.
+// Stands in for the app's back end: the my-charts route: the chart categories of seed.json.
 namespace JalvoriaApi
 {
     public static class RoutesMyCharts

@@ -1,5 +1,5 @@
-// Stands in for the app's back end: the health-panel routes under /api/v1/healthPanel (api.md
-// §2.8): the panels of seed.json in each user's order and visibility, which the user changes with
+// Stands in for the app's back end: the health-panel routes under /api/v1/healthPanel:
+// the panels of seed.json in each user's order and visibility, which the user changes with
 // UserHealthPanelSetting records (5 = sort order, 6 = show/hide).
 using System.Text.Json.Nodes;
 

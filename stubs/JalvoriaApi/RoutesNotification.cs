@@ -1,5 +1,5 @@
-// Stands in for the app's back end: the notification routes under /api/v1/notification (api.md
-// §2.11). Reminder settings (tracker and lab-test reminders) are stored per user and turned into the
+// Stands in for the app's back end: the notification routes under /api/v1/notification.
+// Reminder settings (tracker and lab-test reminders) are stored per user and turned into the
 // UserNotifications the phone schedules: one per time of day (and per weekday for weekly ones),
 // repeating every Interval days until EndDate, none while paused or switched off in the grouped
 // list. Each device's scheduled set (by x-deviceid) is kept, so notification-updates answers the

@@ -1,5 +1,5 @@
-// Stands in for the app's back end: the health-record item routes shared by the 12 record types
-// (api.md §2.5): GET /api/v1/{type}/userdata/customlist/paged/{page}/{size} (CustomDataType1 rows
+// Stands in for the app's back end: the health-record item routes shared by the 12 record types:
+// GET /api/v1/{type}/userdata/customlist/paged/{page}/{size} (CustomDataType1 rows
 // with the x-paging-* headers, filtered by keywords and each list's own filters) and
 // DELETE /api/v1/{type}/userdata/{id}, the condition id/name list and the symptom and side-effect
 // filters. The app creates records only in website forms, so the record's own writes are added:

@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the settings routes under /api/v1/settings (api.md §2.3): the
+// Stands in for the app's back end: the settings routes under /api/v1/settings: the
 // study app's settings (name, footer, burger and more menus, custom links, tracker options, expiry
 // date), the init settings (theme) and the partner home page, all from seed.json. The study's name
 // and description come from the caller's study, and so does the expiry date when it has an end date.

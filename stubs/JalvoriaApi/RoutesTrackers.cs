@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the tracker routes under /api/v1/trackers (api.md §2.12): the
+// Stands in for the app's back end: the tracker routes under /api/v1/trackers: the
 // tracker catalogue of seed.json by category with each user's active trackers overlaid, category
 // counts (of every category when no parent is named, with the app's My trackers and Devices
 // entries), the tiles built from the user's stored readings (how-am-I-doing entries, device syncs,

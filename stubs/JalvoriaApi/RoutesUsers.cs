@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the users routes under /api/v1/users (api.md §2.2):
+// Stands in for the app's back end: the users routes under /api/v1/users:
 // registration with verification codes, look-ups by username, e-mail and participant token,
 // password recovery, account status and consents, onboarding, user settings, the profile photo,
 // sub-accounts and contributors (circle of care), app registration and the subscription routes,

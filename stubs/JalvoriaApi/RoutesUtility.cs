@@ -1,4 +1,4 @@
-// Stands in for the app's back end: the utility routes under /api/v1/utility (api.md §2.4). The
+// Stands in for the app's back end: the utility routes under /api/v1/utility. The
 // app reports each of its errors to sendfeedback, so the feedback is kept (and printed) as a debug
 // log, readable at GET /api/v1/utility/feedback. apistatus reports the store's maintenance switch,
 // which PUT /api/v1/utility/maintenance/on (or off) turns on or off while the app runs (the launcher's

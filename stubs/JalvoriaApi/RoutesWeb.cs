@@ -1,4 +1,4 @@
-// Stands in for the app's website: the pages the app opens in CustomWebView (api.md §4). The add/edit
+// Stands in for the app's website: the pages the app opens in CustomWebView. The add/edit
 // forms of the health-record types (/Mobile/HealthRecord/Add{Page}.aspx[?{Page}Id=]) are one plain
 // HTML form each, built from the fields described in WebForms.All, filled from the stored record the
 // address names; posting them (the app's submitWebViewForm()) stores into the same user data the REST

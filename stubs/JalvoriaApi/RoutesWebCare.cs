@@ -1,5 +1,5 @@
 // Stands in for the app's website: the pages of the home feed, the health record, the circle of care
-// and the viewer that the app opens in CustomWebView (api.md §4). The Today feed's cards are links
+// and the viewer that the app opens in CustomWebView. The Today feed's cards are links
 // (/pwa/{add,view,update}/{type}/{id}[/{entryId}]) that the app opens natively; the PWA health record
 // (/health-record?ViewId=) shows the sections a view's options choose, with links to the user's other
 // views (/pwa/ion-select-change?ViewId=) and to its filter page (the default view's too), which saves the

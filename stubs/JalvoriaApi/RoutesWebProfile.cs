@@ -1,5 +1,5 @@
 // Stands in for the website's profile, settings, social and about pages that the app opens in its
-// WebViews (jobs.md §10-12): edit my details, password, e-mail and privacy settings, the privacy
+// WebViews: edit my details, password, e-mail and privacy settings, the privacy
 // centre, my data, deleting my account, the inbox, friends, a member's profile, the communities and
 // their discussions, the news and the powered-by page. Plain HTML forms and links; what is posted is
 // stored for the page's user (RoutesWeb.WebUser): details in Profile, settings in Settings, messages

@@ -1,4 +1,4 @@
-// Stands in for the app's website: the tracker pages the app opens in WebViews (api.md §4). The entry
+// Stands in for the app's website: the tracker pages the app opens in WebViews. The entry
 // form of a tracker (/Mobile/Tracker/TrackerEntry.aspx and its Allergy, Symptom, SideEffect, Condition,
 // Treatment and Nutrition variants), new, from the user's draft, or (EntryId=) a stored entry, its fields
 // split over the tracker's steps; the page's script functions (actionNext, actionPrevious, getCurrentStep,
