@@ -508,7 +508,6 @@ namespace Jalvoria.Droid
         {
             if (requestCode == FILECHOOSER_RESULTCODE && UploadMessage != null)
             {
-                if (null == UploadMessage) return;
                 Java.Lang.Object result = intent == null || (int)resultCode != (int)Android.App.Result.Ok ? null : intent.Data;
                 UploadMessage.OnReceiveValue(result);
                 UploadMessage = null;
