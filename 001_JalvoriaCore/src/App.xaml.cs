@@ -285,12 +285,12 @@ namespace Jalvoria.Core
                 await navigationService.NavigateToAsync<HealthRecordHomeViewModel>(true);
                 await navigationService.NavigateToModalAsync<HealthRecordDetailViewModel>();
             }
-            else if (query.Contains("/Pages/Viewer/View.aspx?ViewId={id}&UserName={username}".ToLower()))
+            else if (query.Contains("/Pages/Viewer/View.aspx?ViewId=".ToLower()))
             {
                 IsReferralLink = true;
                 await navigationService.NavigateToAsync<CircleOfCareHomeViewModel>(true);
                 await navigationService.NavigateToAsync<SharedHealthRecordListViewModel>();
-                await navigationService.NavigateToAsync<SharedHealthRecordViewModel>(query);
+                await navigationService.NavigateToAsync<SharedHealthRecordViewModel>(GlobalSetting.WebsiteUrl + "/Pages/Viewer/View.aspx" + uri.Query);
             }
             else if (query.Contains("/Pages/Viewer/View.aspx?ViewId={id}&UserName={username}&skemid={skemid}".ToLower()))
             {

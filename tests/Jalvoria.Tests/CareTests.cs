@@ -376,6 +376,18 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void W02_ALinkToARecordSharedWithMeOpensIt()
+        {
+            using var phone = SharedWithMe();
+            var view = Assert.Single(phone.Store.FindUser("jamie.lee").Views);
+
+            var screen = phone.Do($"link https://app.studyportal.example/studyapp/Pages/Viewer/View.aspx?ViewId={view.Str("id")}&UserName=jamie.lee");
+
+            Assert.Contains("(SharedHealthRecordView)", screen);
+            Assert.Contains("Eczema", screen);
+        }
+
+        [Fact]
         public void W03_W04_W05_TheSharedChartsDocumentsAndNotes()
         {
             using var phone = SharedWithMe();
