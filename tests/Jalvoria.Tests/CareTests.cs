@@ -73,6 +73,22 @@ namespace Jalvoria.Tests
         }
 
         [Fact]
+        public void C04_PermissionsTheBackEndRefusesShowAnError()
+        {
+            using var phone = CircleOfCare();
+            phone.Tap("CircleOfCareHomeViewSubHeading1");
+            phone.Tap("row: alex.morgan");
+            phone.Tap("StringManagePermissions");
+            Link(phone, Participant, "alex.morgan").Deleted = true;
+
+            phone.Do("toggle " + (phone.Find("EditContributorViewCharts") + 1));
+            var screen = phone.Tap("ButtonSave");
+
+            Assert.Contains("ErrorGeneric", screen);
+            Assert.False(Link(phone, Participant, "alex.morgan").Permissions["chartPermission"].GetValue<bool>());
+        }
+
+        [Fact]
         public void C06_C12_AcceptAnInvitationToCare()
         {
             using var phone = CircleOfCare();

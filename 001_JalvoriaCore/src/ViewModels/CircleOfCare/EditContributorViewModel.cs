@@ -174,6 +174,10 @@ namespace Jalvoria.Core.ViewModels.CircleOfCare
             {
                 await Cancel();
                 await _userService.UpdateContributor(EditContributorUser);
+                if (_userService.HasError)
+                {
+                    await DialogService.ShowAlertAsync(AppResources.ErrorGeneric, AppResources.LabelOops, AppResources.LabelOk);
+                }
                 MessagingCenter.Send<App>((App)Application.Current, "OnContributorUpdated");
             }
             catch (Exception exception)
