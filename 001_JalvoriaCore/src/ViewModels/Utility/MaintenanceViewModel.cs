@@ -4,6 +4,7 @@
  * StatusDescription. Once it is off, navigation restarts through
  * NavigationService.InitializeAsync.
  */
+using Jalvoria.Core.Helpers;
 using Jalvoria.Core.Models.Generic;
 using Jalvoria.Core.Models.Settings;
 using Jalvoria.Core.Resx;
@@ -61,16 +62,23 @@ namespace Jalvoria.Core.ViewModels.Utility
 
             IsBusy = true;
 
-            var status = await _utilityService.CheckApiStatus();
-
-            if (status.MaintenanceMode)
+            try
             {
-                StatusDescription = status.Message;
+                var status = await _utilityService.CheckApiStatus();
 
+                if (status.MaintenanceMode)
+                {
+                    StatusDescription = status.Message;
+
+                }
+                else
+                {
+                    await NavigationService.InitializeAsync();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await NavigationService.InitializeAsync();
+                await EventLogHelper.LogEvent("MaintenanceViewModel - CheckStatus", ex.ToString(), EventLogSeverity.Error);
             }
 
             IsBusy = false;
