@@ -199,12 +199,12 @@ namespace Jalvoria.Core.ViewModels.Navigation
 
         private async Task MoreNavigation()
         {
+            if (IsClicked)
+            {
+                return;
+            }
             try
             {
-                if (IsClicked)
-                {
-                    return;
-                }
                 IsClicked = true;
                 await NavigationService.NavigateToAsync<CustomLinksViewModel>(PageSettings.BannerUrl, false);
             }
@@ -222,12 +222,12 @@ namespace Jalvoria.Core.ViewModels.Navigation
 
         private async Task CustomLinksNavigation(CustomLink item)
         {
+            if (IsClicked)
+            {
+                return;
+            }
             try
             {
-                if (IsClicked)
-                {
-                    return;
-                }
                 IsClicked = true;
                 await NavigationService.NavigateToAsync<CustomLinksViewModel>(item.Url, false);
             }
@@ -245,12 +245,12 @@ namespace Jalvoria.Core.ViewModels.Navigation
 
         private async Task MyActivitiesNavigation(UiDataItem item)
         {
+            if (IsClicked)
+            {
+                return;
+            }
             try
             {
-                if (IsClicked)
-                {
-                    return;
-                }
                 IsClicked = true;
                 if (item.PageType == typeof(AppointmentsListViewModel))
                 {
