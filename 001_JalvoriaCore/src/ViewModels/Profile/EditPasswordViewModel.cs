@@ -3,7 +3,8 @@
  * InitializeAsync binds EditPasswordSource to the fixed page address. Navigated clears the busy
  * state once a page loads, and Navigating lets every link through. SaveCommand and EvalJS both run
  * the page's submitWebViewForm() script through the EvaluateJavascript delegate the view assigns,
- * then set IsSaved and show a success message; the shared IsClicked flag guards both.
+ * then, when the reply reports success, set IsSaved and show a success message; the shared
+ * IsClicked flag guards both.
  * CancelCommand closes the modal.
  */
 using Jalvoria.Core.Resx;
@@ -135,12 +136,13 @@ namespace Jalvoria.Core.ViewModels.Profile
                 IsClicked = true;
                 IsBusy = true;
 
-                // The script's reply is not inspected. IsSaved and the success message follow any
-                // call that completes without throwing.
+                // IsSaved and the success message follow only a reply that reports success.
                 var result = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = true;
-
-                await ShowSuccess();
+                if (result != null && result.Contains("success"))
+                {
+                    IsSaved = true;
+                    await ShowSuccess();
+                }
 
                 IsClicked = false;
                 IsBusy = false;
@@ -182,9 +184,11 @@ namespace Jalvoria.Core.ViewModels.Profile
                 IsBusy = true;
 
                 var result = await EvaluateJavascript("submitWebViewForm();");
-                IsSaved = true;
-
-                await ShowSuccess();
+                if (result != null && result.Contains("success"))
+                {
+                    IsSaved = true;
+                    await ShowSuccess();
+                }
                 IsClicked = false;
                 IsBusy = false;
             }
