@@ -291,7 +291,11 @@ namespace Jalvoria.Core.ViewModels.Trackers
             }
             catch (Exception ex)
             {
+                IsSavingReminder = false;
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("TrackerEntryViewModel - SaveReminderSetting", ex.ToString(), EventLogSeverity.Error);
+                await DialogService.ShowAlertAsync(AppResources.ErrorGeneric, AppResources.LabelOops, AppResources.LabelOk);
             }
 
         }
@@ -332,6 +336,8 @@ namespace Jalvoria.Core.ViewModels.Trackers
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                IsClicked = false;
                 await EventLogHelper.LogEvent("TrackerEntryViewModel - GetReminderSetting", ex.ToString(), EventLogSeverity.Error);
             }
 
