@@ -3,7 +3,7 @@
  * and lets the user switch each test on or off. InitializeAsync reads the navigation data into
  * CategoryId or Keywords, then LoadData fetches the next page through the lab test service and
  * copies the service's PaginationInfo back; page 1 replaces the list and later pages are appended.
- * LoadMoreCommand and culture changes call LoadData again with the same filters.
+ * LoadMoreCommand calls LoadData again with the same filters; a culture change reloads from page 1.
  * ProcessLabTestSelection flips a row's Selected flag, checks the subscription when a test is
  * turned on, sends the new status, and then flags the LabTestViewModel and NoDataViewModel found
  * on the back stack.
@@ -209,9 +209,9 @@ namespace Jalvoria.Core.ViewModels.LabTests
             // Show loading
             IsBusy = true;
 
-            // Requests the page after the current PaginationInfo.PageNumber with the unchanged
-            // filters. Whether the result replaces or extends the list depends on the page number
-            // the service reports back.
+            // Requests page 1 again with the unchanged filters, so the whole list is replaced in
+            // the new language.
+            PaginationInfo.PageNumber = 0;
             await LoadData();
 
             // Hide loading
